@@ -1,0 +1,17 @@
+using TORVATRA.Game.Touken.Battle;
+using TORVATRA.Game.Touken.Common;
+using UnityEngine;
+
+namespace TORVATRA.Game.Touken.AttackEffect
+{
+    public class SpearAttackEffectSmb : TORVATRAStateMachineBehaviour
+    {
+        private AnimatorParameter.AttackEffectParameter Param;
+
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            // Builds the parameter wrapper on entry; this state adds no behaviour of its own.
+            Param = new AnimatorParameter.AttackEffectParameter(animator);
+        }
+    }
+}

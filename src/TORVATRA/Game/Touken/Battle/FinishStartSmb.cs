@@ -1,0 +1,19 @@
+using UnityEngine;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Battle.AnimatorParameter;
+
+namespace TORVATRA.Game.Touken.Battle
+{
+    public class FinishStartSmb : TORVATRAStateMachineBehaviour
+    {
+	    private BattleParameter Param;
+
+	    /// <summary>
+	    /// Finish start state. It creates the wrapper only.
+	    /// </summary>
+	    override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+	    {
+		    Param = new BattleParameter(animator);
+	    }
+    }
+}

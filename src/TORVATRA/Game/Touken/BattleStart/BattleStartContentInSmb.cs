@@ -1,0 +1,19 @@
+using UnityEngine;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.BattleStart.AnimatorParameter;
+
+namespace TORVATRA.Game.Touken.BattleStart
+{
+    /// <summary>
+    /// Content entry state of the battle start; on entry it only binds Param to the animator.
+    /// </summary>
+    public class BattleStartContentInSmb : TORVATRAStateMachineBehaviour
+    {
+        private BattleStartParameter Param;
+
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            Param = new BattleStartParameter(animator);
+        }
+    }
+}

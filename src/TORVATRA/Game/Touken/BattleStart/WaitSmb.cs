@@ -1,0 +1,19 @@
+using UnityEngine;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.BattleStart.AnimatorParameter;
+
+namespace TORVATRA.Game.Touken.BattleStart
+{
+    /// <summary>
+    /// Wait state of the battle start; on entry it only rebinds Param to the animator.
+    /// </summary>
+    public class WaitSmb : TORVATRAStateMachineBehaviour
+    {
+        private BattleStartParameter Param;
+
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            Param = new BattleStartParameter(animator);
+        }
+    }
+}

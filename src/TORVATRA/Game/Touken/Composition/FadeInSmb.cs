@@ -1,0 +1,36 @@
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Composition.AnimatorParameter;
+using UnityEngine;
+
+namespace TORVATRA.Game.Touken.Composition
+{
+    /// <summary>
+    ///     フェードインSMB
+    /// </summary>
+    public class FadeInSmb : TORVATRAStateMachineBehaviour
+    {
+        /// <summary>
+        ///     アニメーションパラメータ
+        /// </summary>
+        private CompositionParameter Param;
+
+        /// <summary>
+        ///     ステートに入った直後に呼ばれるメソッド
+        /// </summary>
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            // Param must be set on entry because OnStateExit uses it.
+            Param = new CompositionParameter(animator);
+        }
+
+        /// <summary>
+        ///     ステートが終了する直前に呼ばれるメソッド
+        /// </summary>
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            // Clearing the fade flag on exit keeps the fade from being entered again straight
+            // away.
+            Param.FadeFlag = false;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.DamageScratch.AnimatorParameter;
+
+
+namespace TORVATRA.Game.Touken.DamageScratch
+{
+    public class SeriousSmb : TORVATRAStateMachineBehaviour
+    {
+	    private DamageScratchParameter Param;
+
+	    /// <summary>
+	    /// State for the serious-scratch branch. It creates the wrapper only.
+	    /// </summary>
+	    override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+	    {
+		    Param = new DamageScratchParameter(animator);
+	    }
+	
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using TORVATRA.Game.Touken.Common;
+
+namespace TORVATRA.Game.Touken.DisAnim {
+	/// <summary>
+	/// DisAnimアニメータのステートマシンビヘイビア
+	/// </summary>
+	public class CancelSmb : TORVATRAStateMachineBehaviour {
+
+		private TORVATRA.Game.Touken.DisAnim.AnimatorParameter.DisAnimParameter Param;
+
+		//ステート開始時
+		override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
+			// A new wrapper is built on each entry so it wraps the animator that entered the
+			// state.
+			Param = new TORVATRA.Game.Touken.DisAnim.AnimatorParameter.DisAnimParameter(animator);
+		}
+	}
+}

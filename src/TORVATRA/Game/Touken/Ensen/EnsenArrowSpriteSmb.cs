@@ -1,0 +1,21 @@
+using UnityEngine;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Ensen.AnimatorParameter;
+
+
+namespace TORVATRA.Game.Touken.Ensen
+{
+    public class EnsenArrowSpriteSmb : TORVATRAStateMachineBehaviour
+    {
+	    private EnsenParameter Param;
+
+	    /// <summary>
+	    /// Arrow sprite state. It creates the wrapper only.
+	    /// </summary>
+	    override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+	    {
+		    Param = new EnsenParameter(animator);
+	    }
+	
+    }
+}

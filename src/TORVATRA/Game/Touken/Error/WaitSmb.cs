@@ -1,0 +1,15 @@
+using UnityEngine;
+using TORVATRA.Game.Touken.Common;
+
+namespace TORVATRA.Game.Touken.Error {
+	/// <summary>
+	/// Errorアニメータのステートマシンビヘイビア
+	/// </summary>
+	public class WaitSmb : TORVATRAStateMachineBehaviour {
+
+		/// <summary>
+		/// No callback here ever assigns this field.
+		/// </summary>
+		private TORVATRA.Game.Touken.Error.AnimatorParameter.ErrorParameter Param;
+	}
+}

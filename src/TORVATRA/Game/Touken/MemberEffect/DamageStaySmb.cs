@@ -1,0 +1,19 @@
+using UnityEngine;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.MemberEffect.AnimatorParameter;
+
+namespace TORVATRA.Game.Touken.MemberEffect
+{
+	public class DamageStaySmb : TORVATRAStateMachineBehaviour
+	{
+		private MemberEffectParameter Param;
+
+		/// <summary>
+		/// Holding state after damage. It creates the wrapper only.
+		/// </summary>
+		override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+			Param = new MemberEffectParameter(animator);
+		}
+	}
+}

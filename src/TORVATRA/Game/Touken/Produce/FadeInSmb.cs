@@ -1,0 +1,23 @@
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Produce.AnimatorParameter;
+using UnityEngine;
+
+namespace TORVATRA.Game.Touken.Produce
+{
+	public class FadeInSmb : TORVATRAStateMachineBehaviour
+	{
+		ProduceParameter Param;
+
+		public FadeInSmb()
+		{
+		}
+
+		public override void OnStateEnter(
+			Animator animator,
+			AnimatorStateInfo stateInfo,
+			int layerIndex)
+		{
+			Param = new ProduceParameter(animator);
+		}
+	}
+}

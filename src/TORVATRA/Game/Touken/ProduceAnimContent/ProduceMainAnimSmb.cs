@@ -1,0 +1,23 @@
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.ProduceAnimContent.AnimatorParameter;
+using UnityEngine;
+
+namespace TORVATRA.Game.Touken.ProduceAnimContent
+{
+	public class ProduceMainAnimSmb : TORVATRAStateMachineBehaviour
+	{
+		ProduceAnimContentParameter Param;
+
+		public ProduceMainAnimSmb()
+		{
+		}
+
+		public override void OnStateEnter(
+			Animator animator,
+			AnimatorStateInfo stateInfo,
+			int layerIndex)
+		{
+			Param = new ProduceAnimContentParameter(animator);
+		}
+	}
+}

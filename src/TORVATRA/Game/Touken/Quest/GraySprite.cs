@@ -1,0 +1,13 @@
+using TORVATRA.Game.Touken.Common;
+using helper;
+using UnityEngine;
+namespace TORVATRA.Game.Touken.Quest
+{
+	public class GraySprite : TORVATRAMonoBehaviour
+	{
+		/// <summary>
+		/// Greyed-out thumbnail for this quest entry, assigned in the Inspector.
+		/// </summary>
+		public Sprite grayThumSprite;
+	}
+}

@@ -1,0 +1,21 @@
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.QuestMap.AnimatorParameter;
+using UnityEngine;
+
+namespace TORVATRA.Game.Touken.QuestMap{
+	public class AfterBattleInfoFoxCheckSmb : TORVATRAStateMachineBehaviour{
+		QuestMapParameter Param;
+
+		public AfterBattleInfoFoxCheckSmb()
+		{
+		}
+
+		public override void OnStateEnter(
+			Animator animator,
+			AnimatorStateInfo stateInfo,
+			int layerIndex)
+		{
+			Param = new QuestMapParameter(animator);
+		}
+	}
+}

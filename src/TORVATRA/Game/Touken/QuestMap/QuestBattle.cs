@@ -1,0 +1,12 @@
+using UnityEngine;
+using LitJson;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Api.Request;
+
+namespace TORVATRA.Game.Touken.QuestMap
+{
+    //クエストマップシーン上に置かれるDMMMonoBehaviourを継承しないクラス
+    public class QuestBattle : APIParent
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using TORVATRA.Game.Touken.Common;
+using UnityEngine;
+using TORVATRA.Game.Touken.QuestResult;
+using TORVATRA.Game.Touken.QuestResultStateAnimator.AnimatorParameter;
+
+namespace TORVATRA.Game.Touken.QuestResultStateAnimator
+{
+    /// <summary>
+    /// State entry only binds the parameter wrapper; it is a separate class from
+    /// QuestResultPerfectSmb.
+    /// </summary>
+    public class QestResultPerfectSmb : TORVATRAStateMachineBehaviour
+    {
+        private QuestResultStateAnimatorParameter Param;
+
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            Param = new QuestResultStateAnimatorParameter(animator);
+        }
+    }
+}

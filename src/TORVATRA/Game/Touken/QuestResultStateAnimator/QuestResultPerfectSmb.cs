@@ -1,0 +1,21 @@
+using TORVATRA.Game.Touken.Common;
+using UnityEngine;
+using TORVATRA.Game.Touken.QuestResult;
+using TORVATRA.Game.Touken.QuestResultStateAnimator.AnimatorParameter;
+
+namespace TORVATRA.Game.Touken.QuestResultStateAnimator
+{
+    /// <summary>
+    /// State entry only binds the parameter wrapper; the Animator's transitions carry the flow from
+    /// here.
+    /// </summary>
+    public class QuestResultPerfectSmb : TORVATRAStateMachineBehaviour
+    {
+        private QuestResultStateAnimatorParameter Param;
+
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            Param = new QuestResultStateAnimatorParameter(animator);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.SeriouslyDeadly.AnimatorParameter;
+using UnityEngine;
+
+namespace TORVATRA.Game.Touken.SeriouslyDeadly
+{
+    /// <summary>
+    ///     死闘死亡時のループ
+    /// </summary>
+    public class SeriouslyDeadlySmb : TORVATRAStateMachineBehaviour
+    {
+        /// <summary>
+        ///     アニメーションパラメータ
+        /// </summary>
+        private SeriouslyDeadlyParameter Param;
+
+        /// <summary>
+        ///     ステートに入った直後に呼ばれるメソッド
+        /// </summary>
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            // Param is built on entry, but this state reads or writes no parameter through it.
+            Param = new SeriouslyDeadlyParameter(animator);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Shirahasen.AnimatorParameter;
+using UnityEngine;
+
+namespace TORVATRA.Game.Touken.Shirahasen
+{
+    /// <summary>
+    ///     バトルのSMB
+    /// </summary>
+    public class BattleShirahasenSmb : TORVATRAStateMachineBehaviour
+    {
+        /// <summary>
+        ///     アニメーションパラメータ
+        /// </summary>
+        private ShirahasenParameter Param;
+
+        /// <summary>
+        ///     ステートに入った直後に呼ばれるメソッド
+        /// </summary>
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            // Param is built on entry, but this state reads or writes no parameter through it.
+            Param = new ShirahasenParameter(animator);
+        }
+    }
+}

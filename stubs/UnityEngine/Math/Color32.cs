@@ -1,0 +1,22 @@
+// Stand-in for Unity's Color32: an RGBA colour with byte channels 0..255, converting implicitly to and from Color.
+using System;
+
+namespace UnityEngine
+{
+    public struct Color32
+    {
+        public byte r;
+        public byte g;
+        public byte b;
+        public byte a;
+
+        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+        public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+
+        static byte ToByte(float v) => (byte)Math.Round(Math.Clamp(v, 0f, 1f) * 255f, MidpointRounding.ToEven);
+
+        public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
+    }
+}

@@ -1,7 +1,4 @@
 using UnityEngine;
-using TORVATRA.Game.Touken.Battle.View.Effect;
-using TORVATRA.Game.Touken.Scene;
-using TORVATRA.Game.Touken.Scene.Unit;
 using TORVATRA.Game.Touken.Common;
 						   
 public class AttackerContentCanvas : TORVATRAMonoBehaviour

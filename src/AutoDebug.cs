@@ -1,21 +1,17 @@
 using UnityEngine;
 using System.Collections;
 
-using TORVATRA.Game.Debug;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Enum;
 using TORVATRA.Game.Touken.Tutorial;
 using TORVATRA.Game.Touken.Master;
 using TORVATRA.Game.Touken.Battle;
-using Kogatana.Serialization;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 using TORVATRA.Game.Touken.QuestMap;
 using TORVATRA.Game.Touken.Quest;
 using TORVATRA.Game.Touken.QuestResult;
-using TORVATRA.Game.Touken.Battle.Sequences;
 
 [AddComponentMenu("DebugTools/AutoDebug")]
 public class AutoDebug : SingletonMonoBehaviour<AutoDebug>

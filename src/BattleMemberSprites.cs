@@ -1,5 +1,4 @@
 using UnityEngine;
-using TORVATRA.Game.Touken.Scene;
 using TORVATRA.Game.Touken.Common;
 						   
 public class BattleMemberSprites : TORVATRAMonoBehaviour

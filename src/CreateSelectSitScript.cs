@@ -1,6 +1,5 @@
 using TORVATRA.Game.Touken;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.DataStore;
 using TORVATRA.Game.Touken.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;

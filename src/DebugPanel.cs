@@ -4,16 +4,12 @@ using System;
 using System.Collections.Generic;
 
 using TORVATRA.Game.Touken.Battle;
-using TORVATRA.Game.Touken.Battle.Sequences;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
-using TORVATRA.Game.Touken.Enum;
 using TORVATRA.Game.Touken.Master;
-using TORVATRA.Game.Touken.Resources;
 using TORVATRA.Game.Touken.Home;
 
 using UnityEngine.UI;
-using Kogatana.Serialization;
 
 using Object = UnityEngine.Object;
 

@@ -2,16 +2,13 @@ using UnityEngine;
 using System.Collections;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
-using TORVATRA.Game.Touken.Core;
 using TORVATRA.Game.Touken;
-using TORVATRA.Game.Touken.Animation;
 using TORVATRA.Game.Touken.Tutorial;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
 #if UNITY_EDITOR
-using UnityEditor;
 #endif
 
 

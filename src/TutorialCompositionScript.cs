@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using TORVATRA.Game.Touken;
-using TORVATRA.Game.Touken.Gacha;
 using System.Collections.Generic;
 using LitJson;
 using TORVATRA.Game.Touken.Util;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TORVATRA.Game.Touken;
-using TORVATRA.Game.Touken.Gacha;
 using LitJson;
 using TORVATRA.Game.Touken.Util;
 using TORVATRA.Game.Touken.Conf;

@@ -8,9 +8,7 @@ using UnityEngine.UI;
 using TORVATRA.Game.Touken.Util;
 using TORVATRA.Game.Touken.ViewHelper;
 using TORVATRA.Game.Touken.Home;
-using TORVATRA.Game.Touken.ForceUpdate;
 using TORVATRA.Game.Touken.Master;
-using TORVATRA.Game.Touken.SE;
 
 namespace TORVATRA.Game.Touken.ADV
 {

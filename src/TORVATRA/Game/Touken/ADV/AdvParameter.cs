@@ -1,7 +1,6 @@
 using UnityEngine;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Master;
-using Holoville.HOTween;
 
 namespace TORVATRA.Game.Touken.ADV
 {

@@ -3,7 +3,6 @@ namespace TORVATRA.Game.Touken.API{
 	using System.Collections.Generic;
 	using UnityEngine;
 	using File = System.IO.File;
-	using MiniJSON;
 
 		[Serializable]
 public class Compose : ScriptableObject {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using TORVATRA.Game.Touken.API.Practice;
+using static TORVATRA.Game.Touken.API.Practice;
 
 namespace TORVATRA.Game.Touken.API
 {

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using LitJson;
 
 using TORVATRA.Game.Touken;
-using TORVATRA.Game.Touken.Manager;
-using TORVATRA.Game.Touken.Extensions;
-using TORVATRA.Touken;
 
 
 namespace TORVATRA.Game.Touken.API

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TORVATRA.Game.Touken.Data;
 
 namespace TORVATRA.Game.Touken.API{
 	/// <summary>

@@ -1,19 +1,14 @@
 using UnityEngine;
 using TORVATRA.Game.Touken.AddResulteAnimationContent.AnimatorParameter;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Quest.AnimatorParameter;
 using TORVATRA.Game.Touken.Quest;
 using TORVATRA.Game.Touken;
-using TORVATRA.Game.Touken.Quest.ItemInspection;
 using TORVATRA.Game.Touken.Battle;
-using TORVATRA.Game.Touken.SmithResult;
 using UnityEngine.Profiling;
 using UnityEngine.SceneManagement;
 using TORVATRA.Game.Touken.Master;
-using TORVATRA.Game.Touken.Log;
 using UnityEngine.UI;
 using TORVATRA.Game.Touken.QuestMap;
-using CommonEt;
 
 
 namespace TORVATRA.Game.Touken.AddResulteAnimationContent

@@ -1,6 +1,5 @@
 using UnityEngine; 
 using UnityEngine.UI; 
-using ExitGames.Client.Photon.LoadBalancing; 
 using TORVATRA.Game.Touken;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.ADV;

@@ -7,7 +7,7 @@ using LitJson;
 using TORVATRA.Game.Touken.Album;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Master;
-using TORVATRA.Game.Touken.API.Album;
+using static TORVATRA.Game.Touken.API.Album;
 
 namespace TORVATRA.Game.Touken.Common
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TORVATRA.Game.Touken.Ui;
 using TORVATRA.Game.Touken.Expedition;
 using TORVATRA.Game.Touken.Common;
 using LitJson;

@@ -1,11 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using TORVATRA.Game.Touken.Udz;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Ui;
-using TORVATRA.Game.Touken.Devices;
 
 namespace TORVATRA.Game.Touken.Common
 {

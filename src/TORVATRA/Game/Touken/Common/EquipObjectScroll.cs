@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using LitJson;
 
 using TORVATRA.Game.Touken.Conf;
-using TORVATRA.Game.Touken.Event;
 using TORVATRA.Game.Touken.Produce;
 
 namespace TORVATRA.Game.Touken.Common

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using MaterialUI;
 using TORVATRA.Game.Touken.Home;
 
 

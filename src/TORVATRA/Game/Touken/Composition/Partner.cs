@@ -3,7 +3,6 @@ namespace TORVATRA.Game.Touken.Composition
     using TORVATRA.Game.Touken.Common;
     using TORVATRA.Game.Touken.Conf;
     using TORVATRA.Game.Touken.Produce;
-    using TORVATRA.Game.Touken.Sword;
     using TORVATRA.Game.Touken.Util;
     using LitJson;
     using UnityEngine;

@@ -1,4 +1,3 @@
-using TORVATRA.Game.Touken.Sword;
 using UnityEngine;
 
 namespace TORVATRA.Game.Touken.Conf

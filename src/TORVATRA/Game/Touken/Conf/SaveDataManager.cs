@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using LitJson;
 
-using TORVATRA.Game.Touken.Sword;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 

@@ -5,8 +5,6 @@ using TORVATRA.Game.Touken.ADV;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Error;
-using TORVATRA.Game.Touken.Native;
-using TORVATRA.Game.Touken.Scene;
 using TORVATRA.Game.Touken.Tutorial;
 using TORVATRA.Game.Touken.Util;
 using UnityEngine;

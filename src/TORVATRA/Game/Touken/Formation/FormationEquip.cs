@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.ViewHelper;
 using TORVATRA.Game.Touken.Master;
-using TORVATRA.Game.Touken.Player;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Error;
 using TORVATRA.Game.Touken.Util;

@@ -11,11 +11,9 @@ using UnityEngine.UI;
 using TORVATRA.Game.Touken.Battle;
 using VoxelBusters.NativePlugins;
 using TORVATRA.Game.Touken.ADV;
-using TORVATRA.Game.Touken.Data;
 using System;
 using TORVATRA.Game.Touken.ViewHelper;
 using System.Diagnostics;
-using VoxelBusters.NativePlugins.Internal;
 
 namespace TORVATRA.Game.Touken.Home
 {

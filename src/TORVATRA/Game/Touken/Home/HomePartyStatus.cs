@@ -5,13 +5,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Util;
-using TORVATRA.Game.Touken.Scene;
 using LitJson;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Expedition;
 using TORVATRA.Game.Touken.ADV;
 using TORVATRA.Game.Touken.Duty;
-using TORVATRA.Game.Touken.Sound;
 using TORVATRA.Game.Touken.Tutorial;
 
 namespace TORVATRA.Game.Touken.Home

@@ -1,13 +1,6 @@
 using UnityEngine;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.DataDefine;
-using TORVATRA.Game.Touken.DataFormat;
-using TORVATRA.Game.Touken.GameData.Dto;
-using TORVATRA.Game.Touken.GameData.PlayerService;
-using TORVATRA.Game.Touken.Tutorial.Battle;
-using TORVATRA.Game.Touken.Tutorial.Battle.BattleData;
-using TORVATRA.Game.Touken.Utils;
 
 namespace TORVATRA.Game.Touken.Home {
 	/// <summary>

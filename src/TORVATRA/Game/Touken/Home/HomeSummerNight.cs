@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.DataDefine;
 
 namespace TORVATRA.Game.Touken.Home
 {

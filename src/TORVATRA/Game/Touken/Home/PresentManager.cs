@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine.UI;
-using Touken.Common.Define;
 using TORVATRA.Game.Touken;
 using TORVATRA.Game.Touken.Common;
 

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using TORVATRA.Game.Touken;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Utils;
 using UniRx;
 using UniLinq;
 

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using TORVATRA.Game.Touken;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Utils;
 
 namespace TORVATRA.Game.Touken.Home
 {

@@ -3,10 +3,8 @@ using System;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Collections;
-using DG.Tweening;
 using TORVATRA.Game.Touken.Common;
 using System.Collections.Generic;
-using TORVATRA.Game.Touken.Utils;
 using TORVATRA.Game.Touken;
 
 using UniRx;

@@ -2,7 +2,6 @@ using TORVATRA.Game.Touken.Loading;
 using TORVATRA.Game.Touken.Loading.AnimatorParameter;
 using UnityEngine;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.AnimatorParameter;
 
 namespace TORVATRA.Game.Touken.Loading
 {

@@ -4,7 +4,6 @@ using TORVATRA.Game.Touken.Loading.AnimatorParameter;
 using UnityEngine;
 using UnityEngine.UI;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.AnimatorParameter;
 
 namespace TORVATRA.Game.Touken.Loading
 {

@@ -4,14 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using UniLinq;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Console;
-using TORVATRA.Game.Touken.GEvent;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.API;
 using TORVATRA.Game.Touken.Tutorial;
-using TORVATRA.Game.Touken.Login;
-using TORVATRA.Game.Touken.ControlUserInformationLib;
-using TORVATRA.Game.Touken.AppStore;
 using TORVATRA.Game.Touken.Util;
 
 namespace TORVATRA.Game.Touken.Loading

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using TORVATRA.Game.Touken.BottomButton;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 

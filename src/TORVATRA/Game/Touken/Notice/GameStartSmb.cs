@@ -3,7 +3,6 @@ using TORVATRA.Game.Touken.Notice.AnimatorParameter;
 using UnityEngine;
 using UnityEngine.UI;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.AnimatorParameter;
 
 namespace TORVATRA.Game.Touken.Notice
 {

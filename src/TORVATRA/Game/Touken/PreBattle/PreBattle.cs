@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using TORVATRA.Game.Touken.Battle;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
-using TORVATRA.Game.Touken.Api.Request;
 using LitJson;
 using TORVATRA.Game.Touken.ViewHelper;
 

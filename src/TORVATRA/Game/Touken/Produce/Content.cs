@@ -1,6 +1,5 @@
 using UnityEngine;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Input;
 using TORVATRA.Game.Touken.Master;
 
 namespace TORVATRA.Game.Touken.Produce

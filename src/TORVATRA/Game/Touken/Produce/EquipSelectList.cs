@@ -3,9 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
 using System.Collections.Generic;
-using TORVATRA.Touken;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Procedure;
 using TORVATRA.Game.Touken.Master;
 using TORVATRA.Game.Touken;
 

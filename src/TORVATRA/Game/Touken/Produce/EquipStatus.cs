@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Extensions;
 
 namespace TORVATRA.Game.Touken.Produce
 {

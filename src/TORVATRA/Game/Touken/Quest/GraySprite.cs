@@ -1,5 +1,4 @@
 using TORVATRA.Game.Touken.Common;
-using helper;
 using UnityEngine;
 namespace TORVATRA.Game.Touken.Quest
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using LitJson;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Api.Request;
 
 namespace TORVATRA.Game.Touken.QuestMap
 {

@@ -6,7 +6,6 @@ using TORVATRA.Game.Touken.Battle;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Expedition;
-using TORVATRA.Game.Touken.ImageClickDownload;
 using TORVATRA.Game.Touken.Master;
 using TORVATRA.Game.Touken.Quest;
 using TORVATRA.Game.Touken.QuestMap;

@@ -1,10 +1,8 @@
 using UnityEngine;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.WebView;
 using TORVATRA.Game.Touken.Util;
 using UnityEngine.UI;
-using TORVATRA.Game.Touken.Data;
 using TORVATRA.Game.Touken.API;
 
 namespace TORVATRA.Game.Touken.Record{

@@ -6,7 +6,6 @@ using System.Linq;
 using LitJson;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Restriction;
 using TORVATRA.Game.Touken.Master;
 using TORVATRA.Game.Touken.Util;
 using TORVATRA.Game.Touken.Forge;

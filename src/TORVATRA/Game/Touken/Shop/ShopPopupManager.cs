@@ -2,9 +2,7 @@ using UnityEngine;
 using LitJson;
 using TORVATRA.Game.Touken.Common;
 using System;
-using TORVATRA.Net.MsgPack;
 using UnityEngine.UI;
-using TORVATRA.Game.Touken.Present;
 
 namespace TORVATRA.Game.Touken.Shop{
 	// 個性商品詳細ポップアップ管理用クラス

@@ -1,9 +1,7 @@
 using UnityEngine;
 using LitJson;
-using TORVATRA.Net.MsgPack;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Master;
-using TORVATRA.Game.Touken.Present;
 
 namespace TORVATRA.Game.Touken.Shop{
 	//所有個性アイテム情報　管理クラス

@@ -1,12 +1,10 @@
 using UnityEngine;
 using LitJson;
 using UnityEngine.UI;
-using TORVATRA.Net.MsgPack;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Master;
 using VoxelBusters.NativePlugins;
-using TORVATRA.Game.Touken.Present;
 
 
 namespace TORVATRA.Game.Touken.Shop{

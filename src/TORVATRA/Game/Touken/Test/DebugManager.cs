@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using TORVATRA.Game.Touken.Boot;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
-using TORVATRA.Game.Touken.System;
 using LitJson;
 using TORVATRA.Game.Touken.Util;
 

@@ -1,6 +1,5 @@
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
-using TORVATRA.Game.Touken.Scene.Option;
 using TORVATRA.Game.Touken.Util;
 using System;
 using System.Collections;

@@ -3,9 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Collections;
 using System.Collections.Generic;
-using TORVATRA.Game.Touken.UI;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Scene.Forge;
 
 namespace TORVATRA.Game.Touken.Tutorial
 {

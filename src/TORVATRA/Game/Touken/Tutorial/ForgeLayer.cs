@@ -1,6 +1,5 @@
 using UnityEngine;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Scene.Forge;
 
 namespace TORVATRA.Game.Touken.Tutorial
 {

@@ -1,7 +1,5 @@
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Effects;
 using TORVATRA.Game.Touken.Home;
-using Touken.Entities;
 using UnityEngine;
 using UnityEngine.UI;
 

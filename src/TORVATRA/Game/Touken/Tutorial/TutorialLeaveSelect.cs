@@ -1,15 +1,11 @@
 using System;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Assets;
 using System.Collections;
 using TORVATRA.Game.Touken.Conf;
 using UnityEngine;
 using System.Collections.Generic;
-using TORVATRA.Game.Touken.API.Login;
 using UnityEngine.UI;
 using TORVATRA.Game.Touken.Battle;
-using TORVATRA.Game.Touken.Touken;
-using TORVATRA.Game.Touken.Photo;
 
 namespace TORVATRA.Game.Touken.Tutorial
 {

@@ -6,8 +6,6 @@ using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 using UnityEngine;
 using UnityEngine.UI;
-using TORVATRA.Game.Touken.MainStage;
-using TORVATRA.Game.Touken.API.MainStage;
 
 namespace TORVATRA.Game.Touken.Tutorial
 {

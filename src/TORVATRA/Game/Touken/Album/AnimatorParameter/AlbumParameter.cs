@@ -1,6 +1,5 @@
 using UnityEngine;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Common.AnimatorParameter;
 
 namespace TORVATRA.Game.Touken.Album.AnimatorParameter
 {

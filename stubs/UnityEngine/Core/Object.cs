@@ -97,6 +97,7 @@ namespace UnityEngine
                 if (c is Transform) continue;
                 var copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 go.AttachQuiet(copy);
+                if (c is Behaviour b) ((Behaviour)copy).enabled = b.enabled;
                 map[c] = copy;
             }
             foreach (Transform child in source.transform)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DataFormat = TORVATRA.Game.Touken.DataFormat;
 
 /// <summary>
 /// Shows how many of items 18, 19 and 20 the player has, and the count after using one of each.

@@ -26,6 +26,11 @@ namespace TORVATRA.Game.Touken.Common
     private const float initialVolumeOfSe = 0.33f; //効果音初期値
     private const float initialVolumeOfVoice = 0.5f; //ボイス初期値
 
+    // Ids for AssetPathUtil.GetBGMPath / GetSEPath, e.g. BGM_TOP gives swr_bgm_001.mp3.
+    public const int BGM_TOP = 1; //トップBGM
+    public const int SE_SELECT = 3; //選択
+    public const int SE_PAGER = 4; //ページ送り
+
     #endregion
 
 

@@ -197,7 +197,7 @@ namespace TORVATRA.Game.Touken.Expedition
 				eo.PartySelectContent.SetActive(false);
 			}
 			
-			ConquestFieldMasterTable.ConquestFieldMasterData data = ConquestFieldMasterTable.getData((SelectedEraId - 1) * 4 + SelectedAreaId);
+			ConquestFieldMaster data = ConquestFieldMasterTable.getData((SelectedEraId - 1) * 4 + SelectedAreaId);
 			
 			eo.ReturnTitleContent.GetComponent<Text>().text = data.Field_name;
 			// SelectedAreaId runs 1 to 4, so the "% 4" index always lands in the same slot as the
@@ -328,7 +328,7 @@ namespace TORVATRA.Game.Touken.Expedition
 			{
 				SelectedAreaId = selectedId;
 
-				ConquestFieldMasterTable.ConquestFieldMasterData fieldData =
+				ConquestFieldMaster fieldData =
 					ConquestFieldMasterTable.getData(SelectedEraId, ((SelectedEraId - 1) * 4) + SelectedAreaId);
 				
 				eo.QuestDetailText.text = fieldData.Field_name;
@@ -337,7 +337,7 @@ namespace TORVATRA.Game.Touken.Expedition
 			{
 				int level = int.Parse(obj.name);
 				
-				FieldMasterTable.FieldMasterData fieldData = FieldMasterTable.getData(SelectedEraId, SelectedAreaId);
+				FieldMaster fieldData = FieldMasterTable.getData(SelectedEraId, SelectedAreaId);
 				
 				if (level <= fieldData.Difficulty)
 				{
@@ -352,7 +352,7 @@ namespace TORVATRA.Game.Touken.Expedition
 			List<FieldItemData> RankList = GetSelectedFieldItem(SelectedEraId, SelectedAreaId);
 			showDropItemFrame(RankList);
 
-			ConquestFieldMasterTable.ConquestFieldMasterData data = ConquestFieldMasterTable.getData(SelectedEraId, ((SelectedEraId - 1) * 4) + selectedId);
+			ConquestFieldMaster data = ConquestFieldMasterTable.getData(SelectedEraId, ((SelectedEraId - 1) * 4) + selectedId);
 			// 分を時間に変換して、00:00:00の形式に
 			eo.WorkTime.GetComponent<Text>().text = ((int)(data.Necessary_time / 60)).ToString("d2") + ":" + ((int)(data.Necessary_time % 60)).ToString("d2") + ":00";
 			
@@ -795,7 +795,7 @@ namespace TORVATRA.Game.Touken.Expedition
 				int SelectedId = (int)(((SelectedEraId - 1) * 4) + areaId);
 				int AreaFieldId = ((EraId - 1) * 4) + areaId;
 				
-				ConquestFieldMasterTable.ConquestFieldMasterData masterData = ConquestFieldMasterTable.getData(SelectedEraId, SelectedId);
+				ConquestFieldMaster masterData = ConquestFieldMasterTable.getData(SelectedEraId, SelectedId);
 				eo.areaName[i].GetComponent<Text>().text = masterData.Field_name;
 				
 				int ConquestId = EpisodeData.Conquest_id;

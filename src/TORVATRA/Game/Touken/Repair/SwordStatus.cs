@@ -179,7 +179,7 @@ namespace TORVATRA.Game.Touken.Repair{
 		/// </summary>
 		public static Dictionary<string,int> getRepairResource(SwordInfo sword) {
 		
-			SwordMaster master = TORVATRA.Game.Touken.Master.SwordMasterTable.getData (int.Parse(sword.sword_id));
+			TORVATRA.Game.Touken.Master.SwordMaster master = TORVATRA.Game.Touken.Master.SwordMasterTable.getData (int.Parse(sword.sword_id));
 
 			Dictionary<string,int> res = new Dictionary<string, int> ();
 			int repairHp = int.Parse (sword.hp_max) - int.Parse (sword.hp);

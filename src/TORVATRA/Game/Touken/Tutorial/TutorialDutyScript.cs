@@ -312,7 +312,7 @@ namespace TORVATRA.Game.Touken.Tutorial
             Dictionary<string, string> tutorialParam = new Dictionary<string, string>();
             // Sends Tutorial.TUTORIAL_WORK as the stage, and the "tutorial" value in the reply
             // becomes the local player's progress.
-            tutorialParam.Add("tutorial", global::Tutorial.TUTORIAL_WORK.ToString());
+            tutorialParam.Add("tutorial", Tutorial.TUTORIAL_WORK.ToString());
 
             ToukenAppServerRequest tutorialReq = new ToukenAppServerRequest(this);
             yield return StartCoroutine(tutorialReq.api("/tutorial/update", tutorialParam, false));

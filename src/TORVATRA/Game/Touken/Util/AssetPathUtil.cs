@@ -25,6 +25,17 @@ namespace TORVATRA.Game.Touken.Util
         private const string TEXT_DATA_PATH = "Touken/Data/Text/";
 
         /// <summary>
+        /// SE ids for GetSEPath, named by the event and system sounds they are used for.
+        /// </summary>
+        public class SE
+        {
+            /// <summary>選択 (the selection sound, swr_se_003, as SoundManager.SE_SELECT)</summary>
+            public const int EVT_001 = 3;
+            /// <summary>ページ送り (the page-turn sound, swr_se_004, as SoundManager.SE_PAGER)</summary>
+            public const int SYS_002 = 4;
+        }
+
+        /// <summary>
         /// Zero-pads to six digits, e.g. 42 gives "000042". Longer values are kept as they are, and
         /// a negative value gives something like "0000-5".
         /// </summary>
@@ -66,7 +77,7 @@ namespace TORVATRA.Game.Touken.Util
 
         /// <summary>seIdをseファイルビルドNo.→ファイル名への変換 </summary>
         /// <param name="heapFlag">true：ヒープ音声で鳴らす</param>
-        public static string GetSEPath(int seId, bool heapFlag)
+        public static string GetSEPath(int seId, bool heapFlag = false)
         {
             // The file name is the same either way; only the folder differs, so both folders must
             // hold files with matching names.

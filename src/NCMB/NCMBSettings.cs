@@ -1,0 +1,26 @@
+// Stand-in for the push-notification plug-in's settings component as the game uses it (it must be a
+// TORVATRAMonoBehaviour for SingletonMonoBehaviour, so it sits in src/ beside the plug-in's Platform.cs):
+// it keeps the push status it is given; there is no push service to register the device with.
+using TORVATRA.Game.Touken.Common;
+
+namespace NCMB
+{
+    public class NCMBSettings : SingletonMonoBehaviour<NCMBSettings>
+    {
+        /// <summary>"0" when push notices are on, "1" when off.</summary>
+        public string pushStatus;
+
+        /// <summary>True once the device has asked to be registered for push notices.</summary>
+        public bool deviceRegistered;
+
+        public void DeviceRegistr()
+        {
+            deviceRegistered = true;
+        }
+
+        public void PushSetting(string status)
+        {
+            pushStatus = status;
+        }
+    }
+}

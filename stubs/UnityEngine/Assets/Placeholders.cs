@@ -3,13 +3,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum TextureFormat
-    {
-        Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, DXT1 = 10, DXT5 = 12,
-        PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33, ETC_RGB4 = 34, ATC_RGB4 = 35, ATC_RGBA8 = 36,
-        ETC2_RGBA8 = 47, ASTC_RGB_6x6 = 50, ASTC_RGBA_4x4 = 54
-    }
-
     public class Texture : Object
     {
         public virtual int width { get; set; }

@@ -84,7 +84,8 @@ namespace TORVATRA.Game.Common {
 		}
 		/// <summary>
 		/// A passed form gets "uid" added, which also changes the caller's dictionary. The query
-		/// string carries uid in every case. resData is set whether or not the request failed.
+		/// string carries uid in every case. The reply (resData, and the data getReceiveJsonData reads) is
+		/// set whether or not the request failed.
 		/// </summary>
 		protected IEnumerator postRequest(string url,Dictionary<string,string> form = null) {
 			// DictionaryからWWWFormの作成
@@ -103,7 +104,7 @@ namespace TORVATRA.Game.Common {
 			_ConvertURL(ref url);
 			using(WWW www = new WWW(url,wwwform)){
 				yield return www;
-				resData = www.text;
+				_receiveData = resData = www.text;
 			}
 		}
 

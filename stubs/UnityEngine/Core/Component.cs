@@ -9,6 +9,8 @@ namespace UnityEngine
         internal GameObject owner;
         internal bool awoken;
 
+        public Component() { Events.UnityEventBase.InitializeSerializedEvents(this); }
+
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner?.transform; } }
 

@@ -87,6 +87,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
             var go = new GameObject(source.name, source.transform is RectTransform, source.activeSelf);
+            go.activeState = false;
             go.tag = source.tag;
             go.layer = source.layer;
             map[source] = go;
@@ -131,6 +132,7 @@ namespace UnityEngine
         static object Remap(object value, Dictionary<Object, Object> map)
         {
             if (value is Object o) return map.TryGetValue(o, out var m) ? m : o;
+            if (value is Events.UnityEventBase e) return Events.UnityEventBase.CopyForInstantiate(e);
             if (value is Array array)
             {
                 var copy = (Array)array.Clone();

@@ -88,7 +88,7 @@ public class AutoDebug : SingletonMonoBehaviour<AutoDebug>
 			ContinueDebug();
 		}
 
-		var complete = TORVATRA.Game.Touken.Tutorial.Tutorial.isCompelte(TORVATRA.Game.Touken.Common.SingletonMonoBehaviour<ConfManager>.Instance.PlayerData.tutorial, Tutorial.TUTORIAL_SUMMARY);
+		var complete = TORVATRA.Game.Touken.Tutorial.Tutorial.isCompelte((uint)TORVATRA.Game.Touken.Common.SingletonMonoBehaviour<ConfManager>.Instance.PlayerData.tutorial, Tutorial.TUTORIAL_SUMMARY);
 		if (!complete) {
 			return;
 		}

@@ -80,6 +80,12 @@ namespace UnityEngine
             return asset;
         }
 
+        /// <summary>The scene assets (.unity entries) the bundle holds.</summary>
+        public string[] GetAllScenePaths()
+        {
+            return entries.Keys.Where(k => k.EndsWith(".unity", StringComparison.OrdinalIgnoreCase)).ToArray();
+        }
+
         public void Unload(bool unloadAllLoadedObjects)
         {
             if (unloadAllLoadedObjects)
@@ -154,6 +160,8 @@ namespace UnityEngine
                 direct[cols[0]] = cols.Length > 2 ? cols[2].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
             }
         }
+
+        public string[] GetAllAssetBundles() { return direct.Keys.ToArray(); }
 
         string[] GetDirectDependencies(string assetBundleName)
         {

@@ -81,6 +81,7 @@ namespace UnityEngine
 
         /// <summary>No shader runs, so the value is not kept.</summary>
         public void SetFloat(string name, float value) { }
+        public void SetVector(string name, Vector4 value) { }
     }
 
     public class Mesh : Object

@@ -162,6 +162,11 @@ namespace UnityEngine
         }
 
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle)
+        {
+            localRotation = localRotation * Quaternion.Euler(new Vector3(xAngle, yAngle, zAngle));
+        }
     }
 
     public class RectTransform : Transform

@@ -1912,7 +1912,7 @@ namespace TORVATRA.Game.Touken.Battle
 						}
 						GameObject effectPrefab = (!member.GetComponent<MemberStatus>().isEnemy) ? PlayerDamageEffectPrefab : EnemyDamageEffectPrefab;
 						string stateName = (!hasSoldierDamage) ? "TwoSwordPlayerAttackFlg" : "TwoSwordTosouAttackFlg";
-						member.GetComponent<MemberStatus>().PlayDamage(member, defJson["damage"], damagePrefab, effectPrefab, multiSEParticleFlg: true);
+						member.GetComponent<MemberStatus>().PlayDamage(member, defJson["damage"], damagePrefab, effectPrefab, isTwoSwordAttack: true);
 						member.GetComponent<MemberStatus>().mMemberEffectAnimator.SetBool(stateName, value: true);
 						member.GetComponent<MemberStatus>().mMemberEffectAnimator.SetBool("TwoSwordAttackStartFlg", value: true);
 					}
@@ -1924,7 +1924,7 @@ namespace TORVATRA.Game.Touken.Battle
 						{
 							member.GetComponent<MemberStatus>().mMemberEffectAnimator.SetBool("DamageShakeDelayStartFlg", value: true);
 						}
-						member.GetComponent<MemberStatus>().PlayDamage(member, defJson["damage"], damagePrefab, effectPrefab, multiSEParticleFlg: false);
+						member.GetComponent<MemberStatus>().PlayDamage(member, defJson["damage"], damagePrefab, effectPrefab, isTwoSwordAttack: false);
 						if (!member.GetComponent<MemberStatus>().isEnemy && member.GetComponent<MemberStatus>().isMinorInjury() && !member.GetComponent<MemberStatus>().isInjury())
 						{
 							if (!member.GetComponent<MemberStatus>().hasPlayedMinorInjuredVoice)

@@ -213,7 +213,7 @@ namespace TORVATRA.Game.Touken.Common
             // validation.
             this.receivedJson = req.getReceiveJsonData();
             var exceptionData = req.getExceptionData();
-            var next = req.getNextStatusScene();
+            req.getNextStatusScene();
 
             if (exceptionData != null)
             {

@@ -184,7 +184,7 @@ namespace TORVATRA.Game.Touken.Formation
 			string swordIconPath = "Touken/Prefabs/Characters/Icons/" + sword_id.ToString("d6") + ".prefab";
 			mBundleList.Add(swordIconPath);
 			Dictionary<string, Object> Assets = new Dictionary<string, Object>();
-			StartCoroutine(SceneManager.Instance.ProgressCheck(is_control_back: false));
+			StartCoroutine(SceneManager.Instance.ProgressCheck(false));
 			yield return StartCoroutine(AssetBundleManager.Instance.LoadAssets(mBundleList, Assets));
 			mAssets[sword_id] = Assets[swordIconPath];
 			GameObject prefab = mAssets[sword_id] as GameObject;

@@ -524,7 +524,7 @@ namespace TORVATRA.Game.Touken.Linkage
 			receivedJson = req.getReceiveJsonData();
 
 			var exceptionData		= req.getExceptionData();
-			var nextStatusScene		= req.getNextStatusScene();
+			req.getNextStatusScene();
 
 			if( exceptionData != null )				{ return false; }
 

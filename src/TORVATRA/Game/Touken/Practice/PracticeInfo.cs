@@ -93,7 +93,7 @@ namespace TORVATRA.Game.Touken.Practice
 				LitJson.JsonData json_data = LitJson.JsonMapper.ToObject(LitJson.JsonMapper.ToJson(sword_data));
 
 				// -1 is passed where PracticeParty passes the party status value.
-				mSwordInfo.SetSwordInfo(mOppSword[i_].gameObject, -1, json_data);
+				mSwordInfo.SetSwordInfo(mOppSword[i_].gameObject, -1, json_data, null);
 				
 				// total status加算
 				// 機動・帰陣・索敵（・隠蔽）は素の値なので計算不要

@@ -333,7 +333,7 @@ namespace TORVATRA.Game.Touken.Produce
 			var json_text = ForgeData.ConvJsonText(this.ToukenAppServerRequest.getReceiveJsonText());
 			var json_test = JsonMapper.ToObject(json_text);
 
-			this.ProduceData.Produce = JsonMapper.ToObject<Produce>(json_test.ToJson());
+			this.ProduceData.Produce = JsonMapper.ToObject<API.Produce>(json_test.ToJson());
 
 			//ConfのResorceに反映
 			this.PlayerData.charcoal = int.Parse(ProduceData.Produce.resource.charcoal);
@@ -419,8 +419,8 @@ namespace TORVATRA.Game.Touken.Produce
 			// forge sounds use fixed bundle paths.
 			var swordVoicePath = VoicePathUtil.GetVoicePath("Produce", PlayerData.secretary, 14);
 			var bgmPath = AssetPathUtil.GetBGMPath(2);
-			var sePath1 = AssetPathUtil.GetSEPath(3, isMenuSound : true);
-			var sePath2 = AssetPathUtil.GetSEPath(4, isMenuSound : true);
+			var sePath1 = AssetPathUtil.GetSEPath(3, true);
+			var sePath2 = AssetPathUtil.GetSEPath(4, true);
 			var sePath3 = "Touken/Effects/Produce/ProduceSounds/ProduceSound.mp3";
 			var sePath4 = "Touken/Effects/Produce/ProduceSounds/ContinuityCreate.mp3";
 
@@ -1348,7 +1348,7 @@ namespace TORVATRA.Game.Touken.Produce
 			this.OriginalJson = this.ToukenAppServerRequest.getReceiveJsonData();
 			var json_text1 = ForgeData.ConvJsonText(this.ToukenAppServerRequest.getReceiveJsonText());
 			var json_test1 = JsonMapper.ToObject(json_text1);
-			this.ProduceData.Produce = JsonMapper.ToObject<Produce>(json_test1.ToJson());
+			this.ProduceData.Produce = JsonMapper.ToObject<API.Produce>(json_test1.ToJson());
 			
 			//ConfのResorceに反映
 			this.PlayerData.charcoal = int.Parse(ProduceData.Produce.resource.charcoal);
@@ -1425,7 +1425,7 @@ namespace TORVATRA.Game.Touken.Produce
 			this.OriginalJson = this.ToukenAppServerRequest.getReceiveJsonData();
 			var json_text1 = ForgeData.ConvJsonText(this.ToukenAppServerRequest.getReceiveJsonText());
 			var json_test1 = JsonMapper.ToObject(json_text1);
-			this.ProduceData.Produce = JsonMapper.ToObject<Produce>(json_test1.ToJson());
+			this.ProduceData.Produce = JsonMapper.ToObject<API.Produce>(json_test1.ToJson());
 
 			this.PlayerData.charcoal = int.Parse(ProduceData.Produce.resource.charcoal);
 			this.PlayerData.steel    = int.Parse(ProduceData.Produce.resource.steel);
@@ -1690,7 +1690,7 @@ namespace TORVATRA.Game.Touken.Produce
 			this.OriginalJson = this.ToukenAppServerRequest.getReceiveJsonData();
 			var json_text1 = ForgeData.ConvJsonText(this.ToukenAppServerRequest.getReceiveJsonText());
 			var json_test1 = JsonMapper.ToObject(json_text1);
-			this.ProduceData.Produce = JsonMapper.ToObject<Produce>(json_test1.ToJson());
+			this.ProduceData.Produce = JsonMapper.ToObject<API.Produce>(json_test1.ToJson());
 			
 			//ConfのResorceに反映
 			this.PlayerData.charcoal = int.Parse(ProduceData.Produce.resource.charcoal);
@@ -1979,7 +1979,7 @@ namespace TORVATRA.Game.Touken.Produce
 		{
 			this.PlaySelectionSE();
 			ProduceScript.convenientTool = true;
-			var shopLoder = SingletonMonoBehaviour<SceneManager>.Instance.EnableUIView("Shop", false);
+			SingletonMonoBehaviour<SceneManager>.Instance.EnableUIView("Shop", false);
 		}
 
 		public void PlaySelectionSE()

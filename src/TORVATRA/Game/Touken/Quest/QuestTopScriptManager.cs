@@ -746,11 +746,11 @@ namespace TORVATRA.Game.Touken.Quest{
                 BgObj.transform.localScale = new Vector3(0,0,0);
             }
 
-            List<FieldItemData> __ItemInfo = GetSelectedFieldItem(SelectedEraId,SelectedAreaId);
+            List<FieldItemData> selectedItemInfo = GetSelectedFieldItem(SelectedEraId,SelectedAreaId);
 
             int Idx = 0;
-            if(__ItemInfo != null){
-                foreach(FieldItemData pair in __ItemInfo){
+            if(selectedItemInfo != null){
+                foreach(FieldItemData pair in selectedItemInfo){
                     //各時代、選択しているアイテムの中で選択中のアイコン
                     GameObject BgItemIcon = DropItemThumBgObjs[Idx].transform.FindChild ("ItemBgContent(Clone)").gameObject;
 

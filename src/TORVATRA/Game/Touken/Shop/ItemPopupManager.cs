@@ -91,7 +91,7 @@ namespace TORVATRA.Game.Touken.Shop
 				// プレゼントアイテムの画像を取得してくる
 				if (ConsumableId != 0)
 				{
-					_thum.GetComponent<Image>().sprite = CommonItemScript.getPresentItemSprite(ConsumableId);
+					_thum.GetComponent<Image>().sprite = CommonItemScript.getPresentItemSprite(ConsumableId, 1);
 				}
 
 				// Scrolling stays locked until closePopUp re-enables it.

@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Routing;
+
+namespace GameServer
+{
+    /// <summary>The "status" values of a reply, as ToukenAppServerRequest names them.</summary>
+    static class Status
+    {
+        public const int Ok = 0;
+        /// <summary>Not logged in: the client goes to its "TokenError" scene.</summary>
+        public const int NoLogin = 1;
+        /// <summary>Any other non-zero status sends the client to its "Error" scene.</summary>
+        public const int DataInvalid = 2;
+        public const int Param = 6;
+    }
+
+    static class Json
+    {
+        static readonly JsonSerializerOptions Options = new JsonSerializerOptions();
+
+        public static Task Reply(HttpContext ctx, object body)
+        {
+            ctx.Response.ContentType = "application/json; charset=utf-8";
+            return ctx.Response.WriteAsync(JsonSerializer.Serialize(body, Options));
+        }
+
+        /// <summary>The client parses times with DateTime.Parse / ParseExact("yyyy-MM-dd HH:mm:ss").</summary>
+        public static string Time(DateTime time)
+        {
+            return time.ToString("yyyy-MM-dd HH:mm:ss");
+        }
+    }
+
+    /// <summary>
+    /// The paths the client calls. The game server and every world server are this one host: the
+    /// URLs handed out ("url" of /ver and /login/sp) are the scheme and host the request came to.
+    /// </summary>
+    sealed class Endpoints
+    {
+        /// <summary>The form field that carries the session; the client learns the name from /login/sp (POST).</summary>
+        const string CookieName = "sess";
+        const int PartyCount = 4;
+        const int SlotsPerParty = 6;
+
+        readonly Store store;
+        readonly StaticFiles files;
+
+        public Endpoints(Store store, StaticFiles files)
+        {
+            this.store = store;
+            this.files = files;
+        }
+
+        public void Map(IEndpointRouteBuilder app)
+        {
+            app.MapPost("/ver", Version);
+            app.MapPost("/sp/guest", Guest);
+            app.MapGet("/login/sp/", Login);
+            app.MapPost("/login/spworld", EnterWorld);
+            app.MapPost("/login/sp/", LoginWorld);
+            app.MapPost("/login/start", LoginStart);
+            app.MapGet("/sp/{ver}/asset/android/{**file}", StaticFile);
+        }
+
+        static string BaseUrl(HttpContext ctx)
+        {
+            return ctx.Request.Scheme + "://" + ctx.Request.Host;
+        }
+
+        static async Task<IFormCollection> Form(HttpContext ctx)
+        {
+            return ctx.Request.HasFormContentType ? await ctx.Request.ReadFormAsync() : FormCollection.Empty;
+        }
+
+        /// <summary>
+        /// BootManager.VersionCheck: POST app_ver, device. The client reads url_static, asset_ver,
+        /// url (the game server), is_verup and is_exam (both read with a (bool) cast).
+        /// </summary>
+        Task Version(HttpContext ctx)
+        {
+            string baseUrl = BaseUrl(ctx);
+            return Json.Reply(ctx, new
+            {
+                status = Status.Ok,
+                url = baseUrl,
+                url_static = baseUrl,
+                asset_ver = files.AssetVersion,
+                is_verup = false, // this server knows of no newer client than the one asking
+                is_exam = false,
+            });
+        }
+
+        /// <summary>BootManager.GetGuestAccount: POST device. The client saves sp_id and passwd.</summary>
+        Task Guest(HttpContext ctx)
+        {
+            Account account = store.IssueAccount();
+            return Json.Reply(ctx, new { status = Status.Ok, sp_id = account.SpId, passwd = account.Passwd });
+        }
+
+        /// <summary>
+        /// Auth.Login: GET ?sp_id&amp;passwd&amp;app_ver&amp;device&amp;uid. Read with (int) status,
+        /// (bool) is_regist and (string) url; a player not yet in a world gets the WorldData shape
+        /// (client_ver, is_ban, is_regist, url, world_list) that the World scene lists.
+        /// </summary>
+        Task Login(HttpContext ctx)
+        {
+            var query = ctx.Request.Query;
+            Account account = store.Find(query["sp_id"], query["passwd"]);
+            if (account == null)
+                return Json.Reply(ctx, new { status = Status.DataInvalid });
+
+            string baseUrl = BaseUrl(ctx);
+            if (account.Player != null)
+                return Json.Reply(ctx, new { status = Status.Ok, is_ban = false, is_regist = true, url = baseUrl });
+
+            int.TryParse(query["app_ver"], out int clientVer);
+            return Json.Reply(ctx, new
+            {
+                status = Status.Ok,
+                client_ver = clientVer,
+                is_ban = false,
+                is_regist = false,
+                url = baseUrl,
+                world_list = Store.Worlds.ToDictionary(w => w.Id.ToString(), w => new
+                {
+                    world_id = w.Id,
+                    world_name = w.Name,
+                    url = baseUrl,
+                    value = Fill(w),
+                }),
+            });
+        }
+
+        /// <summary>World fill in percent; the World scene disables a world at 100.</summary>
+        int Fill(World world)
+        {
+            return Math.Min(100, store.PlayersIn(world.Id) * 100 / world.Capacity);
+        }
+
+        /// <summary>
+        /// WorldManager.Entry: POST world_id, sp_id, passwd (on the game server). Read with
+        /// (bool) is_entry and, when false, (int) rate; a full world (rate 100) is shown as full.
+        /// </summary>
+        async Task EnterWorld(HttpContext ctx)
+        {
+            var form = await Form(ctx);
+            Account account = store.Find(form["sp_id"], form["passwd"]);
+            if (account == null)
+            {
+                await Json.Reply(ctx, new { status = Status.DataInvalid, is_entry = false, rate = 0 });
+                return;
+            }
+            World world = int.TryParse(form["world_id"], out int worldId) ? Store.Worlds.FirstOrDefault(w => w.Id == worldId) : null;
+            if (world == null)
+            {
+                await Json.Reply(ctx, new { status = Status.Param, is_entry = false, rate = 0 });
+                return;
+            }
+            bool entered = account.Player != null || Fill(world) < 100;
+            if (entered)
+                store.Enter(account, world.Id, DateTime.Now);
+            await Json.Reply(ctx, new { status = Status.Ok, is_entry = entered, rate = Fill(world) });
+        }
+
+        /// <summary>
+        /// Auth.LoginWorld: POST sp_id, passwd, device (on the world URL). Read: url, user_id,
+        /// tutorial, cookie_name, cookie_value, is_cooperate (Convert.ToBoolean of its text), t.
+        /// Later world calls send the cookie as a form field of that name, t, and uid.
+        /// </summary>
+        async Task LoginWorld(HttpContext ctx)
+        {
+            var form = await Form(ctx);
+            Account account = store.Find(form["sp_id"], form["passwd"]);
+            if (account == null || account.Player == null)
+            {
+                await Json.Reply(ctx, new { status = Status.DataInvalid });
+                return;
+            }
+            Player player = account.Player;
+            Session session = store.OpenSession(player);
+            await Json.Reply(ctx, new
+            {
+                status = Status.Ok,
+                url = BaseUrl(ctx),
+                user_id = player.UserId,
+                tutorial = player.Tutorial,
+                cookie_name = CookieName,
+                cookie_value = session.CookieValue,
+                is_cooperate = false, // guest accounts are linked to no other account
+                t = session.Token,
+            });
+        }
+
+        /// <summary>
+        /// The player of a world call (ToukenAppServerRequest.postRequest: form CookieName, t,
+        /// data or params, uid; uid also in the query), or null when they don't match a session.
+        /// </summary>
+        async Task<Player> Authenticate(HttpContext ctx)
+        {
+            var form = await Form(ctx);
+            string uid = ctx.Request.Query["uid"];
+            if (string.IsNullOrEmpty(uid)) uid = form["uid"];
+            return store.Check(uid, form[CookieName], form["t"]);
+        }
+
+        /// <summary>
+        /// BootManager.LoginStart: POST data="{}" (JSON). Every key below is read; the numbers go
+        /// through int.Parse(ToString()), name/secretary/secretary_serial_id may be null, item and
+        /// furniture are objects keyed by id, news a list, duty an object (empty: no duty), party
+        /// the objects PartyStatusData.SetParams reads.
+        /// </summary>
+        async Task LoginStart(HttpContext ctx)
+        {
+            Player p = await Authenticate(ctx);
+            if (p == null)
+            {
+                await Json.Reply(ctx, new { status = Status.NoLogin });
+                return;
+            }
+            await Json.Reply(ctx, new
+            {
+                status = Status.Ok,
+                t = store.SessionOf(p).Token,
+                now = Json.Time(DateTime.Now),
+                name = p.Name,
+                level = p.Level,
+                exp = p.Exp,
+                max_sword = p.MaxSword,
+                max_equip = p.MaxEquip,
+                tutorial = p.Tutorial,
+                secretary = (int?)null, // no sword yet: the Register scene picks the first one
+                secretary_serial_id = (int?)null,
+                secretary_hp = 0,
+                secretary_hp_max = 0,
+                currency = new { money = p.Money, point = p.Point, point_free = p.PointFree },
+                item = p.Items.ToDictionary(i => i.Key.ToString(), i => new { consumable_id = i.Key, num = i.Value }),
+                resource = new { bill = p.Bill, charcoal = p.Charcoal, steel = p.Steel, coolant = p.Coolant, file = p.File },
+                max_party = p.MaxParty,
+                forge_slot = p.ForgeSlot,
+                repair_slot = p.RepairSlot,
+                furniture = new Dictionary<string, object>(),
+                news = new object[0],
+                created_at = p.CreatedAt,
+                duty = new Dictionary<string, object>(),
+                party = Enumerable.Range(1, PartyCount).ToDictionary(n => n.ToString(), n => new
+                {
+                    party_no = n,
+                    party_name = "Party " + n,
+                    status = n <= p.MaxParty ? 1 : 0, // 1 open and waiting, 0 not open
+                    finished_at = (string)null,
+                    slot = Enumerable.Range(1, SlotsPerParty).ToDictionary(s => s.ToString(), s => new { serial_id = (int?)null }),
+                }),
+            });
+        }
+
+        /// <summary>
+        /// AssetBundleManager: GET {url_static}/sp/{version}/asset/android{/texture folder}/FILE?v=asset_ver,
+        /// the folder being "def", "astc", "atc", "etc" or "dxt" (TextureFormatHelper); the same
+        /// files are under each.
+        /// </summary>
+        Task StaticFile(HttpContext ctx)
+        {
+            string[] parts = ((string)ctx.Request.RouteValues["file"] ?? "").Split('/');
+            string[] folders = { "def", "astc", "atc", "etc", "dxt" };
+            byte[] data = parts.Length == 2 && folders.Contains(parts[0]) ? files.Get(parts[1]) : null;
+            if (data == null)
+            {
+                ctx.Response.StatusCode = StatusCodes.Status404NotFound;
+                return Task.CompletedTask;
+            }
+            ctx.Response.ContentType = parts[1].EndsWith(".json") ? "application/json" : "application/octet-stream";
+            return ctx.Response.Body.WriteAsync(data).AsTask();
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace GameServer
+{
+    /// <summary>
+    /// A stand-in for the game server, the world servers and the static file server, all at one
+    /// HTTPS address on 127.0.0.1 with a self-signed certificate made at start.
+    /// </summary>
+    public sealed class GameServerHost : IDisposable
+    {
+        readonly WebApplication app;
+
+        /// <summary>"https://127.0.0.1:PORT", without a trailing slash.</summary>
+        public string BaseUrl { get; }
+
+        /// <summary>The server's certificate, for a client that has to be told to trust it.</summary>
+        public X509Certificate2 Certificate { get; }
+
+        /// <summary>One line per answered request: "METHOD /path STATUS", e.g. "POST /login/start 200".</summary>
+        public event Action<string> Requested;
+
+        /// <summary>
+        /// Starts the server. With a dataDir, issued accounts and players are kept in a file there
+        /// and a later server on the same folder knows them. Port 0 takes a free port.
+        /// </summary>
+        public static GameServerHost Start(string dataDir = null, int port = 0)
+        {
+            return new GameServerHost(dataDir, port);
+        }
+
+        GameServerHost(string dataDir, int port)
+        {
+            Certificate = MakeCertificate();
+            var endpoints = new Endpoints(new Store(dataDir), new StaticFiles());
+
+            // The empty builder reads no settings files or environment variables and logs nothing.
+            var builder = WebApplication.CreateEmptyBuilder(new WebApplicationOptions());
+            builder.Services.AddRoutingCore();
+            builder.WebHost.UseKestrelCore().ConfigureKestrel(kestrel =>
+                kestrel.Listen(IPAddress.Loopback, port, listen => listen.UseHttps(Certificate)));
+            app = builder.Build();
+
+            app.Use(async (ctx, next) =>
+            {
+                try
+                {
+                    await next(ctx);
+                }
+                catch (Exception) when (!ctx.Response.HasStarted)
+                {
+                    ctx.Response.StatusCode = StatusCodes.Status500InternalServerError;
+                }
+                Requested?.Invoke(ctx.Request.Method + " " + ctx.Request.Path + " " + ctx.Response.StatusCode);
+            });
+            endpoints.Map(app);
+
+            app.StartAsync().GetAwaiter().GetResult();
+            var addresses = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses;
+            BaseUrl = addresses.First().TrimEnd('/');
+        }
+
+        /// <summary>
+        /// RSA 2048, valid from yesterday for a year, for 127.0.0.1 and localhost. Exported to
+        /// PKCS#12 and loaded back, as Kestrel on Linux needs a key it can export.
+        /// </summary>
+        static X509Certificate2 MakeCertificate()
+        {
+            using var rsa = RSA.Create(2048);
+            var request = new CertificateRequest("CN=localhost", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            var names = new SubjectAlternativeNameBuilder();
+            names.AddIpAddress(IPAddress.Loopback);
+            names.AddDnsName("localhost");
+            request.CertificateExtensions.Add(names.Build());
+            request.CertificateExtensions.Add(new X509BasicConstraintsExtension(false, false, 0, true));
+            request.CertificateExtensions.Add(new X509KeyUsageExtension(X509KeyUsageFlags.DigitalSignature | X509KeyUsageFlags.KeyEncipherment, true));
+            request.CertificateExtensions.Add(new X509EnhancedKeyUsageExtension(new OidCollection { new Oid("1.3.6.1.5.5.7.3.1") }, false));
+            using var made = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
+            return X509CertificateLoader.LoadPkcs12(made.Export(X509ContentType.Pkcs12), null, X509KeyStorageFlags.Exportable);
+        }
+
+        public void Dispose()
+        {
+            app.StopAsync().GetAwaiter().GetResult();
+            ((IDisposable)app).Dispose();
+            Certificate.Dispose();
+        }
+    }
+}

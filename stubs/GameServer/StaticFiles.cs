@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+
+namespace GameServer
+{
+    /// <summary>
+    /// The files the client downloads from the static server, made once at start:
+    /// <list type="bullet">
+    /// <item>"Android": the manifest bundle, whose "AssetBundleManifest" entry lists each bundle
+    /// as "name TAB hash TAB deps" (AssetBundleManager.AssetBundleLoad).</item>
+    /// <item>"MainManifest.json": {"Bundles":[{name:{"CRC":n,"Assets":[path,...]}},...]}
+    /// (AssetBundleManager.ManifestParamSet).</item>
+    /// <item>"NAME.unity3d.zip" per bundle: a ZIP holding one entry "md5(NAME).unity3d", which is
+    /// the bundle itself (AssetBundleManager.Download and BundleUnZip).</item>
+    /// </list>
+    /// A bundle is a ZIP whose entry names are asset paths as the client passes them to
+    /// AssetBundle.LoadAsset ("Assets/Touken/...").
+    /// </summary>
+    public sealed class StaticFiles
+    {
+        /// <summary>AssetBundleManager.RequestLoadAsset puts this before each asset path it loads.</summary>
+        const string AssetPrefix = "Assets/";
+        const string BundleExtension = ".unity3d";
+
+        // The client's own placeholder key and IV (ToukenConf.AesKey, ToukenConf.AesInitVector):
+        // AES-256-CBC with PKCS7, the key is all 32 UTF-8 bytes, the IV the first 16.
+        const string AesKey = "piyopiyopiyopiyopiyopiyopiyopiyo";
+        const string AesInitVector = "hogehogehogehogehogehogehogehoge";
+
+        readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+
+        /// <summary>Changes whenever the content changes; /ver sends it as asset_ver.</summary>
+        public string AssetVersion { get; }
+
+        public StaticFiles()
+        {
+            var csv = ReadCsvResources();
+            var bundles = new List<(string Name, Dictionary<string, byte[]> Assets)>
+            {
+                // NoticeManager.SesstionDataLoad loads the bundle "masterdata"; every
+                // *MasterTable.Load reads "Touken/Data/Master/Bin/<table>.bytes" from it
+                // (MasterTableBase.LoadFromAssetPath).
+                ("masterdata" + BundleExtension, csv.ToDictionary(
+                    t => "Touken/Data/Master/Bin/" + t.Key + ".bytes",
+                    t => Encrypt(Encoding.UTF8.GetBytes(t.Value)))),
+                // Right after, it loads three "Loading" voices (categories 2 to 4) of a random
+                // sword through VoicePathUtil.GetVoicePath. The clips are empty placeholders.
+                ("voice_loading" + BundleExtension, LoadingVoices(csv["voice_master"])),
+            };
+
+            var manifestLines = new StringBuilder();
+            var mainManifest = new List<Dictionary<string, object>>();
+            foreach (var (name, assets) in bundles)
+            {
+                byte[] bundle = Zip(assets.ToDictionary(a => AssetPrefix + a.Key, a => a.Value));
+                string baseName = name.Substring(0, name.Length - BundleExtension.Length);
+                files[name + ".zip"] = Zip(new Dictionary<string, byte[]> { [Md5Hex(Encoding.UTF8.GetBytes(baseName)) + BundleExtension] = bundle });
+                manifestLines.Append(name).Append('\t').Append(Md5Hex(bundle)).Append('\t').Append('\n');
+                mainManifest.Add(new Dictionary<string, object>
+                {
+                    [name] = new Dictionary<string, object> { ["CRC"] = Crc32(bundle), ["Assets"] = assets.Keys.Select(k => AssetPrefix + k).ToArray() },
+                });
+            }
+            files["Android"] = Zip(new Dictionary<string, byte[]> { ["AssetBundleManifest"] = Encoding.UTF8.GetBytes(manifestLines.ToString()) });
+            files["MainManifest.json"] = JsonSerializer.SerializeToUtf8Bytes(new Dictionary<string, object> { ["Bundles"] = mainManifest });
+
+            AssetVersion = Crc32(files.OrderBy(f => f.Key, StringComparer.Ordinal).SelectMany(f => f.Value).ToArray()).ToString();
+        }
+
+        /// <summary>The file of this name (the last segment of the URL), or null.</summary>
+        public byte[] Get(string fileName)
+        {
+            return files.TryGetValue(fileName, out byte[] data) ? data : null;
+        }
+
+        /// <summary>Table name ("sword_master") to the text of its CSV.</summary>
+        static Dictionary<string, string> ReadCsvResources()
+        {
+            var assembly = Assembly.GetExecutingAssembly();
+            var result = new Dictionary<string, string>();
+            foreach (string resource in assembly.GetManifestResourceNames().Where(n => n.StartsWith("Data/") && n.EndsWith(".csv")))
+            {
+                using var reader = new StreamReader(assembly.GetManifestResourceStream(resource), Encoding.UTF8);
+                result[Path.GetFileNameWithoutExtension(resource)] = reader.ReadToEnd();
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// "Touken/Sounds/Voices/{sword:D6}/Loading/{Filename}.mp3" for every voice_master row of
+        /// category 2, 3 or 4 (columns Sword_id, Voice_category, Voice_type, Message, Filename).
+        /// </summary>
+        static Dictionary<string, byte[]> LoadingVoices(string voiceMaster)
+        {
+            var result = new Dictionary<string, byte[]>();
+            foreach (string line in voiceMaster.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0))
+            {
+                string[] columns = line.Split(',');
+                int swordId = int.Parse(columns[0]);
+                int category = int.Parse(columns[1]);
+                if (category >= 2 && category <= 4)
+                    result["Touken/Sounds/Voices/" + swordId.ToString("D6") + "/Loading/" + columns[4] + ".mp3"] = new byte[0];
+            }
+            return result;
+        }
+
+        static byte[] Encrypt(byte[] plain)
+        {
+            using var aes = Aes.Create();
+            aes.Key = Encoding.UTF8.GetBytes(AesKey);
+            byte[] iv = Encoding.UTF8.GetBytes(AesInitVector).Take(16).ToArray();
+            return aes.EncryptCbc(plain, iv, PaddingMode.PKCS7);
+        }
+
+        static byte[] Zip(Dictionary<string, byte[]> entries)
+        {
+            using var stream = new MemoryStream();
+            using (var zip = new ZipArchive(stream, ZipArchiveMode.Create, true))
+            {
+                foreach (var entry in entries.OrderBy(e => e.Key, StringComparer.Ordinal))
+                {
+                    // A fixed time keeps the bytes, and so hashes and asset_ver, the same run to run.
+                    var zipEntry = zip.CreateEntry(entry.Key);
+                    zipEntry.LastWriteTime = new DateTimeOffset(2000, 1, 1, 0, 0, 0, TimeSpan.Zero);
+                    using var writer = zipEntry.Open();
+                    writer.Write(entry.Value);
+                }
+            }
+            return stream.ToArray();
+        }
+
+        static string Md5Hex(byte[] data)
+        {
+            return Convert.ToHexStringLower(MD5.HashData(data));
+        }
+
+        static uint Crc32(byte[] data)
+        {
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in data)
+            {
+                crc ^= b;
+                for (int i = 0; i < 8; i++)
+                    crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+            }
+            return ~crc;
+        }
+    }
+}

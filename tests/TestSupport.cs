@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using TORVATRA.Game.Touken.Conf;
+using UnityEngine;
+
+namespace Tests
+{
+    /// <summary>Master tables as the game's bundle hands them over: encrypted CSV under their asset path.</summary>
+    public static class MasterAssets
+    {
+        public static Dictionary<string, UnityEngine.Object> Of(params (string name, string csv)[] tables)
+        {
+            var assets = new Dictionary<string, UnityEngine.Object>();
+            foreach (var (name, csv) in tables)
+                assets["Touken/Data/Master/Bin/" + name + ".bytes"] = new TextAsset(Encrypt(csv));
+            return assets;
+        }
+
+        static byte[] Encrypt(string csv)
+        {
+            using var aes = Aes.Create();
+            aes.Key = Encoding.UTF8.GetBytes(ToukenConf.AesKey);
+            byte[] iv = Encoding.UTF8.GetBytes(ToukenConf.AesInitVector)[..16];
+            return aes.EncryptCbc(Encoding.UTF8.GetBytes(csv), iv, PaddingMode.PKCS7);
+        }
+
+        /// <summary>A CSV row of T's columns in property order: the given values, 0 elsewhere.</summary>
+        public static string Row<T>(params (string column, object value)[] values)
+        {
+            return string.Join(",", typeof(T).GetProperties()
+                .Select(p => values.FirstOrDefault(v => v.column == p.Name).value?.ToString() ?? "0"));
+        }
+    }
+
+    public static class Scene
+    {
+        /// <summary>A component whose fields are set before its Awake, as a scene would hold it.</summary>
+        public static T Add<T>(Action<T> fields = null) where T : Component
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            var c = go.AddComponent<T>();
+            fields?.Invoke(c);
+            go.SetActive(true);
+            return c;
+        }
+
+        /// <summary>Runs frames while a request is under way on its own thread.</summary>
+        public static bool RunUntil(Func<bool> condition)
+        {
+            for (int i = 0; i < 2000 && !condition(); i++)
+            {
+                PlayerLoop.RunFrame();
+                Thread.Sleep(5);
+            }
+            return condition();
+        }
+    }
+}

@@ -46,8 +46,14 @@ namespace GameServer
             // The empty builder reads no settings files or environment variables and logs nothing.
             var builder = WebApplication.CreateEmptyBuilder(new WebApplicationOptions());
             builder.Services.AddRoutingCore();
+            bool defaultPortFree = PortFree(443);
             builder.WebHost.UseKestrelCore().ConfigureKestrel(kestrel =>
-                kestrel.Listen(IPAddress.Loopback, port, listen => listen.UseHttps(Certificate)));
+            {
+                kestrel.Listen(IPAddress.Loopback, port, listen => listen.UseHttps(Certificate));
+                // The client drops the port of the world URL it is given (UrlUtil.ChangeSchemeHttps), so the
+                // world server is also reached at HTTPS's default port where that port can be had.
+                if (defaultPortFree && port != 443) kestrel.Listen(IPAddress.Loopback, 443, listen => listen.UseHttps(Certificate));
+            });
             app = builder.Build();
 
             app.Use(async (ctx, next) =>
@@ -66,7 +72,22 @@ namespace GameServer
 
             app.StartAsync().GetAwaiter().GetResult();
             var addresses = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses;
-            BaseUrl = addresses.First().TrimEnd('/');
+            BaseUrl = addresses.First(a => !a.EndsWith(":443")).TrimEnd('/');
+        }
+
+        static bool PortFree(int port)
+        {
+            try
+            {
+                var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, port);
+                probe.Start();
+                probe.Stop();
+                return true;
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                return false;
+            }
         }
 
         /// <summary>

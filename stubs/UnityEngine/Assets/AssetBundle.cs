@@ -123,9 +123,7 @@ namespace UnityEngine
             if (type == typeof(TextAsset)) return new TextAsset(data) { name = assetName };
             if (type == typeof(GameObject))
             {
-                var prefab = new GameObject(assetName);
-                PlayerLoop.Objects.Remove(prefab);
-                return prefab;
+                return PlayerLoop.CreatePrefab(assetName);
             }
             if (type == typeof(Texture2D) || type == typeof(Texture) || type == typeof(Sprite))
             {

@@ -9,6 +9,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool keepOnLoad;
+        internal bool asset;
         internal bool activeState;
         bool selfActive = true;
         string tagName = "Untagged";
@@ -41,7 +42,7 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get { return selfActive && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get { return selfActive && !destroyed && !asset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }

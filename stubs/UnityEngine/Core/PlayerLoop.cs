@@ -90,6 +90,18 @@ namespace UnityEngine
         }
 
         // objects and lifecycle ----------------------------------------------------------------------
+        /// <summary>
+        /// The stand-in's own: a prefab, as an asset holds it: an active GameObject kept out of the scene (not found,
+        /// not updated, its components not woken) that Instantiate copies into the scene.
+        /// </summary>
+        public static GameObject CreatePrefab(string name, params Type[] components)
+        {
+            var prefab = new GameObject(name) { asset = true };
+            Objects.Remove(prefab);
+            foreach (var type in components) prefab.AddComponent(type);
+            return prefab;
+        }
+
         internal static void Register(GameObject go) { Objects.Add(go); }
 
         internal static void ComponentAdded(Component c)

@@ -47,6 +47,28 @@ namespace Tests
         }
 
         [Fact]
+        public void RegisteredPlayerLogsIntoItsWorldAndStartsTheGame()
+        {
+            Boot();
+            var entry = new UnityEngine.WWWForm();
+            entry.AddField("world_id", "1");
+            entry.AddField("sp_id", GameDataManager.Load<string>("sp_id"));
+            entry.AddField("passwd", GameDataManager.Load<string>("passwd"));
+            var register = new UnityEngine.WWW(server.BaseUrl + "/login/spworld", entry);
+            Assert.True(Scene.RunUntil(() => register.isDone));
+            UnityEngine.PlayerLoop.Reset();
+
+            var scene = Boot();
+
+            Assert.Equal(new[] { "Notice" }, LoadedScenes.LoadedScenes);
+            Assert.Contains("POST /login/sp/ 200", requests);
+            Assert.Contains("POST /login/start 200", requests);
+            var player = TORVATRA.Game.Touken.Common.SingletonMonoBehaviour<TORVATRA.Game.Touken.Common.ConfManager>.Instance.PlayerData;
+            Assert.True(player.isGamePlay);
+            Assert.Equal(scene.Auth.UserId, TORVATRA.Game.Touken.Boot.Auth.playingUserId);
+        }
+
+        [Fact]
         public void SavedAccountWithAWrongPasswordEndsOnTheErrorScene()
         {
             GameDataManager.Save("PlayType", "Guest");

@@ -17,14 +17,12 @@ namespace UnityEngine
 
         readonly Dictionary<int, double> parameters = new Dictionary<int, double>();
         readonly List<KeyValuePair<string, StateMachineBehaviour>> behaviours = new List<KeyValuePair<string, StateMachineBehaviour>>();
-        readonly Dictionary<string, float> lengths = new Dictionary<string, float>();
         [NonSerialized] string state;
         [NonSerialized] AnimatorStateInfo info = new AnimatorStateInfo { seconds = 1f };
         [NonSerialized] string pending;
         [NonSerialized] float pendingTime;
 
         public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public Animator()
         {
@@ -42,8 +40,6 @@ namespace UnityEngine
             behaviours.Add(new KeyValuePair<string, StateMachineBehaviour>(FullPath(stateName), behaviour));
         }
 
-        /// <summary>Sets a state's length in seconds (default 1).</summary>
-        public void SetStateLength(string stateName, float seconds) { lengths[FullPath(stateName)] = seconds; }
 
         // parameters ---------------------------------------------------------------------------------
         public static int StringToHash(string name)
@@ -133,7 +129,7 @@ namespace UnityEngine
                 fullPath = StringToHash(next),
                 shortName = StringToHash(next.Substring(next.LastIndexOf('.') + 1)),
                 time = pendingTime,
-                seconds = lengths.TryGetValue(next, out var s) && s > 0f ? s : 1f
+                seconds = 1f
             };
             foreach (var pair in behaviours.ToArray())
             {
@@ -165,8 +161,6 @@ namespace UnityEngine
             if (name.IndexOf('.') >= 0) return name;
             foreach (var pair in behaviours)
                 if (pair.Key.EndsWith("." + name, StringComparison.Ordinal)) return pair.Key;
-            foreach (var key in lengths.Keys)
-                if (key.EndsWith("." + name, StringComparison.Ordinal)) return key;
             return BaseLayer + "." + name;
         }
     }

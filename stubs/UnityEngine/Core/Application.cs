@@ -22,7 +22,6 @@ namespace UnityEngine
         public static string dataPath { get; set; } = Directory.GetCurrentDirectory();
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static string version { get; set; } = "1.0.0";
 

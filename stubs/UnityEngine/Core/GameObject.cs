@@ -36,7 +36,6 @@ namespace UnityEngine
         public Transform transform { get; internal set; }
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public string tag { get { return tagName; } set { tagName = value ?? "Untagged"; } }
         public bool activeSelf { get { return selfActive; } }
 
@@ -53,8 +52,6 @@ namespace UnityEngine
             selfActive = value;
             PlayerLoop.SyncActive(this);
         }
-
-        public bool CompareTag(string t) { return tagName == t; }
 
         internal void AttachQuiet(Component c)
         {
@@ -84,12 +81,6 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c;
             return null;
         }
 
@@ -138,16 +129,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            var found = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) found.AddRange(t.gameObject.GetComponents<T>());
-            return found.ToArray();
-        }
-
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
@@ -159,14 +140,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !c.destroyed) received |= PlayerLoop.Call(mb, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            foreach (var mb in GetComponentsInChildren<MonoBehaviour>()) PlayerLoop.Call(mb, methodName, value);
         }
 
         public static GameObject Find(string name)
@@ -190,7 +163,6 @@ namespace UnityEngine
         }
 
         public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {

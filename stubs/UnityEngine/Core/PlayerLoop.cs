@@ -25,7 +25,7 @@ namespace UnityEngine
         internal static string pendingScene;
         internal static List<AsyncOperation> pendingSceneOps = new List<AsyncOperation>();
 
-        class InvokeTimer { public MonoBehaviour target; public string method; public float time; public float rate; }
+        class InvokeTimer { public MonoBehaviour target; public string method; public float time; }
 
         /// <summary>Destroys every object and clears the loop, time, scenes and messages: a fresh engine.</summary>
         public static void Reset()
@@ -197,7 +197,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 StopCoroutines(mb, r => true);
-                CancelInvoke(mb, null);
+                invokes.RemoveAll(i => i.target == (object)mb);
                 if (c.awoken) Invoke(c, "OnDestroy", null, false);
             }
             c.destroyed = true;
@@ -339,29 +339,17 @@ namespace UnityEngine
         }
 
         // Invoke timers -----------------------------------------------------------------------------
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour target, string method, float time)
         {
-            invokes.Add(new InvokeTimer { target = target, method = method, time = Time.time + time, rate = rate });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invokes.Any(i => i.target == (object)target && (method == null || i.method == method));
+            invokes.Add(new InvokeTimer { target = target, method = method, time = Time.time + time });
         }
 
         static void RunInvokes()
         {
             foreach (var i in invokes.ToArray())
             {
-                if (i.time > Time.time + 1e-6f || !invokes.Contains(i)) continue;
-                if (i.rate > 0f) i.time += i.rate; else invokes.Remove(i);
-                if (i.target.destroyed) { invokes.Remove(i); continue; }
-                if (i.target.isActiveAndEnabled || i.rate <= 0f) Invoke(i.target, i.method, null, false);
+                if (i.time > Time.time + 1e-6f || !invokes.Remove(i) || i.target.destroyed) continue;
+                Invoke(i.target, i.method, null, false);
             }
         }
     }

@@ -13,8 +13,6 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
         public static float unscaledTime { get { return unscaled; } }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-        internal static float levelLoadTime;
 
         internal static void Advance(float step)
         {
@@ -27,7 +25,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = unscaled = levelLoadTime = deltaTime = unscaledDeltaTime = 0f;
+            time = unscaled = deltaTime = unscaledDeltaTime = 0f;
             frameCount = 0;
             timeScale = 1f;
         }

@@ -50,7 +50,6 @@ namespace UnityEngine.SceneManagement
                 if (go.transform.parent == null && !go.keepOnLoad) PlayerLoop.DestroyNow(go);
             active = new Scene { name = sceneName, buildIndex = LoadedScenes.Count + 1 };
             LoadedScenes.Add(sceneName);
-            Time.levelLoadTime = Time.time;
             Console.WriteLine("scene: " + sceneName);
             foreach (var op in PlayerLoop.pendingSceneOps) op.isDone = true;
             PlayerLoop.pendingSceneOps.Clear();

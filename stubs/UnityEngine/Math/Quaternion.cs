@@ -26,37 +26,6 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                // Rotation matrix entries of R = Ry * Rx * Rz, then solved for the three angles.
-                double m00 = 1 - 2 * (y * y + z * z), m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
-                double m02 = 2 * (x * z + w * y), m12 = 2 * (y * z - w * x), m20 = 2 * (x * z - w * y), m22 = 1 - 2 * (x * x + y * y);
-                double sx = Math.Clamp(-m12, -1.0, 1.0), ax, ay, az;
-                if (Math.Abs(sx) < 0.999999)
-                {
-                    ax = Math.Asin(sx);
-                    ay = Math.Atan2(m02, m22);
-                    az = Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    ax = Math.PI / 2 * Math.Sign(sx);
-                    ay = Math.Atan2(-m20, m00);
-                    az = 0;
-                }
-                return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
-            }
-        }
-
-        static float Degrees(double radians)
-        {
-            double d = radians * 180.0 / Math.PI % 360.0;
-            if (d < 0) d += 360.0;
-            return d >= 360.0 ? 0f : (float)d;
-        }
-
         public static Quaternion Inverse(Quaternion q)
         {
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;

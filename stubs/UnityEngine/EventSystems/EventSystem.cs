@@ -1,5 +1,5 @@
 // Stand-in for Unity's EventSystem: the current one, the selected object and raycasting through the enabled
-// raycasters. There are no input modules: a host or a test drives pointers through SimulatedInput.
+// raycasters. There are no input modules: a host or a test taps through SimulatedInput.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -8,12 +8,9 @@ namespace UnityEngine.EventSystems
     {
         static readonly List<EventSystem> m_EventSystems = new List<EventSystem>();
 
-        [SerializeField] private GameObject m_FirstSelected;
-        [SerializeField] private bool m_sendNavigationEvents = true;
         [SerializeField] private int m_DragThreshold = 5;
 
         [System.NonSerialized] private GameObject m_CurrentSelected;
-        [System.NonSerialized] private GameObject m_LastSelected;
         [System.NonSerialized] private bool m_SelectionGuard;
         [System.NonSerialized] private BaseEventData m_DummyData;
 
@@ -38,13 +35,8 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public bool sendNavigationEvents { get { return m_sendNavigationEvents; } set { m_sendNavigationEvents = value; } }
         public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
-        public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
-        public GameObject lastSelectedGameObject { get { return m_LastSelected; } }
-        public bool alreadySelecting { get { return m_SelectionGuard; } }
-        public bool isFocused { get { return true; } }
 
         BaseEventData baseEventDataCache
         {
@@ -65,7 +57,6 @@ namespace UnityEngine.EventSystems
             {
                 if (selected == m_CurrentSelected) return;
                 ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.deselectHandler);
-                m_LastSelected = m_CurrentSelected;
                 m_CurrentSelected = selected;
                 ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
             }
@@ -108,17 +99,6 @@ namespace UnityEngine.EventSystems
             return lhs.index.CompareTo(rhs.index);
         }
 
-        /// <summary>True while a simulated pointer (SimulatedInput) is over a UI object.</summary>
-        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            var data = SimulatedInput.PointerData(pointerId);
-            return data != null && data.pointerEnter != null;
-        }
-
-        public void UpdateModules() { }
-
         protected override void OnEnable()
         {
             base.OnEnable();
@@ -129,11 +109,6 @@ namespace UnityEngine.EventSystems
         {
             m_EventSystems.Remove(this);
             base.OnDisable();
-        }
-
-        public override string ToString()
-        {
-            return "<b>Selected:</b>" + currentSelectedGameObject;
         }
     }
 }

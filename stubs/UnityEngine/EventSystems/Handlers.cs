@@ -1,5 +1,7 @@
 // Stand-in for Unity's event system handler interfaces: a component that implements one receives that event
-// when ExecuteEvents sends it to the component's GameObject.
+// when ExecuteEvents sends it to the component's GameObject. The stand-in sends no drag events: OnBeginDrag,
+// OnDrag and OnEndDrag are here for the scripts that implement them (and IDragHandler marks where a press's drag
+// would go, as in Unity).
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
@@ -13,12 +15,6 @@ namespace UnityEngine.EventSystems
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
-    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-    public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
-    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
-    public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
 }

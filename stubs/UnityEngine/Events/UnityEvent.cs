@@ -10,16 +10,9 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
-
-    public enum PersistentListenerMode { EventDefined = 0, Void = 1, Object = 2, Int = 3, Float = 4, String = 5, Bool = 6 }
-
-    public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
 
     /// <summary>The listener list that every UnityEvent keeps. There are no inspector-wired (persistent) calls in
-    /// the stand-in, so GetPersistentEventCount is 0 and RemoveAllListeners empties the list.</summary>
+    /// the stand-in, so RemoveAllListeners empties the list.</summary>
     [Serializable]
     public abstract class UnityEventBase
     {
@@ -30,25 +23,7 @@ namespace UnityEngine.Events
 
         protected UnityEventBase() { }
 
-        public int GetPersistentEventCount() { return 0; }
-        public string GetPersistentMethodName(int index) { throw new ArgumentOutOfRangeException(nameof(index)); }
-        public Object GetPersistentTarget(int index) { throw new ArgumentOutOfRangeException(nameof(index)); }
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
-
         public void RemoveAllListeners() { calls.Clear(); }
-
-        /// <summary>The number of listeners added through AddListener (stand-in, not a Unity API).</summary>
-        public int listenerCount { get { return calls.Count; } }
-
-        public static MethodInfo GetValidMethodInfo(object obj, string functionName, Type[] argumentTypes)
-        {
-            for (Type t = obj.GetType(); t != null && t != typeof(object); t = t.BaseType)
-            {
-                var m = t.GetMethod(functionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, argumentTypes, null);
-                if (m != null && m.ReturnType == typeof(void)) return m;
-            }
-            return null;
-        }
 
         protected void AddCall(Delegate call)
         {
@@ -90,8 +65,6 @@ namespace UnityEngine.Events
             }
             return field;
         }
-
-        public override string ToString() { return base.ToString() + " " + GetType().FullName; }
 
         // Hooks for the engine core (stand-in only) -----------------------------------------------------------
 
@@ -157,48 +130,6 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0)
         {
             foreach (var d in Snapshot()) ((UnityAction<T0>)d)(arg0);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public UnityEvent() { }
-
-        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (var d in Snapshot()) ((UnityAction<T0, T1>)d)(arg0, arg1);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public UnityEvent() { }
-
-        public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
-
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-        {
-            foreach (var d in Snapshot()) ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-    {
-        public UnityEvent() { }
-
-        public void AddListener(UnityAction<T0, T1, T2, T3> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { RemoveCall(call); }
-
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
-        {
-            foreach (var d in Snapshot()) ((UnityAction<T0, T1, T2, T3>)d)(arg0, arg1, arg2, arg3);
         }
     }
 }

@@ -1,12 +1,12 @@
-// Stand-in for Unity's Button: onClick runs when it is clicked (OnPointerClick with the left button) or
-// submitted, while it is active and interactable.
+// Stand-in for Unity's Button: onClick runs when it is clicked (OnPointerClick with the left button), while it
+// is active and interactable.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -31,13 +31,6 @@ namespace UnityEngine.UI
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
             Press();
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            Press();
-            if (!IsActive() || !IsInteractable()) return;
-            DoStateTransition(SelectionState.Pressed, false);
         }
     }
 }

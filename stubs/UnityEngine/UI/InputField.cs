@@ -10,8 +10,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class InputField : Selectable, IUpdateSelectedHandler, IBeginDragHandler, IDragHandler, IEndDragHandler,
-        IPointerClickHandler, ISubmitHandler, ICanvasElement
+    public class InputField : Selectable, IDragHandler, IPointerClickHandler, ICanvasElement
     {
         public enum ContentType { Standard = 0, Autocorrected = 1, IntegerNumber = 2, DecimalNumber = 3, Alphanumeric = 4, Name = 5, EmailAddress = 6, Password = 7, Pin = 8, Custom = 9 }
         public enum InputType { Standard = 0, AutoCorrect = 1, Password = 2 }
@@ -368,15 +367,6 @@ namespace UnityEngine.UI
             ActivateInputField();
         }
 
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            if (!isFocused) m_ShouldActivateNextUpdate = true;
-        }
-
-        public virtual void OnUpdateSelected(BaseEventData eventData) { }
-        public virtual void OnBeginDrag(PointerEventData eventData) { }
         public virtual void OnDrag(PointerEventData eventData) { }
-        public virtual void OnEndDrag(PointerEventData eventData) { }
     }
 }

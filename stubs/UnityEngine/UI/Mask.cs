@@ -160,8 +160,6 @@ namespace UnityEngine.UI
                     gameObject = graphic.gameObject,
                     module = this,
                     distance = 0f,
-                    screenPosition = position,
-                    worldPosition = new Vector3(position.x, position.y, graphic.transform.position.z),
                     index = resultAppendList.Count,
                     depth = d,
                     sortingLayer = c.sortingLayerID,

@@ -9,8 +9,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler,
-        IScrollHandler, ICanvasElement, ILayoutElement, ILayoutGroup
+    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IDragHandler, ICanvasElement, ILayoutElement, ILayoutGroup
     {
         public enum MovementType { Unrestricted = 0, Elastic = 1, Clamped = 2 }
         public enum ScrollbarVisibility { Permanent = 0, AutoHide = 1, AutoHideAndExpandViewport = 2 }
@@ -135,29 +134,6 @@ namespace UnityEngine.UI
             base.OnDisable();
         }
 
-        public virtual void OnScroll(PointerEventData data)
-        {
-            if (!IsActive()) return;
-            UpdateBounds();
-            Vector2 delta = data.scrollDelta;
-            delta.y *= -1;
-            if (vertical && !horizontal)
-            {
-                if (Math.Abs(delta.x) > Math.Abs(delta.y)) delta.y = delta.x;
-                delta.x = 0;
-            }
-            if (horizontal && !vertical)
-            {
-                if (Math.Abs(delta.y) > Math.Abs(delta.x)) delta.x = delta.y;
-                delta.y = 0;
-            }
-            Vector2 position = m_Content.anchoredPosition;
-            position += delta * m_ScrollSensitivity;
-            if (m_MovementType == MovementType.Clamped) position += CalculateOffset(position - m_Content.anchoredPosition);
-            SetContentAnchoredPosition(position);
-            UpdateBounds();
-        }
-
         public virtual void OnInitializePotentialDrag(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
@@ -169,21 +145,6 @@ namespace UnityEngine.UI
             var view = viewRect;
             Vector3 local = view.InverseTransformPoint(new Vector3(eventData.position.x, eventData.position.y, view.position.z));
             return new Vector2(local.x, local.y);
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive()) return;
-            UpdateBounds();
-            m_PointerStartLocalCursor = LocalCursor(eventData);
-            m_ContentStartPosition = m_Content.anchoredPosition;
-            m_Dragging = true;
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
-            m_Dragging = false;
         }
 
         public virtual void OnDrag(PointerEventData eventData)

@@ -118,7 +118,7 @@ namespace UnityEngine.UI
     }
 
     [RequireComponent(typeof(RectTransform))]
-    public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler,
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler,
         IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
         public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
@@ -316,28 +316,6 @@ namespace UnityEngine.UI
             DoStateTransition(transitionState, instant);
         }
 
-        // navigation: only explicit links are followed (the stand-in has no screen layout to search).
-        public virtual Selectable FindSelectableOnLeft() { return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnLeft : null; }
-        public virtual Selectable FindSelectableOnRight() { return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnRight : null; }
-        public virtual Selectable FindSelectableOnUp() { return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnUp : null; }
-        public virtual Selectable FindSelectableOnDown() { return m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnDown : null; }
-
-        public virtual void OnMove(AxisEventData eventData)
-        {
-            Selectable next = null;
-            switch (eventData.moveDir)
-            {
-                case MoveDirection.Right: next = FindSelectableOnRight(); break;
-                case MoveDirection.Up: next = FindSelectableOnUp(); break;
-                case MoveDirection.Left: next = FindSelectableOnLeft(); break;
-                case MoveDirection.Down: next = FindSelectableOnDown(); break;
-            }
-            if (next != null && next.IsActive())
-            {
-                eventData.selectedObject = next.gameObject;
-            }
-        }
-
         public virtual void OnPointerDown(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
@@ -376,12 +354,6 @@ namespace UnityEngine.UI
         {
             hasSelection = false;
             EvaluateAndTransitionToSelectionState(eventData);
-        }
-
-        public virtual void Select()
-        {
-            if (EventSystem.current == null || EventSystem.current.alreadySelecting) return;
-            EventSystem.current.SetSelectedGameObject(gameObject);
         }
     }
 }

@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler, ICanvasElement
+    public class Slider : Selectable, IDragHandler, ICanvasElement
     {
         public enum Direction { LeftToRight = 0, RightToLeft = 1, BottomToTop = 2, TopToBottom = 3 }
 
@@ -57,8 +57,6 @@ namespace UnityEngine.UI
             get { return UnityEventBase.Claim(ref m_OnValueChanged, this); }
             set { m_OnValueChanged = value; if (value != null) value.owner = this; }
         }
-
-        float stepSize { get { return wholeNumbers ? 1 : (maxValue - minValue) * 0.1f; } }
 
         public virtual void Rebuild(CanvasUpdate executing) { }
         public virtual void LayoutComplete() { }
@@ -170,33 +168,6 @@ namespace UnityEngine.UI
         {
             if (!MayDrag(eventData)) return;
             UpdateDrag(eventData);
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { eventData.useDragThreshold = false; }
-
-        public override void OnMove(AxisEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable())
-            {
-                base.OnMove(eventData);
-                return;
-            }
-            bool horizontal = axis == Axis.Horizontal;
-            switch (eventData.moveDir)
-            {
-                case MoveDirection.Left:
-                    if (horizontal) Set(reverseValue ? value + stepSize : value - stepSize); else base.OnMove(eventData);
-                    break;
-                case MoveDirection.Right:
-                    if (horizontal) Set(reverseValue ? value - stepSize : value + stepSize); else base.OnMove(eventData);
-                    break;
-                case MoveDirection.Up:
-                    if (!horizontal) Set(reverseValue ? value - stepSize : value + stepSize); else base.OnMove(eventData);
-                    break;
-                case MoveDirection.Down:
-                    if (!horizontal) Set(reverseValue ? value + stepSize : value - stepSize); else base.OnMove(eventData);
-                    break;
-            }
         }
 
         public void SetDirection(Direction direction, bool includeRectLayouts) { this.direction = direction; }

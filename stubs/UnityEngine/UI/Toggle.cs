@@ -10,7 +10,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler, ICanvasElement
+    public class Toggle : Selectable, IPointerClickHandler, ICanvasElement
     {
         public enum ToggleTransition { None = 0, Fade = 1 }
 
@@ -117,8 +117,6 @@ namespace UnityEngine.UI
             if (eventData.button != PointerEventData.InputButton.Left) return;
             InternalToggle();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
     }
 
     public class ToggleGroup : UIBehaviour

@@ -12,18 +12,8 @@ namespace UnityEngine.EventSystems
         protected virtual void OnEnable() { }
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
 
         public virtual bool IsActive() { return isActiveAndEnabled; }
-
-        protected virtual void OnRectTransformDimensionsChange() { }
-        protected virtual void OnBeforeTransformParentChanged() { }
-        protected virtual void OnTransformParentChanged() { }
-        protected virtual void OnDidApplyAnimationProperties() { }
-        protected virtual void OnCanvasGroupChanged() { }
-        protected virtual void OnCanvasHierarchyChanged() { }
-
-        public bool IsDestroyed() { return this == null; }
     }
 
     public abstract class BaseRaycaster : UIBehaviour
@@ -33,16 +23,8 @@ namespace UnityEngine.EventSystems
 
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
 
-        public virtual int priority { get { return 0; } }
         public virtual int sortOrderPriority { get { return int.MinValue; } }
         public virtual int renderOrderPriority { get { return int.MinValue; } }
-
-        public override string ToString()
-        {
-            return "Name: " + gameObject + "\n" +
-                   "sortOrder: " + sortOrderPriority + "\n" +
-                   "renderOrder: " + renderOrderPriority;
-        }
 
         protected override void OnEnable()
         {

@@ -1,7 +1,7 @@
-// Stand-in for Unity's InputField. Setting text applies the line type, the character validation (from the content
-// type) and the character limit, raises onValueChanged and writes the shown text to textComponent (asterisks for
-// passwords), showing the placeholder only while the text is empty. Selecting the field (a tap, Select(),
-// ActivateInputField()) focuses it at the next LateUpdate, as in Unity; losing the selection or
+// Stand-in for Unity's InputField (a single-line field). Setting text drops newlines and tabs, applies the
+// character validation (from the content type) and the character limit, raises onValueChanged and writes the shown
+// text to textComponent (asterisks for passwords), showing the placeholder only while the text is empty. Selecting
+// the field (a tap, ActivateInputField()) focuses it at the next LateUpdate, as in Unity; losing the selection or
 // DeactivateInputField() ends the edit and raises onEndEdit with the text. There is no keyboard: a host or a test
 // types by setting text while the field is focused.
 using System;
@@ -10,12 +10,11 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class InputField : Selectable, IDragHandler, IPointerClickHandler, ICanvasElement
+    public class InputField : Selectable, IDragHandler, IPointerClickHandler
     {
         public enum ContentType { Standard = 0, Autocorrected = 1, IntegerNumber = 2, DecimalNumber = 3, Alphanumeric = 4, Name = 5, EmailAddress = 6, Password = 7, Pin = 8, Custom = 9 }
         public enum InputType { Standard = 0, AutoCorrect = 1, Password = 2 }
         public enum CharacterValidation { None = 0, Integer = 1, Decimal = 2, Alphanumeric = 3, Name = 4, EmailAddress = 5 }
-        public enum LineType { SingleLine = 0, MultiLineSubmit = 1, MultiLineNewline = 2 }
 
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
 
@@ -32,31 +31,19 @@ namespace UnityEngine.UI
         [SerializeField] private ContentType m_ContentType = ContentType.Standard;
         [SerializeField] private InputType m_InputType = InputType.Standard;
         [SerializeField] private char m_AsteriskChar = '*';
-        [SerializeField] private LineType m_LineType = LineType.SingleLine;
-        [SerializeField] private bool m_HideMobileInput = false;
         [SerializeField] private CharacterValidation m_CharacterValidation = CharacterValidation.None;
         [SerializeField] private int m_CharacterLimit = 0;
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [NonSerialized] private OnValidateInput m_OnValidateInput;
-        [SerializeField] private Color m_CaretColor = new Color(50f / 255f, 50f / 255f, 50f / 255f, 1f);
-        [SerializeField] private bool m_CustomCaretColor = false;
-        [SerializeField] private Color m_SelectionColor = new Color(168f / 255f, 206f / 255f, 255f / 255f, 192f / 255f);
         [SerializeField] protected string m_Text = string.Empty;
-        [SerializeField] private float m_CaretBlinkRate = 0.85f;
-        [SerializeField] private int m_CaretWidth = 1;
-        [SerializeField] private bool m_ReadOnly = false;
 
         [NonSerialized] protected int m_CaretPosition;
         [NonSerialized] protected int m_CaretSelectPosition;
         [NonSerialized] private bool m_AllowInput;
         [NonSerialized] private bool m_ShouldActivateNextUpdate;
-        [NonSerialized] private bool m_WasCanceled;
-        [NonSerialized] private string m_OriginalText = "";
 
         protected InputField() { }
-
-        public bool shouldHideMobileInput { get { return m_HideMobileInput; } set { m_HideMobileInput = value; } }
 
         public string text
         {
@@ -65,8 +52,7 @@ namespace UnityEngine.UI
             {
                 if (text == value) return;
                 if (value == null) value = "";
-                value = value.Replace("\0", string.Empty);
-                if (m_LineType == LineType.SingleLine) value = value.Replace("\n", "").Replace("\t", "");
+                value = value.Replace("\0", string.Empty).Replace("\n", "").Replace("\t", "");
 
                 if (onValidateInput != null || characterValidation != CharacterValidation.None)
                 {
@@ -92,13 +78,6 @@ namespace UnityEngine.UI
         }
 
         public bool isFocused { get { return m_AllowInput; } }
-        public bool wasCanceled { get { return m_WasCanceled; } }
-
-        public float caretBlinkRate { get { return m_CaretBlinkRate; } set { m_CaretBlinkRate = value; } }
-        public int caretWidth { get { return m_CaretWidth; } set { m_CaretWidth = value; } }
-        public Color caretColor { get { return customCaretColor ? m_CaretColor : (textComponent != null ? textComponent.color : m_CaretColor); } set { m_CaretColor = value; } }
-        public bool customCaretColor { get { return m_CustomCaretColor; } set { m_CustomCaretColor = value; } }
-        public Color selectionColor { get { return m_SelectionColor; } set { m_SelectionColor = value; } }
 
         public Text textComponent
         {
@@ -125,9 +104,6 @@ namespace UnityEngine.UI
             set { m_OnValueChanged = value; if (value != null) value.owner = this; }
         }
 
-        [Obsolete("onValueChange has been renamed to onValueChanged")]
-        public OnChangeEvent onValueChange { get { return onValueChanged; } set { onValueChanged = value; } }
-
         public OnValidateInput onValidateInput { get { return m_OnValidateInput; } set { m_OnValidateInput = value; } }
 
         public int characterLimit
@@ -141,31 +117,13 @@ namespace UnityEngine.UI
         }
 
         public ContentType contentType { get { return m_ContentType; } set { m_ContentType = value; EnforceContentType(); } }
-        public LineType lineType { get { return m_LineType; } set { m_LineType = value; SetToCustomIfContentTypeIsNot(ContentType.Standard, ContentType.Autocorrected); } }
         public InputType inputType { get { return m_InputType; } set { m_InputType = value; SetToCustom(); } }
         public CharacterValidation characterValidation { get { return m_CharacterValidation; } set { m_CharacterValidation = value; SetToCustom(); } }
-        public bool readOnly { get { return m_ReadOnly; } set { m_ReadOnly = value; } }
-        public bool multiLine { get { return m_LineType == LineType.MultiLineNewline || m_LineType == LineType.MultiLineSubmit; } }
         public char asteriskChar { get { return m_AsteriskChar; } set { m_AsteriskChar = value; UpdateLabel(); } }
-
-        public int caretPosition
-        {
-            get { return m_CaretSelectPosition; }
-            set { selectionAnchorPosition = value; selectionFocusPosition = value; }
-        }
-
-        public int selectionAnchorPosition { get { return m_CaretPosition; } set { m_CaretPosition = Math.Clamp(value, 0, m_Text.Length); } }
-        public int selectionFocusPosition { get { return m_CaretSelectPosition; } set { m_CaretSelectPosition = Math.Clamp(value, 0, m_Text.Length); } }
 
         public void MoveTextEnd(bool shift)
         {
             m_CaretSelectPosition = m_Text.Length;
-            if (!shift) m_CaretPosition = m_CaretSelectPosition;
-        }
-
-        public void MoveTextStart(bool shift)
-        {
-            m_CaretSelectPosition = 0;
             if (!shift) m_CaretPosition = m_CaretSelectPosition;
         }
 
@@ -175,22 +133,15 @@ namespace UnityEngine.UI
             {
                 case ContentType.Standard: m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.None; break;
                 case ContentType.Autocorrected: m_InputType = InputType.AutoCorrect; m_CharacterValidation = CharacterValidation.None; break;
-                case ContentType.IntegerNumber: m_LineType = LineType.SingleLine; m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.Integer; break;
-                case ContentType.DecimalNumber: m_LineType = LineType.SingleLine; m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.Decimal; break;
-                case ContentType.Alphanumeric: m_LineType = LineType.SingleLine; m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.Alphanumeric; break;
-                case ContentType.Name: m_LineType = LineType.SingleLine; m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.Name; break;
-                case ContentType.EmailAddress: m_LineType = LineType.SingleLine; m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.EmailAddress; break;
-                case ContentType.Password: m_LineType = LineType.SingleLine; m_InputType = InputType.Password; m_CharacterValidation = CharacterValidation.None; break;
-                case ContentType.Pin: m_LineType = LineType.SingleLine; m_InputType = InputType.Password; m_CharacterValidation = CharacterValidation.Integer; break;
+                case ContentType.IntegerNumber: m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.Integer; break;
+                case ContentType.DecimalNumber: m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.Decimal; break;
+                case ContentType.Alphanumeric: m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.Alphanumeric; break;
+                case ContentType.Name: m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.Name; break;
+                case ContentType.EmailAddress: m_InputType = InputType.Standard; m_CharacterValidation = CharacterValidation.EmailAddress; break;
+                case ContentType.Password: m_InputType = InputType.Password; m_CharacterValidation = CharacterValidation.None; break;
+                case ContentType.Pin: m_InputType = InputType.Password; m_CharacterValidation = CharacterValidation.Integer; break;
             }
             UpdateLabel();
-        }
-
-        void SetToCustomIfContentTypeIsNot(params ContentType[] allowed)
-        {
-            if (contentType == ContentType.Custom) return;
-            foreach (var t in allowed) if (contentType == t) return;
-            contentType = ContentType.Custom;
         }
 
         void SetToCustom()
@@ -266,12 +217,6 @@ namespace UnityEngine.UI
             if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
         }
 
-        public void ForceLabelUpdate() { UpdateLabel(); }
-
-        public virtual void Rebuild(CanvasUpdate update) { }
-        public virtual void LayoutComplete() { }
-        public virtual void GraphicUpdateComplete() { }
-
         protected override void OnEnable()
         {
             base.OnEnable();
@@ -299,8 +244,6 @@ namespace UnityEngine.UI
             if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject != gameObject)
                 EventSystem.current.SetSelectedGameObject(gameObject);
             m_AllowInput = true;
-            m_OriginalText = text;
-            m_WasCanceled = false;
             MoveTextEnd(false);
         }
 
@@ -318,8 +261,7 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Ends the edit of a focused field: onEndEdit is raised with the text (restored first if the
-        /// edit was cancelled).</summary>
+        /// <summary>Ends the edit of a focused field: onEndEdit is raised with the text.</summary>
         public void DeactivateInputField()
         {
             if (!m_AllowInput) return;
@@ -327,19 +269,9 @@ namespace UnityEngine.UI
             if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
             if (m_TextComponent != null && IsInteractable())
             {
-                if (m_WasCanceled) text = m_OriginalText;
                 m_CaretPosition = m_CaretSelectPosition = 0;
                 SendOnSubmit();
             }
-        }
-
-        /// <summary>Cancels the edit of a focused field (as the Escape key does): the text goes back to what it was
-        /// when the edit began, and the edit ends.</summary>
-        public void CancelEdit()
-        {
-            if (!m_AllowInput) return;
-            m_WasCanceled = true;
-            DeactivateInputField();
         }
 
         public override void OnSelect(BaseEventData eventData)
@@ -367,6 +299,7 @@ namespace UnityEngine.UI
             ActivateInputField();
         }
 
+        /// <summary>No text is selected by dragging; the field is still the drag handler a press on it finds, as in Unity.</summary>
         public virtual void OnDrag(PointerEventData eventData) { }
     }
 }

@@ -6,28 +6,12 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public interface IMeshModifier { }
-
     [RequireComponent(typeof(RectTransform))]
-    public class Mask : UIBehaviour, IRaycastFilter, IMaterialModifier
+    public class Mask : UIBehaviour, IRaycastFilter
     {
-        [SerializeField] private bool m_ShowMaskGraphic = true;
-
         protected Mask() { }
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Graphic graphic { get { return GetComponent<Graphic>(); } }
-
-        public bool showMaskGraphic
-        {
-            get { return m_ShowMaskGraphic; }
-            set { m_ShowMaskGraphic = value; if (graphic != null) graphic.SetMaterialDirty(); }
-        }
-
-        public virtual bool MaskEnabled() { return IsActive() && graphic != null; }
-
-        [Obsolete("Not used anymore.")]
-        public virtual void OnSiblingGraphicEnabledDisabled() { }
 
         /// <summary>Raycasts hit the masked graphics only inside the mask's rectangle.</summary>
         public virtual bool IsRaycastLocationValid(Vector2 sp)
@@ -35,69 +19,25 @@ namespace UnityEngine.UI
             if (!isActiveAndEnabled) return true;
             return SimulatedInput.RectangleContains(rectTransform, sp);
         }
-
-        public virtual Material GetModifiedMaterial(Material baseMaterial) { return baseMaterial; }
     }
 
-    [RequireComponent(typeof(RectTransform))]
-    public class RectMask2D : UIBehaviour, IRaycastFilter
+    public class Shadow : UIBehaviour
     {
-        protected RectMask2D() { }
-
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Rect canvasRect { get { return rectTransform.rect; } }
-
-        public virtual bool IsRaycastLocationValid(Vector2 sp)
-        {
-            if (!isActiveAndEnabled) return true;
-            return SimulatedInput.RectangleContains(rectTransform, sp);
-        }
-    }
-
-    public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
-    {
-        protected BaseMeshEffect() { }
-
-        protected Graphic graphic { get { return GetComponent<Graphic>(); } }
-
-        protected override void OnEnable() { base.OnEnable(); if (graphic != null) graphic.SetVerticesDirty(); }
-        protected override void OnDisable() { if (graphic != null) graphic.SetVerticesDirty(); base.OnDisable(); }
-    }
-
-    public class Shadow : BaseMeshEffect
-    {
-        [SerializeField] private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
         [SerializeField] private Vector2 m_EffectDistance = new Vector2(1f, -1f);
-        [SerializeField] private bool m_UseGraphicAlpha = true;
 
         protected Shadow() { }
-
-        public Color effectColor { get { return m_EffectColor; } set { m_EffectColor = value; if (graphic != null) graphic.SetVerticesDirty(); } }
 
         /// <summary>Each component is kept within -600..600, as Unity does.</summary>
         public Vector2 effectDistance
         {
             get { return m_EffectDistance; }
-            set
-            {
-                var v = new Vector2(Math.Clamp(value.x, -600f, 600f), Math.Clamp(value.y, -600f, 600f));
-                if (m_EffectDistance == v) return;
-                m_EffectDistance = v;
-                if (graphic != null) graphic.SetVerticesDirty();
-            }
+            set { m_EffectDistance = new Vector2(Math.Clamp(value.x, -600f, 600f), Math.Clamp(value.y, -600f, 600f)); }
         }
-
-        public bool useGraphicAlpha { get { return m_UseGraphicAlpha; } set { m_UseGraphicAlpha = value; if (graphic != null) graphic.SetVerticesDirty(); } }
     }
 
     public class Outline : Shadow
     {
         protected Outline() { }
-    }
-
-    public class PositionAsUV1 : BaseMeshEffect
-    {
-        protected PositionAsUV1() { }
     }
 
     /// <summary>Finds the graphics of its canvas under a position: raycast targets that are drawn, whose rectangle
@@ -106,15 +46,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
-        public enum BlockingObjects { None = 0, TwoD = 1, ThreeD = 2, All = 3 }
-
-        [SerializeField] private bool m_IgnoreReversedGraphics = true;
-        [SerializeField] private BlockingObjects m_BlockingObjects = BlockingObjects.None;
-
         protected GraphicRaycaster() { }
-
-        public bool ignoreReversedGraphics { get { return m_IgnoreReversedGraphics; } set { m_IgnoreReversedGraphics = value; } }
-        public BlockingObjects blockingObjects { get { return m_BlockingObjects; } set { m_BlockingObjects = value; } }
 
         Canvas canvas { get { return GetComponent<Canvas>(); } }
 

@@ -4,13 +4,12 @@
 // toggle is active and interactable. The checkmark graphic's CanvasRenderer alpha follows isOn.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable, IPointerClickHandler, ICanvasElement
+    public class Toggle : Selectable, IPointerClickHandler
     {
         public enum ToggleTransition { None = 0, Fade = 1 }
 
@@ -50,10 +49,6 @@ namespace UnityEngine.UI
             set { Set(value); }
         }
 
-        public virtual void Rebuild(CanvasUpdate executing) { }
-        public virtual void LayoutComplete() { }
-        public virtual void GraphicUpdateComplete() { }
-
         protected override void OnEnable()
         {
             base.OnEnable();
@@ -82,9 +77,7 @@ namespace UnityEngine.UI
             if (newGroup != null && newGroup != oldGroup && isOn && IsActive()) newGroup.NotifyToggleOn(this);
         }
 
-        private void Set(bool value) { Set(value, true); }
-
-        private void Set(bool value, bool sendCallback)
+        private void Set(bool value)
         {
             if (m_IsOn == value) return;
             m_IsOn = value;
@@ -97,7 +90,7 @@ namespace UnityEngine.UI
                 }
             }
             PlayEffect(toggleTransition == ToggleTransition.None);
-            if (sendCallback) onValueChanged.Invoke(m_IsOn);
+            onValueChanged.Invoke(m_IsOn);
         }
 
         private void PlayEffect(bool instant)
@@ -157,21 +150,5 @@ namespace UnityEngine.UI
         }
 
         public bool AnyTogglesOn() { return m_Toggles.Find(x => x.isOn) != null; }
-
-        public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.Where(x => x.isOn); }
-
-        public void SetAllTogglesOff()
-        {
-            bool oldAllowSwitchOff = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            try
-            {
-                foreach (var t in m_Toggles.ToArray()) t.isOn = false;
-            }
-            finally
-            {
-                m_AllowSwitchOff = oldAllowSwitchOff;
-            }
-        }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's EventTrigger: a component that receives the event-system events that SimulatedInput and
-// the selection send and calls the entries registered for that event type.
+// Stand-in for Unity's EventTrigger: a component that receives the pointer, drag and selection events and calls
+// the entries registered for that event type.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;

@@ -9,7 +9,6 @@ using TORVATRA.Game.Touken.Conf;
 using UnityEngine;
 using UnityEngine.UI;
 using NCMB;
-using TORVATRA.Game.Media;
 
 namespace Host
 {

@@ -54,7 +54,7 @@ namespace Host
             Root("ConfUltimateEvolutionManager", managers).AddComponent<ConfUltimateEvolutionManager>();
             var sound = Root("SoundManager", managers).AddComponent<SoundManager>();
             Apply(sound, settings.GetProperty("SoundManager"));
-            sound.audioObj = Prefab("Audio", typeof(AudioSource));
+            sound.audioObj = PlayerLoop.CreatePrefab("Audio", typeof(AudioSource));
 
             var sceneObject = Root("SceneManager", managers);
             var sceneManager = sceneObject.AddComponent<SceneManager>();
@@ -65,7 +65,7 @@ namespace Host
             sceneManager.Mask = Child(sceneManager.canvas, "Mask");
             sceneManager.LoadingLogoObj = Child(sceneManager.canvas, "LoadingLogo", false);
             sceneManager.LoadingLogoAnim = sceneManager.LoadingLogoObj.AddComponent<Animation>();
-            sceneManager.LoadSlider = Prefab("LoadSlider", typeof(Slider)).GetComponent<Slider>();
+            sceneManager.LoadSlider = PlayerLoop.CreatePrefab("LoadSlider", typeof(Slider)).GetComponent<Slider>();
             backKey.GameQuitDialogObj = Child(sceneObject, "GameQuitDialog", false);
 
             // The boot scene's own objects.
@@ -86,7 +86,7 @@ namespace Host
             Set(boot, "playerData", playerData);
             Apply(boot, settings.GetProperty("BootManager"));
             boot.caution = caution;
-            boot.ncmbObj = Prefab("NCMBManager", typeof(NCMBSettings));
+            boot.ncmbObj = PlayerLoop.CreatePrefab("NCMBManager", typeof(NCMBSettings));
             boot.bgm = new AudioClip { name = "swr_bgm_001" };
             scene.GameSettingView = Child(bootObject, "GameSetting", false);
             boot.GameSettingObj = scene.GameSettingView;
@@ -171,11 +171,6 @@ namespace Host
             go.SetActive(active);
             go.transform.SetParent(parent.transform, false);
             return go;
-        }
-
-        static GameObject Prefab(string name, Type component)
-        {
-            return PlayerLoop.CreatePrefab(name, component);
         }
 
         static void Set(object target, string field, object value)

@@ -6,8 +6,8 @@ namespace Tests
 {
     public class FrameLoopTests : EngineTest
     {
-        [Fact]
-        public void TypewriterCoroutineWritesOneCharacterPerWaitThenShowsTheArrow()
+        /// <summary>A typewriter on an inactive object, its fields set as the scene holds them.</summary>
+        static TypeScript Typer(string text)
         {
             var go = new GameObject("Text");
             go.SetActive(false);
@@ -18,10 +18,17 @@ namespace Tests
             typer.SkipBtnObj = new GameObject("Skip");
             typer.NextBtnObj = new GameObject("Next").AddComponent<Button>();
             typer.NextBtnObj.interactable = false;
-            typer.Intext = "ab&c";
+            typer.Intext = text;
             typer.WritingSpeed = 0.1f;
+            return typer;
+        }
 
-            go.SetActive(true);
+        [Fact]
+        public void TypewriterCoroutineWritesOneCharacterPerWaitThenShowsTheArrow()
+        {
+            var typer = Typer("ab&c");
+
+            typer.gameObject.SetActive(true);
             Assert.Equal("a", typer.TextFild.text);
 
             PlayerLoop.RunFrames(4);
@@ -38,15 +45,8 @@ namespace Tests
         [Fact]
         public void DeactivationStopsCoroutinesAndDestroyedObjectsCompareNull()
         {
-            var go = new GameObject("Text");
-            go.SetActive(false);
-            var typer = go.AddComponent<TypeScript>();
-            typer.TextFild = go.AddComponent<Text>();
-            typer.NextArrowObj = new GameObject("Arrow");
-            typer.SkipBtnObj = new GameObject("Skip");
-            typer.NextBtnObj = new GameObject("Next").AddComponent<Button>();
-            typer.Intext = "abcdef";
-            typer.WritingSpeed = 0.1f;
+            var typer = Typer("abcdef");
+            var go = typer.gameObject;
             go.SetActive(true);
             PlayerLoop.RunFrames(4);
             string shown = typer.TextFild.text;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
-using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
@@ -20,10 +19,7 @@ namespace Tests
         public LoopbackServer(Dictionary<string, string> replies)
         {
             this.replies = replies;
-            using var key = ECDsa.Create(ECCurve.NamedCurves.nistP256);
-            var request = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256);
-            using var cert = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
-            certificate = X509CertificateLoader.LoadPkcs12(cert.Export(X509ContentType.Pfx), null);
+            certificate = GameServer.GameServerHost.MakeTrustedCertificate();
             listener.Start();
             _ = Accept();
         }
@@ -67,6 +63,7 @@ namespace Tests
         public void Dispose()
         {
             listener.Stop();
+            GameServer.GameServerHost.Trust(certificate, false);
             certificate.Dispose();
         }
     }

@@ -14,7 +14,9 @@ namespace GameServer
 {
     /// <summary>
     /// A stand-in for the game server, the world servers and the static file server, all at one
-    /// HTTPS address on 127.0.0.1 with a self-signed certificate made at start.
+    /// HTTPS address on 127.0.0.1 with a self-signed certificate made at start. While the server runs,
+    /// its certificate stands as a root in the current user's Root store, as a local development
+    /// certificate is trusted, so the client's own certificate checks pass.
     /// </summary>
     public sealed class GameServerHost : IDisposable
     {
@@ -40,7 +42,7 @@ namespace GameServer
 
         GameServerHost(string dataDir, int port)
         {
-            Certificate = MakeCertificate();
+            Certificate = MakeTrustedCertificate();
             var endpoints = new Endpoints(new Store(dataDir), new StaticFiles());
 
             // The empty builder reads no settings files or environment variables and logs nothing.
@@ -75,6 +77,16 @@ namespace GameServer
             BaseUrl = addresses.First(a => !a.EndsWith(":443")).TrimEnd('/');
         }
 
+        /// <summary>Adds the certificate to, or removes it from, the current user's trusted roots.</summary>
+        public static void Trust(X509Certificate2 certificate, bool trusted)
+        {
+            using var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            using var publicPart = X509CertificateLoader.LoadCertificate(certificate.RawData);
+            if (trusted) store.Add(publicPart);
+            else store.Remove(publicPart);
+        }
+
         static bool PortFree(int port)
         {
             try
@@ -91,10 +103,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// RSA 2048, valid from yesterday for a year, for 127.0.0.1 and localhost. Exported to
+        /// RSA 2048, valid from yesterday for a year, for 127.0.0.1 and localhost, able to stand as its
+        /// own root (a CA that signs itself) and trusted until Trust(certificate, false). Exported to
         /// PKCS#12 and loaded back, as Kestrel on Linux needs a key it can export.
         /// </summary>
-        static X509Certificate2 MakeCertificate()
+        public static X509Certificate2 MakeTrustedCertificate()
         {
             using var rsa = RSA.Create(2048);
             var request = new CertificateRequest("CN=localhost", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
@@ -102,17 +115,20 @@ namespace GameServer
             names.AddIpAddress(IPAddress.Loopback);
             names.AddDnsName("localhost");
             request.CertificateExtensions.Add(names.Build());
-            request.CertificateExtensions.Add(new X509BasicConstraintsExtension(false, false, 0, true));
-            request.CertificateExtensions.Add(new X509KeyUsageExtension(X509KeyUsageFlags.DigitalSignature | X509KeyUsageFlags.KeyEncipherment, true));
+            request.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
+            request.CertificateExtensions.Add(new X509KeyUsageExtension(X509KeyUsageFlags.DigitalSignature | X509KeyUsageFlags.KeyEncipherment | X509KeyUsageFlags.KeyCertSign, true));
             request.CertificateExtensions.Add(new X509EnhancedKeyUsageExtension(new OidCollection { new Oid("1.3.6.1.5.5.7.3.1") }, false));
             using var made = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
-            return X509CertificateLoader.LoadPkcs12(made.Export(X509ContentType.Pkcs12), null, X509KeyStorageFlags.Exportable);
+            var certificate = X509CertificateLoader.LoadPkcs12(made.Export(X509ContentType.Pkcs12), null, X509KeyStorageFlags.Exportable);
+            Trust(certificate, true);
+            return certificate;
         }
 
         public void Dispose()
         {
             app.StopAsync().GetAwaiter().GetResult();
             ((IDisposable)app).Dispose();
+            Trust(Certificate, false);
             Certificate.Dispose();
         }
     }

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Security;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -15,12 +14,10 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         // One client for all requests. Cookies are not kept (the game sends its own Cookie header if it wants one).
-        // A certificate without a trusted chain is accepted only from a loopback host.
         static readonly HttpClient client = new HttpClient(new HttpClientHandler
         {
             UseCookies = false,
             AutomaticDecompression = DecompressionMethods.All,
-            ServerCertificateCustomValidationCallback = (request, cert, chain, errors) => errors == SslPolicyErrors.None || IsLoopback(request.RequestUri)
         });
 
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
@@ -140,13 +137,6 @@ namespace UnityEngine
                 failure = e.Message;
             }
             done = true;
-        }
-
-        static bool IsLoopback(Uri uri)
-        {
-            string host = uri.Host.Trim('[', ']');
-            return string.Equals(host, "localhost", StringComparison.OrdinalIgnoreCase)
-                || (IPAddress.TryParse(host, out var ip) && IPAddress.IsLoopback(ip));
         }
     }
 }

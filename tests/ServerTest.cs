@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameServer;
+using Host;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Conf;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// A test against the game-server stand-in, started in-process with its own data folder; the client
+    /// is set up by the boot scene as the start builds it.
+    /// </summary>
+    public abstract class ServerTest : EngineTest
+    {
+        protected readonly GameServerHost Server;
+        protected readonly List<string> Requests = new List<string>();
+
+        protected ServerTest()
+        {
+            Server = GameServerHost.Start(Path.Combine(DataPath, "server"));
+            Server.Requested += line => { lock (Requests) Requests.Add(line); };
+        }
+
+        public override void Dispose()
+        {
+            Server.Dispose();
+            base.Dispose();
+        }
+
+        /// <summary>Builds the boot scene against the server and runs it until it loads a scene.</summary>
+        protected BootScene Boot()
+        {
+            var scene = BootScene.Build(Path.Combine(AppContext.BaseDirectory, "settings.json"), Server.BaseUrl,
+                Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
+            scene.Start();
+            Assert.True(scene.RunUntilSceneLoaded());
+            return scene;
+        }
+
+        /// <summary>
+        /// A new player's boot, its entry into world 1 (as the World scene makes it), then a second boot
+        /// that logs into the world and starts the game: the client holds the session and the player's
+        /// data, and the resident managers are up, as on the scene Notice.
+        /// </summary>
+        protected BootScene BootRegistered()
+        {
+            Boot();
+            var entry = new UnityEngine.WWWForm();
+            entry.AddField("world_id", "1");
+            entry.AddField("sp_id", GameDataManager.Load<string>("sp_id"));
+            entry.AddField("passwd", GameDataManager.Load<string>("passwd"));
+            var register = new UnityEngine.WWW(Server.BaseUrl + "/login/spworld", entry);
+            Assert.True(Scene.RunUntil(() => register.isDone));
+            UnityEngine.PlayerLoop.Reset();
+            var scene = Boot();
+            Assert.Equal(new[] { "Notice" }, UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+            UnityEngine.SceneManagement.SceneManager.LoadedScenes.Clear();
+            return scene;
+        }
+
+        protected static PlayerData Player
+        {
+            get { return SingletonMonoBehaviour<ConfManager>.Instance.PlayerData; }
+        }
+    }
+}

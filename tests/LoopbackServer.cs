@@ -19,7 +19,7 @@ namespace Tests
         public LoopbackServer(Dictionary<string, string> replies)
         {
             this.replies = replies;
-            certificate = GameServer.GameServerHost.MakeTrustedCertificate();
+            certificate = GameServer.GameServerHost.Certificate;
             listener.Start();
             _ = Accept();
         }
@@ -63,8 +63,6 @@ namespace Tests
         public void Dispose()
         {
             listener.Stop();
-            GameServer.GameServerHost.Trust(certificate, false);
-            certificate.Dispose();
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -37,24 +38,109 @@ namespace GameServer
         }
     }
 
+    /// <summary>A request that the player's state refuses: the reply carries this status and nothing else.</summary>
+    public sealed class Refused : Exception
+    {
+        public int Status { get; }
+
+        public Refused(int status) : base("refused with status " + status)
+        {
+            Status = status;
+        }
+    }
+
+    /// <summary>A world call of a logged-in player, as a handler of Endpoints.MapWorld gets it.</summary>
+    public sealed class Call
+    {
+        public Player Player { get; init; }
+        public MasterData Master { get; init; }
+        /// <summary>The moment of the request; times the client counts down start from it.</summary>
+        public DateTime Now { get; init; }
+        public IFormCollection Form { get; init; }
+        /// <summary>The parameters: ToukenAppServerRequest.api sends them JSON-encoded twice in "data".</summary>
+        public JsonElement Data { get; init; }
+
+        /// <summary>A parameter's text, from "data" or, where api was called with JsonFlag false, the form; or null.</summary>
+        public string Param(string name)
+        {
+            if (Data.ValueKind == JsonValueKind.Object && Data.TryGetProperty(name, out JsonElement value) && value.ValueKind != JsonValueKind.Null)
+                return value.ValueKind == JsonValueKind.String ? value.GetString() : value.GetRawText();
+            string field = Form[name];
+            return field;
+        }
+
+        /// <summary>A whole-number parameter; a missing or malformed one refuses the request.</summary>
+        public int Int(string name)
+        {
+            return int.TryParse(Param(name), out int value) ? value : throw new Refused(Status.Param);
+        }
+    }
+
     /// <summary>
     /// The paths the client calls. The game server and every world server are this one host: the
     /// URLs handed out ("url" of /ver and /login/sp) are the scheme and host the request came to.
+    /// The world calls of each screen are mapped in a file of their own (Endpoints.*.cs) through MapWorld.
     /// </summary>
-    sealed class Endpoints
+    sealed partial class Endpoints
     {
         /// <summary>The form field that carries the session; the client learns the name from /login/sp (POST).</summary>
         const string CookieName = "sess";
-        const int PartyCount = 4;
-        const int SlotsPerParty = 6;
 
         readonly Store store;
         readonly StaticFiles files;
+        readonly MasterData master = new MasterData();
 
         public Endpoints(Store store, StaticFiles files)
         {
             this.store = store;
             this.files = files;
+        }
+
+        /// <summary>
+        /// Maps a world call: the player of the session, its parameters and the moment go to the handler
+        /// under the store's lock; what it returns is the reply, with status 0, the session's t and the
+        /// server's now added where it has none, and the player's state is saved. A handler that throws
+        /// Refused leaves the state as it found it and the reply is that status alone; an unknown session
+        /// gets status 1.
+        /// </summary>
+        void MapWorld(IEndpointRouteBuilder app, string path, Func<Call, object> handler)
+        {
+            app.MapPost(path, async ctx =>
+            {
+                var form = await Form(ctx);
+                Player player = await Authenticate(ctx);
+                if (player == null)
+                {
+                    await Json.Reply(ctx, new { status = Status.NoLogin });
+                    return;
+                }
+                var call = new Call { Player = player, Master = master, Now = DateTime.Now, Form = form, Data = Parameters(form["data"]) };
+                JsonObject reply;
+                lock (store.Gate)
+                {
+                    try
+                    {
+                        reply = JsonSerializer.SerializeToNode(handler(call)) as JsonObject ?? new JsonObject();
+                        store.Save();
+                    }
+                    catch (Refused refused)
+                    {
+                        reply = new JsonObject { ["status"] = refused.Status };
+                    }
+                }
+                if (!reply.ContainsKey("status")) reply["status"] = Status.Ok;
+                if (!reply.ContainsKey("t")) reply["t"] = store.SessionOf(player).Token;
+                if (!reply.ContainsKey("now")) reply["now"] = Json.Time(call.Now);
+                await Json.Reply(ctx, reply);
+            });
+        }
+
+        /// <summary>The "data" field's object, decoded once more where it holds a JSON string; an empty object otherwise.</summary>
+        static JsonElement Parameters(string data)
+        {
+            if (string.IsNullOrEmpty(data)) return JsonDocument.Parse("{}").RootElement;
+            JsonElement root = JsonDocument.Parse(data).RootElement;
+            return root.ValueKind == JsonValueKind.String ? Parameters(root.GetString()) : root;
         }
 
         public void Map(IEndpointRouteBuilder app)
@@ -64,8 +150,11 @@ namespace GameServer
             app.MapGet("/login/sp/", Login);
             app.MapPost("/login/spworld", EnterWorld);
             app.MapPost("/login/sp/", LoginWorld);
-            app.MapPost("/login/start", LoginStart);
+            MapWorld(app, "/login/start", LoginStart);
             app.MapGet("/sp/{ver}/asset/android/{**file}", StaticFile);
+            foreach (var area in GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Where(m => m.Name.StartsWith("Map") && m.Name != nameof(Map) && m.Name != nameof(MapWorld)))
+                area.Invoke(this, new object[] { app });
         }
 
         static string BaseUrl(HttpContext ctx)
@@ -215,48 +304,34 @@ namespace GameServer
         /// furniture are objects keyed by id, news a list, duty an object (empty: no duty), party
         /// the objects PartyStatusData.SetParams reads.
         /// </summary>
-        async Task LoginStart(HttpContext ctx)
+        object LoginStart(Call call)
         {
-            Player p = await Authenticate(ctx);
-            if (p == null)
+            Player p = call.Player;
+            Sword secretary = p.SecretarySerialId is int serial && p.Swords.TryGetValue(serial, out Sword s) ? s : null;
+            return new
             {
-                await Json.Reply(ctx, new { status = Status.NoLogin });
-                return;
-            }
-            await Json.Reply(ctx, new
-            {
-                status = Status.Ok,
-                t = store.SessionOf(p).Token,
-                now = Json.Time(DateTime.Now),
                 name = p.Name,
                 level = p.Level,
                 exp = p.Exp,
                 max_sword = p.MaxSword,
                 max_equip = p.MaxEquip,
                 tutorial = p.Tutorial,
-                secretary = (int?)null, // no sword yet: the Register scene picks the first one
-                secretary_serial_id = (int?)null,
-                secretary_hp = 0,
-                secretary_hp_max = 0,
+                secretary = secretary?.SwordId, // none before the Register scene gives the first sword
+                secretary_serial_id = secretary?.SerialId,
+                secretary_hp = secretary?.Hp ?? 0,
+                secretary_hp_max = secretary?.HpMax ?? 0,
                 currency = new { money = p.Money, point = p.Point, point_free = p.PointFree },
                 item = p.Items.ToDictionary(i => i.Key.ToString(), i => new { consumable_id = i.Key, num = i.Value }),
                 resource = new { bill = p.Bill, charcoal = p.Charcoal, steel = p.Steel, coolant = p.Coolant, file = p.File },
                 max_party = p.MaxParty,
                 forge_slot = p.ForgeSlot,
                 repair_slot = p.RepairSlot,
-                furniture = new Dictionary<string, object>(),
+                furniture = p.FurnitureJson(),
                 news = new object[0],
                 created_at = p.CreatedAt,
-                duty = new Dictionary<string, object>(),
-                party = Enumerable.Range(1, PartyCount).ToDictionary(n => n.ToString(), n => new
-                {
-                    party_no = n,
-                    party_name = "Party " + n,
-                    status = n <= p.MaxParty ? 1 : 0, // 1 open and waiting, 0 not open
-                    finished_at = (string)null,
-                    slot = Enumerable.Range(1, SlotsPerParty).ToDictionary(s => s.ToString(), s => new { serial_id = (int?)null }),
-                }),
-            });
+                duty = p.DutyJson(),
+                party = p.PartiesJson(),
+            };
         }
 
         /// <summary>

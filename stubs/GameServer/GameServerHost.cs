@@ -14,9 +14,9 @@ namespace GameServer
 {
     /// <summary>
     /// A stand-in for the game server, the world servers and the static file server, all at one
-    /// HTTPS address on 127.0.0.1 with a self-signed certificate made at start. While the server runs,
-    /// its certificate stands as a root in the current user's Root store, as a local development
-    /// certificate is trusted, so the client's own certificate checks pass.
+    /// HTTPS address on 127.0.0.1 with a self-signed certificate made at the first start. From then until
+    /// the process exits, the certificate stands as a root in the current user's Root store, as a local
+    /// development certificate is trusted, so the client's own certificate checks pass.
     /// </summary>
     public sealed class GameServerHost : IDisposable
     {
@@ -25,8 +25,14 @@ namespace GameServer
         /// <summary>"https://127.0.0.1:PORT", without a trailing slash.</summary>
         public string BaseUrl { get; }
 
-        /// <summary>The server's certificate, for a client that has to be told to trust it.</summary>
-        public X509Certificate2 Certificate { get; }
+        /// <summary>
+        /// The certificate of every server this process starts, trusted until the process exits. One for
+        /// all, since .NET caches the trusted roots it has read for some seconds and would miss a root
+        /// added for each new server.
+        /// </summary>
+        public static X509Certificate2 Certificate => certificate.Value;
+
+        static readonly Lazy<X509Certificate2> certificate = new Lazy<X509Certificate2>(MakeTrustedCertificate);
 
         /// <summary>One line per answered request: "METHOD /path STATUS", e.g. "POST /login/start 200".</summary>
         public event Action<string> Requested;
@@ -42,7 +48,6 @@ namespace GameServer
 
         GameServerHost(string dataDir, int port)
         {
-            Certificate = MakeTrustedCertificate();
             var endpoints = new Endpoints(new Store(dataDir), new StaticFiles());
 
             // The empty builder reads no settings files or environment variables and logs nothing.
@@ -78,7 +83,7 @@ namespace GameServer
         }
 
         /// <summary>Adds the certificate to, or removes it from, the current user's trusted roots.</summary>
-        public static void Trust(X509Certificate2 certificate, bool trusted)
+        static void Trust(X509Certificate2 certificate, bool trusted)
         {
             using var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadWrite);
@@ -104,10 +109,10 @@ namespace GameServer
 
         /// <summary>
         /// RSA 2048, valid from yesterday for a year, for 127.0.0.1 and localhost, able to stand as its
-        /// own root (a CA that signs itself) and trusted until Trust(certificate, false). Exported to
+        /// own root (a CA that signs itself), trusted until the process exits. Exported to
         /// PKCS#12 and loaded back, as Kestrel on Linux needs a key it can export.
         /// </summary>
-        public static X509Certificate2 MakeTrustedCertificate()
+        static X509Certificate2 MakeTrustedCertificate()
         {
             using var rsa = RSA.Create(2048);
             var request = new CertificateRequest("CN=localhost", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
@@ -121,6 +126,7 @@ namespace GameServer
             using var made = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
             var certificate = X509CertificateLoader.LoadPkcs12(made.Export(X509ContentType.Pkcs12), null, X509KeyStorageFlags.Exportable);
             Trust(certificate, true);
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => Trust(certificate, false);
             return certificate;
         }
 
@@ -128,8 +134,6 @@ namespace GameServer
         {
             app.StopAsync().GetAwaiter().GetResult();
             ((IDisposable)app).Dispose();
-            Trust(Certificate, false);
-            Certificate.Dispose();
         }
     }
 }

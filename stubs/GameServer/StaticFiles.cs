@@ -41,7 +41,7 @@ namespace GameServer
 
         public StaticFiles()
         {
-            var csv = ReadCsvResources();
+            var csv = ReadResources("Data/", ".csv");
             var bundles = new List<(string Name, Dictionary<string, byte[]> Assets)>
             {
                 // NoticeManager.SesstionDataLoad loads the bundle "masterdata"; every
@@ -54,6 +54,10 @@ namespace GameServer
                 // sword through VoicePathUtil.GetVoicePath. The clips are empty placeholders.
                 ("voice_loading" + BundleExtension, LoadingVoices(csv["voice_master"])),
             };
+            // The screens' art, sounds and prefabs: blank placeholders, one bundle a list (see Data/README.md).
+            foreach (var list in ReadResources("Data/Assets/", ".txt"))
+                bundles.Add((list.Key + BundleExtension, list.Value.Split('\n').Select(l => l.Trim())
+                    .Where(l => l.Length > 0 && !l.StartsWith("#")).Distinct().ToDictionary(l => l, l => new byte[0])));
 
             var manifestLines = new StringBuilder();
             var mainManifest = new List<Dictionary<string, object>>();
@@ -80,12 +84,13 @@ namespace GameServer
             return files.TryGetValue(fileName, out byte[] data) ? data : null;
         }
 
-        /// <summary>Table name ("sword_master") to the text of its CSV.</summary>
-        static Dictionary<string, string> ReadCsvResources()
+        /// <summary>The text of each resource file directly in the folder ("Data/sword_master.csv" under "sword_master").</summary>
+        public static Dictionary<string, string> ReadResources(string folder, string extension)
         {
             var assembly = Assembly.GetExecutingAssembly();
             var result = new Dictionary<string, string>();
-            foreach (string resource in assembly.GetManifestResourceNames().Where(n => n.StartsWith("Data/") && n.EndsWith(".csv")))
+            foreach (string resource in assembly.GetManifestResourceNames().Where(n => n.StartsWith(folder) && n.EndsWith(extension)
+                && n.IndexOf('/', folder.Length) < 0))
             {
                 using var reader = new StreamReader(assembly.GetManifestResourceStream(resource), Encoding.UTF8);
                 result[Path.GetFileNameWithoutExtension(resource)] = reader.ReadToEnd();

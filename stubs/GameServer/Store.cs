@@ -16,7 +16,7 @@ namespace GameServer
     }
 
     /// <summary>What the world server keeps of a player, and /login/start reports.</summary>
-    public sealed class Player
+    public sealed partial class Player
     {
         public int UserId { get; set; }
         public int WorldId { get; set; }
@@ -66,6 +66,7 @@ namespace GameServer
     public sealed class Store
     {
         const string FileName = "gameserver-accounts.json";
+        const int PartyCount = 4;
 
         public static readonly World[] Worlds =
         {
@@ -74,6 +75,9 @@ namespace GameServer
         };
 
         readonly object gate = new object();
+
+        /// <summary>The lock that every change of a player's state is made under.</summary>
+        public object Gate => gate;
         readonly string path;
         readonly List<Account> accounts = new List<Account>();
         readonly Dictionary<int, Session> sessions = new Dictionary<int, Session>();
@@ -127,6 +131,10 @@ namespace GameServer
                     Money = 0, Point = 0, PointFree = 0,
                     Bill = 0, Charcoal = 1000, Steel = 1000, Coolant = 1000, File = 1000,
                     CreatedAt = Json.Time(now),
+                    Parties = Enumerable.Range(1, PartyCount).Select(n => new Party
+                    {
+                        PartyNo = n, PartyName = "Party " + n, Status = n == 1 ? Party.Waiting : Party.Closed,
+                    }).ToList(),
                 };
                 Save();
                 return account.Player;
@@ -162,7 +170,8 @@ namespace GameServer
                 return sessions[player.UserId];
         }
 
-        void Save()
+        /// <summary>Writes the accounts and players to the data folder, where there is one; called under Gate.</summary>
+        public void Save()
         {
             if (path == null) return;
             string temp = path + ".tmp";

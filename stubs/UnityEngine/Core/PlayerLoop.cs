@@ -39,6 +39,7 @@ namespace UnityEngine
             pendingSceneOps.Clear();
             Updated = null;
             Time.Reset();
+            Input.Reset();
             SceneManagement.SceneManager.ResetScenes();
         }
 

@@ -49,7 +49,10 @@ namespace Host
             var confManager = Root("ConfManager", managers).AddComponent<ConfManager>();
             confManager.PlayerData = playerData;
             Root("ApptimeManager", managers).AddComponent<ApptimeManager>();
-            Root("AssetBundleManager", managers).AddComponent<AssetBundleManager>();
+            var bundles = Root("AssetBundleManager", managers).AddComponent<AssetBundleManager>();
+            // Its serialized lists, empty as the scene holds them (ErrorManager.Reset clears them before any login).
+            bundles.sceneBundleNameList = new List<string>();
+            bundles.soundBundleNameList = new List<string>();
             Root("ConfPartyDataManager", managers).AddComponent<ConfPartyDataManager>();
             Root("ConfUltimateEvolutionManager", managers).AddComponent<ConfUltimateEvolutionManager>();
             var sound = Root("SoundManager", managers).AddComponent<SoundManager>();

@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TORVATRA.Game.Touken.Boot;
+using TORVATRA.Game.Touken.Conf;
+using TORVATRA.Game.Touken.Test;
+using TORVATRA.Game.Touken.Util;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class DebugToolTests : ServerTest
+    {
+        [Fact]
+        public void DebugBootLogsTheScenesAccountIntoItsWorldAndAsksForTheGameStart()
+        {
+            BootRegistered();
+            string userId = Auth.playingUserId;
+            Auth.playingUserId = null;
+            lock (Requests) Requests.Clear();
+
+            // The debug scene's boot object, its fields set as the scene holds them.
+            var go = new GameObject("DebugBoot");
+            go.SetActive(false);
+            go.AddComponent<Auth>();
+            var debugBoot = go.AddComponent<DebugBoot>();
+            var conf = ScriptableObject.CreateInstance<ToukenConf>();
+            conf.AssetBundleUrl = Server.BaseUrl + UrlUtil.GetAssetBundleBasePath();
+            var fields = new Dictionary<string, object>
+            {
+                ["userId"] = GameDataManager.Load<string>("sp_id"),
+                ["passwd"] = GameDataManager.Load<string>("passwd"),
+                ["StartViewName"] = "Home",
+                ["conf"] = conf,
+                ["playerData"] = Player,
+            };
+            foreach (var field in fields)
+                typeof(DebugBoot).GetField(field.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(debugBoot, field.Value);
+            go.SetActive(true);
+
+            Assert.True(Scene.RunUntil(() => Requests.Contains("POST /login/start 200")));
+
+            // Its own bundle set-up from the scene's ToukenConf, then the login with the scene's account.
+            Assert.Equal(new[] { "GET /sp/1.0.0/asset/android/def/Android 200", "GET /sp/1.0.0/asset/android/def/MainManifest.json 200",
+                "GET /login/sp/ 200", "POST /login/sp/ 200", "POST /login/start 200" }, Requests.Take(5));
+            Assert.Equal(userId, Auth.playingUserId);
+            Assert.Equal(0.4f, PlayerPrefs.GetFloat("MUSIC"));
+            // The session it opened was taken: a refused one ends on the scene TokenError.
+            PlayerLoop.RunFrames(5);
+            Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+    }
+}

@@ -28,6 +28,7 @@ namespace Tests
             notice.AttentionStartArrow = new GameObject("Arrow").AddComponent<Image>();
             notice.Background = new GameObject("Background").AddComponent<Image>();
             typeof(NoticeManager).GetField("conf", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(notice, Player);
+            // Named in full: a FadeInSmb of the global namespace would be taken before the using's.
             state.AddStateBehaviour("FadeIn", ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Notice.FadeInSmb>());
             state.AddStateBehaviour("FadeOut", ScriptableObject.CreateInstance<FadeOutSmb>());
             go.SetActive(true);

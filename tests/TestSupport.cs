@@ -49,6 +49,24 @@ namespace Tests
             return c;
         }
 
+        /// <summary>
+        /// Gives each unset serialized field of a screen component whose type is GameObject or an
+        /// engine UI component (Text, Button, ...) a blank object of its own, as the scene wires them.
+        /// </summary>
+        public static void Fill(Component screen)
+        {
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            for (Type type = screen.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                foreach (var field in type.GetFields(flags | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (field.GetValue(screen) != null || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false))) continue;
+                    if (field.FieldType == typeof(GameObject))
+                        field.SetValue(screen, new GameObject(field.Name));
+                    else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType.Namespace == "UnityEngine.UI")
+                        field.SetValue(screen, new GameObject(field.Name).AddComponent(field.FieldType));
+                }
+        }
+
         /// <summary>Runs frames while a request is under way on its own thread.</summary>
         public static bool RunUntil(Func<bool> condition)
         {

@@ -13,6 +13,10 @@ namespace GameServer
         public string SpId { get; set; }
         public string Passwd { get; set; }
         public Player Player { get; set; }
+        /// <summary>The takeover code /sp/takeovercode issued for this account, and until when it holds.</summary>
+        public string CooperationId { get; set; }
+        public string CooperationPasswd { get; set; }
+        public string CooperationLimitAt { get; set; }
     }
 
     /// <summary>What the world server keeps of a player, and /login/start reports.</summary>
@@ -109,6 +113,12 @@ namespace GameServer
         {
             lock (gate)
                 return accounts.FirstOrDefault(a => a.SpId == spId && a.Passwd == passwd);
+        }
+
+        /// <summary>The account whose takeover code has this id, or null; called under Gate.</summary>
+        public Account FindCooperation(string cooperationId)
+        {
+            return accounts.FirstOrDefault(a => a.CooperationId != null && a.CooperationId == cooperationId);
         }
 
         public int PlayersIn(int worldId)

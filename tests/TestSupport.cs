@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
@@ -76,6 +77,51 @@ namespace Tests
                 Thread.Sleep(5);
             }
             return condition();
+        }
+    }
+
+    /// <summary>What the scenes before a screen leave loaded: the master tables (as Notice loads them) and the header's prefabs.</summary>
+    public static class ScreenAssets
+    {
+        /// <summary>Loads the named bundles or asset paths through the client's AssetBundleManager, as a screen does.</summary>
+        static Dictionary<string, UnityEngine.Object> Load(bool bundles, params string[] names)
+        {
+            var manager = TORVATRA.Game.Touken.Common.SingletonMonoBehaviour<TORVATRA.Game.Touken.Common.AssetBundleManager>.Instance;
+            var assets = new Dictionary<string, UnityEngine.Object>();
+            bool done = false;
+            IEnumerator Run()
+            {
+                yield return manager.StartCoroutine(bundles ? manager.Load(names.ToList(), assets) : manager.LoadAssets(names.ToList(), assets));
+                done = true;
+            }
+            manager.StartCoroutine(Run());
+            if (!Scene.RunUntil(() => done)) throw new TimeoutException("assets " + string.Join(", ", names));
+            return assets;
+        }
+
+        /// <summary>Every master table loaded from the server's "masterdata" bundle (NoticeManager.SetMasterData).</summary>
+        public static void LoadMasterData()
+        {
+            var assets = Load(true, "masterdata");
+            foreach (var table in typeof(TORVATRA.Game.Touken.Master.LevelMasterTable).Assembly.GetTypes().Where(t => t.Name.EndsWith("MasterTable")))
+                table.GetMethod("Load", new[] { typeof(Dictionary<string, UnityEngine.Object>) })?.Invoke(null, new object[] { assets });
+        }
+
+        /// <summary>
+        /// The header's three prefabs (HeaderContentsManager.HeaderBundlePath) as the bundle holds them
+        /// once loaded, given the components and children HeaderContentsManager.Initialize reads.
+        /// </summary>
+        public static void PrepareHeader()
+        {
+            const string folder = "Touken/Prefabs/Common/";
+            var assets = Load(false, folder + "Header.prefab", folder + "HeaderButton.prefab", folder + "GlobalMenuContent.prefab");
+            foreach (GameObject prefab in assets.Values) prefab.AddComponent<RectTransform>();
+            Scene.Fill(((GameObject)assets[folder + "Header.prefab"]).AddComponent<TORVATRA.Game.Touken.Common.HeaderScript>());
+            var button = ((GameObject)assets[folder + "HeaderButton.prefab"]).AddComponent<TORVATRA.Game.Touken.Common.HeaderButton>();
+            button.ToggleButton = new GameObject("Toggle", typeof(UnityEngine.UI.Toggle));
+            var menu = ((GameObject)assets[folder + "GlobalMenuContent.prefab"]).AddComponent<TORVATRA.Game.Touken.Common.GlobalMenuContentScript>();
+            menu.CloseButton = new GameObject("Close", typeof(UnityEngine.UI.Toggle));
+            menu.menuBts = new UnityEngine.UI.Toggle[0];
         }
     }
 }

@@ -123,5 +123,12 @@ namespace Tests
             menu.CloseButton = new GameObject("Close", typeof(UnityEngine.UI.Toggle));
             menu.menuBts = new UnityEngine.UI.Toggle[0];
         }
+
+        /// <summary>The reward icons' prefabs of the bundle "common-items" (CommonItemManager.setSpriteLists), each with its SpriteRenderer.</summary>
+        public static void PrepareCommonItems()
+        {
+            foreach (GameObject prefab in Load(true, "common-items").Values.OfType<GameObject>())
+                prefab.AddComponent<SpriteRenderer>();
+        }
     }
 }

@@ -1,0 +1,89 @@
+using System.Linq;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Mission;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class MissionTests : ServerTest
+    {
+        /// <summary>The mission screen as its scene holds it, enabled and run until its list and assets are in.</summary>
+        static MissionManager OpenMissions()
+        {
+            var scroll = new GameObject("ScrollContent").AddComponent<RectTransform>();
+            var nodes = Scene.Add<ListScroll>(l =>
+            {
+                l.gameObject.AddComponent<RectTransform>();
+                l.transform.SetParent(scroll, false);
+                for (int i = 1; i <= 3; i++)
+                {
+                    var node = new GameObject("Node" + i, typeof(LayoutElement));
+                    node.transform.SetParent(l.transform, false);
+                    var list = node.AddComponent<MissionList>();
+                    list.mission = Enumerable.Range(0, 5).Select(n => new GameObject("Mission" + n)).ToArray();
+                    list.childNode = new GameObject("Child");
+                }
+            });
+            var manager = Scene.Add<MissionManager>(m =>
+            {
+                Scene.Fill(m.gameObject.AddComponent<MissionClearNum>());
+                foreach (var icon in new[] { "dairyClearNumIcon", "mainClearNumIcon", "manthlyClearNumIcon" })
+                    new GameObject("Num", typeof(Text)).transform.SetParent(((GameObject)typeof(MissionClearNum).GetField(icon).GetValue(m.GetComponent<MissionClearNum>())).transform, false);
+                Scene.Fill(m.gameObject.AddComponent<MissionFlickArrowTextureChange>());
+                Scene.Fill(m.gameObject.AddComponent<HeaderContentsManager>());
+                Scene.Fill(m);
+                m.mScrollObject = nodes;
+                m.missionList = new MissionList[0];
+                m.mPageNo = new Text[0];
+                m.mPageNoBack = new Image[0];
+                m.missionRewardPanelManager = Scene.Add<MissionRewardPanelManager>(r =>
+                {
+                    Scene.Fill(r);
+                    r.rewardIcon = Enumerable.Range(0, 6).Select(n => new GameObject("Icon" + n)).ToArray();
+                    r.rewardTextComponent = Enumerable.Range(0, 6).Select(n => new GameObject("Text" + n).AddComponent<Text>()).ToArray();
+                    r.rewardIconImage = Enumerable.Range(0, 6).Select(n => new GameObject("Image" + n).AddComponent<Image>()).ToArray();
+                    r.clearStamp.AddComponent<Animator>();
+                    r.presentContents = new GameObject("Presents").AddComponent<RectTransform>();
+                    r.listScroll = nodes;
+                    r.headerContentsManager = m.GetComponent<HeaderContentsManager>();
+                });
+            });
+            Assert.True(Scene.RunUntil(() => manager.BGM != null));
+            return manager;
+        }
+
+        static GameObject Slot(string name)
+        {
+            return new GameObject(name, typeof(Toggle));
+        }
+
+        [Fact]
+        public void AMissionRewardIsGrantedOnceAndASecondClaimIsRefused()
+        {
+            BootRegistered();
+            ScreenAssets.LoadMasterData();
+            ScreenAssets.PrepareHeader();
+            ScreenAssets.PrepareCommonItems();
+            SingletonMonoBehaviour<ConfManager>.Instance.gameObject.AddComponent<CommonItemManager>().itemSprites =
+                ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.CommonItemSprite>();
+            Player.secretary = 3; // the first sword, as the home screen leaves it
+            var missions = OpenMissions();
+            var stale = OpenMissions();
+            Assert.Equal(1, Player.missionCount); // "Reach level 1", the first main mission
+
+            missions.clearButton(Slot("1"));
+            Assert.True(Scene.RunUntil(() => Player.charcoal == 1010));
+            Assert.Equal(10, Player.bill);
+            Assert.True(missions.missionRewardPanelManager.gameObject.activeSelf);
+
+            // The other screen, opened before the claim, still offers it: the server refuses.
+            foreach (var text in Object.FindObjectsOfType<Text>()) text.font = new Font(); // as the scene's texts have theirs
+            stale.clearButton(Slot("1"));
+            Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Count > 0));
+            Assert.Equal(new[] { "Error" }, UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+            Assert.Equal(1010, Player.charcoal);
+        }
+    }
+}

@@ -98,6 +98,9 @@ namespace GameServer
                     };
                 else
                 {
+                    // Both players' sessions end: the overwritten one is gone, the moved one leaves its old device.
+                    if (device.Player != null) store.CloseSession(device.Player);
+                    store.CloseSession(source.Player);
                     device.Player = source.Player;
                     source.Player = null;
                     source.CooperationId = source.CooperationPasswd = source.CooperationLimitAt = null;

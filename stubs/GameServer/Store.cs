@@ -174,6 +174,13 @@ namespace GameServer
             }
         }
 
+        /// <summary>Ends the player's session, where it has one: its client logs in again.</summary>
+        public void CloseSession(Player player)
+        {
+            lock (gate)
+                sessions.Remove(player.UserId);
+        }
+
         public Session SessionOf(Player player)
         {
             lock (gate)

@@ -80,7 +80,7 @@ namespace Tests
         }
     }
 
-    /// <summary>What the scenes before a screen leave loaded: the master tables (as Notice loads them) and the header's prefabs.</summary>
+    /// <summary>What the scenes before a screen leave loaded: the master tables (as Notice loads them), the header and reward icon prefabs.</summary>
     public static class ScreenAssets
     {
         /// <summary>Loads the named bundles or asset paths through the client's AssetBundleManager, as a screen does.</summary>

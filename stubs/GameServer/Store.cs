@@ -13,6 +13,10 @@ namespace GameServer
         public string SpId { get; set; }
         public string Passwd { get; set; }
         public Player Player { get; set; }
+        /// <summary>The takeover code /sp/takeovercode issued for this account, and until when it holds.</summary>
+        public string CooperationId { get; set; }
+        public string CooperationPasswd { get; set; }
+        public string CooperationLimitAt { get; set; }
     }
 
     /// <summary>What the world server keeps of a player, and /login/start reports.</summary>
@@ -111,6 +115,12 @@ namespace GameServer
                 return accounts.FirstOrDefault(a => a.SpId == spId && a.Passwd == passwd);
         }
 
+        /// <summary>The account whose takeover code has this id, or null; called under Gate.</summary>
+        public Account FindCooperation(string cooperationId)
+        {
+            return accounts.FirstOrDefault(a => a.CooperationId != null && a.CooperationId == cooperationId);
+        }
+
         public int PlayersIn(int worldId)
         {
             lock (gate)
@@ -162,6 +172,13 @@ namespace GameServer
                 if (session.CookieValue != cookieValue || session.Token != token) return null;
                 return accounts.First(a => a.Player != null && a.Player.UserId == userId).Player;
             }
+        }
+
+        /// <summary>Ends the player's session, where it has one: its client logs in again.</summary>
+        public void CloseSession(Player player)
+        {
+            lock (gate)
+                sessions.Remove(player.UserId);
         }
 
         public Session SessionOf(Player player)

@@ -130,7 +130,7 @@ namespace GameServer
                     MaxSword = 50, MaxEquip = 100, MaxParty = 1, ForgeSlot = 2, RepairSlot = 2,
                     Money = 0, Point = 0, PointFree = 0,
                     Bill = 0, Charcoal = 1000, Steel = 1000, Coolant = 1000, File = 1000,
-                    CreatedAt = Json.Time(now),
+                    CreatedAt = Json.Time(now), OpenEpisodeId = 1, OpenFieldId = 1,
                     Parties = Enumerable.Range(1, PartyCount).Select(n => new Party
                     {
                         PartyNo = n, PartyName = "Party " + n, Status = n == 1 ? Party.Waiting : Party.Closed,

@@ -1,0 +1,273 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using Microsoft.AspNetCore.Routing;
+
+namespace GameServer
+{
+    public sealed partial class Player
+    {
+        /// <summary>
+        /// The practice opponent (the target_id that /battle/practicescout was sent) and the party
+        /// sent with it, until the practice battle; null when none was scouted.
+        /// </summary>
+        public int? PracticeTargetId { get; set; }
+        public int PracticePartyNo { get; set; }
+    }
+
+    sealed partial class Endpoints
+    {
+        /// <summary>BattleScript.InitBattle's key: AES-128-CBC, zero padding, hex "iv" and "data".</summary>
+        const string BattleKey = "AES_KEY_16_BYTES";
+        const int Rounds = 3;
+
+        void MapBattle(IEndpointRouteBuilder app)
+        {
+            MapWorld(app, "/battle/battle", call => QuestBattle(call));
+            MapWorld(app, "/tutorial/battle", call =>
+            {
+                if ((call.Player.Tutorial & TutorialBattle) != 0) throw new Refused(Status.DataInvalid);
+                return QuestBattle(call, TutorialBattle);
+            });
+            MapWorld(app, "/battle/practicebattle", PracticeBattle);
+        }
+
+        /// <summary>
+        /// BattleScript.InitBattle: POST formation_id. The battle against the enemies of the square
+        /// reached; the swords' hp and exp, the player's exp and the drops (the square's item, on a
+        /// win) are kept, and the last square or a party all down ends the sortie. Refused with no
+        /// enemies met or an unknown formation. tutorialBit is set before the record is made.
+        /// </summary>
+        object QuestBattle(Call call, int tutorialBit = 0)
+        {
+            Player p = call.Player;
+            Sortie sortie = p.Sortie;
+            if (sortie == null || sortie.Enemies.Count == 0) throw new Refused(Status.DataInvalid);
+            int formationId = FormationOf(call);
+            var squares = Squares(call, sortie);
+            string[] square = squares.First(s => int.Parse(s[3]) == sortie.SquareId);
+            var swords = PartySwords(p, sortie.PartyNo);
+            if (swords.Count == 0) throw new Refused(Status.DataInvalid);
+            var battle = new Battle(swords, sortie.Enemies);
+            var reward = new List<object>();
+            if (battle.Won) reward.AddRange(GiveSquareItem(call, square));
+            var result = Result(call, battle, p.PartyOf(sortie.PartyNo).PartyName, reward);
+            sortie.Enemies = new List<Sword>();
+            bool finished = square == squares[squares.Count - 1] || battle.Players.All(s => s.Hp == 0);
+            var opened = finished ? EndSortie(call, battle.Won && square == squares[squares.Count - 1]) : null;
+            p.Tutorial |= tutorialBit;
+            var finish = new
+            {
+                is_finish = finished, episode_id = opened?.EpisodeId ?? 0, field_id = opened?.FieldId ?? 0, is_powerful = false,
+                is_event_finish = finished && sortie.IsEvent && p.ClearedEventFields.Contains(sortie.EpisodeId + "-" + sortie.FieldId),
+            };
+            return BattleRecord(call, battle, formationId, sortie.EnemyFormationId, result, finish);
+        }
+
+        /// <summary>
+        /// BattleScript.InitBattle in practice: POST formation_id, against the opponent scouted
+        /// (PracticeTargetId). The opponent's party is made from its id: player swords of
+        /// sword_master, one to three, at the id's level (1 to 10). The swords gain exp; their hp is
+        /// as before (a practice wounds nobody). The finish is empty, as the client reads a
+        /// practice. Refused with no opponent scouted.
+        /// </summary>
+        object PracticeBattle(Call call)
+        {
+            Player p = call.Player;
+            int targetId = p.PracticeTargetId ?? throw new Refused(Status.DataInvalid);
+            int formationId = FormationOf(call);
+            var kinds = call.Master.Rows("sword_master").Where(r => int.Parse(r[0]) < EnemySwordIds).ToList();
+            var opponents = Enumerable.Range(0, 1 + targetId % 3).Select(i => kinds[(targetId + i) % kinds.Count]).Select((r, i) => new Sword
+            {
+                SerialId = EnemySerialIds + i + 1, SwordId = int.Parse(r[0]), Symbol = int.Parse(r[4]), Rarity = int.Parse(r[8]),
+                Level = 1 + targetId % 10, Hp = int.Parse(r[10]), HpMax = int.Parse(r[10]), Atk = int.Parse(r[11]), Def = int.Parse(r[12]),
+                Mobile = int.Parse(r[13]),
+            }).ToList();
+            var swords = PartySwords(p, p.PracticePartyNo);
+            if (swords.Count == 0) throw new Refused(Status.DataInvalid);
+            var hp = swords.ToDictionary(s => s, s => s.Hp);
+            var battle = new Battle(swords, opponents);
+            var result = Result(call, battle, p.PartyOf(p.PracticePartyNo).PartyName, new List<object>());
+            foreach (var sword in swords) sword.Hp = hp[sword];
+            p.PracticeTargetId = null;
+            int formation = int.Parse(call.Master.Rows("formation_master")[targetId % call.Master.Rows("formation_master").Count][0]);
+            return BattleRecord(call, battle, formationId, formation, result, new Dictionary<string, object>());
+        }
+
+        /// <summary>The player's formation (formation_id of formation_master), or the request is refused.</summary>
+        static int FormationOf(Call call)
+        {
+            int formationId = call.Int("formation_id");
+            if (!call.Master.Rows("formation_master").Any(r => int.Parse(r[0]) == formationId)) throw new Refused(Status.Param);
+            return formationId;
+        }
+
+        /// <summary>
+        /// A plain battle: for up to three rounds each sword still standing, the quickest first (the
+        /// player's on a tie), strikes the first enemy standing for half its attack less a quarter
+        /// of the other's defence (at least 1), until one side is down. Hp changes in place.
+        /// </summary>
+        sealed class Battle
+        {
+            public readonly List<Sword> Players, Enemies;
+            public readonly Dictionary<Sword, int> HpBefore, Dealt;
+            public readonly List<object> Turns = new List<object>();
+
+            public bool Won => Enemies.All(e => e.Hp == 0);
+
+            public Battle(List<Sword> players, List<Sword> enemies)
+            {
+                Players = players;
+                Enemies = enemies;
+                var all = players.Concat(enemies).ToList();
+                HpBefore = all.ToDictionary(s => s, s => s.Hp);
+                Dealt = all.ToDictionary(s => s, s => 0);
+                var order = all.OrderByDescending(s => s.Mobile).ThenBy(s => enemies.Contains(s)).ToList();
+                for (int round = 0; round < Rounds; round++)
+                    foreach (Sword attacker in order)
+                    {
+                        Sword target = (enemies.Contains(attacker) ? players : enemies).FirstOrDefault(s => s.Hp > 0);
+                        if (target == null) return;
+                        if (attacker.Hp == 0) continue;
+                        int damage = Math.Min(target.Hp, Math.Max(1, attacker.Atk / 2 - target.Def / 4));
+                        target.Hp -= damage;
+                        Dealt[attacker] += damage;
+                        Turns.Add(new Dictionary<string, object>
+                        {
+                            ["atk"] = attacker.SerialId, ["double"] = "", ["one_on_one"] = 0,
+                            ["def"] = new[]
+                            {
+                                new
+                                {
+                                    serial_id = target.SerialId, critical = 0, status = 0, serious = new int[0],
+                                    damage = new[] { new { sword = damage, soldier1 = 0, soldier2 = 0, soldier3 = 0 } },
+                                },
+                            },
+                            // Each member's step back this turn, keyed by slot: none.
+                            ["player"] = Enumerable.Range(1, players.Count).ToDictionary(n => n.ToString(), n => 0),
+                            ["enemy"] = Enumerable.Range(1, enemies.Count).ToDictionary(n => n.ToString(), n => 0),
+                        });
+                    }
+            }
+        }
+
+        /// <summary>
+        /// The "result" that BattleScript and QuestResultScriptManager read: rank (1 a flawless win,
+        /// 2 a win, 3 more harm done than taken, 4 some harm done, 5 none), mvp, the sides' life,
+        /// soldiers, retired and gauge (hp left, in percent), the player's level and exp, each
+        /// sword's slot after the battle; exp is given here: ten a defeated enemy's level to each
+        /// sword standing, twice that to the MVP, half the swords' sum to the player.
+        /// </summary>
+        static Dictionary<string, object> Result(Call call, Battle battle, string partyName, List<object> reward)
+        {
+            Player p = call.Player;
+            int baseExp = battle.Enemies.Where(e => e.Hp == 0).Sum(e => e.Level) * 10;
+            Sword mvp = battle.Players.OrderByDescending(s => battle.Dealt[s]).First();
+            int Gauge(List<Sword> side) => side.Sum(s => s.Hp) * 100 / Math.Max(1, side.Sum(s => s.HpMax));
+            int Lost(List<Sword> side) => side.Sum(s => battle.HpBefore[s] - s.Hp) * 100 / Math.Max(1, side.Sum(s => s.HpMax));
+            int rank = battle.Won ? (Lost(battle.Players) == 0 ? 1 : 2)
+                : Lost(battle.Enemies) > Lost(battle.Players) ? 3 : Lost(battle.Enemies) > 0 ? 4 : 5;
+            var gained = battle.Players.ToDictionary(s => s, s => s.Hp == 0 ? 0 : s == mvp ? baseExp * 2 : baseExp);
+            var levelUp = battle.Players.ToDictionary(s => s, s => AddSwordExp(call, s, gained[s]));
+            int playerExp = gained.Values.Sum() / 2;
+            int level = p.Level;
+            p.Exp += playerExp;
+            while (call.Master.Rows("level_master").Any(r => int.Parse(r[0]) == p.Level + 1 && int.Parse(r[1]) <= p.Exp)) p.Level++;
+            int soldiers = battle.Players.Sum(s => s.EquipSerialIds.Where(e => e != null && p.Equips.ContainsKey(e.Value)).Sum(e => p.Equips[e.Value].Soldier));
+            Dictionary<string, object> Side(List<Sword> side, string name, int soldier) => new Dictionary<string, object>
+            {
+                ["life"] = side.Count(s => s.Hp > 0), ["life_max"] = side.Count, ["soldier"] = soldier, ["soldier_max"] = soldier,
+                ["retire"] = side.Count(s => s.Hp == 0), ["gauge"] = Gauge(side),
+                ["party"] = new Dictionary<string, object>
+                {
+                    ["party_name"] = name,
+                    ["slot"] = side.Select((s, i) => (s, i)).ToDictionary(x => (x.i + 1).ToString(), x => (object)new Dictionary<string, object>
+                    {
+                        ["serial_id"] = x.s.SerialId, ["sword_id"] = x.s.SwordId, ["status"] = Injury(x.s), ["hp"] = x.s.Hp,
+                        ["hp_max"] = x.s.HpMax, ["level"] = x.s.Level, ["exp"] = x.s.Exp, ["get_exp"] = gained.GetValueOrDefault(x.s),
+                        ["is_level_up"] = levelUp.GetValueOrDefault(x.s), ["is_serious"] = false, ["symbol"] = x.s.Symbol,
+                    }),
+                },
+            };
+            var player = Side(battle.Players, partyName, soldiers);
+            player["level"] = p.Level;
+            player["exp"] = p.Exp;
+            player["get_exp"] = playerExp;
+            player["sword_exp"] = baseExp;
+            player["is_level_up"] = p.Level > level;
+            player["level_up_money"] = 0;
+            player["evolution"] = new object[0];
+            return new Dictionary<string, object>
+            {
+                ["rank"] = rank, ["mvp"] = mvp.SerialId, ["get_sword_id"] = 0, ["is_first_get_sword"] = false,
+                ["reward"] = reward, ["event_reward_image_id"] = 0, ["player"] = player, ["enemy"] = Side(battle.Enemies, "Enemy", 0),
+            };
+        }
+
+        /// <summary>Adds exp to a sword and raises its level by sword_level_master (its Grow_type), up to Max_level; true when it rose.</summary>
+        static bool AddSwordExp(Call call, Sword sword, int exp)
+        {
+            string[] row = call.Master.SwordRow(sword.SwordId);
+            int level = sword.Level;
+            sword.Exp += exp;
+            while (sword.Level < int.Parse(row[9]) && call.Master.Rows("sword_level_master")
+                .Any(r => r[0] == row[37] && int.Parse(r[1]) == sword.Level + 1 && int.Parse(r[2]) <= sword.Exp))
+                sword.Level++;
+            return sword.Level > level;
+        }
+
+        /// <summary>PartyHelper.getInjury: 0 unhurt (90% and up), 1 slightly, 2 half, 3 badly, 4 down.</summary>
+        static int Injury(Sword sword)
+        {
+            float left = (float)sword.Hp / sword.HpMax;
+            return left >= 0.9f ? 0 : left >= 0.65f ? 1 : left >= 0.31f ? 2 : left > 0 ? 3 : 4;
+        }
+
+        /// <summary>
+        /// The battle record BattleScript.InitBattle decrypts, in the order ReadBattle needs ("result"
+        /// before "finish"): the sides with each member's hp before (and at the end of the ranged
+        /// phase, which this battle does not have) and the turns; sent as hex "iv" and "data".
+        /// </summary>
+        static object BattleRecord(Call call, Battle battle, int formationId, int enemyFormationId, object result, object finish)
+        {
+            Player p = call.Player;
+            Sword secretary = battle.Players.FirstOrDefault(s => s.SerialId == p.SecretarySerialId);
+            Dictionary<string, object> Side(List<Sword> side, int formation) => new Dictionary<string, object>
+            {
+                ["formation_id"] = formation,
+                ["party"] = side.Select((s, i) => (s, i)).ToDictionary(x => (x.i + 1).ToString(), x => (object)new Dictionary<string, object>
+                {
+                    ["serial_id"] = x.s.SerialId, ["sword_id"] = x.s.SwordId, ["symbol"] = x.s.Symbol, ["rarity"] = x.s.Rarity,
+                    ["level"] = x.s.Level, ["type"] = int.Parse(call.Master.SwordRow(x.s.SwordId)[6]),
+                    ["horse_id"] = x.s.HorseSerialId is int horse && p.Equips.ContainsKey(horse) ? p.Equips[horse].EquipId : 0,
+                    ["hp"] = battle.HpBefore[x.s], ["turn_end_hp"] = battle.HpBefore[x.s], ["hp_max"] = x.s.HpMax, ["deadly_flg"] = false,
+                }),
+            };
+            var record = new Dictionary<string, object> { ["tutorial"] = p.Tutorial };
+            if (secretary != null)
+            {
+                record["secretary_hp"] = secretary.Hp;
+                record["secretary_hp_max"] = secretary.HpMax;
+            }
+            record["scene"] = new int[0];
+            record["info"] = new object[0];
+            record["player"] = Side(battle.Players, formationId);
+            record["enemy"] = Side(battle.Enemies, enemyFormationId);
+            var noRanged = new { player = new Dictionary<string, object>(), enemy = new Dictionary<string, object>() };
+            record["first_atk"] = new { serious = new int[0], party = new Dictionary<string, object>(), bow = noRanged, gun = noRanged, stone = noRanged };
+            record["battle"] = battle.Turns;
+            record["one_on_one"] = new object[0];
+            record["result"] = result;
+            record["finish"] = finish;
+
+            using var aes = Aes.Create();
+            aes.Key = Encoding.UTF8.GetBytes(BattleKey);
+            byte[] iv = RandomNumberGenerator.GetBytes(16);
+            byte[] data = aes.EncryptCbc(JsonSerializer.SerializeToUtf8Bytes(record), iv, PaddingMode.Zeros);
+            return new { iv = Convert.ToHexStringLower(iv), data = Convert.ToHexStringLower(data) };
+        }
+    }
+}

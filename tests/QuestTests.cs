@@ -1,0 +1,222 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using LitJson;
+using TORVATRA.Game.Touken.Battle;
+using TORVATRA.Game.Touken.Battle.Conf;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Master;
+using TORVATRA.Game.Touken.Quest;
+using TORVATRA.Game.Touken.QuestMap;
+using TORVATRA.Game.Touken.Register;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using LoadedScenes = UnityEngine.SceneManagement.SceneManager;
+
+namespace Tests
+{
+    /// <summary>The sortie from the quest screen, the moves on the field's map and the battle on a square.</summary>
+    public class QuestTests : ServerTest
+    {
+        const int FirstSwordId = 3;
+
+        [Fact]
+        public void ASortieStartsOnTheChosenFieldAndMovesToItsNextSquares()
+        {
+            SallyData sally = StartSortie();
+
+            Assert.Equal(1, sally.sally.layer_num);
+            Assert.Equal(1, Player.layer_num);
+            Assert.Equal(new[] { Player.secretary_serial_id.ToString() }, Player.MemberInfo.Keys);
+            Assert.Contains("QuestMap", LoadedScenes.LoadedScenes);
+
+            QuestMapScript map = OpenMap();
+            Forward(map);
+            // Square 1 of field 1-1 is an item square with nothing on it.
+            Assert.Equal(1, map.NowSquareId);
+            Assert.Equal(1, map.GetComponent<Animator>().GetInteger("IconEffect"));
+            Assert.False(map.APIValue.QuestMap.is_finish);
+
+            Forward(map);
+            // Square 2, the last, is a battle: its enemy is scouted (the party's scout beats its hide).
+            Assert.Equal(2, map.NowSquareId);
+            Assert.True(map.GetComponent<Animator>().GetBool("Return"));
+            Assert.Equal(new[] { "20001" }, map.APIValue.QuestMap.scout.enemy);
+            Assert.NotEqual(0, map.APIValue.QuestMap.scout.formation_id);
+        }
+
+        [Fact]
+        public void AMoveWithTheSquaresBattleNotFoughtIsRefused()
+        {
+            StartSortie();
+            QuestMapScript map = OpenMap();
+            Forward(map);
+            Forward(map);
+
+            map.StartCoroutine(map.ForwardAPI());
+
+            Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Contains("Error")));
+            Assert.Equal(2, map.NowSquareId);
+        }
+
+        [Fact]
+        public void TheBattleOnTheSquareIsDecryptedAndItsResultKept()
+        {
+            StartSortie();
+            QuestMapScript map = OpenMap();
+            Forward(map);
+            Forward(map);
+            var preBattle = Scene.Add<TORVATRA.Game.Touken.PreBattle.PreBattle>(p => { p.enabled = false; p.ScriptObj = map.gameObject; });
+            var battle = Scene.Add<BattleScript>(b =>
+            {
+                b.eventSystem = new GameObject("EventSystem");
+                b.BattleConf = ScriptableObject.CreateInstance<BattleConf>();
+                b.PreBattle = preBattle;
+            });
+
+            battle.StartCoroutine(battle.InitBattle(1));
+
+            Assert.True(Scene.RunUntil(() => battle.debugBattleJsonLog != string.Empty));
+            JsonData result = JsonMapper.ToObject(battle.BattleConf.battleJsonString)["result"];
+            JsonData slot = result["player"]["party"]["slot"]["1"];
+            string serial = Player.secretary_serial_id.ToString();
+            // A win with some harm taken.
+            Assert.Equal(2, (int)result["rank"]);
+            // The client keeps the sword's hp after the battle and the drop for the map's reward.
+            Assert.Equal(slot["hp"].ToString(), Player.MemberInfo[serial]["hp"].ToString());
+            Assert.True((int)slot["hp"] < (int)slot["hp_max"]);
+            Assert.Equal(new List<int> { 1 }, map.getItemId);
+            // The server keeps the hp, the exp, the drop, the sortie's end and the next field opened.
+            JsonElement player = SavedPlayer();
+            JsonElement sword = player.GetProperty("Swords").GetProperty(serial);
+            Assert.Equal((int)slot["hp"], sword.GetProperty("Hp").GetInt32());
+            Assert.Equal((int)slot["get_exp"], sword.GetProperty("Exp").GetInt32());
+            Assert.True(sword.GetProperty("Exp").GetInt32() > 0);
+            Assert.Equal(1, player.GetProperty("Items").GetProperty("1").GetInt32());
+            Assert.Equal(JsonValueKind.Null, player.GetProperty("Sortie").ValueKind);
+            Assert.Equal(2, player.GetProperty("OpenFieldId").GetInt32());
+        }
+
+        /// <summary>
+        /// A registered player with a first sword (as the Register scene gives it) and the master data
+        /// (as the Notice scene loads it) sorties with party 1 on field 1-1 through the quest screen's
+        /// own request. The screen's /sally reply is set where GetQuestInfo keeps it (its UI set-up needs
+        /// the scene's art), as are the serialized player data and the area chosen.
+        /// </summary>
+        SallyData StartSortie()
+        {
+            BootRegistered();
+            LoadMasterData();
+            GiveFirstSword(FirstSwordId);
+            var sally = Scene.Add<ConfSallyManager>(s => s.SallyData = ScriptableObject.CreateInstance<SallyData>());
+            JsonData top = Request("/sally");
+            var quest = Scene.Add<QuestTopScriptManager>(q =>
+            {
+                q.enabled = false;
+                q.SallyData = sally.SallyData;
+                Set(q, "Playerconf", Player);
+                Set(q, "data", top);
+                // A normal field chosen: the area selection (setAreaToggle) clears the event's ids.
+                Set(q, "SelectEventId", 0);
+                Set(q, "SelectEventAreaId", 0);
+            });
+            quest.StartCoroutine(quest.SendQuestInfo());
+            Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Contains("QuestMap")));
+            return sally.SallyData;
+        }
+
+        /// <summary>
+        /// The map screen, its own start (which loads the characters' art) left out: what that start
+        /// leaves for ForwardAPI (the characters' images and sprites) is set in its place.
+        /// </summary>
+        static QuestMapScript OpenMap()
+        {
+            return Scene.Add<QuestMapScript>(m =>
+            {
+                m.enabled = false;
+                m.gameObject.AddComponent<Animator>();
+                m.gameObject.AddComponent<GetFoxText>();
+                m.PlayerData = Player;
+                m.SallyData = ConfSallyManager.Instance.SallyData;
+                m.APIValue = ScriptableObject.CreateInstance<APIValue>();
+                m.BattleBG = new GameObject("BattleBG", typeof(Image));
+                m.EnemyEncountCharPref = new GameObject("EnemyEncount", typeof(Image));
+                var itemText = new GameObject("ItemText", typeof(Text));
+                itemText.GetComponent<Text>().font = new Font();
+                Set(m, "ItemText", itemText);
+                Set(m, "EnemySearchCharPref", new GameObject("EnemySearch", typeof(Image)));
+                Set(m, "ItemGetPref", new GameObject("ItemGet", typeof(Image)));
+                var sprites = (Dictionary<string, Sprite>)typeof(QuestMapScript)
+                    .GetField("EffectCharaSprites", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m);
+                foreach (string name in new[] { "Normal", "Battle", "Injury", "ItemNormal", "ItemInjury" }) sprites[name] = null;
+            });
+        }
+
+        static void Forward(QuestMapScript map)
+        {
+            int square = map.NowSquareId;
+            map.GetComponent<Animator>().ResetTrigger("TapToNext");
+            map.StartCoroutine(map.ForwardAPI());
+            Assert.True(Scene.RunUntil(() => map.NowSquareId != square && map.GetComponent<Animator>().GetBool("TapToNext")));
+        }
+
+        /// <summary>The Register scene's choice of the first sword, through RegisterManager's own request.</summary>
+        static void GiveFirstSword(int swordId)
+        {
+            var node = new GameObject("Node");
+            node.AddComponent<SwordParam>().swordId = swordId;
+            var register = Scene.Add<RegisterManager>(r =>
+            {
+                r.customScroll = r.gameObject.AddComponent<CustomScroll>();
+                r.customScroll.enabled = false;
+                r.customScroll.NodeList = new List<GameObject> { node };
+                r.SwordRegisterModalCloseBt = new GameObject("Close", typeof(Toggle)).GetComponent<Toggle>();
+                r.SwordRegisterBt = new GameObject("Register", typeof(Toggle)).GetComponent<Toggle>();
+                r.RegisterState = r.gameObject.AddComponent<Animator>();
+                Set(r, "conf", Player);
+            });
+            register.SwordRegister();
+            Assert.True(Scene.RunUntil(() => Player.secretary == swordId));
+        }
+
+        /// <summary>The tables these screens read, from the server's masterdata bundle as NoticeManager loads them.</summary>
+        static void LoadMasterData()
+        {
+            var assets = new Dictionary<string, Object>();
+            var loader = AssetBundleManager.Instance;
+            loader.StartCoroutine(loader.Load(new List<string> { "masterdata" }, assets));
+            Assert.True(Scene.RunUntil(() => assets.Count > 0));
+            FieldMasterTable.Load(assets);
+            FieldSquareMasterTable.Load(assets);
+            FormationMasterTable.Load(assets);
+            SwordMasterTable.Load(assets);
+            SwordLevelMasterTable.Load(assets);
+            LevelMasterTable.Load(assets);
+        }
+
+        /// <summary>A reply of the world server through the game's request class.</summary>
+        static JsonData Request(string path)
+        {
+            var owner = new GameObject("Request").AddComponent<SwordParam>();
+            var request = new ToukenAppServerRequest(owner);
+            owner.StartCoroutine(request.api(path, null, true));
+            Assert.True(Scene.RunUntil(() => request.getReceiveJsonText() != null));
+            return request.getReceiveJsonData();
+        }
+
+        /// <summary>The player as the server saved it after its last call.</summary>
+        JsonElement SavedPlayer()
+        {
+            var accounts = JsonDocument.Parse(File.ReadAllText(Path.Combine(DataPath, "server", "gameserver-accounts.json"))).RootElement;
+            return accounts.EnumerateArray().Select(a => a.GetProperty("Player")).First(p => p.ValueKind != JsonValueKind.Null);
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+        }
+    }
+}

@@ -100,6 +100,25 @@ namespace Tests
             Assert.Equal(2, player.GetProperty("OpenFieldId").GetInt32());
         }
 
+        [Fact]
+        public void APracticeBattleWithNoOpponentScoutedIsRefused()
+        {
+            BootRegistered();
+            GiveFirstSword(FirstSwordId);
+            var battle = Scene.Add<BattleScript>(b =>
+            {
+                b.eventSystem = new GameObject("EventSystem");
+                b.BattleConf = ScriptableObject.CreateInstance<BattleConf>();
+                b.BattleConf.isPractice = true;
+            });
+
+            battle.StartCoroutine(battle.InitBattle(1));
+
+            Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Contains("Error")));
+            Assert.Contains("POST /battle/practicebattle 200", Requests);
+            Assert.Equal(string.Empty, battle.debugBattleJsonLog);
+        }
+
         /// <summary>
         /// A registered player with a first sword (as the Register scene gives it) and the master data
         /// (as the Notice scene loads it) sorties with party 1 on field 1-1 through the quest screen's

@@ -60,11 +60,16 @@ namespace GameServer
         /// <summary>
         /// QuestTopScriptManager.GetQuestInfo, QuestResultScriptManager.SetRankUpInfo: the newest open
         /// field ("episode"), the events keyed by id with their fields keyed by id (is_finish read with
-        /// Convert.ToBoolean), "powerful" (an object), the parties, swords and equipment.
+        /// Convert.ToBoolean), "powerful" (an object), the parties (each slot with its sword_id too, which
+        /// getAllSwordId and SetRankUpInfo read), swords and equipment.
         /// </summary>
         object SallyTop(Call call)
         {
             Player p = call.Player;
+            var parties = p.PartiesJson();
+            foreach (Dictionary<string, object> party in parties.Values)
+                foreach (var slot in ((Dictionary<string, Dictionary<string, object>>)party["slot"]).Values)
+                    slot["sword_id"] = slot["serial_id"] is string serial ? p.SwordOf(int.Parse(serial)).SwordId.ToString() : null;
             return new
             {
                 @event = call.Master.Rows("event_master").ToDictionary(e => e[0], e => new
@@ -77,7 +82,7 @@ namespace GameServer
                 }),
                 episode = new { episode_id = p.OpenEpisodeId, field_id = p.OpenFieldId },
                 powerful = new Dictionary<string, object>(),
-                party = p.PartiesJson(),
+                party = parties,
                 sword = p.SwordsJson(),
                 equip = p.EquipsJson(),
             };

@@ -98,6 +98,19 @@ namespace Tests
             Assert.Equal(1, player.GetProperty("Items").GetProperty("1").GetInt32());
             Assert.Equal(JsonValueKind.Null, player.GetProperty("Sortie").ValueKind);
             Assert.Equal(2, player.GetProperty("OpenFieldId").GetInt32());
+
+            // The result screen, handed the record as EndBattle hands it, reads the sortie's end and no sword dropped.
+            var resultScreen = Scene.Add<TORVATRA.Game.Touken.QuestResult.QuestResultScriptManager>(r =>
+            {
+                r.enabled = false;
+                r.gameObject.AddComponent<Animator>();
+                r.questResult = r.gameObject.AddComponent<TORVATRA.Game.Touken.QuestResult.QuestResult>();
+                r.playerData = Player;
+                r.battleJsonString = battle.BattleConf.battleJsonString;
+            });
+            resultScreen.ReadBattle();
+            Assert.True(resultScreen.GetComponent<Animator>().GetBool("IsFinish"));
+            Assert.False(resultScreen.GetComponent<Animator>().GetBool("ResultDropSword"));
         }
 
         [Fact]

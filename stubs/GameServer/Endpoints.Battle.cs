@@ -229,7 +229,8 @@ namespace GameServer
         /// <summary>
         /// The battle record BattleScript.InitBattle decrypts, in the order ReadBattle needs ("result"
         /// before "finish"): the sides with each member's hp before (and at the end of the ranged
-        /// phase, which this battle does not have) and the turns; sent as hex "iv" and "data".
+        /// phase, which this battle does not have), level and exp after (ResultPartyStatus.SetSwordExp)
+        /// and the turns; sent as hex "iv" and "data".
         /// </summary>
         static object BattleRecord(Call call, Battle battle, int formationId, int enemyFormationId, object result, object finish)
         {
@@ -241,7 +242,7 @@ namespace GameServer
                 ["party"] = side.Select((s, i) => (s, i)).ToDictionary(x => (x.i + 1).ToString(), x => (object)new Dictionary<string, object>
                 {
                     ["serial_id"] = x.s.SerialId, ["sword_id"] = x.s.SwordId, ["symbol"] = x.s.Symbol, ["rarity"] = x.s.Rarity,
-                    ["level"] = x.s.Level, ["type"] = int.Parse(call.Master.SwordRow(x.s.SwordId)[6]),
+                    ["level"] = x.s.Level, ["exp"] = x.s.Exp, ["type"] = int.Parse(call.Master.SwordRow(x.s.SwordId)[6]),
                     ["horse_id"] = x.s.HorseSerialId is int horse && p.Equips.ContainsKey(horse) ? p.Equips[horse].EquipId : 0,
                     ["hp"] = battle.HpBefore[x.s], ["turn_end_hp"] = battle.HpBefore[x.s], ["hp_max"] = x.s.HpMax, ["deadly_flg"] = false,
                 }),

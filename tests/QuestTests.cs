@@ -49,6 +49,15 @@ namespace Tests
         }
 
         [Fact]
+        public void ASortieToAFieldNotYetOpenIsRefused()
+        {
+            SallyData sally = StartSortie(fieldId: 2, sceneReached: "Error");
+
+            Assert.Null(sally.sally);
+            Assert.Contains("POST /sally/sally 200", Requests);
+        }
+
+        [Fact]
         public void AMoveWithTheSquaresBattleNotFoughtIsRefused()
         {
             StartSortie();
@@ -136,9 +145,9 @@ namespace Tests
         /// A registered player with a first sword (as the Register scene gives it) and the master data
         /// (as the Notice scene loads it) sorties with party 1 on field 1-1 through the quest screen's
         /// own request. The screen's /sally reply is set where GetQuestInfo keeps it (its UI set-up needs
-        /// the scene's art), as are the serialized player data and the area chosen.
+        /// the scene's art), as are the serialized player data and the field chosen.
         /// </summary>
-        SallyData StartSortie()
+        SallyData StartSortie(int fieldId = 1, string sceneReached = "QuestMap")
         {
             BootRegistered();
             LoadMasterData();
@@ -154,9 +163,10 @@ namespace Tests
                 // A normal field chosen: the area selection (setAreaToggle) clears the event's ids.
                 Set(q, "SelectEventId", 0);
                 Set(q, "SelectEventAreaId", 0);
+                Set(q, "SelectedAreaId", fieldId);
             });
             quest.StartCoroutine(quest.SendQuestInfo());
-            Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Contains("QuestMap")));
+            Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Contains(sceneReached)));
             return sally.SallyData;
         }
 

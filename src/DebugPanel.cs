@@ -177,11 +177,11 @@ public class DebugPanel : MonoBehaviour
 		var toukenAppServerRequest = new ToukenAppServerRequest(this);
 		if (ExpenditionFlag)
 		{
-			yield return StartCoroutine(toukenAppServerRequest.api("/dummylogin/dutyfinish", null, true));
+			yield return StartCoroutine(toukenAppServerRequest.api("/dummylogin/conquest", null, true));
 		}
 		
 		if(DutyFlag){
-			yield return StartCoroutine(toukenAppServerRequest.api("/dummylogin/conquest", null, true));
+			yield return StartCoroutine(toukenAppServerRequest.api("/dummylogin/dutyfinish", null, true));
 		}
 		toukenAppServerRequest.Dispose();
 

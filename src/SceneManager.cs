@@ -305,10 +305,10 @@ public class SceneManager : SingletonMonoBehaviour<SceneManager>
     var request = new ToukenAppServerRequest (this);
 
     if (ExpenditionFlag == true) {
-      yield return StartCoroutine (request.api ("/dummylogin/dutyfinish", null, true));
+      yield return StartCoroutine (request.api ("/dummylogin/conquest", null, true));
     }
     if (DutyFlag == true) {
-      yield return StartCoroutine (request.api ("/dummylogin/conquest", null, true));
+      yield return StartCoroutine (request.api ("/dummylogin/dutyfinish", null, true));
     }
 
     request.Dispose ();

@@ -55,9 +55,11 @@ namespace GameServer
                 ("voice_loading" + BundleExtension, LoadingVoices(csv["voice_master"])),
             };
             // The screens' art, sounds and prefabs: blank placeholders, one bundle a list (see Data/README.md).
-            foreach (var list in ReadResources("Data/Assets/", ".txt"))
+            // A path that several screens load stays in the first list's bundle (the client's manifest takes each path once).
+            var listed = new HashSet<string>();
+            foreach (var list in ReadResources("Data/Assets/", ".txt").OrderBy(l => l.Key, StringComparer.Ordinal))
                 bundles.Add((list.Key + BundleExtension, list.Value.Split('\n').Select(l => l.Trim())
-                    .Where(l => l.Length > 0 && !l.StartsWith("#")).Distinct().ToDictionary(l => l, l => new byte[0])));
+                    .Where(l => l.Length > 0 && !l.StartsWith("#") && listed.Add(l)).ToDictionary(l => l, l => new byte[0])));
 
             var manifestLines = new StringBuilder();
             var mainManifest = new List<Dictionary<string, object>>();

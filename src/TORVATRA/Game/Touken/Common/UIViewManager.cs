@@ -107,16 +107,16 @@ namespace TORVATRA.Game.Touken.Common{
 			StartCoroutine( DebugPrefab( ExpenditionFlag , DutyFlag ) );
 		}
 		/// <summary>
-		/// Each flag triggers one debug server call. The calls wait in order, dutyfinish before
-		/// conquest, and Home opens only after both finish.
+		/// Each flag triggers one debug server call. The calls wait in order, conquest before
+		/// dutyfinish, and Home opens only after both finish.
 		/// </summary>
 		public IEnumerator DebugPrefab( bool ExpenditionFlag = false , bool DutyFlag = false){
 			ToukenAppServerRequest toukenAppServerRequest = new ToukenAppServerRequest(this);
 			if( ExpenditionFlag ){
-				yield return StartCoroutine( toukenAppServerRequest.api("/dummylogin/dutyfinish", null , true ) );
+				yield return StartCoroutine( toukenAppServerRequest.api("/dummylogin/conquest", null , true ) );
 			}
 			if( DutyFlag ){
-				yield return StartCoroutine( toukenAppServerRequest.api("/dummylogin/conquest", null , true ) );
+				yield return StartCoroutine( toukenAppServerRequest.api("/dummylogin/dutyfinish", null , true ) );
 			}
 			// The request is disposed before the view change. It is not used after this point.
 			toukenAppServerRequest.Dispose();

@@ -1,0 +1,153 @@
+using System.Collections.Generic;
+using System.Reflection;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Conf;
+using TORVATRA.Game.Touken.Expedition;
+using TORVATRA.Game.Touken.Home;
+using TORVATRA.Game.Touken.Register;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class ExpeditionTests : ServerTest
+    {
+        [Fact]
+        public void PartyLeavesIsFinishedByTheDebugShortcutAndComesBackWithTheReward()
+        {
+            BootRegistered();
+            int serial = FirstSword.Give(Player, 3);
+            var conquest = Scene.Add<ConfConquestManager>(c =>
+            {
+                c.FinishData = ScriptableObject.CreateInstance<ConquestFinishedData>();
+                c.CancelData = ScriptableObject.CreateInstance<ConquestCanceledData>();
+            });
+            var parties = SingletonMonoBehaviour<ConfPartyDataManager>.Instance;
+
+            // Party 1 leaves for the first field of the first era.
+            var screen = ExpeditionScreen();
+            screen.SelectedEraId = 1;
+            screen.SelectedAreaId = 1;
+            screen.SelectedPartyId = 1;
+            screen.StartCoroutine(screen.SendQuestInfo());
+            Assert.True(Scene.RunUntil(() => parties.getPartyData(1).isConquest()));
+            var now = SingletonMonoBehaviour<ApptimeManager>.Instance.now;
+            Assert.InRange((parties.getPartyData(1).finishedAt - now).TotalMinutes, 19.9, 20);
+            Assert.Equal(screen.data["now"].ToString(), screen.StartTime[0]);
+
+            // The debug panel's expedition shortcut finishes it; the expedition screen shows it finished.
+            var debug = Scene.Add<DebugPanel>(d =>
+            {
+                d.debug = new GameObject("Debug");
+                d.LoadingVoiceToggle = new GameObject("LoadingVoice").AddComponent<Toggle>();
+                d.LoadingVoiceToggle.isOn = true;
+            });
+            debug.DebugChenge(true, false);
+            Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Contains("Notice")));
+            Assert.Contains("POST /dummylogin/conquest 200", Requests);
+            ExpeditionScreen();
+            Assert.True(Scene.RunUntil(() => parties.getPartyData(1).isStatusComplete(SingletonMonoBehaviour<ApptimeManager>.Instance.now)));
+
+            // The home finds the finished party and completes it: the party waits again, the reward is in.
+            HomeScreen().StartUpdateWithoutNewsCheck();
+            Assert.True(Scene.RunUntil(() => conquest.conquestCompleteReceiveData != null));
+            var reply = conquest.conquestCompleteReceiveData;
+            Assert.True(parties.getPartyData(1).isWaiting());
+            Assert.Equal("1", reply["item"]["1"]["num"].ToString());
+            Assert.Equal("1030", reply["resource"]["charcoal"].ToString());
+            Assert.Equal("20", reply["sword"][serial.ToString()]["exp"].ToString());
+            Assert.Empty(reply["summary"].Keys);
+        }
+
+        /// <summary>
+        /// The expedition screen asking for /conquest. Its OnEnable builds the whole screen from bundles
+        /// and prefabs that the stand-in serves blank, so the manager stays disabled and gets the three
+        /// fields OnEnable sets before the screen's own GetQuestInfo runs.
+        /// </summary>
+        ExpenditionManager ExpeditionScreen()
+        {
+            var go = new GameObject("Expedition");
+            go.SetActive(false);
+            var manager = go.AddComponent<ExpenditionManager>();
+            manager.enabled = false;
+            var objects = go.AddComponent<ExpeditionObjects>();
+            var pigeon = go.AddComponent<ExpeditionPigeon>();
+            go.AddComponent<HeaderContentsManager>();
+            objects.PartySelectBtn = new GameObject("PartySelect", typeof(Toggle));
+            objects.PartyReturnBtn = new GameObject("PartyReturn", typeof(Toggle));
+            objects.PartySelectScroll = Hidden("PartySelectScroll");
+            objects.PartySelectScroll.AddComponent<CustomScroll>();
+            objects.CanceledData = SingletonMonoBehaviour<ConfConquestManager>.Instance.CancelData;
+            pigeon.mCompleteBtn = new GameObject("Complete", typeof(Toggle), typeof(TabEvent));
+            go.SetActive(true);
+            Set(manager, "eo", objects);
+            Set(manager, "ep", pigeon);
+            Set(manager, "summary", new Dictionary<int, PartyStatusData>());
+            manager.StartCoroutine(manager.GetQuestInfo());
+            Assert.True(Scene.RunUntil(() => manager.data != null));
+            return manager;
+        }
+
+        /// <summary>The home's party status with what its return check finds (ShortCut, Animator, header, home contents).</summary>
+        static HomePartyStatus HomeScreen()
+        {
+            var go = new GameObject("Home");
+            go.SetActive(false);
+            var status = go.AddComponent<HomePartyStatus>();
+            status.partyText = new[] { Text(), Text(), Text(), Text() };
+            status.mDutySkip = new GameObject("Skip", typeof(RawImage), typeof(Toggle));
+            status.ScrollPos = new GameObject("ScrollPos", typeof(RectTransform), typeof(Toggle));
+            go.AddComponent<ShortCut>().enabled = false;
+            go.AddComponent<Animator>().SetBool("Default", true);
+            var header = go.AddComponent<HeaderContentsManager>();
+            header.globalMenu = Hidden("GlobalMenu").AddComponent<GlobalMenuContentScript>();
+            var contents = go.AddComponent<HomeContentsManager>();
+            contents.enabled = false;
+            contents.HeaderContentsManager = header;
+            contents.Sword = Hidden("Secretary");
+            contents.Sword.AddComponent<Voice>();
+            go.SetActive(true);
+            return status;
+        }
+
+        static Text Text()
+        {
+            return new GameObject("Text").AddComponent<Text>();
+        }
+
+        internal static GameObject Hidden(string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            return go;
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+        }
+    }
+
+    /// <summary>The first sword, chosen on the Register screen (RegisterManager.SwordRegister): it goes into party 1 and is the secretary.</summary>
+    static class FirstSword
+    {
+        public static int Give(PlayerData player, int swordId)
+        {
+            var node = new GameObject("Node");
+            node.AddComponent<SwordParam>().swordId = swordId;
+            var scroll = ExpeditionTests.Hidden("CharaScroll").AddComponent<CustomScroll>();
+            scroll.NodeList = new List<GameObject> { node };
+            var register = Scene.Add<RegisterManager>(r =>
+            {
+                r.customScroll = scroll;
+                r.SwordRegisterModalCloseBt = new GameObject("Close").AddComponent<Toggle>();
+                r.SwordRegisterBt = new GameObject("Register").AddComponent<Toggle>();
+            });
+            typeof(RegisterManager).GetField("conf", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(register, player);
+            register.SwordRegister();
+            Assert.True(Scene.RunUntil(() => player.secretary == swordId));
+            return player.secretary_serial_id;
+        }
+    }
+}

@@ -90,14 +90,17 @@ namespace Tests
         }
 
         /// <summary>The home's party status with what its return check finds (ShortCut, Animator, header, home contents).</summary>
-        static HomePartyStatus HomeScreen()
+        internal static HomePartyStatus HomeScreen()
         {
+            if (SingletonMonoBehaviour<ConfConquestManager>.Instance == null)
+                Scene.Add<ConfConquestManager>(c => c.FinishData = ScriptableObject.CreateInstance<ConquestFinishedData>());
             var go = new GameObject("Home");
             go.SetActive(false);
             var status = go.AddComponent<HomePartyStatus>();
             status.partyText = new[] { Text(), Text(), Text(), Text() };
             status.mDutySkip = new GameObject("Skip", typeof(RawImage), typeof(Toggle));
             status.ScrollPos = new GameObject("ScrollPos", typeof(RectTransform), typeof(Toggle));
+            status.mDutyParameterPos = new GameObject("DutyParameterPos", typeof(RectTransform));
             go.AddComponent<ShortCut>().enabled = false;
             go.AddComponent<Animator>().SetBool("Default", true);
             var header = go.AddComponent<HeaderContentsManager>();

@@ -24,6 +24,33 @@ namespace Tests
             return go;
         }
 
+        /// <summary>The shop's currency tab (VCShopManager) on the shop's object, as the shop screen holds it.</summary>
+        internal static VCShopManager VirtualCurrencyShop(GameObject shop, ShopManager shopManager)
+        {
+            var vcsm = shop.AddComponent<VCShopManager>();
+            shopManager.vcsm = vcsm;
+            vcsm.shopManager = shopManager;
+            vcsm.VCScroll = new GameObject("VCScroll", typeof(RectTransform), typeof(ListScroll)).GetComponent<ListScroll>();
+            vcsm.VCScroll.NextBt = Make<Image>("Next").gameObject.AddComponent<Button>();
+            vcsm.VCScroll.PrevBt = Make<Image>("Prev").gameObject.AddComponent<Button>();
+            vcsm.VCItemScroll = Tabs("VCTabs");
+            vcsm.backLayer = Hidden("BackLayer");
+            vcsm.BuyCancelPopUp = Hidden("BuyCancelPopUp");
+            vcsm.BuyPopUpContent = Hidden("BuyPopUpContent");
+            return vcsm;
+        }
+
+        /// <summary>A page tab strip with its page numbers (ShopNombre).</summary>
+        internal static PartySelectTabScriptManager Tabs(string name)
+        {
+            var tabs = Hidden(name);
+            var nombre = tabs.AddComponent<ShopNombre>();
+            nombre.nombre = new[] { Make<Image>("PageBack") };
+            nombre.nombreText = new[] { Make<Text>("PageNo") };
+            nombre.nombreText[0].font = new Font();
+            return tabs.AddComponent<PartySelectTabScriptManager>();
+        }
+
         [Fact]
         public void UnpaidCurrencyPurchaseGrantsNothingAndShowsTheCancelPopup()
         {
@@ -45,20 +72,7 @@ namespace Tests
             var shopManager = shop.AddComponent<ShopManager>();
             shopManager.enabled = false;
             shopManager.NombreSprite = new Sprite[2];
-            var vcsm = shop.AddComponent<VCShopManager>();
-            shopManager.vcsm = vcsm;
-            vcsm.shopManager = shopManager;
-            vcsm.VCScroll = new GameObject("VCScroll", typeof(RectTransform), typeof(ListScroll)).GetComponent<ListScroll>();
-            vcsm.VCScroll.NextBt = Make<Image>("Next").gameObject.AddComponent<Button>();
-            vcsm.VCScroll.PrevBt = Make<Image>("Prev").gameObject.AddComponent<Button>();
-            var tabs = Hidden("VCTabs");
-            vcsm.VCItemScroll = tabs.AddComponent<PartySelectTabScriptManager>();
-            var nombre = tabs.AddComponent<ShopNombre>();
-            nombre.nombre = new[] { Make<Image>("PageBack") };
-            nombre.nombreText = new[] { Make<Text>("PageNo") };
-            vcsm.backLayer = Hidden("BackLayer");
-            vcsm.BuyCancelPopUp = Hidden("BuyCancelPopUp");
-            vcsm.BuyPopUpContent = Hidden("BuyPopUpContent");
+            var vcsm = VirtualCurrencyShop(shop, shopManager);
             shop.SetActive(true);
 
             vcsm.BillingProductsSet(JsonMapper.ToObject(ShopJson));

@@ -12,7 +12,7 @@ namespace Tests
 {
     public class ShopBillingTests : EngineTest
     {
-        const string ShopJson =
+        internal const string ShopJson =
             "{\"status\":0,\"shop\":{\"20001\":{\"store_product_id\":\"vc120\",\"name\":\"120\",\"description\":\"pack\",\"price\":\"120\"}}}";
 
         static T Make<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }

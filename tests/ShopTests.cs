@@ -38,6 +38,48 @@ namespace Tests
             Assert.Equal(0, Player.item[2]);
         }
 
+        [Fact]
+        public void PaidPackReceiptIsRefusedByThePurchaseCheckAndKeptForAResend()
+        {
+            BootRegistered();
+            SingletonMonoBehaviour<ConfManager>.Instance.gameObject.AddComponent<ConfSwordSpriteManager>();
+            // The currency tab as in ShopBillingTests: the list handed over as GetShopInfo hands it.
+            var go = ExpeditionTests.Hidden("Shop");
+            var shop = go.AddComponent<ShopManager>();
+            shop.enabled = false;
+            shop.NombreSprite = new Sprite[2];
+            var vcsm = ShopBillingTests.VirtualCurrencyShop(go, shop);
+            go.SetActive(true);
+            vcsm.BillingProductsSet(LitJson.JsonMapper.ToObject(ShopBillingTests.ShopJson));
+            Assert.True(Scene.RunUntil(() => shop.RequestFlg));
+            var billing = go.GetComponent<ShopBilling>();
+            var slot = new GameObject("Slot").AddComponent<VirtualCurrencyTabManager>();
+            typeof(VirtualCurrencyTabManager).GetField("gameConf", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(slot, ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.ToukenConf>());
+            slot.stateFlg = true;
+            slot.billingProduct = Assert.Single(billing.BillingProductList);
+            slot.shopBilling = billing;
+            slot.shopManager = shop;
+            slot.shopId = 20001;
+            slot.price = "120";
+
+            // The store completes the purchase; ShopBilling sends its receipt, which the server refuses.
+            VoxelBusters.NativePlugins.BillingAndroid.TestPurchaseSucceeds = true;
+            try
+            {
+                slot.showPopup();
+                Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Contains("Error")));
+            }
+            finally
+            {
+                VoxelBusters.NativePlugins.BillingAndroid.TestPurchaseSucceeds = false;
+            }
+            Assert.Contains("POST /sp/buyandroid 200", Requests);
+            Assert.True(billing._GameDataManagerHasReceipt());
+            Assert.Equal(0, Player.point);
+            Assert.Equal(150, Player.freePoint);
+        }
+
         /// <summary>
         /// The shop screen, its OnEnable asking for /shop/list: the item pages (a ListScroll over three
         /// nodes of six slots), the category titles, the page tabs and the purchase popup.

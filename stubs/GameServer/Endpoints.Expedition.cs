@@ -109,11 +109,14 @@ namespace GameServer
             return reply;
         }
 
-        /// <summary>The debug shortcut (DebugPanel, SceneManager, UIViewManager): every expedition under way finishes now.</summary>
+        /// <summary>
+        /// The debug shortcut (DebugPanel, SceneManager, UIViewManager): every expedition under way has
+        /// finished, a second ago, as PartyStatusData.isStatusComplete takes only a time before now.
+        /// </summary>
         object ConquestFinishNow(Call call)
         {
             foreach (int partyNo in call.Player.ConquestFields.Keys)
-                call.Player.PartyOf(partyNo).FinishedAt = Json.Time(call.Now);
+                call.Player.PartyOf(partyNo).FinishedAt = Json.Time(call.Now.AddSeconds(-1));
             return new { };
         }
 

@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Funitures;
+using TORVATRA.Game.Touken.Master;
+using TORVATRA.Game.Touken.Tutorial;
+using TORVATRA.Game.Touken.Util;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class FurnitureTests : ServerTest
+    {
+        [Fact]
+        public void PieceBoughtWithKobanIsOwnedAndThenSet()
+        {
+            BootRegistered();
+            LoadMasters("furniture_master", "level_master");
+            var screen = FurnitureScreen();
+            Assert.True(Scene.RunUntil(() => screen.getFurnitureShopListLength() == 2));
+            Assert.Equal(1, screen.nowSetFurnitureId);
+            Assert.Equal(300, Player.money);
+
+            // The first piece on sale is bought.
+            screen.pushButtonNo = 0;
+            screen.GetComponent<PopUp>().ButtonPush();
+            Assert.True(Scene.RunUntil(() => Player.money == 200));
+            Assert.Equal(new[] { 1, 2 }, screen.getFurnitureList().Select(f => f["furniture_id"]).OrderBy(id => id));
+            Assert.Equal(1, screen.getFurnitureShopListLength());
+
+            // It is chosen among the owned pieces and set.
+            screen.pushButtonNo = screen.getFurnitureList().FindIndex(f => f["furniture_id"] == 2);
+            var change = Scene.Add<FurnitureChangeButton>(c =>
+            {
+                c.furnitureManager = screen.gameObject;
+                c.changePopUp = ExpeditionTests.Hidden("Changing");
+                c.scrollContent = new GameObject("OwnedScroll", typeof(RectTransform), typeof(ListScroll));
+            });
+            change.ButtonPush();
+            Assert.True(Scene.RunUntil(() => change.changePopUp.activeSelf));
+            Assert.Equal(2, Player.furniture_id);
+            Assert.Contains("POST /furniture/setting 200", Requests);
+
+            // The game started again gets the set piece back from the server.
+            PlayerLoop.Reset();
+            Boot();
+            Assert.Equal(2, Player.furniture_id);
+        }
+
+        /// <summary>The master tables the path reads, loaded from the master-data bundle as the Notice scene's SetMasterData loads them.</summary>
+        static void LoadMasters(params string[] tables)
+        {
+            var assets = new Dictionary<string, Object>();
+            var bundles = SingletonMonoBehaviour<AssetBundleManager>.Instance;
+            bundles.StartCoroutine(bundles.LoadAssets(tables.Select(t => "Touken/Data/Master/Bin/" + t + ".bytes").ToList(), assets));
+            Assert.True(Scene.RunUntil(() => assets.Count == tables.Length));
+            FurnitureMasterTable.Load(assets);
+            LevelMasterTable.Load(assets);
+        }
+
+        /// <summary>
+        /// The furniture screen, its OnEnable asking for /furniture/index. The header it builds comes from
+        /// three prefabs, made here as the bundle's UI prefabs are (a RectTransform and their scripts).
+        /// </summary>
+        FurnitureContentsManager FurnitureScreen()
+        {
+            var prefabs = new Dictionary<string, Object>();
+            var bundles = SingletonMonoBehaviour<AssetBundleManager>.Instance;
+            var paths = new List<string> { "Header", "HeaderButton", "GlobalMenuContent" }.Select(AssetPathUtil.GetHeaderPath).ToList();
+            bundles.StartCoroutine(bundles.LoadAssets(paths, prefabs));
+            Assert.True(Scene.RunUntil(() => prefabs.Count == 3));
+            var header = (GameObject)prefabs[paths[0]];
+            header.AddComponent<RectTransform>();
+            var script = header.AddComponent<HeaderScript>();
+            script.CharcoalObj = Text(); script.SteelObj = Text(); script.CoolantObj = Text(); script.FileObj = Text();
+            script.NameObj = Text(); script.LevelObj = Text(); script.AccountingObj = Text();
+            script.EXPObj = new GameObject("Exp").AddComponent<Image>();
+            script.JewelsBtn1 = Button(); script.JewelsBtn2 = Button(); script.GoJewelTabBtn = Button(); script.CloseJewelPopUp = Button();
+            var button = (GameObject)prefabs[paths[1]];
+            button.AddComponent<RectTransform>();
+            button.AddComponent<HeaderButton>().ToggleButton = new GameObject("HeaderToggle", typeof(Toggle));
+            var menu = (GameObject)prefabs[paths[2]];
+            menu.AddComponent<RectTransform>();
+            var menuScript = menu.AddComponent<GlobalMenuContentScript>();
+            menuScript.CloseButton = new GameObject("Close", typeof(Toggle));
+            menuScript.menuBts = new Toggle[0];
+            Scene.Add<TutorialManager>();
+
+            var go = ExpeditionTests.Hidden("Furniture");
+            var manager = go.AddComponent<FurnitureContentsManager>();
+            var headerContents = go.AddComponent<HeaderContentsManager>();
+            foreach (var position in new[] { "HeaderPos", "HeaderButtonPos", "GlobalMenuPos" })
+                typeof(HeaderContentsManager).GetField(position, BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(headerContents, new GameObject(position, typeof(RectTransform)));
+            go.AddComponent<PopUp>();
+            manager.settingButton = new GameObject("Setting", typeof(Toggle), typeof(ButtonEvent));
+            manager.purchaseButton = new GameObject("Purchase", typeof(Toggle), typeof(ButtonEvent));
+            manager.kobanObj = new GameObject("Koban");
+            Text().transform.SetParent(manager.kobanObj.transform, false);
+            go.SetActive(true);
+            return manager;
+        }
+
+        static Text Text()
+        {
+            var text = new GameObject("Text").AddComponent<Text>();
+            text.font = new Font();
+            return text;
+        }
+
+        static Button Button()
+        {
+            return new GameObject("Button", typeof(Image), typeof(Button)).GetComponent<Button>();
+        }
+    }
+}

@@ -29,13 +29,7 @@ namespace Tests
             Assert.InRange((DateTime.Parse(Player.duty_end_time) - now).TotalMinutes, 29.9, 30);
 
             // The debug panel's duty shortcut finishes it; the game started again reads the end from /login/start.
-            var debug = Scene.Add<DebugPanel>(d =>
-            {
-                d.debug = new GameObject("Debug");
-                d.LoadingVoiceToggle = new GameObject("LoadingVoice").AddComponent<Toggle>();
-                d.LoadingVoiceToggle.isOn = true;
-            });
-            debug.DebugChenge(false, true);
+            ExpeditionTests.DebugPanel().DebugChenge(false, true);
             Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Contains("Notice")));
             Assert.Contains("POST /dummylogin/dutyfinish 200", Requests);
             PlayerLoop.Reset();

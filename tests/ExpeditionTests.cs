@@ -25,7 +25,8 @@ namespace Tests
             });
             var parties = SingletonMonoBehaviour<ConfPartyDataManager>.Instance;
 
-            // Party 1 leaves for the first field of the first era.
+            // Party 1 leaves for the first field of the first era. The screen offers parties 2 to 4, which
+            // missions open and the formation screen fills (neither on this branch); a new player has party 1.
             var screen = ExpeditionScreen();
             screen.SelectedEraId = 1;
             screen.SelectedAreaId = 1;
@@ -37,13 +38,7 @@ namespace Tests
             Assert.Equal(screen.data["now"].ToString(), screen.StartTime[0]);
 
             // The debug panel's expedition shortcut finishes it; the expedition screen shows it finished.
-            var debug = Scene.Add<DebugPanel>(d =>
-            {
-                d.debug = new GameObject("Debug");
-                d.LoadingVoiceToggle = new GameObject("LoadingVoice").AddComponent<Toggle>();
-                d.LoadingVoiceToggle.isOn = true;
-            });
-            debug.DebugChenge(true, false);
+            DebugPanel().DebugChenge(true, false);
             Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Contains("Notice")));
             Assert.Contains("POST /dummylogin/conquest 200", Requests);
             ExpeditionScreen();
@@ -112,6 +107,17 @@ namespace Tests
             contents.Sword.AddComponent<Voice>();
             go.SetActive(true);
             return status;
+        }
+
+        /// <summary>The debug panel, its loading-voice toggle on: after its shortcuts the game goes back through Notice.</summary>
+        internal static DebugPanel DebugPanel()
+        {
+            return Scene.Add<DebugPanel>(d =>
+            {
+                d.debug = new GameObject("Debug");
+                d.LoadingVoiceToggle = new GameObject("LoadingVoice").AddComponent<Toggle>();
+                d.LoadingVoiceToggle.isOn = true;
+            });
         }
 
         static Text Text()

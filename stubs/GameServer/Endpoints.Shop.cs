@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Routing;
@@ -58,7 +59,7 @@ namespace GameServer
             if (row == null || goods == null) throw new Refused(Status.Param);
             int price = int.Parse(row[row[8] == "0" ? 6 : 7]);
             if (p.Point + p.PointFree < price) throw new Refused(Status.Param);
-            int free = System.Math.Min(price, p.PointFree);
+            int free = Math.Min(price, p.PointFree);
             p.PointFree -= free;
             p.Point -= price - free;
             Give(p, int.Parse((string)goods["item_type"]), int.Parse((string)goods["item_id"]), 1);

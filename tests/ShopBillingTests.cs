@@ -12,7 +12,7 @@ namespace Tests
 {
     public class ShopBillingTests : EngineTest
     {
-        const string ShopJson =
+        internal const string ShopJson =
             "{\"status\":0,\"shop\":{\"20001\":{\"store_product_id\":\"vc120\",\"name\":\"120\",\"description\":\"pack\",\"price\":\"120\"}}}";
 
         static T Make<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
@@ -22,6 +22,33 @@ namespace Tests
             var go = new GameObject(name);
             go.SetActive(false);
             return go;
+        }
+
+        /// <summary>The shop's currency tab (VCShopManager) on the shop's object, as the shop screen holds it.</summary>
+        internal static VCShopManager VirtualCurrencyShop(GameObject shop, ShopManager shopManager)
+        {
+            var vcsm = shop.AddComponent<VCShopManager>();
+            shopManager.vcsm = vcsm;
+            vcsm.shopManager = shopManager;
+            vcsm.VCScroll = new GameObject("VCScroll", typeof(RectTransform), typeof(ListScroll)).GetComponent<ListScroll>();
+            vcsm.VCScroll.NextBt = Make<Image>("Next").gameObject.AddComponent<Button>();
+            vcsm.VCScroll.PrevBt = Make<Image>("Prev").gameObject.AddComponent<Button>();
+            vcsm.VCItemScroll = Tabs("VCTabs");
+            vcsm.backLayer = Hidden("BackLayer");
+            vcsm.BuyCancelPopUp = Hidden("BuyCancelPopUp");
+            vcsm.BuyPopUpContent = Hidden("BuyPopUpContent");
+            return vcsm;
+        }
+
+        /// <summary>A page tab strip with its page numbers (ShopNombre).</summary>
+        internal static PartySelectTabScriptManager Tabs(string name)
+        {
+            var tabs = Hidden(name);
+            var nombre = tabs.AddComponent<ShopNombre>();
+            nombre.nombre = new[] { Make<Image>("PageBack") };
+            nombre.nombreText = new[] { Make<Text>("PageNo") };
+            nombre.nombreText[0].font = new Font();
+            return tabs.AddComponent<PartySelectTabScriptManager>();
         }
 
         [Fact]
@@ -45,20 +72,7 @@ namespace Tests
             var shopManager = shop.AddComponent<ShopManager>();
             shopManager.enabled = false;
             shopManager.NombreSprite = new Sprite[2];
-            var vcsm = shop.AddComponent<VCShopManager>();
-            shopManager.vcsm = vcsm;
-            vcsm.shopManager = shopManager;
-            vcsm.VCScroll = new GameObject("VCScroll", typeof(RectTransform), typeof(ListScroll)).GetComponent<ListScroll>();
-            vcsm.VCScroll.NextBt = Make<Image>("Next").gameObject.AddComponent<Button>();
-            vcsm.VCScroll.PrevBt = Make<Image>("Prev").gameObject.AddComponent<Button>();
-            var tabs = Hidden("VCTabs");
-            vcsm.VCItemScroll = tabs.AddComponent<PartySelectTabScriptManager>();
-            var nombre = tabs.AddComponent<ShopNombre>();
-            nombre.nombre = new[] { Make<Image>("PageBack") };
-            nombre.nombreText = new[] { Make<Text>("PageNo") };
-            vcsm.backLayer = Hidden("BackLayer");
-            vcsm.BuyCancelPopUp = Hidden("BuyCancelPopUp");
-            vcsm.BuyPopUpContent = Hidden("BuyPopUpContent");
+            var vcsm = VirtualCurrencyShop(shop, shopManager);
             shop.SetActive(true);
 
             vcsm.BillingProductsSet(JsonMapper.ToObject(ShopJson));

@@ -25,6 +25,9 @@ namespace GameServer
         /// <summary>"https://127.0.0.1:PORT", without a trailing slash.</summary>
         public string BaseUrl { get; }
 
+        /// <summary>The accounts and players' state, for a test to set what no call of its own makes (changes under Store.Gate).</summary>
+        public Store Store { get; }
+
         /// <summary>
         /// The certificate of every server this process starts, trusted until the process exits. One for
         /// all, since .NET caches the trusted roots it has read for some seconds and would miss a root
@@ -48,7 +51,8 @@ namespace GameServer
 
         GameServerHost(string dataDir, int port)
         {
-            var endpoints = new Endpoints(new Store(dataDir), new StaticFiles());
+            Store = new Store(dataDir);
+            var endpoints = new Endpoints(Store, new StaticFiles());
 
             // The empty builder reads no settings files or environment variables and logs nothing.
             var builder = WebApplication.CreateEmptyBuilder(new WebApplicationOptions());

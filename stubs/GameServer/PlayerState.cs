@@ -135,7 +135,7 @@ namespace GameServer
         /// <summary>The serial id of the secretary sword (the one on the home screen), or null.</summary>
         public int? SecretarySerialId { get; set; }
 
-        /// <summary>Gives the player a new sword of this master id at level 1, with the master's values.</summary>
+        /// <summary>Gives the player a new sword of this master id at level 1, with the master's values (its *_up: what composition may still add).</summary>
         public Sword AddSword(MasterData master, int swordId, DateTime now)
         {
             string[] row = master.SwordRow(swordId) ?? throw new Refused(Status.Param);
@@ -145,6 +145,8 @@ namespace GameServer
                 SerialId = NextSerialId++, SwordId = swordId, Symbol = Column(4), Rarity = Column(8), Level = 1,
                 Hp = Column(10), HpMax = Column(10), Atk = Column(11), Def = Column(12), Mobile = Column(13),
                 Back = Column(14), Scout = Column(15), Hide = Column(16), Loyalties = Column(33), Fatigue = 49,
+                HpUp = Column(17), AtkUp = Column(18), DefUp = Column(19), MobileUp = Column(20), BackUp = Column(21),
+                ScoutUp = Column(22), HideUp = Column(23),
                 CreatedAt = Json.Time(now),
             };
             Swords[sword.SerialId] = sword;

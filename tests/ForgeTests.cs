@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using LitJson;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Forge;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>A test on the screens that work on the player's swords, which it first gets from the forge.</summary>
+    public abstract class SwordTest : ServerTest
+    {
+        class Host : MonoBehaviour
+        {
+        }
+
+        /// <summary>Changes the server's state of the player where no call of the test makes it (a wound, time passing).</summary>
+        protected void Change(Action<GameServer.Player> change)
+        {
+            lock (Server.Store.Gate)
+                change(Server.Store.Find(GameDataManager.Load<string>("sp_id"), GameDataManager.Load<string>("passwd")).Player);
+        }
+
+        /// <summary>A registered player's boot, then the sword master tables from the server's bundle, as the Notice scene loads them.</summary>
+        protected void BootWithMasterData()
+        {
+            BootRegistered();
+            var assets = new Dictionary<string, UnityEngine.Object>();
+            var load = new GameObject("Load").AddComponent<Host>().StartCoroutine(
+                AssetBundleManager.Instance.Load(new List<string> { "masterdata" }, assets));
+            Assert.True(Scene.RunUntil(() => assets.Count > 0));
+            TORVATRA.Game.Touken.Master.SwordMasterTable.Load(assets);
+            TORVATRA.Game.Touken.Master.SwordCompositionMasterTable.Load(assets);
+            TORVATRA.Game.Touken.Master.SwordLevelMasterTable.Load(assets);
+        }
+
+        /// <summary>A world call through the client's own request, as a screen makes it.</summary>
+        protected static JsonData Call(string path, Dictionary<string, string> param)
+        {
+            var host = new GameObject("Request").AddComponent<Host>();
+            var req = new ToukenAppServerRequest(host);
+            bool done = false;
+            host.StartCoroutine(Run());
+            Assert.True(Scene.RunUntil(() => done));
+            return req.getReceiveJsonData();
+
+            System.Collections.IEnumerator Run()
+            {
+                yield return host.StartCoroutine(req.api(path, param, false));
+                done = true;
+            }
+        }
+
+        /// <summary>A new sword from the forge's slot 1, its time let pass: its serial id.</summary>
+        protected string ForgeSword()
+        {
+            Call("/forge/start", new Dictionary<string, string>
+            {
+                ["slot_no"] = "1", ["charcoal"] = "50", ["steel"] = "50", ["coolant"] = "50", ["file"] = "50", ["use_assist"] = "0",
+            });
+            Change(p => p.Forges[1].FinishedAt = DateTime.Now.AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"));
+            return Call("/forge/complete", new Dictionary<string, string> { ["slot_no"] = "1" })["serial_id"].ToString();
+        }
+
+        /// <summary>
+        /// Sets every null public or serialized field of the component that holds a GameObject or an engine
+        /// component (Text, Toggle, Animator, ...) to a blank one, as a scene would have them wired.
+        /// </summary>
+        protected static T Fill<T>(T component) where T : Component
+        {
+            foreach (var field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (field.GetValue(component) != null || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)) continue;
+                if (field.FieldType == typeof(GameObject)) field.SetValue(component, new GameObject(field.Name));
+                else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && (field.FieldType.Namespace ?? "").StartsWith("UnityEngine"))
+                    field.SetValue(component, new GameObject(field.Name).AddComponent(field.FieldType));
+            }
+            return component;
+        }
+
+        /// <summary>
+        /// A sword list on the object as the screens hold it: a scroll of three pages of six blank rows, and
+        /// the sprite set that ConfSwordSpriteManager hands out.
+        /// </summary>
+        protected static SwordScrollList SwordList(GameObject on)
+        {
+            if (ConfSwordSpriteManager.Instance == null)
+            {
+                var sprites = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.SwordInfoSprite>();
+                foreach (var field in sprites.GetType().GetFields().Where(f => f.FieldType == typeof(Sprite[])))
+                    field.SetValue(sprites, new Sprite[10]); // blank sprites, more than any kind or rarity indexes
+                Scene.Add<ConfSwordSpriteManager>(m => m.swordInfoSprite = sprites);
+            }
+            var mask = new GameObject("Mask");
+            var scroll = new GameObject("Scroll");
+            scroll.AddComponent<RectTransform>();
+            scroll.transform.SetParent(mask.transform);
+            var rows = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                new GameObject("Node" + i).AddComponent<LayoutElement>().transform.SetParent(scroll.transform);
+                rows[i] = new GameObject("Rows" + i);
+                for (int j = 0; j < 6; j++)
+                {
+                    var row = new GameObject("Row" + j);
+                    row.transform.SetParent(rows[i].transform);
+                    var status = row.AddComponent<TORVATRA.Game.Touken.Formation.FormationStatus>();
+                    status.mCharaFace = row.AddComponent<Image>();
+                    status.mSelectBtn = row.AddComponent<Toggle>();
+                    status.mRarity = new Image[0];
+                    status.HeiBack = new Image[0];
+                    status.HeiName = new Text[0];
+                }
+            }
+            var list = on.AddComponent<SwordScrollList>();
+            list.mScrollObject = scroll.AddComponent<ListScroll>();
+            list.mListParent = rows;
+            list.mPageNo = new Text[0];
+            list.mPageNoBack = new Image[0];
+            return list;
+        }
+    }
+
+    public class ForgeTests : SwordTest
+    {
+        [Fact]
+        public void AForgeTakesItsMaterialsAndCompletesIntoANewSword()
+        {
+            BootWithMasterData();
+            var go = new GameObject("Forge");
+            go.SetActive(false);
+            var status = go.AddComponent<ForgeStatus>();
+            var forge = Fill(new GameObject("CreateSword").AddComponent<CreateSwordScript>());
+            forge.CreateSowrdContentObj.SetActive(false);
+            forge.SelectSitScript = new[] { Fill(new GameObject("Slot1").AddComponent<CreateSelectSitScript>()) };
+            forge.SelectSitScript[0].CreateSowrdScript = forge;
+            forge.CharaMaxNum = Player.max_sword;
+            status.mForge = forge;
+            status.mConfPlayer = Player;
+            status.mForgeData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.API.ForgeData>();
+            // The screen's list as ForgeStatus.SetData reads it from /forge (its load needs the art bundles).
+            string list = TORVATRA.Game.Touken.API.ForgeData.ConvJsonText(Call("/forge", null).ToJson());
+            status.mForgeData.Forge = JsonMapper.ToObject<TORVATRA.Game.Touken.API.Forge>(JsonMapper.ToObject(list).ToJson());
+            var material = go.AddComponent<ForgeMaterial>();
+            SwordList(go);
+            go.SetActive(true);
+            ForgeStatus.mRNo = ForgeStatus.UPDATE_RNO_STAY_; // the screen's own load (SetData) is not run: the slots are driven directly
+            material.mConfPlayer = Player;
+            material.mMaterialNum = new[] { 300, 50, 120, 50 };
+            ForgeMaterial.mUseSelectPict = "";
+            ForgeMaterial.mUseHelp = ForgeMaterial.USE_HELP_OFF_;
+            ForgeStatus.mSelectId = 0;
+
+            material.ForgeStartBtn();
+            Assert.True(Scene.RunUntil(() => Requests.Contains("POST /tutorial/forge 200") && !forge.CreateStartLockLayerObj.activeSelf));
+
+            Assert.Equal(new[] { 700, 950, 880, 950 }, new[] { Player.charcoal, Player.steel, Player.coolant, Player.file });
+            Assert.True(forge.SelectSitScript[0].CreateAnimObj.activeSelf); // the slot counts down
+            Assert.Empty(status.mForgeData.Forge.sword);
+
+            Change(p => p.Forges[1].FinishedAt = DateTime.Now.AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"));
+            forge.SelectSitScript[0].CompleteBtn.AddComponent<Toggle>().isOn = true;
+            status.CompleteBtn();
+            Assert.True(Scene.RunUntil(() => status.mForgeData.Forge.sword.Count == 1));
+
+            var sword = status.mForgeData.Forge.sword.Values.Single();
+            Assert.Contains(sword.serial_id, ForgeDismantle.mSwordIdList);
+            Assert.Equal("1", sword.level);
+            Assert.Equal(1, forge.CharaNum);
+            Assert.Contains("POST /tutorial/forgefinish 200", Requests);
+        }
+    }
+}

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using LitJson;
 using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Forge;
 using UnityEngine;
 using UnityEngine.UI;
@@ -25,17 +26,16 @@ namespace Tests
                 change(Server.Store.Find(GameDataManager.Load<string>("sp_id"), GameDataManager.Load<string>("passwd")).Player);
         }
 
-        /// <summary>A registered player's boot, then the sword master tables from the server's bundle, as the Notice scene loads them.</summary>
+        /// <summary>A registered player's boot, then the master tables the sword screens read, made as the server's bundle makes them.</summary>
         protected void BootWithMasterData()
         {
             BootRegistered();
-            var assets = new Dictionary<string, UnityEngine.Object>();
-            var load = new GameObject("Load").AddComponent<Host>().StartCoroutine(
-                AssetBundleManager.Instance.Load(new List<string> { "masterdata" }, assets));
-            Assert.True(Scene.RunUntil(() => assets.Count > 0));
+            var csv = GameServer.StaticFiles.ReadResources("Data/", ".csv");
+            var assets = MasterAssets.Of(csv.Select(t => (t.Key, t.Value)).ToArray());
             TORVATRA.Game.Touken.Master.SwordMasterTable.Load(assets);
             TORVATRA.Game.Touken.Master.SwordCompositionMasterTable.Load(assets);
             TORVATRA.Game.Touken.Master.SwordLevelMasterTable.Load(assets);
+            TORVATRA.Game.Touken.Master.LevelMasterTable.Load(assets);
         }
 
         /// <summary>A world call through the client's own request, as a screen makes it.</summary>
@@ -82,6 +82,22 @@ namespace Tests
             return component;
         }
 
+        /// <summary>The screen's header on the object, as its Initialize leaves it: its texts, on the player's data.</summary>
+        protected static HeaderContentsManager Header(GameObject on)
+        {
+            var header = on.AddComponent<HeaderContentsManager>();
+            header.setPlayerData(Player);
+            typeof(HeaderContentsManager).GetField("HeaderParam", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(header, Fill(new GameObject("Header").AddComponent<HeaderScript>()));
+            return header;
+        }
+
+        /// <summary>A screen's list of swords as its load reads it from the server (for the list's InitData).</summary>
+        protected static JsonData ListOf(string path)
+        {
+            return JsonMapper.ToObject(TORVATRA.Game.Touken.API.ForgeData.ConvJsonText(Call(path, null).ToJson()));
+        }
+
         /// <summary>
         /// A sword list on the object as the screens hold it: a scroll of three pages of six blank rows, and
         /// the sprite set that ConfSwordSpriteManager hands out.
@@ -95,6 +111,10 @@ namespace Tests
                     field.SetValue(sprites, new Sprite[10]); // blank sprites, more than any kind or rarity indexes
                 Scene.Add<ConfSwordSpriteManager>(m => m.swordInfoSprite = sprites);
             }
+            // The sword icons, as SwordIconDownloadManager.DownloadSwordIcon leaves them before a list is filled.
+            foreach (var row in GameServer.StaticFiles.ReadResources("Data/", ".csv")["sword_master"].Split('\n').Where(r => r.Length > 0))
+                TORVATRA.Game.Touken.Formation.FormationStatus.mAssets[int.Parse(row.Split(',')[0])] =
+                    PlayerLoop.CreatePrefab("Icon", typeof(SwordInfoAssetBundle));
             var mask = new GameObject("Mask");
             var scroll = new GameObject("Scroll");
             scroll.AddComponent<RectTransform>();
@@ -143,8 +163,7 @@ namespace Tests
             status.mConfPlayer = Player;
             status.mForgeData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.API.ForgeData>();
             // The screen's list as ForgeStatus.SetData reads it from /forge (its load needs the art bundles).
-            string list = TORVATRA.Game.Touken.API.ForgeData.ConvJsonText(Call("/forge", null).ToJson());
-            status.mForgeData.Forge = JsonMapper.ToObject<TORVATRA.Game.Touken.API.Forge>(JsonMapper.ToObject(list).ToJson());
+            status.mForgeData.Forge = JsonMapper.ToObject<TORVATRA.Game.Touken.API.Forge>(ListOf("/forge").ToJson());
             var material = go.AddComponent<ForgeMaterial>();
             SwordList(go);
             go.SetActive(true);
@@ -172,6 +191,45 @@ namespace Tests
             Assert.Equal("1", sword.level);
             Assert.Equal(1, forge.CharaNum);
             Assert.Contains("POST /tutorial/forgefinish 200", Requests);
+        }
+    
+        [Fact]
+        public void ADismantledSwordIsGoneAndItsMaterialsComeBack()
+        {
+            BootWithMasterData();
+            string serial = ForgeSword();
+            var go = new GameObject("Forge");
+            go.SetActive(false);
+            var status = go.AddComponent<ForgeStatus>();
+            status.mForge = Fill(new GameObject("CreateSword").AddComponent<CreateSwordScript>());
+            status.mConfPlayer = Player;
+            var dismantle = Fill(go.AddComponent<ForgeDismantle>());
+            dismantle.mForgeData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.API.ForgeData>();
+            var list = SwordList(go);
+            foreach (var rows in list.mListParent)
+                foreach (Transform row in rows.transform)
+                    row.gameObject.AddComponent<ForgeDisStatus>().mDisStatus = Fill(new GameObject("Dis").AddComponent<DisSwordSitScript>());
+            Header(go);
+            go.SetActive(true);
+            ForgeStatus.mRNo = ForgeStatus.UPDATE_RNO_STAY_;
+            // The lists as ForgeStatus.SetData fills them from /forge.
+            JsonData forge = ListOf("/forge");
+            dismantle.mForgeData.Forge = JsonMapper.ToObject<TORVATRA.Game.Touken.API.Forge>(forge.ToJson());
+            list.InitData(forge);
+            dismantle.InitSwordIdList(forge);
+            Assert.Equal(new[] { serial }, ForgeDismantle.mSwordIdList);
+            var master = TORVATRA.Game.Touken.Master.SwordMasterTable.getData(int.Parse(forge["sword"][serial]["sword_id"].ToString()));
+            int charcoal = 1000 - 50, file = 1000 - 50; // a new player's stock, less ForgeSword's materials
+
+            // The first sword of the list picked, as SelectBtn leaves it.
+            typeof(ForgeDismantle).GetField("mSwordSerialId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dismantle, serial);
+            dismantle.DismantleStartBtn();
+            Assert.True(Scene.RunUntil(() => ForgeDismantle.mSwordIdList.Count == 0));
+
+            Assert.Equal(charcoal + master.Get_charcoal, Player.charcoal);
+            Assert.Equal(file + master.Get_file, Player.file);
+            Assert.Contains("POST /sword/dismantle 200", Requests);
+            Assert.Empty(ListOf("/forge")["sword"]);
         }
     }
 }

@@ -147,7 +147,7 @@ namespace GameServer
                 Back = Column(14), Scout = Column(15), Hide = Column(16), Loyalties = Column(33), Fatigue = 49,
                 HpUp = Column(17), AtkUp = Column(18), DefUp = Column(19), MobileUp = Column(20), BackUp = Column(21),
                 ScoutUp = Column(22), HideUp = Column(23),
-                CreatedAt = Json.Time(now),
+                RecoveredAt = Json.Time(now), CreatedAt = Json.Time(now),
             };
             Swords[sword.SerialId] = sword;
             return sword;

@@ -77,7 +77,11 @@ namespace Tests
                 if (field.GetValue(component) != null || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)) continue;
                 if (field.FieldType == typeof(GameObject)) field.SetValue(component, new GameObject(field.Name));
                 else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && (field.FieldType.Namespace ?? "").StartsWith("UnityEngine"))
-                    field.SetValue(component, new GameObject(field.Name).AddComponent(field.FieldType));
+                {
+                    var part = new GameObject(field.Name).AddComponent(field.FieldType);
+                    if (part is Text text) text.font = new Font();
+                    field.SetValue(component, part);
+                }
             }
             return component;
         }

@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Formation;
+using TORVATRA.Game.Touken.Repair;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class RepairTests : SwordTest
+    {
+        RepairManager manager;
+        RepairSelectManager select;
+        RepairSlotManager[] slots;
+
+        /// <summary>
+        /// A forged sword, wounded by ten hp on the server, and the repair screen opened on it: RepairManager's
+        /// GetRepairInfo reads /repair (up to the sword icons' download, which needs the art bundles), and the
+        /// list is filled from its reply as GetRepairInfo goes on to do.
+        /// </summary>
+        string OpenOnAWoundedSword()
+        {
+            BootWithMasterData();
+            string serial = ForgeSword();
+            Change(p => p.Swords[int.Parse(serial)].Hp -= 10);
+
+            var repairData = ScriptableObject.CreateInstance<RepairData>();
+            repairData.slots = new RepairInfo[4];
+            var screen = new GameObject("Repair");
+            screen.SetActive(false);
+            var selectObject = new GameObject("ToukenSelect");
+            selectObject.SetActive(false);
+            var list = SwordList(selectObject);
+            select = Fill(selectObject.AddComponent<RepairSelectManager>());
+            select.MaterialNum = new GameObject[0];
+            new GameObject("HelpBillBtnDon'tUseOff").transform.SetParent(select.HelpBillBtn.transform);
+            new GameObject("HelpBillBtnUse").transform.SetParent(select.HelpBillBtn.transform);
+            select.repairData = repairData;
+            select.scriptObj = screen;
+            slots = Enumerable.Range(1, 4).Select(n => Slot(n, repairData, screen, selectObject)).ToArray();
+            manager = screen.AddComponent<RepairManager>();
+            manager.ToukenSelect = selectObject;
+            manager.repairData = repairData;
+            manager.playerData = Player;
+            (manager.slot1, manager.slot2, manager.slot3, manager.slot4) = (slots[0].slot, slots[1].slot, slots[2].slot, slots[3].slot);
+            Header(screen);
+            screen.SetActive(true);
+            Assert.True(Scene.RunUntil(() => manager.data != null));
+            list.InitData(manager.data);
+            return serial;
+        }
+
+        /// <summary>A repair slot as the screen holds it: named with its number, its parts blank.</summary>
+        static RepairSlotManager Slot(int number, RepairData data, GameObject screen, GameObject select)
+        {
+            var slot = new GameObject("Slot" + number);
+            slot.SetActive(false);
+            slot.AddComponent<Toggle>();
+            var manager = Fill(slot.AddComponent<RepairSlotManager>());
+            manager.slot = slot;
+            manager.data = data;
+            manager.scriptObj = screen;
+            manager.toukenSelect = select;
+            manager.HelpBtn.AddComponent<Toggle>();
+            manager.HelpOffBtn.AddComponent<Toggle>();
+            manager.HpMeter.AddComponent<Image>();
+            foreach (var text in new[] { manager.HpNum, manager.NameText, manager.LvContensNum }) text.AddComponent<Text>();
+            new GameObject("ThumContentPos").AddComponent<Animator>().transform.SetParent(manager.playerContentsOn.transform);
+            var thumb = Fill(manager.ThumContents.AddComponent<FormationStatus>());
+            thumb.mFatigue.AddComponent<Image>();
+            thumb.mFatigueIcon.AddComponent<Image>();
+            thumb.mCharaFace = thumb.gameObject.AddComponent<Image>();
+            slot.SetActive(true);
+            return manager;
+        }
+
+        /// <summary>Starts the repair of the sword in a slot, as the start button does with that sword picked in the list.</summary>
+        void StartRepair(string serial, int slotNo)
+        {
+            select.gameObject.SetActive(true); // the list, as the slot's DisplaySwordLists shows it
+            typeof(RepairSelectManager).GetField("mSwordSerialId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(select, serial);
+            select.SelectedSlotNo = slotNo;
+            select.StartRepair();
+        }
+
+        [Fact]
+        public void ARepairStartedThenCompletedRestoresTheSwordsHp()
+        {
+            string serial = OpenOnAWoundedSword();
+            int hpMax = int.Parse(RepairManager.swordData[serial].hp_max);
+            Assert.Equal(hpMax - 10, int.Parse(RepairManager.swordData[serial].hp));
+            int charcoal = Player.charcoal;
+
+            StartRepair(serial, 1);
+            Assert.True(Scene.RunUntil(() => manager.repairData.slots[0] != null));
+
+            var master = TORVATRA.Game.Touken.Master.SwordMasterTable.getData(int.Parse(RepairManager.swordData[serial].sword_id));
+            Assert.Equal(charcoal - 10 * master.Care_charcoal, Player.charcoal);
+            Assert.Equal("1", RepairManager.swordData[serial].status);
+            Assert.Contains(serial, RepairManager.mNotRepairList);
+            // The slot's finish time: SwordStatus.getRepairTimeInt's rule, as the list showed it.
+            int seconds = new GameObject().AddComponent<SwordStatus>().getRepairTimeInt(RepairManager.swordData[serial]);
+            var info = manager.repairData.slots[0];
+            Assert.Equal(seconds, (DateTime.Parse(info.finished_at) - DateTime.Parse(info.now)).TotalSeconds);
+
+            Change(p => p.Repairs[1].FinishedAt = DateTime.Now.AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"));
+            slots[0].StartCoroutine(slots[0].CompleteRepair());
+            Assert.True(Scene.RunUntil(() => manager.repairData.slots[0] == null));
+
+            Assert.Equal(hpMax.ToString(), RepairManager.swordData[serial].hp);
+            Assert.Equal("0", RepairManager.swordData[serial].status);
+            Assert.Contains("POST /repair/complete 200", Requests);
+            Assert.Equal(hpMax.ToString(), ListOf("/repair")["sword"][serial]["hp"].ToString());
+        }
+
+        [Fact]
+        public void ARepairOfASwordAlreadyUnderRepairIsRefused()
+        {
+            string serial = OpenOnAWoundedSword();
+            StartRepair(serial, 1);
+            Assert.True(Scene.RunUntil(() => manager.repairData.slots[0] != null));
+            int charcoal = Player.charcoal;
+
+            StartRepair(serial, 2);
+            Assert.True(Scene.RunUntil(() => SceneManager.Instance.LoadLevelFlag));
+
+            Assert.Null(manager.repairData.slots[1]);
+            Assert.Equal(charcoal, Player.charcoal);
+            Assert.Single(ListOf("/repair")["repair"].Keys);
+        }
+    }
+}

@@ -55,12 +55,15 @@ namespace Tests
             }
         }
 
-        /// <summary>A new sword from the forge's slot 1, its time let pass: its serial id.</summary>
-        protected string ForgeSword()
+        /// <summary>
+        /// A new sword from the forge's slot 1, its time let pass: its serial id. 50 of each material but
+        /// steel make sword 12 with 50 steel, 3 with 51 and 7 with 52 (the server picks by their sum).
+        /// </summary>
+        protected string ForgeSword(int steel = 50)
         {
             Call("/forge/start", new Dictionary<string, string>
             {
-                ["slot_no"] = "1", ["charcoal"] = "50", ["steel"] = "50", ["coolant"] = "50", ["file"] = "50", ["use_assist"] = "0",
+                ["slot_no"] = "1", ["charcoal"] = "50", ["steel"] = steel.ToString(), ["coolant"] = "50", ["file"] = "50", ["use_assist"] = "0",
             });
             Change(p => p.Forges[1].FinishedAt = DateTime.Now.AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"));
             return Call("/forge/complete", new Dictionary<string, string> { ["slot_no"] = "1" })["serial_id"].ToString();

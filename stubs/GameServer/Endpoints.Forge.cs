@@ -84,7 +84,7 @@ namespace GameServer
         /// <summary>
         /// ForgeMaterial.ForgeStart: slot_no, charcoal, steel, coolant, file (50 to 999 each),
         /// consumable_id (a forge item, or empty), use_assist ("1": done at once with a help item).
-        /// The materials are taken and a player sword of sword_master is chosen; read: now and
+        /// The materials are taken and a player sword of sword_master is chosen (ForgeChoice); read: now and
         /// finished_at (without the assist), resource, tutorial, and sword_id and serial_id (with it).
         /// </summary>
         object ForgeStart(Call call, uint tutorialBit)
@@ -105,7 +105,7 @@ namespace GameServer
             p.Coolant -= used[2];
             p.File -= used[3];
             p.Tutorial |= (int)tutorialBit;
-            string[] row = ForgeChoice(call.Master);
+            string[] row = ForgeChoice(call.Master, used);
             int swordId = int.Parse(row[0]);
             if (assist)
             {
@@ -118,11 +118,14 @@ namespace GameServer
             return new { resource = p.ResourceJson(), tutorial = p.Tutorial, finished_at = finishedAt };
         }
 
-        /// <summary>A sword_master row of a player sword (id below 10000) in its first form (Symbol 0), at random.</summary>
-        static string[] ForgeChoice(MasterData master)
+        /// <summary>
+        /// The sword_master row of a player sword (id below 10000) in its first form (Symbol 0) that the
+        /// materials make: the rows in turn by the materials' sum (sum modulo their count).
+        /// </summary>
+        static string[] ForgeChoice(MasterData master, int[] used)
         {
             var rows = master.Rows("sword_master").Where(r => int.Parse(r[0]) < 10000 && r[4] == "0").ToList();
-            return rows[Random.Shared.Next(rows.Count)];
+            return rows[used.Sum() % rows.Count];
         }
 
         /// <summary>

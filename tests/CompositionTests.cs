@@ -1,0 +1,68 @@
+using System.Linq;
+using System.Reflection;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Composition;
+using TORVATRA.Game.Touken.Master;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class CompositionTests : SwordTest
+    {
+        /// <summary>A list row's prefab of the screen: its buttons blank toggles.</summary>
+        static GameObject Row<T>() where T : Component
+        {
+            var prefab = PlayerLoop.CreatePrefab("Row", typeof(RectTransform), typeof(T));
+            foreach (var field in typeof(T).GetFields().Where(f => f.FieldType == typeof(GameObject)))
+            {
+                var button = new GameObject(field.Name);
+                button.AddComponent<Toggle>();
+                button.transform.SetParent(prefab.transform);
+                field.SetValue(prefab.GetComponent<T>(), button);
+            }
+            return prefab;
+        }
+
+        [Fact]
+        public void AMaterialSwordIsGoneAndTheBaseSwordsValuesRaised()
+        {
+            BootWithMasterData();
+            string baseSword = ForgeSword(51), material = ForgeSword(52);
+            var go = new GameObject("Composition");
+            go.SetActive(false);
+            go.AddComponent<Animator>();
+            SwordList(go);
+            var script = Fill(go.AddComponent<CompositionScript>());
+            var start = (GameObject)typeof(CompositionScript).GetField("StartButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(script);
+            start.AddComponent<Animator>();
+            start.AddComponent<TabEvent>();
+            start.AddComponent<Toggle>();
+            script.MainBoardContent = Row<TORVATRA.Game.Touken.Composition.NodeContent>(); // not the global NodeContent
+            script.PartnerContent = Row<CompoStatus>();
+            script.MainBoardPlayerContents = new[] { new GameObject("Main0"), new GameObject("Main1"), new GameObject("Main2") };
+            script.PartnerBoardPlayerContents = new[] { new GameObject("Partner0"), new GameObject("Partner1"), new GameObject("Partner2") };
+            script.CompositionData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.API.CompositionData>();
+            go.SetActive(true);
+            // Initialize reads /composition (up to the sword icons' download, which needs the art bundles).
+            Assert.True(Scene.RunUntil(() => script.CompositionData.Composition != null));
+            var before = script.CompositionData.Composition.sword[baseSword];
+            Assert.Equal("3", before.sword_id);
+            Assert.Equal(new[] { int.Parse(baseSword) }, script._leaveArray); // sword 3 has a trained form
+            var up = SwordCompositionMasterTable.getData(7);
+
+            // The base picked and the material set in the first slot, as OpenToukenSelect and DecideToukenSelectPartner leave them.
+            typeof(CompositionScript).GetField("MyPartnerSerialId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, baseSword);
+            ((string[])typeof(CompositionScript).GetField("SelectedPartnerSerialIds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(script))[0] = material;
+            script.StartButtonAction();
+            Assert.True(Scene.RunUntil(() => !script.CompositionData.Composition.sword.ContainsKey(material)));
+
+            var after = script.CompositionData.Composition.sword[baseSword];
+            Assert.Equal(int.Parse(before.atk) + System.Math.Min(int.Parse(before.atk_up), up.Atk_up), int.Parse(after.atk));
+            Assert.Equal(int.Parse(before.def) + System.Math.Min(int.Parse(before.def_up), up.Def_up), int.Parse(after.def));
+            Assert.Equal(int.Parse(before.atk_up) - (int.Parse(after.atk) - int.Parse(before.atk)), int.Parse(after.atk_up));
+            Assert.Contains("POST /composition/compose 200", Requests);
+        }
+    }
+}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using TORVATRA.Game.Touken.Common;
@@ -25,11 +26,12 @@ namespace Tests
             return prefab;
         }
 
-        [Fact]
-        public void AMaterialSwordIsGoneAndTheBaseSwordsValuesRaised()
+        /// <summary>
+        /// The composition screen, its Initialize run: it reads /composition (up to the sword icons' download,
+        /// which needs the art bundles).
+        /// </summary>
+        static CompositionScript Open()
         {
-            BootWithMasterData();
-            string baseSword = ForgeSword(51), material = ForgeSword(52);
             var go = new GameObject("Composition");
             go.SetActive(false);
             go.AddComponent<Animator>();
@@ -45,8 +47,16 @@ namespace Tests
             script.PartnerBoardPlayerContents = new[] { new GameObject("Partner0"), new GameObject("Partner1"), new GameObject("Partner2") };
             script.CompositionData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.API.CompositionData>();
             go.SetActive(true);
-            // Initialize reads /composition (up to the sword icons' download, which needs the art bundles).
             Assert.True(Scene.RunUntil(() => script.CompositionData.Composition != null));
+            return script;
+        }
+
+        [Fact]
+        public void AMaterialSwordIsGoneAndTheBaseSwordsValuesRaised()
+        {
+            BootWithMasterData();
+            string baseSword = ForgeSword(51), material = ForgeSword(52);
+            var script = Open();
             var before = script.CompositionData.Composition.sword[baseSword];
             Assert.Equal("3", before.sword_id);
             Assert.Equal(new[] { int.Parse(baseSword) }, script._leaveArray); // sword 3 has a trained form
@@ -63,6 +73,35 @@ namespace Tests
             Assert.Equal(int.Parse(before.def) + System.Math.Min(int.Parse(before.def_up), up.Def_up), int.Parse(after.def));
             Assert.Equal(int.Parse(before.atk_up) - (int.Parse(after.atk) - int.Parse(before.atk)), int.Parse(after.atk_up));
             Assert.Contains("POST /composition/compose 200", Requests);
+        }
+    
+        [Fact]
+        public void ASwordAwayOnTrainingIsBroughtBackAtOnceInItsTrainedForm()
+        {
+            BootWithMasterData();
+            string serial = ForgeSword(51); // sword 3, which has a trained form
+            Change(p =>
+            {
+                foreach (int item in new[] { 9, 18, 19, 20 }) p.Items[item] = 1;
+            });
+            Call("/home/leave", new Dictionary<string, string> { ["serial_id"] = serial, ["is_leave"] = "1" });
+            Player.item[9] = 1; // as the home screen's data after the leave holds it
+            var script = Open();
+            Assert.Equal("2", script.CompositionData.Composition.sword[serial].status);
+            var list = script.GetComponent<SwordScrollList>();
+            list.mSetSwordInfo = null; // the rows' buttons are not drawn here
+            list.InitData(ListOf("/composition")); // as Initialize goes on to do
+            script.ScrollPos.AddComponent<Toggle>();
+
+            // The sword's return button (row 0) and the popup's yes, as OpenReturnConfrimPopup and ReturnClickHandler lead to it.
+            typeof(CompositionScript).GetField("NowSelectingContentNum", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, 0);
+            script.StartCoroutine("SendBackRequest");
+            Assert.True(Scene.RunUntil(() => Player.item[9] == 0));
+
+            Assert.Contains("POST /home/back 200", Requests);
+            var sword = ListOf("/composition")["sword"][serial];
+            Assert.Equal("1003", sword["sword_id"].ToString());
+            Assert.Equal("0", sword["status"].ToString());
         }
     }
 }

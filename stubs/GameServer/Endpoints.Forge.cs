@@ -94,11 +94,12 @@ namespace GameServer
             int[] used = { call.Int("charcoal"), call.Int("steel"), call.Int("coolant"), call.Int("file") };
             bool assist = call.Param("use_assist") == "1";
             string consumable = call.Param("consumable_id");
+            int? bill = string.IsNullOrEmpty(consumable) ? null : int.TryParse(consumable, out int id) ? id : throw new Refused(Status.Param);
             if (slot < 1 || slot > p.ForgeSlot || p.Forges.ContainsKey(slot)) throw new Refused(Status.Param);
             if (used.Any(n => n < MaterialMin || n > MaterialMax)) throw new Refused(Status.Param);
             if (p.Charcoal < used[0] || p.Steel < used[1] || p.Coolant < used[2] || p.File < used[3]) throw new Refused(Status.Param);
             if (assist && (p.Items.GetValueOrDefault(HelpItem) < 1 || p.Swords.Count >= p.MaxSword)) throw new Refused(Status.Param);
-            if (!string.IsNullOrEmpty(consumable)) p.UseItem(int.Parse(consumable));
+            if (bill is int item) p.UseItem(item);
 
             p.Charcoal -= used[0];
             p.Steel -= used[1];
@@ -130,8 +131,8 @@ namespace GameServer
 
         /// <summary>
         /// ForgeStatus.Complete and HelpBillUse: slot_no. /forge/complete takes a finished slot,
-        /// /forge/fast any slot with a help item, /tutorial/forgefinish (both of them before the
-        /// tutorial's end) a help item only where the slot is not done yet. The sword is the
+        /// /forge/fast any slot for a help item, /tutorial/forgefinish (both of them before the
+        /// tutorial's end) any slot for nothing, as a new player holds no help item. The sword is the
         /// player's; read: sword_id, serial_id, now, tutorial.
         /// </summary>
         object ForgeFinish(Call call, bool? fast, uint tutorialBit)
@@ -139,9 +140,8 @@ namespace GameServer
             Player p = call.Player;
             int slot = call.Int("slot_no");
             if (!p.Forges.TryGetValue(slot, out ForgeJob job) || p.Swords.Count >= p.MaxSword) throw new Refused(Status.Param);
-            bool done = DateTime.Parse(job.FinishedAt) <= call.Now;
-            if (fast == false && !done) throw new Refused(Status.Param);
-            if (fast == true || (fast == null && !done)) p.UseItem(HelpItem);
+            if (fast == false && DateTime.Parse(job.FinishedAt) > call.Now) throw new Refused(Status.Param);
+            if (fast == true) p.UseItem(HelpItem);
 
             p.Forges.Remove(slot);
             p.Tutorial |= (int)tutorialBit;

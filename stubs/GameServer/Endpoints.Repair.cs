@@ -38,7 +38,7 @@ namespace GameServer
             MapWorld(app, "/tutorial/repair", call => RepairStart(call, TutorialRepairStart));
             MapWorld(app, "/repair/complete", call => RepairFinish(call, false, 0));
             MapWorld(app, "/repair/fast", call => RepairFinish(call, true, 0));
-            MapWorld(app, "/tutorial/repairfinish", call => RepairFinish(call, true, TutorialRepairEnd));
+            MapWorld(app, "/tutorial/repairfinish", call => RepairFinish(call, null, TutorialRepairEnd));
         }
 
         static Dictionary<string, object> RepairsJson(Player p)
@@ -108,16 +108,17 @@ namespace GameServer
 
         /// <summary>
         /// RepairSlotManager.CompleteRepair: slot_no. /repair/complete takes a slot whose time is up;
-        /// /repair/fast and /tutorial/repairfinish any busy slot, for a help item. The sword's hp is
-        /// restored. Read: status, tutorial.
+        /// /repair/fast any busy slot for a help item, /tutorial/repairfinish (the only way before the
+        /// tutorial's end) for nothing, as a new player holds no help item. The sword's hp is restored.
+        /// Read: status, tutorial.
         /// </summary>
-        object RepairFinish(Call call, bool fast, uint tutorialBit)
+        object RepairFinish(Call call, bool? fast, uint tutorialBit)
         {
             Player p = call.Player;
             int slot = call.Int("slot_no");
             if (!p.Repairs.TryGetValue(slot, out RepairJob job)) throw new Refused(Status.Param);
-            if (!fast && DateTime.Parse(job.FinishedAt) > call.Now) throw new Refused(Status.Param);
-            if (fast) p.UseItem(HelpItem);
+            if (fast == false && DateTime.Parse(job.FinishedAt) > call.Now) throw new Refused(Status.Param);
+            if (fast == true) p.UseItem(HelpItem);
 
             p.Repairs.Remove(slot);
             p.Tutorial |= (int)tutorialBit;

@@ -106,14 +106,14 @@ namespace Tests
         }
 
         /// <summary>
-        /// A sword list on the object as the screens hold it: a scroll of three pages of six blank rows, and
-        /// the sprite set that ConfSwordSpriteManager hands out.
+        /// A sword list on the object as the screens hold it: a scroll of three pages of six blank rows, the
+        /// sprite set that ConfSwordSpriteManager hands out, and the swords' icons.
         /// </summary>
         protected static SwordScrollList SwordList(GameObject on)
         {
             if (ConfSwordSpriteManager.Instance == null)
             {
-                var sprites = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.SwordInfoSprite>();
+                var sprites = ScriptableObject.CreateInstance<SwordInfoSprite>();
                 foreach (var field in sprites.GetType().GetFields().Where(f => f.FieldType == typeof(Sprite[])))
                     field.SetValue(sprites, new Sprite[10]); // blank sprites, more than any kind or rarity indexes
                 Scene.Add<ConfSwordSpriteManager>(m => m.swordInfoSprite = sprites);
@@ -176,7 +176,7 @@ namespace Tests
             go.SetActive(true);
             ForgeStatus.mRNo = ForgeStatus.UPDATE_RNO_STAY_; // the screen's own load (SetData) is not run: the slots are driven directly
             material.mConfPlayer = Player;
-            material.mMaterialNum = new[] { 300, 50, 120, 50 };
+            material.mMaterialNum = new[] { 300, 50, 120, 50 }; // as the dials leave them
             ForgeMaterial.mUseSelectPict = "";
             ForgeMaterial.mUseHelp = ForgeMaterial.USE_HELP_OFF_;
             ForgeStatus.mSelectId = 0;
@@ -199,7 +199,7 @@ namespace Tests
             Assert.Equal(1, forge.CharaNum);
             Assert.Contains("POST /tutorial/forgefinish 200", Requests);
         }
-    
+
         [Fact]
         public void ADismantledSwordIsGoneAndItsMaterialsComeBack()
         {

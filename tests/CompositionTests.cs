@@ -74,7 +74,7 @@ namespace Tests
             Assert.Equal(int.Parse(before.atk_up) - (int.Parse(after.atk) - int.Parse(before.atk)), int.Parse(after.atk_up));
             Assert.Contains("POST /composition/compose 200", Requests);
         }
-    
+
         [Fact]
         public void ASwordAwayOnTrainingIsBroughtBackAtOnceInItsTrainedForm()
         {

@@ -10,14 +10,14 @@ using Xunit;
 
 namespace Tests
 {
-    public class DutyTests : ServerTest
+    public class DutyTests : SwordTest
     {
         [Fact]
         public void PairStartsADutyWhichTheHomeCompletesOnceTheShortcutFinishedIt()
         {
             BootRegistered();
             int first = FirstSword.Give(Player, 3);
-            int second = FirstSword.Give(Player, 7);
+            int second = int.Parse(ForgeSword());
 
             // The duty screen's start: the horse pair works for half an hour.
             var rota = DutyScreen();

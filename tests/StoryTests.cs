@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.Linq;
+using TORVATRA.Game.Touken.ADV;
+using TORVATRA.Game.Touken.Common;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class StoryTests : ServerTest
+    {
+        const string AdvPrefab = "Touken/Prefabs/ADV/Adv.prefab";
+
+        /// <summary>
+        /// The AdvManager with its ADV prefab: the manager takes the prefab from the bundle, which the
+        /// stand-in holds blank, so the prefab is loaded once as the manager loads it and given the
+        /// AdvEffect and AdvMessage that the manager finds on it.
+        /// </summary>
+        static AdvManager Manager()
+        {
+            var bundles = SingletonMonoBehaviour<AssetBundleManager>.Instance;
+            var assets = new Dictionary<string, Object>();
+            bundles.StartCoroutine(bundles.LoadAssets(new List<string> { AdvPrefab }, assets));
+            Assert.True(Scene.RunUntil(() => assets.ContainsKey(AdvPrefab)));
+            var prefab = (GameObject)assets[AdvPrefab];
+            prefab.AddComponent<AdvEffect>().advMessage = prefab.AddComponent<AdvMessage>();
+            return Scene.Add<AdvManager>();
+        }
+
+        static string Hash(string key)
+        {
+            return GameDataManager.calcMd5(key + "SALT_PLACEHOLDER");
+        }
+
+        [Fact]
+        public void ASceneScriptIsLoadedUnderTheNameAdvManagerComputes()
+        {
+            BootRegistered();
+            var manager = Manager();
+
+            manager.StartCoroutine(manager.AdvSceneStart(1));
+
+            Assert.True(Scene.RunUntil(() => (object)manager.advMessage != null && manager.advMessage.SceneCount > 0));
+            var message = manager.advMessage;
+            Assert.Contains("GET /d/" + Hash("swr_talk_000001") + ".json 200", Requests);
+            Assert.Equal(4, message.SceneCount);
+            Assert.Equal("Blade Three", message.CharName[3]);
+            Assert.Equal(new[] { "CenterIn", "Serif", "Serif", "Out" }, message.StatusList.Values.Select(s => s[3]));
+            Assert.Equal("The gate is open. We go at dawn.", message.VoicetoTextList[2].Values.Single());
+            Assert.Equal("scene_1_1", message.VoicetoTextList[2].Keys.Single().name);
+            Assert.Equal("Keep close.", message.VoicetoTextList[3].Values.Single());
+            Assert.Equal("Normal", manager.advEffect.CenterChara.name);
+        }
+
+        [Fact]
+        public void AKeyWithNoScriptGets404AndTheSceneEndsWithNoLines()
+        {
+            BootRegistered();
+            var manager = Manager();
+            bool ended = false;
+
+            manager.StartCoroutine(Then(manager.AdvSceneStart(2), () => ended = true));
+
+            Assert.True(Scene.RunUntil(() => ended));
+            Assert.Contains("GET /d/" + Hash("swr_talk_000002") + ".json 404", Requests);
+            Assert.Equal(0, manager.advMessage.SceneCount);
+            Assert.Empty(manager.advMessage.StatusList);
+        }
+
+        static System.Collections.IEnumerator Then(System.Collections.IEnumerator inner, System.Action then)
+        {
+            yield return inner;
+            then();
+        }
+    }
+}

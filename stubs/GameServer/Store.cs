@@ -117,6 +117,13 @@ namespace GameServer
                 return accounts.Count(a => a.Player != null && a.Player.WorldId == worldId);
         }
 
+        /// <summary>The players made in the world.</summary>
+        public List<Player> PlayersOf(int worldId)
+        {
+            lock (gate)
+                return accounts.Where(a => a.Player != null && a.Player.WorldId == worldId).Select(a => a.Player).ToList();
+        }
+
         /// <summary>Makes the account's player in the world, unless it has one already.</summary>
         public Player Enter(Account account, int worldId, DateTime now)
         {

@@ -1,0 +1,186 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TORVATRA.Game.Touken.API;
+using TORVATRA.Game.Touken.Battle;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Formation;
+using TORVATRA.Game.Touken.Practice;
+using TORVATRA.Game.Touken.Tutorial;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class PracticeTests : ServerTest
+    {
+        const string SwordIcon = "Touken/Prefabs/Characters/Icons/000003.prefab";
+        const string SwordBattle = "Touken/Prefabs/Characters/Swords/000003/Common/Battle.prefab";
+        const string HeaderFolder = "Touken/Prefabs/Common/";
+
+        /// <summary>Loads asset paths, or whole bundles, through the client's AssetBundleManager, as a screen does.</summary>
+        static Dictionary<string, Object> Load(bool bundles, params string[] names)
+        {
+            var manager = SingletonMonoBehaviour<AssetBundleManager>.Instance;
+            var assets = new Dictionary<string, Object>();
+            bool done = false;
+            IEnumerator Run()
+            {
+                yield return manager.StartCoroutine(bundles ? manager.Load(names.ToList(), assets) : manager.LoadAssets(names.ToList(), assets));
+                done = true;
+            }
+            manager.StartCoroutine(Run());
+            Assert.True(Scene.RunUntil(() => done));
+            return assets;
+        }
+
+        /// <summary>A world call through the client's own request code; its reply.</summary>
+        static LitJson.JsonData Call(string path, Dictionary<string, string> param)
+        {
+            var caller = new GameObject("Caller").AddComponent<TutorialManager>();
+            var request = new ToukenAppServerRequest(caller);
+            bool done = false;
+            IEnumerator Run()
+            {
+                yield return caller.StartCoroutine(request.api(path, param, false));
+                done = true;
+            }
+            caller.StartCoroutine(Run());
+            Assert.True(Scene.RunUntil(() => done));
+            return request.getReceiveJsonData();
+        }
+
+        /// <summary>Every null GameObject and UI field of the component filled with a blank object holding it.</summary>
+        static T Fill<T>(T component) where T : Component
+        {
+            foreach (var field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (field.GetValue(component) != null || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)) continue;
+                if (field.FieldType == typeof(GameObject)) field.SetValue(component, new GameObject(field.Name));
+                else if (typeof(Component).IsAssignableFrom(field.FieldType) && (field.FieldType.Namespace ?? "").StartsWith("UnityEngine"))
+                    field.SetValue(component, new GameObject(field.Name).AddComponent(field.FieldType));
+                else if (field.FieldType.IsArray && field.FieldType.GetElementType() != typeof(Sprite))
+                    field.SetValue(component, System.Array.CreateInstance(field.FieldType.GetElementType(), 0));
+            }
+            return component;
+        }
+
+        static FormationStatus Status(string name)
+        {
+            var status = Fill(new GameObject(name).AddComponent<FormationStatus>());
+            status.mCharaFace = status.gameObject.AddComponent<Image>();
+            status.mHpGauge = status.mExpGauge = null; // the gauges, damage and fatigue marks are left out
+            status.mDamageState = null;
+            status.mFatigue = status.mFatigueIcon = null;
+            return status;
+        }
+
+        /// <summary>
+        /// What the scenes before practice leave: the master tables, the sprite set ConfSwordSpriteManager
+        /// hands out, a tutorial manager, and the prefabs the screen loads given the components it reads
+        /// from them (the stand-in's bundles hold them blank).
+        /// </summary>
+        static void Prepare()
+        {
+            var master = Load(true, "masterdata");
+            foreach (var table in typeof(TORVATRA.Game.Touken.Master.SwordMasterTable).Assembly.GetTypes().Where(t => t.Name.EndsWith("MasterTable")))
+                table.GetMethod("Load", new[] { typeof(Dictionary<string, Object>) })?.Invoke(null, new object[] { master });
+            var sprites = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.SwordInfoSprite>();
+            foreach (var field in sprites.GetType().GetFields().Where(f => f.FieldType == typeof(Sprite[])))
+                field.SetValue(sprites, new Sprite[10]);
+            Scene.Add<ConfSwordSpriteManager>(m => m.swordInfoSprite = sprites);
+            Scene.Add<TutorialManager>(m => m.isManualInitialize = true);
+            Scene.Add<SwordIconDownloadManager>();
+            var prefabs = Load(false, SwordIcon, SwordBattle, HeaderFolder + "Header.prefab", HeaderFolder + "HeaderButton.prefab", HeaderFolder + "GlobalMenuContent.prefab");
+            ((GameObject)prefabs[SwordIcon]).AddComponent<TORVATRA.Game.Touken.Conf.SwordInfoAssetBundle>();
+            ((GameObject)prefabs[SwordBattle]).AddComponent<Image>();
+            foreach (var name in new[] { "Header", "HeaderButton", "GlobalMenuContent" })
+                ((GameObject)prefabs[HeaderFolder + name + ".prefab"]).AddComponent<RectTransform>();
+            Fill(((GameObject)prefabs[HeaderFolder + "Header.prefab"]).AddComponent<HeaderScript>());
+            ((GameObject)prefabs[HeaderFolder + "HeaderButton.prefab"]).AddComponent<HeaderButton>().ToggleButton = new GameObject("Toggle", typeof(Toggle));
+            var menu = ((GameObject)prefabs[HeaderFolder + "GlobalMenuContent.prefab"]).AddComponent<GlobalMenuContentScript>();
+            menu.CloseButton = new GameObject("Close", typeof(Toggle));
+            menu.menuBts = new Toggle[0];
+        }
+
+        [Fact]
+        public void AnOpponentIsListedOfferedAndScouted()
+        {
+            BootRegistered();
+            Prepare();
+            var sword = Call("/tutorial/sword", new Dictionary<string, string> { ["sword_id"] = "3" });
+            string serial = sword["secretary_serial_id"].ToString();
+
+            var screen = new GameObject("Practice");
+            screen.SetActive(false);
+            var data = ScriptableObject.CreateInstance<PracticeData>();
+            var practice = Scene.Add<PracticeScript>(p => Fill(p));
+            var select = screen.AddComponent<PracticeSelect>();
+            select.mPracticeData = data;
+            select.mSelectOpp = Enumerable.Range(1, 5).Select(n =>
+            {
+                var opponent = Status("Opponent" + n).gameObject;
+                var script = opponent.AddComponent<PracticeOppSelectScript>();
+                Fill(script).PracticeScriptObj = practice;
+                script.EnemySlideObj = opponent.AddComponent<RectTransform>();
+                return opponent;
+            }).ToArray();
+            var party = Fill(screen.AddComponent<PracticeParty>());
+            party.mTab = Enumerable.Range(1, 4).Select(n => new GameObject("Tab" + n).AddComponent<Toggle>()).ToArray();
+            party.mTabNot = Enumerable.Range(1, 4).Select(n => new GameObject("TabNot" + n)).ToArray();
+            party.mPracticeObj = practice.gameObject;
+            var scroll = new GameObject("PartyScroll");
+            scroll.SetActive(false);
+            party.mScrollParty = scroll.AddComponent<ListScroll>();
+            var info = Fill(screen.AddComponent<PracticeInfo>());
+            info.mPracticeData = data;
+            info.mOppSword = Enumerable.Range(1, 6).Select(n => Status("Member" + n)).ToArray();
+            info.mTotalStatus = Enumerable.Range(1, 9).Select(n => new GameObject("Total" + n).AddComponent<Text>()).ToArray();
+            info.mTotalStatusGauge = Enumerable.Range(1, 9).Select(n => new GameObject("Gauge" + n).AddComponent<Image>()).ToArray();
+            Fill(screen.AddComponent<HeaderContentsManager>());
+            var before = new GameObject("BattleBefore");
+            before.SetActive(false);
+            select.mBattleBefore = Fill(before.AddComponent<PracticeBattleBefore>());
+            select.mBattleBefore.mPracticeData = data;
+            screen.SetActive(true);
+
+            Assert.True(Scene.RunUntil(() => data.Practice != null && select.mSelectOpp[0].GetComponent<FormationStatus>().mLv.text == "1"));
+            Assert.Equal(5, data.Practice.summary.Count);
+            Assert.Equal(serial, data.Practice.party["1"].slot["1"].serial_id);
+
+            select.mSelectOpp[0].GetComponent<FormationStatus>().mSelectBtn.isOn = true;
+            select.ApplyBtn();
+
+            Assert.True(Scene.RunUntil(() => data.Offer != null && info.mTotalStatus[0].text != ""));
+            Assert.Equal(TORVATRA.Game.Touken.Boot.Auth.playingUserId, data.Practice.summary["1"].enemy_id);
+            Assert.Equal(serial, data.Offer.enemy_party["1"].slot["1"].serial_id);
+            Assert.Equal(data.Offer.enemy_sword[serial].hp_max, info.mTotalStatus[0].text);
+
+            // The pre-battle screen: its prefab, the search light and the battle script it is handed.
+            var preBattle = PlayerLoop.CreatePrefab("PreBattle", typeof(Animator));
+            var light = new GameObject("SearchLight");
+            light.SetActive(false);
+            var search = light.AddComponent<MathSinScript>();
+            search.ShaderObj = light.AddComponent<Image>();
+            search.ShaderObj.material = new Material();
+            var pre = Fill(preBattle.AddComponent<TORVATRA.Game.Touken.PreBattle.PreBattle>());
+            pre.SearchLightObject = light;
+            pre.EnemyFormationText.AddComponent<Text>();
+            var battle = new GameObject("Battle");
+            battle.SetActive(false);
+            battle.AddComponent<BattleScript>();
+            select.mBattleBefore.mPreBattlePrefab = preBattle;
+            select.mBattleBefore.mBattleScript = battle;
+            PracticeParty.mSelectParty = 0;
+
+            before.SetActive(true);
+
+            Assert.True(Scene.RunUntil(() => select.mBattleBefore.mPreBattle != null && search.ShaderObj.material.shader != null));
+            var formation = select.mBattleBefore.mPreBattle.GetComponent<TORVATRA.Game.Touken.PreBattle.PreBattle>().EnemyFormationText.GetComponent<Text>().text;
+            Assert.True(search.ScoutScuccessFlag); // its own party's scouting (15) reaches its hiding (12)
+            Assert.Contains(formation, new[] { "Line", "Wedge", "Circle" });
+        }
+    }
+}

@@ -105,19 +105,28 @@ namespace Tests
             menu.menuBts = new Toggle[0];
         }
 
-        [Fact]
-        public void AnOpponentIsListedOfferedAndScouted()
+        PracticeSelect select;
+        PracticeInfo info;
+        PracticeData data;
+        MathSinScript search;
+        string serial;
+
+        /// <summary>
+        /// A registered player with its first sword, on the practice screen as the scene holds it: the
+        /// opponents' cards, the party tabs, the opponent's detail, the header, and the pre-battle screen
+        /// (left inactive) with its prefab, search light and battle script. Runs until the list is shown.
+        /// </summary>
+        void OpenPractice()
         {
             BootRegistered();
             Prepare();
-            var sword = Call("/tutorial/sword", new Dictionary<string, string> { ["sword_id"] = "3" });
-            string serial = sword["secretary_serial_id"].ToString();
+            serial = Call("/tutorial/sword", new Dictionary<string, string> { ["sword_id"] = "3" })["secretary_serial_id"].ToString();
 
             var screen = new GameObject("Practice");
             screen.SetActive(false);
-            var data = ScriptableObject.CreateInstance<PracticeData>();
+            data = ScriptableObject.CreateInstance<PracticeData>();
             var practice = Scene.Add<PracticeScript>(p => Fill(p));
-            var select = screen.AddComponent<PracticeSelect>();
+            select = screen.AddComponent<PracticeSelect>();
             select.mPracticeData = data;
             select.mSelectOpp = Enumerable.Range(1, 5).Select(n =>
             {
@@ -134,35 +143,22 @@ namespace Tests
             var scroll = new GameObject("PartyScroll");
             scroll.SetActive(false);
             party.mScrollParty = scroll.AddComponent<ListScroll>();
-            var info = Fill(screen.AddComponent<PracticeInfo>());
+            info = Fill(screen.AddComponent<PracticeInfo>());
             info.mPracticeData = data;
             info.mOppSword = Enumerable.Range(1, 6).Select(n => Status("Member" + n)).ToArray();
             info.mTotalStatus = Enumerable.Range(1, 9).Select(n => new GameObject("Total" + n).AddComponent<Text>()).ToArray();
             info.mTotalStatusGauge = Enumerable.Range(1, 9).Select(n => new GameObject("Gauge" + n).AddComponent<Image>()).ToArray();
             Fill(screen.AddComponent<HeaderContentsManager>());
+
             var before = new GameObject("BattleBefore");
             before.SetActive(false);
             select.mBattleBefore = Fill(before.AddComponent<PracticeBattleBefore>());
             select.mBattleBefore.mPracticeData = data;
-            screen.SetActive(true);
-
-            Assert.True(Scene.RunUntil(() => data.Practice != null && select.mSelectOpp[0].GetComponent<FormationStatus>().mLv.text == "1"));
-            Assert.Equal(5, data.Practice.summary.Count);
-            Assert.Equal(serial, data.Practice.party["1"].slot["1"].serial_id);
-
-            select.mSelectOpp[0].GetComponent<FormationStatus>().mSelectBtn.isOn = true;
-            select.ApplyBtn();
-
-            Assert.True(Scene.RunUntil(() => data.Offer != null && info.mTotalStatus[0].text != ""));
-            Assert.Equal(TORVATRA.Game.Touken.Boot.Auth.playingUserId, data.Practice.summary["1"].enemy_id);
-            Assert.Equal(serial, data.Offer.enemy_party["1"].slot["1"].serial_id);
-            Assert.Equal(data.Offer.enemy_sword[serial].hp_max, info.mTotalStatus[0].text);
-
-            // The pre-battle screen: its prefab, the search light and the battle script it is handed.
+            select.mBattleBefore.mPreBattle = null; // made by the screen itself
             var preBattle = PlayerLoop.CreatePrefab("PreBattle", typeof(Animator));
             var light = new GameObject("SearchLight");
             light.SetActive(false);
-            var search = light.AddComponent<MathSinScript>();
+            search = light.AddComponent<MathSinScript>();
             search.ShaderObj = light.AddComponent<Image>();
             search.ShaderObj.material = new Material();
             var pre = Fill(preBattle.AddComponent<TORVATRA.Game.Touken.PreBattle.PreBattle>());
@@ -173,14 +169,49 @@ namespace Tests
             battle.AddComponent<BattleScript>();
             select.mBattleBefore.mPreBattlePrefab = preBattle;
             select.mBattleBefore.mBattleScript = battle;
-            PracticeParty.mSelectParty = 0;
 
-            before.SetActive(true);
+            screen.SetActive(true);
+            Assert.True(Scene.RunUntil(() => data.Practice != null && select.mSelectOpp[0].GetComponent<FormationStatus>().mLv.text == "1"));
+        }
+
+        [Fact]
+        public void AnOpponentIsListedOfferedAndScouted()
+        {
+            OpenPractice();
+
+            // Alone in its world, the player meets its own party 1 in each place.
+            Assert.Equal(5, data.Practice.summary.Count);
+            Assert.Equal(TORVATRA.Game.Touken.Boot.Auth.playingUserId, data.Practice.summary["1"].enemy_id);
+            Assert.Equal(serial, data.Practice.party["1"].slot["1"].serial_id);
+
+            select.mSelectOpp[0].GetComponent<FormationStatus>().mSelectBtn.isOn = true;
+            select.ApplyBtn();
+
+            Assert.True(Scene.RunUntil(() => data.Offer != null && info.mTotalStatus[0].text != ""));
+            Assert.Equal(serial, data.Offer.enemy_party["1"].slot["1"].serial_id);
+            Assert.Equal(data.Offer.enemy_sword[serial].hp_max, info.mTotalStatus[0].text);
+
+            PracticeParty.mSelectParty = 0;
+            select.mBattleBefore.gameObject.SetActive(true);
 
             Assert.True(Scene.RunUntil(() => select.mBattleBefore.mPreBattle != null && search.ShaderObj.material.shader != null));
             var formation = select.mBattleBefore.mPreBattle.GetComponent<TORVATRA.Game.Touken.PreBattle.PreBattle>().EnemyFormationText.GetComponent<Text>().text;
             Assert.True(search.ScoutScuccessFlag); // its own party's scouting (15) reaches its hiding (12)
             Assert.Contains(formation, new[] { "Line", "Wedge", "Circle" });
+        }
+
+        [Fact]
+        public void ScoutingWithAPartyNotOpenIsRefused()
+        {
+            OpenPractice();
+            PracticeSelect.mSelectId = 0;
+            PracticeParty.mSelectParty = 1; // party 2: a new player has only party 1 open
+            foreach (var text in Object.FindObjectsOfType<Text>()) text.font = new Font(); // as a scene's texts have theirs
+
+            select.mBattleBefore.gameObject.SetActive(true);
+
+            Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Contains("Error")));
+            Assert.Null(select.mBattleBefore.mPreBattle);
         }
     }
 }

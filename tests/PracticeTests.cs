@@ -16,7 +16,7 @@ namespace Tests
 {
     public class PracticeTests : ServerTest
     {
-        const string SwordIcon = "Touken/Prefabs/Characters/Icons/000003.prefab";
+        static readonly string[] SwordIcons = { "Touken/Prefabs/Characters/Icons/000003.prefab", "Touken/Prefabs/Characters/Icons/000007.prefab" };
         const string SwordBattle = "Touken/Prefabs/Characters/Swords/000003/Common/Battle.prefab";
         const string HeaderFolder = "Touken/Prefabs/Common/";
 
@@ -93,8 +93,9 @@ namespace Tests
             Scene.Add<ConfSwordSpriteManager>(m => m.swordInfoSprite = sprites);
             Scene.Add<TutorialManager>(m => m.isManualInitialize = true);
             Scene.Add<SwordIconDownloadManager>();
-            var prefabs = Load(false, SwordIcon, SwordBattle, HeaderFolder + "Header.prefab", HeaderFolder + "HeaderButton.prefab", HeaderFolder + "GlobalMenuContent.prefab");
-            ((GameObject)prefabs[SwordIcon]).AddComponent<TORVATRA.Game.Touken.Conf.SwordInfoAssetBundle>();
+            var prefabs = Load(false, SwordIcons.Concat(new[] { SwordBattle, HeaderFolder + "Header.prefab", HeaderFolder + "HeaderButton.prefab", HeaderFolder + "GlobalMenuContent.prefab" }).ToArray());
+            foreach (string icon in SwordIcons)
+                ((GameObject)prefabs[icon]).AddComponent<TORVATRA.Game.Touken.Conf.SwordInfoAssetBundle>();
             ((GameObject)prefabs[SwordBattle]).AddComponent<Image>();
             foreach (var name in new[] { "Header", "HeaderButton", "GlobalMenuContent" })
                 ((GameObject)prefabs[HeaderFolder + name + ".prefab"]).AddComponent<RectTransform>();
@@ -198,6 +199,22 @@ namespace Tests
             var formation = select.mBattleBefore.mPreBattle.GetComponent<TORVATRA.Game.Touken.PreBattle.PreBattle>().EnemyFormationText.GetComponent<Text>().text;
             Assert.True(search.ScoutScuccessFlag); // its own party's scouting (15) reaches its hiding (12)
             Assert.Contains(formation, new[] { "Line", "Wedge", "Circle" });
+        }
+
+        [Fact]
+        public void OtherPlayersOfTheWorldAreOfferedBeforeThePlayerItself()
+        {
+            BootRegistered();
+            Call("/tutorial/sword", new Dictionary<string, string> { ["sword_id"] = "7" });
+            string other = TORVATRA.Game.Touken.Boot.Auth.playingUserId;
+            PlayerLoop.Reset();
+            Application.persistentDataPath = System.IO.Path.Combine(DataPath, "second"); // another device: a new guest
+
+            OpenPractice();
+
+            Assert.Equal(other, data.Practice.summary["1"].enemy_id);
+            Assert.Equal("7", data.Practice.summary["1"].sword_id);
+            Assert.Equal(TORVATRA.Game.Touken.Boot.Auth.playingUserId, data.Practice.summary["2"].enemy_id);
         }
 
         [Fact]

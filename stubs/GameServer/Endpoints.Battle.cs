@@ -8,16 +8,6 @@ using Microsoft.AspNetCore.Routing;
 
 namespace GameServer
 {
-    public sealed partial class Player
-    {
-        /// <summary>
-        /// The practice opponent (the target_id that /battle/practicescout was sent) and the party
-        /// sent with it, until the practice battle; null when none was scouted.
-        /// </summary>
-        public int? PracticeTargetId { get; set; }
-        public int PracticePartyNo { get; set; }
-    }
-
     sealed partial class Endpoints
     {
         /// <summary>BattleScript.InitBattle's key: AES-128-CBC, zero padding, hex "iv" and "data".</summary>
@@ -68,33 +58,31 @@ namespace GameServer
         }
 
         /// <summary>
-        /// BattleScript.InitBattle in practice: POST formation_id, against the opponent scouted
-        /// (PracticeTargetId). The opponent's party is made from its id: player swords of
-        /// sword_master, one to three, at the id's level (1 to 10). The swords gain exp; their hp is
-        /// as before (a practice wounds nobody). The finish is empty, as the client reads a
-        /// practice. Refused with no opponent scouted.
+        /// BattleScript.InitBattle in practice: POST formation_id, against the opponent that
+        /// /battle/practicescout kept (Player.PracticeScout): its party 1 fights, as copies that keep
+        /// its own swords as they are, with the sent party of the player, in the formation the scout
+        /// gave it. The player's swords gain exp; their hp is as before (a practice wounds nobody). The
+        /// finish is empty, as the client reads a practice. Refused with no opponent scouted.
         /// </summary>
         object PracticeBattle(Call call)
         {
             Player p = call.Player;
-            int targetId = p.PracticeTargetId ?? throw new Refused(Status.DataInvalid);
+            PracticeScout scout = p.PracticeScout ?? throw new Refused(Status.DataInvalid);
             int formationId = FormationOf(call);
-            var kinds = call.Master.Rows("sword_master").Where(r => int.Parse(r[0]) < EnemySwordIds).ToList();
-            var opponents = Enumerable.Range(0, 1 + targetId % 3).Select(i => kinds[(targetId + i) % kinds.Count]).Select((r, i) => new Sword
+            Player enemy = store.PlayersOf(p.WorldId).First(o => o.UserId == scout.EnemyId);
+            var opponents = PartySwords(enemy, 1).Select((s, i) => new Sword
             {
-                SerialId = EnemySerialIds + i + 1, SwordId = int.Parse(r[0]), Symbol = int.Parse(r[4]), Rarity = int.Parse(r[8]),
-                Level = 1 + targetId % 10, Hp = int.Parse(r[10]), HpMax = int.Parse(r[10]), Atk = int.Parse(r[11]), Def = int.Parse(r[12]),
-                Mobile = int.Parse(r[13]),
+                SerialId = EnemySerialIds + i + 1, SwordId = s.SwordId, Symbol = s.Symbol, Rarity = s.Rarity, Level = s.Level,
+                Hp = s.Hp, HpMax = s.HpMax, Atk = s.Atk, Def = s.Def, Mobile = s.Mobile,
             }).ToList();
-            var swords = PartySwords(p, p.PracticePartyNo);
+            var swords = PartySwords(p, scout.PartyNo);
             if (swords.Count == 0) throw new Refused(Status.DataInvalid);
             var hp = swords.ToDictionary(s => s, s => s.Hp);
             var battle = new Battle(swords, opponents);
-            var result = Result(call, battle, p.PartyOf(p.PracticePartyNo).PartyName, new List<object>());
+            var result = Result(call, battle, p.PartyOf(scout.PartyNo).PartyName, new List<object>());
             foreach (var sword in swords) sword.Hp = hp[sword];
-            p.PracticeTargetId = null;
-            int formation = int.Parse(call.Master.Rows("formation_master")[targetId % call.Master.Rows("formation_master").Count][0]);
-            return BattleRecord(call, battle, formationId, formation, result, new Dictionary<string, object>());
+            p.PracticeScout = null;
+            return BattleRecord(call, battle, formationId, scout.FormationId, result, new Dictionary<string, object>());
         }
 
         /// <summary>The player's formation (formation_id of formation_master), or the request is refused.</summary>

@@ -136,6 +136,8 @@ namespace GameServer
                         PartyNo = n, PartyName = "Party " + n, Status = n == 1 ? Party.Waiting : Party.Closed,
                     }).ToList(),
                 };
+                account.Player.AddPresent(Present.Consumable, 1, 3, "Help Token", "A welcome gift", now);
+                account.Player.AddPresent(Present.Resource, 2, 500, "Charcoal", "A welcome gift", now);
                 Save();
                 return account.Player;
             }

@@ -1,0 +1,130 @@
+using System.Reflection;
+using TORVATRA.Game.Touken.Boot;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Conf;
+using TORVATRA.Game.Touken.Register;
+using TORVATRA.Game.Touken.World;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using LoadedScenes = UnityEngine.SceneManagement.SceneManager;
+
+namespace Tests
+{
+    public class RegisterTests : ServerTest
+    {
+        /// <summary>
+        /// The World scene a new player's boot ends in: its WorldManager with the BootManager and Auth it
+        /// hands the boot back to, set as the boot scene's are.
+        /// </summary>
+        WorldManager WorldScene(BootManager bootScene)
+        {
+            var conf = (ToukenConf)Field(bootScene, "conf");
+            new GameObject("ConfUltimateEvolutionManager").AddComponent<ConfUltimateEvolutionManager>();
+            var world = new GameObject("World");
+            world.SetActive(false);
+            world.AddComponent<Animator>();
+            var boot = world.AddComponent<BootManager>();
+            SetField(boot, "conf", conf);
+            SetField(boot, "NextScene", Field(bootScene, "NextScene"));
+            boot.ncmbObj = bootScene.ncmbObj;
+            world.AddComponent<Auth>().LoginAPIData = ScriptableObject.CreateInstance<LoginAPI>();
+            var manager = world.AddComponent<WorldManager>();
+            manager.conf = conf;
+            SetField(manager, "EventSystem", new GameObject("EventSystem"));
+            world.SetActive(true);
+            return manager;
+        }
+
+        /// <summary>The Register scene's name view and first-sword choice, with two swords to choose from.</summary>
+        static RegisterManager RegisterScene()
+        {
+            return Scene.Add<RegisterManager>(r =>
+            {
+                SetField(r, "conf", Player);
+                r.RegisterState = r.gameObject.AddComponent<Animator>();
+                r.UserNameViwe = new GameObject("UserName");
+                r.TextField = r.UserNameViwe.AddComponent<InputField>();
+                r.UserNameRegisterBt = new GameObject("UserNameRegister").AddComponent<Toggle>();
+                r.ngWordPopup = new GameObject("NgWordPopup");
+                r.ngWordPopup.SetActive(false);
+                r.CharaSelectViwe = new GameObject("CharaSelect");
+                r.CharaSelectViwe.SetActive(false);
+                var area = new GameObject("ScrollArea");
+                r.ScrollContent = new GameObject("ScrollContent");
+                r.ScrollContent.transform.SetParent(area.transform, false);
+                r.ScrollContent.AddComponent<RectTransform>();
+                r.customScroll = r.ScrollContent.AddComponent<CustomScroll>();
+                foreach (int swordId in new[] { 3, 7 })
+                {
+                    var node = new GameObject("Sword" + swordId);
+                    node.transform.SetParent(r.ScrollContent.transform, false);
+                    node.AddComponent<SwordParam>().swordId = swordId;
+                }
+                r.Voice = r.gameObject.AddComponent<AudioSource>();
+                r.PlaybackButton = new GameObject("Playback").AddComponent<Button>();
+                r.PlaybackButtonNomal = new GameObject("PlaybackNormal");
+                r.PlaybackButtonPressed = new GameObject("PlaybackPressed");
+                r.SwordRegisterModal = new GameObject("SwordRegisterModal");
+                r.SwordRegisterModalCloseBt = new GameObject("Close").AddComponent<Toggle>();
+                r.SwordRegisterBt = new GameObject("Register").AddComponent<Toggle>();
+            });
+        }
+
+        [Fact]
+        public void NewPlayerEntersAWorldThenGivesANameAndGetsTheFirstSword()
+        {
+            var bootScene = Boot();
+            Assert.Equal(new[] { "World" }, LoadedScenes.LoadedScenes);
+            LoadedScenes.LoadedScenes.Clear();
+
+            var world = WorldScene(bootScene.Boot);
+            world.StartCoroutine(world.Register("1"));
+            Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Count > 0));
+            Assert.Equal(new[] { "Notice" }, LoadedScenes.LoadedScenes);
+            Assert.Contains("POST /login/spworld 200", Requests);
+            Assert.True(Player.isGamePlay);
+            Assert.Equal(string.Empty, Player.name);
+
+            var register = RegisterScene();
+            register.TextField.text = "Hikari";
+            register.UserNameRegister();
+            Assert.True(Scene.RunUntil(() => register.CharaSelectViwe.activeSelf));
+            Assert.Equal("Hikari", Player.name);
+            Assert.False(register.ngWordPopup.activeSelf);
+
+            register.customScroll.NodeCount = 1;
+            register.SwordRegister();
+            Assert.True(Scene.RunUntil(() => Player.secretary != 0));
+            Assert.Equal(7, Player.secretary);
+            Assert.NotEqual(0, Player.secretary_serial_id);
+            Assert.True(TORVATRA.Game.Touken.Tutorial.Tutorial.isCompelte((uint)Player.tutorial,
+                TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_FAVORITE_SWORD));
+        }
+
+        [Fact]
+        public void AnEmptyNameOpensTheRefusalPopupWithoutARequest()
+        {
+            BootRegistered();
+            var register = RegisterScene();
+            register.TextField.text = "";
+
+            register.UserNameRegister();
+            PlayerLoop.RunFrames(5);
+
+            Assert.True(register.ngWordPopup.activeSelf);
+            Assert.True(register.UserNameRegisterBt.interactable);
+            Assert.DoesNotContain(Requests, r => r.Contains("/user/name"));
+        }
+
+        static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        }
+    }
+}

@@ -8,8 +8,8 @@ namespace GameServer
     /// <summary>A present waiting in the player's box, or received where ReceivedAt is set.</summary>
     public sealed class Present
     {
-        /// <summary>Item types (CommonItemManager.getPresentItemSprite): consumable, currency, resource.</summary>
-        public const int Consumable = 1, Currency = 4, Resource = 5;
+        /// <summary>The item type of a consumable (CommonItemManager.getPresentItemSprite); the only kind given so far.</summary>
+        public const int Consumable = 1;
 
         public int SerialId { get; set; }
         public string FromName { get; set; }
@@ -56,29 +56,11 @@ namespace GameServer
         /// <summary>Hands the present's contents to the player; false where they don't fit (a consumable over its limit).</summary>
         bool Receive(MasterData master, Present present)
         {
-            switch (present.ItemType)
-            {
-                case Present.Consumable:
-                    string[] row = master.Rows("consumable_master").FirstOrDefault(r => int.Parse(r[0]) == present.ItemId);
-                    Items.TryGetValue(present.ItemId, out int held);
-                    if (row == null || held + present.ItemNum > int.Parse(row[5])) return false;
-                    Items[present.ItemId] = held + present.ItemNum;
-                    return true;
-                case Present.Currency:
-                    Money += present.ItemNum;
-                    return true;
-                case Present.Resource:
-                    switch (present.ItemId)
-                    {
-                        case 1: Bill += present.ItemNum; return true;
-                        case 2: Charcoal += present.ItemNum; return true;
-                        case 3: Steel += present.ItemNum; return true;
-                        case 4: Coolant += present.ItemNum; return true;
-                        case 5: File += present.ItemNum; return true;
-                    }
-                    return false;
-            }
-            return false;
+            string[] row = master.Rows("consumable_master").FirstOrDefault(r => int.Parse(r[0]) == present.ItemId);
+            Items.TryGetValue(present.ItemId, out int held);
+            if (present.ItemType != Present.Consumable || row == null || held + present.ItemNum > int.Parse(row[5])) return false;
+            Items[present.ItemId] = held + present.ItemNum;
+            return true;
         }
 
         /// <summary>Receives the waiting presents of these serial ids; the ids received.</summary>

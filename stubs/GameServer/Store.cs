@@ -137,7 +137,7 @@ namespace GameServer
                     }).ToList(),
                 };
                 account.Player.AddPresent(Present.Consumable, 1, 3, "Help Token", "A welcome gift", now);
-                account.Player.AddPresent(Present.Resource, 2, 500, "Charcoal", "A welcome gift", now);
+                account.Player.AddPresent(Present.Consumable, 3, 2, "Lunch Box", "A welcome gift", now);
                 Save();
                 return account.Player;
             }

@@ -1,6 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Home;
+using TORVATRA.Game.Touken.Master;
 using TORVATRA.Game.Touken.Tutorial;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -20,6 +27,135 @@ namespace Tests
             Assert.Equal(new[] { 1000, 1000, 1000, 1000 }, new[] { Player.charcoal, Player.steel, Player.coolant, Player.file });
             Assert.Equal(2, (int)home.json["receive"]);
             Assert.Equal(0, (int)home.json["party"]["1"]["repair"]);
+        }
+
+        [Fact]
+        public void APresentIsReceivedOnceAndItsItemsGoToThePlayer()
+        {
+            BootRegistered();
+            LoadMasterTables();
+            HomeScene();
+            var present = PresentPopUp();
+            present.StartCoroutine(present.Initialize());
+            Assert.True(Scene.RunUntil(() => present.presentStateManager.activeSelf));
+            var firstSlot = present.GetComponent<PresentScrollList>().listScroll.NodeList[1].transform.GetChild(0).GetChild(0).gameObject;
+
+            present.OnGetPresent(firstSlot);
+            Assert.True(Scene.RunUntil(() => present.presentGetActionContent.activeSelf));
+
+            Assert.Equal(3, Player.getItemNum(1));
+            Assert.Equal("Help Token  ×3", present.getPresentTextContent.transform.GetChild(0).GetComponent<Text>().text);
+            Assert.False(present.presentOverPopContent.activeSelf);
+
+            // Opened again, the box lists the other present only, and the history the one received.
+            present.presentStateManager.SetActive(false);
+            present.StartCoroutine(present.Initialize());
+            Assert.True(Scene.RunUntil(() => present.presentStateManager.activeSelf));
+            Assert.Equal("Lunch Box  ×2", firstSlot.transform.GetChild(0).GetChild(2).GetComponent<Text>().text);
+            Assert.False(firstSlot.transform.parent.GetChild(1).gameObject.activeSelf);
+            present.OnChangeToPresentHistory();
+            Assert.Equal("Help Token  ×3", firstSlot.transform.GetChild(0).GetChild(2).GetComponent<Text>().text);
+        }
+
+        /// <summary>The master tables as the Notice scene loads them from the session's bundle.</summary>
+        static void LoadMasterTables()
+        {
+            var assets = new Dictionary<string, UnityEngine.Object>();
+            AssetBundleManager.Instance.StartCoroutine(AssetBundleManager.Instance.Load(new List<string> { "masterdata" }, assets));
+            Assert.True(Scene.RunUntil(() => assets.Count > 0 && AssetBundleManager.Instance.FloatProgress == 1f));
+            ItemImageMasterTable.Load(assets);
+            LevelMasterTable.Load(assets);
+        }
+
+        /// <summary>The home under the present box: its camera, present badge and header.</summary>
+        static HomeContentsManager HomeScene()
+        {
+            return Scene.Add<HomeContentsManager>(h =>
+            {
+                h.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
+                Set(h, "canvasCamera", new GameObject("CanvasCamera", typeof(Camera)));
+                h.presentNotificationNumber = Ui("Number", new GameObject("Badge"), typeof(Text));
+                h.HeaderContentsManager = h.gameObject.AddComponent<HeaderContentsManager>();
+                var header = new GameObject("Header").AddComponent<HeaderScript>();
+                foreach (var text in typeof(HeaderScript).GetFields().Where(f => f.FieldType == typeof(Text)))
+                    text.SetValue(header, Ui(text.Name, header.gameObject, typeof(Text)).GetComponent<Text>());
+                header.EXPObj = Ui("Exp", header.gameObject, typeof(Image)).GetComponent<Image>();
+                Set(h.HeaderContentsManager, "HeaderParam", header);
+            });
+        }
+
+        /// <summary>The present box prefab: its list of three pages of four presents, tabs, buttons and popups.</summary>
+        static PresentManager PresentPopUp()
+        {
+            var box = new GameObject("PresentPopUpContent");
+            box.SetActive(false);
+            var scroll = box.AddComponent<PresentScrollList>();
+            var list = Ui("ListScroll", Ui("Mask", box), typeof(ListScroll)).GetComponent<ListScroll>();
+            scroll.listScroll = list;
+            scroll.listParent = new GameObject[3];
+            for (int node = 0; node < 3; node++)
+            {
+                var page = Ui("Page", Ui("Node" + node, list.gameObject, typeof(LayoutElement)));
+                scroll.listParent[node] = page;
+                for (int slot = 0; slot < 4; slot++)
+                {
+                    var body = Ui("Body", Ui(slot.ToString(), page));
+                    body.transform.parent.tag = slot.ToString();
+                    Ui("Frame", body);
+                    Ui("Icon", body, typeof(Image));
+                    Ui("Name", body, typeof(Text));
+                    Ui("Message", body, typeof(Text));
+                    Ui("Limit", body, typeof(Text));
+                    Ui("GetButton", body);
+                    Ui("Received", body);
+                }
+            }
+            scroll.pageNoText = Enumerable.Range(1, 5).Select(n => Ui("Page" + n, box, typeof(Text)).GetComponent<Text>()).ToArray();
+            scroll.pageNoBG = Enumerable.Range(1, 5).Select(n => Ui("PageBg" + n, box, typeof(Image)).GetComponent<Image>()).ToArray();
+            scroll.pageNoBGSprite = new[] { new Sprite(), new Sprite() };
+            scroll.nextArrowContent = Ui("Next", box);
+            scroll.prevArrowContent = Ui("Prev", box);
+            box.AddComponent<CommonItemManager>().itemSprites = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.CommonItemSprite>();
+            box.AddComponent<PresentStatus>();
+            var present = box.AddComponent<PresentManager>();
+            Set(present, "scrollObject", list);
+            present.presentStateManager = Ui("State", box, false);
+            present.presentAllGetBtn = Ui("GetAll", box, typeof(Button));
+            present.presentGetActionContent = Ui("GetAction", box, false);
+            present.getPresentIconContent = Ui("Icons", present.presentGetActionContent);
+            present.getPresentTextContent = Ui("Names", present.presentGetActionContent);
+            present.presentOverPopContent = Ui("Over", box, false);
+            present.presentOverText = Ui("OverNames", present.presentOverPopContent);
+            for (int i = 0; i < 4; i++)
+            {
+                Ui("Icon" + i, present.getPresentIconContent, typeof(Image));
+                Ui("Name" + i, present.getPresentTextContent, typeof(Text));
+                Ui("Over" + i, present.presentOverText, typeof(Text));
+            }
+            present.iconContent = Ui("IconContent", box, typeof(Animator));
+            present.presentDontTouchLayer = Ui("DontTouch", box);
+            present.listTab = Ui("ListTab", box, typeof(Toggle));
+            present.historyTab = Ui("HistoryTab", box, typeof(Toggle));
+            box.SetActive(true);
+            return present;
+        }
+
+        static GameObject Ui(string name, GameObject parent, params Type[] components)
+        {
+            return Ui(name, parent, true, components);
+        }
+
+        static GameObject Ui(string name, GameObject parent, bool active, params Type[] components)
+        {
+            var go = new GameObject(name, components.Prepend(typeof(RectTransform)).ToArray());
+            go.SetActive(active);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }

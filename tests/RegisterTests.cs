@@ -117,6 +117,21 @@ namespace Tests
             Assert.DoesNotContain(Requests, r => r.Contains("/user/name"));
         }
 
+        [Fact]
+        public void ANameOfSpacesIsRefusedByTheServerAndNotKept()
+        {
+            BootRegistered();
+            var register = RegisterScene();
+            register.TextField.text = "   ";
+
+            register.UserNameRegister();
+            Assert.True(Scene.RunUntil(() => register.ngWordPopup.activeSelf));
+
+            Assert.Contains("POST /user/name 200", Requests);
+            Assert.Equal(string.Empty, Player.name);
+            Assert.False(register.CharaSelectViwe.activeSelf);
+        }
+
         static object Field(object target, string name)
         {
             return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);

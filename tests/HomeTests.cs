@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Home;
-using TORVATRA.Game.Touken.Master;
 using TORVATRA.Game.Touken.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,7 +32,8 @@ namespace Tests
         public void APresentIsReceivedOnceAndItsItemsGoToThePlayer()
         {
             BootRegistered();
-            LoadMasterTables();
+            ScreenAssets.LoadMasterData();
+            ScreenAssets.PrepareCommonItems();
             HomeScene();
             var present = PresentPopUp();
             present.StartCoroutine(present.Initialize());
@@ -57,16 +57,6 @@ namespace Tests
             Assert.Equal("Help Token  ×3", firstSlot.transform.GetChild(0).GetChild(2).GetComponent<Text>().text);
         }
 
-        /// <summary>The master tables as the Notice scene loads them from the session's bundle.</summary>
-        static void LoadMasterTables()
-        {
-            var assets = new Dictionary<string, UnityEngine.Object>();
-            AssetBundleManager.Instance.StartCoroutine(AssetBundleManager.Instance.Load(new List<string> { "masterdata" }, assets));
-            Assert.True(Scene.RunUntil(() => assets.Count > 0 && AssetBundleManager.Instance.FloatProgress == 1f));
-            ItemImageMasterTable.Load(assets);
-            LevelMasterTable.Load(assets);
-        }
-
         /// <summary>The home under the present box: its camera, present badge and header.</summary>
         static HomeContentsManager HomeScene()
         {
@@ -77,9 +67,7 @@ namespace Tests
                 h.presentNotificationNumber = Ui("Number", new GameObject("Badge"), typeof(Text));
                 h.HeaderContentsManager = h.gameObject.AddComponent<HeaderContentsManager>();
                 var header = new GameObject("Header").AddComponent<HeaderScript>();
-                foreach (var text in typeof(HeaderScript).GetFields().Where(f => f.FieldType == typeof(Text)))
-                    text.SetValue(header, Ui(text.Name, header.gameObject, typeof(Text)).GetComponent<Text>());
-                header.EXPObj = Ui("Exp", header.gameObject, typeof(Image)).GetComponent<Image>();
+                Scene.Fill(header);
                 Set(h.HeaderContentsManager, "HeaderParam", header);
             });
         }

@@ -41,18 +41,12 @@ namespace Tests
         {
             return Scene.Add<RegisterManager>(r =>
             {
+                Scene.Fill(r);
                 SetField(r, "conf", Player);
                 r.RegisterState = r.gameObject.AddComponent<Animator>();
-                r.UserNameViwe = new GameObject("UserName");
-                r.TextField = r.UserNameViwe.AddComponent<InputField>();
-                r.UserNameRegisterBt = new GameObject("UserNameRegister").AddComponent<Toggle>();
-                r.ngWordPopup = new GameObject("NgWordPopup");
                 r.ngWordPopup.SetActive(false);
-                r.CharaSelectViwe = new GameObject("CharaSelect");
                 r.CharaSelectViwe.SetActive(false);
-                var area = new GameObject("ScrollArea");
-                r.ScrollContent = new GameObject("ScrollContent");
-                r.ScrollContent.transform.SetParent(area.transform, false);
+                r.ScrollContent.transform.SetParent(new GameObject("ScrollArea").transform, false);
                 r.ScrollContent.AddComponent<RectTransform>();
                 r.customScroll = r.ScrollContent.AddComponent<CustomScroll>();
                 foreach (int swordId in new[] { 3, 7 })
@@ -62,12 +56,6 @@ namespace Tests
                     node.AddComponent<SwordParam>().swordId = swordId;
                 }
                 r.Voice = r.gameObject.AddComponent<AudioSource>();
-                r.PlaybackButton = new GameObject("Playback").AddComponent<Button>();
-                r.PlaybackButtonNomal = new GameObject("PlaybackNormal");
-                r.PlaybackButtonPressed = new GameObject("PlaybackPressed");
-                r.SwordRegisterModal = new GameObject("SwordRegisterModal");
-                r.SwordRegisterModalCloseBt = new GameObject("Close").AddComponent<Toggle>();
-                r.SwordRegisterBt = new GameObject("Register").AddComponent<Toggle>();
             });
         }
 

@@ -93,9 +93,6 @@ namespace GameServer
     /// <summary>The home screen and its present box.</summary>
     sealed partial class Endpoints
     {
-        /// <summary>The missions cleared and not yet rewarded, which the missions' own file counts.</summary>
-        partial void CountMissionsToClaim(Player player, ref int count);
-
         void MapHome(IEndpointRouteBuilder app)
         {
             MapWorld(app, "/home", Home);
@@ -106,21 +103,19 @@ namespace GameServer
         /// <summary>
         /// HomeContentsManager.ServerRequest and ServerRequestForPresentCount: POST data="{}". Read with
         /// int.Parse(ToString()): resource (bill, charcoal, steel, coolant, file), receive (presents
-        /// waiting), mission; duty (empty: none under way); party keyed by number with repair
-        /// (HomePartyStatus.Set: 1 where a sword of the party is wounded). The secretary and the set
-        /// furniture are given back as /login/start gives them.
+        /// waiting), mission (the missions whose reward waits); duty (empty: none under way); party
+        /// keyed by number with repair (HomePartyStatus.Set: 1 where a sword of the party is wounded).
+        /// The secretary and the set furniture are given back as /login/start gives them.
         /// </summary>
         object Home(Call call)
         {
             Player p = call.Player;
-            int missions = 0;
-            CountMissionsToClaim(p, ref missions);
             Sword secretary = p.SecretarySerialId is int serial && p.Swords.TryGetValue(serial, out Sword s) ? s : null;
             return new
             {
                 resource = p.ResourceJson(),
                 receive = p.Presents.Count(present => present.ReceivedAt == null),
-                mission = missions,
+                mission = call.Master.Rows("mission_master").Count(m => MissionStatus(call, m) == MissionAchieved),
                 secretary = secretary?.SwordId,
                 secretary_serial_id = secretary?.SerialId,
                 furniture = p.FurnitureJson(),

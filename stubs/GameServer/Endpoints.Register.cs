@@ -3,13 +3,13 @@ using Microsoft.AspNetCore.Routing;
 
 namespace GameServer
 {
-    /// <summary>The Register scene's name and choice of the first sword (Register/RegisterManager.cs), and the Rename scene.</summary>
+    /// <summary>The first sword and the name of a new player (Register scene), and the Rename scene.</summary>
     sealed partial class Endpoints
     {
-        /// <summary>The tutorial bit of the first sword (Tutorial.TUTORIAL_FAVORITE_SWORD).</summary>
+        /// <summary>Tutorial.TUTORIAL_FAVORITE_SWORD: the first sword has been chosen.</summary>
         const int TutorialFavoriteSword = 2;
 
-        /// <summary>The tutorial bit of the name (Tutorial.TUTORIAL_NAME).</summary>
+        /// <summary>Tutorial.TUTORIAL_NAME: the name has been given.</summary>
         const int TutorialName = 1;
 
         /// <summary>The longest name in text elements, as RegisterManager.TextCheck cuts it.</summary>
@@ -17,20 +17,20 @@ namespace GameServer
 
         void MapRegister(IEndpointRouteBuilder app)
         {
-            MapWorld(app, "/tutorial/sword", FirstSword);
+            MapWorld(app, "/tutorial/sword", TutorialSword);
             MapWorld(app, "/user/name", UserName);
         }
 
         /// <summary>
-        /// RegisterManager.SwordRegisterApi: sword_id (a player sword of sword_master, below 10000), once, while
-        /// the player holds no sword. The sword goes into party 1's slot 1 and becomes the secretary.
-        /// Reply: tutorial, secretary, secretary_serial_id (JsonUtil.toInt).
+        /// RegisterManager.SwordRegisterApi: POST sword_id. The sword goes into party 1 slot 1 and
+        /// becomes the secretary; read (JsonUtil.toInt): tutorial, secretary, secretary_serial_id.
+        /// Refused once a first sword was chosen, and for an enemy's sword id (10000 and above).
         /// </summary>
-        object FirstSword(Call call)
+        object TutorialSword(Call call)
         {
             Player p = call.Player;
             int swordId = call.Int("sword_id");
-            if (p.Swords.Count > 0 || swordId >= 10000) throw new Refused(Status.Param);
+            if ((p.Tutorial & TutorialFavoriteSword) != 0 || swordId >= EnemySwordIds) throw new Refused(Status.DataInvalid);
             Sword sword = p.AddSword(call.Master, swordId, call.Now);
             p.PartyOf(1).SlotSerialIds[0] = sword.SerialId;
             p.SecretarySerialId = sword.SerialId;

@@ -15,7 +15,8 @@ namespace Tests
     {
         /// <summary>
         /// The World scene a new player's boot ends in: its WorldManager with the BootManager and Auth it
-        /// hands the boot back to, set as the boot scene's are.
+        /// hands the boot back to, set as the boot scene's are, and the ConfUltimateEvolutionManager that
+        /// the boot's LoginStart finds (the boot scene's is not kept across the load).
         /// </summary>
         WorldManager WorldScene(BootManager bootScene)
         {

@@ -77,17 +77,6 @@ namespace GameServer
             foreach (Present old in history.Take(history.Count - PresentHistory)) Presents.Remove(old);
             return received;
         }
-
-        public Dictionary<string, object> ResourceJson()
-        {
-            return new Dictionary<string, object> { ["bill"] = Bill, ["charcoal"] = Charcoal, ["steel"] = Steel, ["coolant"] = Coolant, ["file"] = File };
-        }
-
-        /// <summary>The consumables keyed by id, as "item" of /login/start (PlayerData.UpdateItemNum).</summary>
-        public Dictionary<string, object> ItemsJson()
-        {
-            return Items.ToDictionary(i => i.Key.ToString(), i => (object)new Dictionary<string, object> { ["consumable_id"] = i.Key, ["num"] = i.Value });
-        }
     }
 
     /// <summary>The home screen and its present box.</summary>
@@ -153,7 +142,7 @@ namespace GameServer
             var ids = (call.Param("serial_ids") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries)
                 .Select(id => int.TryParse(id, out int serial) ? serial : throw new Refused(Status.Param)).ToList();
             List<int> received = p.ReceivePresents(call.Master, ids, call.Now);
-            return new { serial_ids = received, item = p.ItemsJson(), resource = p.ResourceJson() };
+            return new { serial_ids = received, item = ItemCounts(p), resource = p.ResourceJson() };
         }
     }
 }

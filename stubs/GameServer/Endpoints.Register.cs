@@ -1,16 +1,24 @@
+using System.Globalization;
 using Microsoft.AspNetCore.Routing;
 
 namespace GameServer
 {
-    /// <summary>The first sword of a new player (Register scene). A minimal version: see README "Sortie and battle".</summary>
+    /// <summary>The first sword and the name of a new player (Register scene), and the Rename scene.</summary>
     sealed partial class Endpoints
     {
         /// <summary>Tutorial.TUTORIAL_FAVORITE_SWORD: the first sword has been chosen.</summary>
         const int TutorialFavoriteSword = 2;
 
+        /// <summary>Tutorial.TUTORIAL_NAME: the name has been given.</summary>
+        const int TutorialName = 1;
+
+        /// <summary>The longest name in text elements, as RegisterManager.TextCheck cuts it.</summary>
+        const int NameLimit = 12;
+
         void MapRegister(IEndpointRouteBuilder app)
         {
             MapWorld(app, "/tutorial/sword", TutorialSword);
+            MapWorld(app, "/user/name", UserName);
         }
 
         /// <summary>
@@ -28,6 +36,23 @@ namespace GameServer
             p.SecretarySerialId = sword.SerialId;
             p.Tutorial |= TutorialFavoriteSword;
             return new { tutorial = p.Tutorial, secretary = sword.SwordId, secretary_serial_id = sword.SerialId };
+        }
+
+        /// <summary>
+        /// RegisterManager and RenameManager.UserNameRegisterApi: text_id (form). Read: (bool) is_ngword;
+        /// true leaves the name as it was. A blank name or one over the limit is refused so; a name kept
+        /// sets the tutorial's name bit.
+        /// </summary>
+        object UserName(Call call)
+        {
+            string name = call.Param("text_id")?.Trim();
+            bool refused = string.IsNullOrEmpty(name) || new StringInfo(name).LengthInTextElements > NameLimit;
+            if (!refused)
+            {
+                call.Player.Name = name;
+                call.Player.Tutorial |= TutorialName;
+            }
+            return new { is_ngword = refused };
         }
     }
 }

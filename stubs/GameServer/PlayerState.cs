@@ -145,7 +145,7 @@ namespace GameServer
                 SerialId = NextSerialId++, SwordId = swordId, Symbol = Column(4), Rarity = Column(8), Level = 1,
                 Hp = Column(10), HpMax = Column(10), Atk = Column(11), Def = Column(12), Mobile = Column(13),
                 Back = Column(14), Scout = Column(15), Hide = Column(16), Loyalties = Column(33), Fatigue = 49,
-                CreatedAt = Json.Time(now),
+                CreatedAt = Json.Time(now), RecoveredAt = Json.Time(now),
             };
             Swords[sword.SerialId] = sword;
             return sword;

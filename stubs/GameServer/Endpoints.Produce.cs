@@ -44,7 +44,7 @@ namespace GameServer
         /// The made pieces: charcoal, steel, coolant, file (each 50 to 299, times the count held),
         /// consumable_id (empty or a held one, used once). Room for the count beside the equipment the
         /// player holds (horses not counted, as the client counts). Each piece is an equip_master row other
-        /// than a horse, at random among those whose Rarity is at most 1 + the amounts' sum / 200.
+        /// than a horse, at random among those whose Rarity is at most the amounts' sum / 200 (at least 1).
         /// </summary>
         List<Equip> Make(Call call, int count)
         {
@@ -63,7 +63,7 @@ namespace GameServer
             p.File -= amounts[3] * count;
             if (item != 0) p.Items[item]--;
             var rows = call.Master.Rows("equip_master").Where(r => r[3] != HorseType.ToString()).ToList();
-            var fitting = rows.Where(r => int.Parse(r[4]) <= 1 + amounts.Sum() / 200).ToList();
+            var fitting = rows.Where(r => int.Parse(r[4]) <= Math.Max(1, amounts.Sum() / 200)).ToList();
             var made = new List<Equip>();
             for (int i = 0; i < count; i++)
             {

@@ -32,10 +32,9 @@ namespace Tests
             Runner = new GameObject("Caller").AddComponent<Caller>();
             var assets = new Dictionary<string, UnityEngine.Object>();
             Run(AssetBundleManager.Instance.Load(new List<string> { "masterdata" }, assets));
-            SwordMasterTable.Load(assets);
-            EquipMasterTable.Load(assets);
-            ConsumableMasterTable.Load(assets);
-            VoiceMasterTable.Load(assets);
+            // Every table, as NoticeManager.SetMasterData loads them.
+            foreach (Type table in typeof(SwordMasterTable).Assembly.GetTypes().Where(t => t.Namespace == typeof(SwordMasterTable).Namespace && t.Name.EndsWith("MasterTable")))
+                table.GetMethod("Load", new[] { assets.GetType() })?.Invoke(null, new object[] { assets });
             Filled(new GameObject("ConfSwordSpriteManager").AddComponent<ConfSwordSpriteManager>());
             Api("/tutorial/sword", new Dictionary<string, string> { ["sword_id"] = "3" });
         }
@@ -62,41 +61,53 @@ namespace Tests
 
         /// <summary>
         /// A screen component as the scene holds it: each unset serialized field gets a blank object of its
-        /// type (a GameObject with an Image, as the UI's are; a component on a GameObject of its own, the game's own filled the same way
-        /// and left inactive; an array of ten; a ScriptableObject with its arrays); texts read "0".
+        /// type (a GameObject with an Image, as the UI's are; a component on a GameObject of its own (with an Image where it is no graphic), the game's own filled the same way
+        /// and left inactive; an array of five (or as given); a ScriptableObject with its arrays); texts read "0" in a font.
         /// </summary>
-        protected static T Filled<T>(T target, int depth = 2) where T : class
+        protected static T Filled<T>(T target, int depth = 2, int length = 5) where T : class
         {
             for (Type type = target.GetType(); type != null && type.Assembly != typeof(GameObject).Assembly; type = type.BaseType)
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && field.GetValue(target) == null)
-                        field.SetValue(target, Blank(field.FieldType, field.Name, depth));
+                        field.SetValue(target, Blank(field.FieldType, field.Name, depth, (target as Component)?.transform, length));
             return target;
         }
 
-        static object Blank(Type type, string name, int depth)
+        static object Blank(Type type, string name, int depth, Transform parent, int length)
         {
-            if (type == typeof(GameObject)) return new GameObject(name).AddComponent<Image>().gameObject;
+            if (type == typeof(GameObject)) return Child(name, parent).AddComponent<Image>().gameObject;
             if (type.IsArray)
             {
-                var array = Array.CreateInstance(type.GetElementType(), 10);
-                for (int i = 0; i < array.Length; i++) array.SetValue(Blank(type.GetElementType(), name, depth), i);
+                var array = Array.CreateInstance(type.GetElementType(), length);
+                for (int i = 0; i < array.Length; i++) array.SetValue(Blank(type.GetElementType(), name, depth, parent, length), i);
                 return array;
             }
-            if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) return Filled(ScriptableObject.CreateInstance(type), 0);
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) return Filled(ScriptableObject.CreateInstance(type), 0, 10);
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || depth <= 0) return null;
             bool game = type.Assembly != typeof(GameObject).Assembly;
-            var go = new GameObject(name);
+            var go = Child(name, parent);
             go.SetActive(!game);
             Component component = go.AddComponent(type);
-            if (component is Text text) text.text = "0";
-            if (game) Filled(component, depth - 1);
+            if (component is Text text)
+            {
+                text.text = "0";
+                text.font = new Font();
+            }
+            if (!(component is Graphic)) go.AddComponent<Image>();
+            if (game) Filled(component, depth - 1, length);
             return component;
         }
 
-        protected static FormationStatus Status(string name)
+        protected static FormationStatus Status(string name, int length = 5)
         {
-            return Filled(new GameObject(name).AddComponent<FormationStatus>(), 1);
+            return Filled(new GameObject(name).AddComponent<FormationStatus>(), 1, length);
+        }
+
+        static GameObject Child(string name, Transform parent)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent ?? new GameObject(name + "Parent").transform, false);
+            return go;
         }
 
         /// <summary>A ListScroll as a screen holds one: under a masked parent, with three pages of six filled FormationStatus.</summary>
@@ -120,6 +131,7 @@ namespace Tests
                     cell.transform.SetParent(node.transform, false);
                     cell.AddComponent<Toggle>();
                     Filled(cell.AddComponent<FormationStatus>(), 1);
+                    Filled(cell.AddComponent<FormationPartyStatus>(), 1);
                 }
             }
             var scroll = content.AddComponent<ListScroll>();
@@ -137,6 +149,8 @@ namespace Tests
         FormationParty party;
         FormationSword sword;
         FormationEquip equip;
+        SwordScrollList list;
+        JsonData partyList;
 
         public override void Dispose()
         {
@@ -149,24 +163,32 @@ namespace Tests
         /// <summary>The screen's object with the lists of FormationParty.InitSwordInfo filled from /party/list.</summary>
         void OpenScreen()
         {
-            JsonData list = Api("/party/list", null);
-            FormationParty.mJsonStatus = list["party"];
+            partyList = Api("/party/list", null);
+            FormationParty.mJsonStatus = partyList["party"];
             FormationSword.mJsonSword.Clear();
-            foreach (string serial in list["sword"].Keys) FormationSword.mJsonSword[serial] = list["sword"][serial];
+            FormationSword.mLockStateList.Clear();
+            foreach (string serial in partyList["sword"].Keys)
+            {
+                FormationSword.mJsonSword[serial] = partyList["sword"][serial];
+                FormationSword.mLockStateList[serial] = int.Parse(partyList["sword"][serial]["protect"].ToString());
+            }
             FormationEquip.mJsonEquip.Clear();
-            FormationEquip.mJsonEquip.Add(list["equip"]);
+            FormationEquip.mJsonEquip.Add(partyList["equip"]);
             FormationEquip.mUseEquip.Clear();
             for (int p = 0; p < 4; p++)
                 for (int s = 0; s < 6; s++)
-                    FormationParty.mJsonParty[p][s] = list["party"][(p + 1).ToString()]["slot"][(s + 1).ToString()]["serial_id"]?.ToString() ?? "";
+                    FormationParty.mJsonParty[p][s] = partyList["party"][(p + 1).ToString()]["slot"][(s + 1).ToString()]["serial_id"]?.ToString() ?? "";
 
             var screen = new GameObject("ScriptObj");
             screen.SetActive(false);
             party = screen.AddComponent<FormationParty>();
             party.enabled = false;
             sword = Filled(screen.AddComponent<FormationSword>());
-            Filled(screen.AddComponent<SwordScrollList>()).enabled = false;
-            equip = Filled(screen.AddComponent<FormationEquip>());
+            list = Filled(screen.AddComponent<SwordScrollList>());
+            list.enabled = false;
+            list.mScrollObject = Pages();
+            list.mListParent = list.mScrollObject.NodeList.ToArray();
+            equip = Filled(screen.AddComponent<FormationEquip>(), 2, 6);
             Filled(party);
             party.mConfPlayer = Player;
             party.mSwordInfo = ConfSwordSpriteManager.Instance.swordInfoSprite;
@@ -177,9 +199,46 @@ namespace Tests
             foreach (GameObject slot in equip.mSoldierSlot.Append(equip.mHorseSlot).Append(equip.mItemSlot))
                 slot.AddComponent<Button>();
             equip.mAllRemoveBtn.AddComponent<TabEvent>();
-            equip.mEquipChara = Status("EquipChara").gameObject;
-            equip.mStatusChange = Status("StatusChange").gameObject;
+            // The equipment card has rarity backs and soldier icons for three slots; its preview ten stat marks.
+            equip.mEquipChara = Status("EquipChara", 6).gameObject;
+            equip.mStatusChange = Status("StatusChange", 10).gameObject;
+            sword.mScrollList = list;
+            sword.mSwordDetail = Status("SwordDetail").gameObject;
+            sword.mDetailCard = Status("DetailCard").gameObject;
             screen.SetActive(true);
+        }
+
+        [Fact]
+        public void ASwordIsSetIntoAPartyAndPartyOnesLeaderIsNotRemoved()
+        {
+            BootWithFirstSword();
+            OpenScreen();
+            string serial = FormationParty.mJsonParty[0][0];
+            list.mSetSwordInfo = sword.SetSwordDisp;
+            list.InitData(partyList);
+            // The card the detail view shows, as the screen's cache holds it once loaded.
+            party.Pool["Touken/Prefabs/Characters/Cards/000003.prefab"] = new GameObject("Card").AddComponent<FormationAssetSword>().gameObject;
+
+            // Party 1's first slot, the sword in the list, its set button: the tutorial's call.
+            FormationParty.mPartyId = 0;
+            FormationParty.mMemberId = 0;
+            list.GetSwordObj(0).mSelectBtn.isOn = true;
+            sword.SwordSelectBtn();
+            sword.SwordChangeBtn();
+            Assert.True(Scene.RunUntil(() => (Player.tutorial & (int)TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY) != 0));
+            Assert.True(Scene.RunUntil(() => !SceneManager.Instance.Mask.activeSelf));
+
+            Assert.Equal(serial, FormationParty.mJsonParty[0][0]);
+            Assert.All(FormationParty.mJsonParty.Skip(1), p => Assert.All(p.Values, s => Assert.Equal("", s)));
+            Assert.Equal(int.Parse(serial), Player.secretary_serial_id);
+            Assert.Equal(3, Player.secretary);
+            Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+
+            // Its removal button: party 1 keeps its leader, the server refuses and the client shows its error.
+            party.RemoveBtn();
+            Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Count > 0));
+            Assert.Equal(new[] { "Error" }, UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+            Assert.Equal(serial, FormationParty.mJsonParty[0][0]);
         }
 
         [Fact]
@@ -195,7 +254,7 @@ namespace Tests
 
             // The equip button of the party's leader, a soldier slot's plus, the made piece, the change button.
             equip.Initialize();
-            equip.EquipStatusCopy(Status("Member"), FormationSword.mJsonSword[serial], 1);
+            equip.EquipStatusCopy(Status("Member", 6), FormationSword.mJsonSword[serial], 1);
             equip.mSoldierBtn[0].GetComponent<Toggle>().isOn = true;
             equip.SelectSoldierBtn(0);
             equip.GetEquipObj(0).GetComponent<Toggle>().isOn = true;

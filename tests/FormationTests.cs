@@ -8,6 +8,7 @@ using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Formation;
 using TORVATRA.Game.Touken.Master;
+using TORVATRA.Game.Touken.Util;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -36,7 +37,11 @@ namespace Tests
             foreach (Type table in typeof(SwordMasterTable).Assembly.GetTypes().Where(t => t.Namespace == typeof(SwordMasterTable).Namespace && t.Name.EndsWith("MasterTable")))
                 table.GetMethod("Load", new[] { assets.GetType() })?.Invoke(null, new object[] { assets });
             Filled(new GameObject("ConfSwordSpriteManager").AddComponent<ConfSwordSpriteManager>());
-            Api("/tutorial/sword", new Dictionary<string, string> { ["sword_id"] = "3" });
+            JsonData registered = Api("/tutorial/sword", new Dictionary<string, string> { ["sword_id"] = "3" });
+            // What RegisterManager.SwordRegisterApi keeps of the reply.
+            Player.tutorial = JsonUtil.toInt(registered["tutorial"]);
+            Player.secretary = JsonUtil.toInt(registered["secretary"]);
+            Player.secretary_serial_id = JsonUtil.toInt(registered["secretary_serial_id"]);
         }
 
         protected void Run(IEnumerator routine)
@@ -61,7 +66,7 @@ namespace Tests
 
         /// <summary>
         /// A screen component as the scene holds it: each unset serialized field gets a blank object of its
-        /// type (a GameObject with an Image, as the UI's are; a component on a GameObject of its own (with an Image where it is no graphic), the game's own filled the same way
+        /// type (a GameObject with an Image and a Text, as the UI's are; a component on a GameObject of its own (with an Image where it is no graphic), the game's own filled the same way
         /// and left inactive; an array of five (or as given); a ScriptableObject with its arrays); texts read "0" in a font.
         /// </summary>
         protected static T Filled<T>(T target, int depth = 2, int length = 5) where T : class
@@ -75,8 +80,8 @@ namespace Tests
 
         static object Blank(Type type, string name, int depth, Transform parent, int length)
         {
-            if (type == typeof(GameObject)) return Child(name, parent).AddComponent<Image>().gameObject;
-            if (type.IsArray)
+            if (type == typeof(GameObject)) return Shown(Child(name, parent).AddComponent<Image>().gameObject.AddComponent<Text>()).gameObject;
+            if (type.IsArray && type.GetArrayRank() == 1)
             {
                 var array = Array.CreateInstance(type.GetElementType(), length);
                 for (int i = 0; i < array.Length; i++) array.SetValue(Blank(type.GetElementType(), name, depth, parent, length), i);
@@ -88,11 +93,7 @@ namespace Tests
             var go = Child(name, parent);
             go.SetActive(!game);
             Component component = go.AddComponent(type);
-            if (component is Text text)
-            {
-                text.text = "0";
-                text.font = new Font();
-            }
+            if (component is Text text) Shown(text);
             if (!(component is Graphic)) go.AddComponent<Image>();
             if (game) Filled(component, depth - 1, length);
             return component;
@@ -101,6 +102,13 @@ namespace Tests
         protected static FormationStatus Status(string name, int length = 5)
         {
             return Filled(new GameObject(name).AddComponent<FormationStatus>(), 1, length);
+        }
+
+        static Text Shown(Text text)
+        {
+            text.text = "0";
+            text.font = new Font();
+            return text;
         }
 
         static GameObject Child(string name, Transform parent)
@@ -112,6 +120,22 @@ namespace Tests
 
         /// <summary>A ListScroll as a screen holds one: under a masked parent, with three pages of six filled FormationStatus.</summary>
         protected static ListScroll Pages()
+        {
+            return Pages(node =>
+            {
+                for (int i = 0; i < 6; i++)
+                {
+                    var cell = new GameObject("Cell" + i);
+                    cell.transform.SetParent(node.transform, false);
+                    cell.AddComponent<Toggle>();
+                    Filled(cell.AddComponent<FormationStatus>(), 1);
+                    Filled(cell.AddComponent<FormationPartyStatus>(), 1);
+                }
+            });
+        }
+
+        /// <summary>A ListScroll under a masked parent with three pages, each given its cells.</summary>
+        protected static ListScroll Pages(Action<GameObject> cells)
         {
             var parent = new GameObject("Scroll");
             parent.AddComponent<UnityEngine.UI.Mask>();
@@ -125,14 +149,7 @@ namespace Tests
                 node.transform.SetParent(content.transform, false);
                 node.AddComponent<RectTransform>();
                 node.AddComponent<LayoutElement>();
-                for (int i = 0; i < 6; i++)
-                {
-                    var cell = new GameObject("Cell" + i);
-                    cell.transform.SetParent(node.transform, false);
-                    cell.AddComponent<Toggle>();
-                    Filled(cell.AddComponent<FormationStatus>(), 1);
-                    Filled(cell.AddComponent<FormationPartyStatus>(), 1);
-                }
+                cells(node);
             }
             var scroll = content.AddComponent<ListScroll>();
             scroll.InitScroll();

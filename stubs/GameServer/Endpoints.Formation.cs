@@ -73,7 +73,8 @@ namespace GameServer
 
         /// <summary>
         /// FormationSword.ChangeSword: party_no, order (1-6), serial_id. The sword goes into the slot; where it
-        /// was in another slot, the sword that held this slot takes its place (a swap), or that slot empties.
+        /// was in another slot, the sword that held this slot takes its place (a swap), or that slot empties,
+        /// which a leader may do only alone in a party other than party 1 and the target's.
         /// The reply's first four values are the parties, read by position (json[i - 1]["slot"]);
         /// /tutorial/party also gives the tutorial bits. Party 1's leader is the secretary.
         /// </summary>

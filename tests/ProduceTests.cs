@@ -26,8 +26,9 @@ namespace Tests
             var list = Filled(go.AddComponent<ProduceScrollList>());
             screen = Filled(go.AddComponent<ProduceScript>());
             screen.mUseSelectPict = "";
-            list.mScrollObject = Pages(node => { });
-            list.mListParent = list.mScrollObject.NodeList.ToArray();
+            // Each page holds the content that the rows are made into (the screen's NodeContent1 to 3).
+            list.mScrollObject = Pages(node => new GameObject("NodeContent").transform.SetParent(node.transform, false));
+            list.mListParent = list.mScrollObject.NodeList.Select(node => node.transform.GetChild(0).gameObject).ToArray();
             screen.NodeContent1 = list.mListParent[0];
             screen.NodeContent2 = list.mListParent[1];
             screen.NodeContent3 = list.mListParent[2];
@@ -36,6 +37,8 @@ namespace Tests
                 button.AddComponent<Button>();
             screen.DisStartBtn.AddComponent<Toggle>();
             screen.AnimFixBtn.AddComponent<Toggle>();
+            go.GetComponent<HeaderContentsManager>().Header.AddComponent<HeaderScript>();
+            Filled(go.GetComponent<HeaderContentsManager>().Header.GetComponent<HeaderScript>(), 1);
             // The material picker's up and down buttons, three a material, each with its greyed look as child 1.
             screen.material.mMaterialUpBtn = Enumerable.Range(0, 12).Select(i => Button("Up" + i)).ToArray();
             screen.material.mMaterialDownBtn = Enumerable.Range(0, 12).Select(i => Button("Down" + i)).ToArray();
@@ -55,7 +58,13 @@ namespace Tests
         static GameObject Row()
         {
             var row = PlayerLoop.CreatePrefab("Row", typeof(RectTransform));
-            var content = Filled(row.AddComponent<Content>(), 1);
+            var content = row.AddComponent<Content>();
+            // The two cells come first: the screen finds a row's cells as its children 0 and 1.
+            foreach (string side in new[] { "Left", "Right" })
+                new GameObject(side + "EqPos").transform.SetParent(row.transform, false);
+            content.LeftEqPos = row.transform.GetChild(0).gameObject;
+            content.RightEqPos = row.transform.GetChild(1).gameObject;
+            Filled(content, 1);
             foreach (Toggle select in new[] { content.LeftSelectBtn, content.RightSelectBtn })
                 select.gameObject.AddComponent<SelectToggle>();
             foreach (Toggle cancel in new[] { content.LeftCancelBtn, content.RightCancelBtn })
@@ -66,6 +75,7 @@ namespace Tests
                 status.EqContent.AddComponent<EqContent>();
                 status.EqContent.AddComponent<Animator>();
                 status.SelectButton.AddComponent<Toggle>();
+                status.SelectButton.AddComponent<SelectToggle>();
                 status.CancelButton.AddComponent<Toggle>();
             }
             return row;
@@ -91,6 +101,33 @@ namespace Tests
             Assert.Equal(950, Player.steel);
             Assert.Equal(950, Player.coolant);
             Assert.Equal(950, Player.file);
+            Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+
+        [Fact]
+        public void ScrappedEquipmentGivesItsResourcesBack()
+        {
+            BootWithFirstSword();
+            Player.tutorial |= (int)(TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP_FORGE | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY);
+            Api("/produce/start", new Dictionary<string, string>
+            {
+                ["charcoal"] = "50", ["steel"] = "60", ["coolant"] = "70", ["file"] = "80", ["consumable_id"] = "",
+            });
+            OpenScreen();
+            Assert.True(Scene.RunUntil(() => screen.ProduceData.Produce != null && screen.ProduceData.Produce.resource != null));
+            Assert.Single(screen.ProduceData.Produce.equip);
+
+            // The scrap tab's first cell on the shown page, then the scrap button.
+            var list = screen.GetComponent<ProduceScrollList>();
+            EquipStatus cell = list.mSwordListObj[int.Parse(list.mScrollObject.NodeList[1].tag), 0];
+            cell.SelectButton.GetComponent<Toggle>().isOn = true;
+            screen.SelectDestroyButton(cell.EqPosNum);
+            screen.ExecuteDestroy();
+            Assert.True(Scene.RunUntil(() => screen.ProduceData.Produce.equip.Count == 0));
+
+            // equip_master's Dispose* of both rarity-1 pieces: 5 each.
+            Assert.Equal(new[] { 955, 945, 935, 925 }, new[] { Player.charcoal, Player.steel, Player.coolant, Player.file });
+            Assert.Equal("955", screen.ProduceData.Destroy.resource.charcoal);
             Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
 

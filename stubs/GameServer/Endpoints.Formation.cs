@@ -149,7 +149,7 @@ namespace GameServer
             int slotNo = call.Int("slot_no");
             bool horse = EquipRow(call.Master, equip.EquipId)[3] == HorseType.ToString();
             int equipSlots = int.Parse(call.Master.SwordRow(sword.SwordId)[32]);
-            if (sword.Status == Away || p.IsWorn(equip.SerialId) || horse != (slotNo == 0) || slotNo < 0 || slotNo > equipSlots)
+            if (IsAway(p, sword) || p.IsWorn(equip.SerialId) || horse != (slotNo == 0) || slotNo < 0 || slotNo > equipSlots)
                 throw new Refused(Status.Param);
             if (slotNo == 0)
                 sword.HorseSerialId = equip.SerialId;
@@ -166,7 +166,7 @@ namespace GameServer
             Sword sword = call.Player.SwordOf(call.Int("sword_serial_id"));
             int serialId = call.Int("serial_id");
             int slot = Array.IndexOf(sword.EquipSerialIds, serialId);
-            if (sword.Status == Away) throw new Refused(Status.Param);
+            if (IsAway(call.Player, sword)) throw new Refused(Status.Param);
             if (slot >= 0)
                 sword.EquipSerialIds[slot] = null;
             else if (sword.HorseSerialId == serialId)
@@ -185,7 +185,7 @@ namespace GameServer
             Player p = call.Player;
             Sword sword = p.SwordOf(call.Int("sword_serial_id"));
             int item = call.Int("consumable_id");
-            if (sword.Status == Away || p.Items.GetValueOrDefault(item) <= 0) throw new Refused(Status.Param);
+            if (IsAway(p, sword) || p.Items.GetValueOrDefault(item) <= 0) throw new Refused(Status.Param);
             TakeOffItem(p, sword);
             p.Items[item]--;
             sword.ItemId = item;
@@ -197,7 +197,7 @@ namespace GameServer
         {
             Player p = call.Player;
             Sword sword = p.SwordOf(call.Int("sword_serial_id"));
-            if (sword.Status == Away || sword.ItemId == null) throw new Refused(Status.Param);
+            if (IsAway(p, sword) || sword.ItemId == null) throw new Refused(Status.Param);
             TakeOffItem(p, sword);
             return new { sword = sword.ToJson(), consumable = p.ItemsJson() };
         }
@@ -207,11 +207,17 @@ namespace GameServer
         {
             Player p = call.Player;
             Sword sword = p.SwordOf(call.Int("sword_serial_id"));
-            if (sword.Status == Away) throw new Refused(Status.Param);
+            if (IsAway(p, sword)) throw new Refused(Status.Param);
             sword.EquipSerialIds = new int?[3];
             sword.HorseSerialId = null;
             TakeOffItem(p, sword);
             return new { sword = sword.ToJson(), consumable = p.ItemsJson() };
+        }
+
+        /// <summary>A sword away, or in a party away, keeps its equipment (FormationEquip.SetNotEquipAction).</summary>
+        static bool IsAway(Player p, Sword sword)
+        {
+            return sword.Status == Away || p.PlaceOf(sword.SerialId)?.party.Status == Away;
         }
 
         static void TakeOffItem(Player p, Sword sword)

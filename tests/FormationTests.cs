@@ -66,8 +66,9 @@ namespace Tests
 
         /// <summary>
         /// A screen component as the scene holds it: each unset serialized field gets a blank object of its
-        /// type (a GameObject with an Image and a Text, as the UI's are; a component on a GameObject of its own (with an Image where it is no graphic), the game's own filled the same way
-        /// and left inactive; an array of five (or as given); a ScriptableObject with its arrays); texts read "0" in a font.
+        /// type: a GameObject with an Image and a Text, as the UI's are; a component on a GameObject of its
+        /// own (with an Image where it is no graphic), the game's own filled the same way and left inactive;
+        /// an array of five (or as given); a ScriptableObject with its arrays. Texts read "0" in a font.
         /// </summary>
         protected static T Filled<T>(T target, int depth = 2, int length = 5) where T : class
         {
@@ -99,6 +100,7 @@ namespace Tests
             return component;
         }
 
+        /// <summary>A filled FormationStatus on an object of its own, as the screens' cards and previews hold one.</summary>
         protected static FormationStatus Status(string name, int length = 5)
         {
             return Filled(new GameObject(name).AddComponent<FormationStatus>(), 1, length);

@@ -84,16 +84,19 @@ namespace GameServer
         }
 
         /// <summary>
-        /// CompositionScript.SendBackRequest: serial_id, item_id (9). A sword not away on training, or
-        /// without the item, is refused; it comes back in its trained form. Read: item, and sword's
-        /// sword_id (the trained form) and old_sword_id.
+        /// CompositionScript.SendBackRequest: serial_id, item_id 9, any time; HomePartyStatus.SendBackRequest:
+        /// item_id 0, once the training is due. A sword not away, not due for item 0, or without item 9, is
+        /// refused; it comes back in its trained form. Read: item, and sword's sword_id (the trained form)
+        /// and old_sword_id.
         /// </summary>
         object Back(Call call)
         {
             Player p = call.Player;
             Sword sword = p.SwordOf(call.Int("serial_id"));
-            if (!p.Training.ContainsKey(sword.SerialId) || call.Int("item_id") != BackItem) throw new Refused(Status.Param);
-            p.UseItem(BackItem);
+            int item = call.Int("item_id");
+            if (!p.Training.TryGetValue(sword.SerialId, out string finishedAt) || (item == 0 ? !Due(finishedAt, call.Now) : item != BackItem))
+                throw new Refused(Status.Param);
+            if (item == BackItem) p.UseItem(BackItem);
 
             int oldSwordId = sword.SwordId;
             string[] trained = TrainedForm(call.Master, sword);

@@ -331,6 +331,9 @@ namespace GameServer
                 created_at = p.CreatedAt,
                 duty = p.DutyJson(),
                 party = p.PartiesJson(),
+                evolution = Evolution(p, call.Now),
+                leave = TrainingAway(p, call.Now),
+                back = TrainingDue(call.Master, p, call.Now),
             };
         }
 

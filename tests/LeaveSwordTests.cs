@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using TORVATRA.Game.Touken.ADV;
 using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Home;
 using TORVATRA.Game.Touken.LeaveSword;
 using UnityEngine;
 using Xunit;
@@ -42,6 +44,82 @@ namespace Tests
             var composition = ListOf("/composition");
             Assert.Equal("2", composition["sword"][serial]["status"].ToString()); // away on training
             Assert.Equal(serial, composition["extreme"]["back"]["0"].ToString());
+        }
+
+        [Fact]
+        public void ALetterOfTheSwordAwayIsReadThroughTheHome()
+        {
+            string serial = SendOnTraining(TimeSpan.FromDays(1.5)); // its first letter is in
+            var evolution = Evolution();
+            Assert.Equal(1, evolution.getLetterData().letterID);
+            var home = Home();
+            home.LetterViewPos = new GameObject("LetterViewPos");
+
+            home.LetterViewCompleteFlow(); // the letter view's end
+            Assert.True(Scene.RunUntil(() => Requests.Contains("POST /home/readletter 200")));
+
+            var start = Call("/login/start", new Dictionary<string, string>());
+            Assert.Equal(0, start["evolution"]["letter"].Count); // read, it comes no more
+            Assert.Equal(serial, start["leave"][0].ToString()); // away, not due (the debug boot's list)
+        }
+
+        [Fact]
+        public void ADueTrainingIsBroughtBackByTheHomeInItsTrainedForm()
+        {
+            string serial = SendOnTraining(TimeSpan.FromDays(4.1));
+            var evolution = Evolution();
+            Assert.True(evolution.isReturn());
+            Assert.Equal("1003", Call("/login/start", new Dictionary<string, string>())["back"][0]["after_id"].ToString()); // the debug boot's list
+
+            Home().StartUpdateWithoutNewsCheck();
+            Assert.True(Scene.RunUntil(() => !evolution.isBack())); // taken off once the reply is in
+            Assert.Contains("POST /home/back 200", Requests);
+            var composition = ListOf("/composition");
+            Assert.Equal("1003", composition["sword"][serial]["sword_id"].ToString());
+            Assert.Equal("0", composition["sword"][serial]["status"].ToString());
+            Assert.Equal(0, Call("/login/start", new Dictionary<string, string>())["back"].Count);
+        }
+
+        [Fact]
+        public void ATrainingNotDueIsNotBroughtBackForNothing()
+        {
+            string serial = SendOnTraining(TimeSpan.FromDays(3.9));
+            Evolution().backList[0].finishedAt = DateTime.Now.AddSeconds(-1); // the client's clock ahead of the server's
+
+            Home().StartUpdateWithoutNewsCheck();
+            Assert.True(Scene.RunUntil(() => Requests.Contains("POST /home/back 200"))); // its status refuses it
+
+            Assert.Equal("2", ListOf("/composition")["sword"][serial]["status"].ToString());
+        }
+
+        /// <summary>The home's party status (ExpeditionTests.HomeScreen) with the header button its checks turn off.</summary>
+        static HomePartyStatus Home()
+        {
+            var home = ExpeditionTests.HomeScreen();
+            home.GetComponent<HeaderContentsManager>().headerButton = new GameObject("HeaderButton").AddComponent<HeaderButton>();
+            return home;
+        }
+
+        /// <summary>Sword 3 sent on training as the leave screen sends it, the time given past since: its serial id.</summary>
+        string SendOnTraining(TimeSpan since)
+        {
+            BootWithMasterData();
+            string serial = ForgeSword(51);
+            Change(p =>
+            {
+                foreach (int item in new[] { 18, 19, 20 }) p.Items[item] = 1;
+            });
+            Call("/home/leave", new Dictionary<string, string> { ["serial_id"] = serial, ["is_leave"] = "1" });
+            Change(p => p.Training[int.Parse(serial)] = (DateTime.Now + TimeSpan.FromDays(4) - since).ToString("yyyy-MM-dd HH:mm:ss"));
+            return serial;
+        }
+
+        /// <summary>The evolution state the boot takes from /login/start (BootManager), taken anew.</summary>
+        static ConfUltimateEvolutionManager Evolution()
+        {
+            if (ConfUltimateEvolutionManager.Instance == null) Scene.Add<ConfUltimateEvolutionManager>();
+            ConfUltimateEvolutionManager.Instance.SetInfo(Call("/login/start", new Dictionary<string, string>()));
+            return ConfUltimateEvolutionManager.Instance;
         }
     }
 }

@@ -16,7 +16,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>The set-up of the screens that work on the player's swords, against the server stand-in.</summary>
-    public abstract class SwordScreenTest : ServerTest
+    public abstract class SwordScreenTest : SwordTest
     {
         /// <summary>A plain behaviour that runs the set-up calls, as the register and equipment-making screens make them.</summary>
         public sealed class Caller : MonoBehaviour { }
@@ -258,6 +258,46 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Count > 0));
             Assert.Equal(new[] { "Error" }, UnityEngine.SceneManagement.SceneManager.LoadedScenes);
             Assert.Equal(serial, FormationParty.mJsonParty[0][0]);
+        }
+
+        [Fact]
+        public void ASecondSwordIsSetIntoPartyOneAndRemoved()
+        {
+            BootWithFirstSword();
+            string second = ForgeSword(); // sword 12
+            // The tutorial's formation and equipment steps done, as TutorialManager.RequestForUpdate keeps them.
+            Player.tutorial = int.Parse(Api("/tutorial/update", new Dictionary<string, string>
+            {
+                ["tutorial"] = (TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP).ToString(),
+            })["tutorial"].ToString());
+            OpenScreen();
+            string first = FormationParty.mJsonParty[0][0];
+            list.mSetSwordInfo = sword.SetSwordDisp;
+            list.InitData(partyList);
+            party.Pool["Touken/Prefabs/Characters/Cards/000012.prefab"] = new GameObject("Card").AddComponent<FormationAssetSword>().gameObject;
+
+            // Party 1's second slot, the forged sword in the list, its set button.
+            FormationParty.mPartyId = 0;
+            FormationParty.mMemberId = 1;
+            list.GetSwordObj(Enumerable.Range(0, 6).First(i => list.GetSelectSwordSerialId(i) == second)).mSelectBtn.isOn = true;
+            sword.SwordSelectBtn();
+            sword.SwordChangeBtn();
+            Assert.True(Scene.RunUntil(() => Requests.Contains("POST /party/setsword 200") && !SceneManager.Instance.Mask.activeSelf));
+
+            Assert.Equal(new[] { first, second, "", "", "", "" }, FormationParty.mJsonParty[0].Values);
+            Assert.Equal(int.Parse(first), Player.secretary_serial_id);
+
+            // The party's rows, as its OnEnable takes them when the screen opens; then the slot's removal button.
+            party.mScrollParty = Pages();
+            party.mListParent = party.mScrollParty.NodeList.ToArray();
+            party.enabled = true;
+            party.enabled = false;
+            party.RemoveBtn();
+            Assert.True(Scene.RunUntil(() => Requests.Contains("POST /party/removesword 200") && !SceneManager.Instance.Mask.activeSelf));
+
+            Assert.Equal(new[] { first, "", "", "", "", "" }, FormationParty.mJsonParty[0].Values);
+            Assert.Null(Api("/party/list", null)["party"]["1"]["slot"]["2"]["serial_id"]);
+            Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
 
         [Fact]

@@ -24,7 +24,7 @@ namespace Tests
 
             Assert.Contains("POST /home 200", Requests);
             Assert.Equal(new[] { 1000, 1000, 1000, 1000 }, new[] { Player.charcoal, Player.steel, Player.coolant, Player.file });
-            Assert.Equal(2, (int)home.json["receive"]);
+            Assert.Equal(3, (int)home.json["receive"]);
             Assert.Equal(0, (int)home.json["party"]["1"]["repair"]);
         }
 
@@ -47,12 +47,12 @@ namespace Tests
             Assert.Equal("Help Token  ×3", present.getPresentTextContent.transform.GetChild(0).GetComponent<Text>().text);
             Assert.False(present.presentOverPopContent.activeSelf);
 
-            // Opened again, the box lists the other present only, and the history the one received.
+            // Opened again, the box lists the other two presents only, and the history the one received.
             present.presentStateManager.SetActive(false);
             present.StartCoroutine(present.Initialize());
             Assert.True(Scene.RunUntil(() => present.presentStateManager.activeSelf));
             Assert.Equal("Lunch Box  ×2", firstSlot.transform.GetChild(0).GetChild(2).GetComponent<Text>().text);
-            Assert.False(firstSlot.transform.parent.GetChild(1).gameObject.activeSelf);
+            Assert.False(firstSlot.transform.parent.GetChild(2).gameObject.activeSelf);
             present.OnChangeToPresentHistory();
             Assert.Equal("Help Token  ×3", firstSlot.transform.GetChild(0).GetChild(2).GetComponent<Text>().text);
         }

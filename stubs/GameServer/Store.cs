@@ -156,6 +156,7 @@ namespace GameServer
                 };
                 account.Player.AddPresent(Present.Consumable, 1, 3, "Help Token", "A welcome gift", now);
                 account.Player.AddPresent(Present.Consumable, 3, 2, "Lunch Box", "A welcome gift", now);
+                account.Player.AddPresent(Present.Consumable, 24, 1, "Voice Opener", "A welcome gift", now);
                 Save();
                 return account.Player;
             }

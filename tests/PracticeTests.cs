@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using TORVATRA.Game.Touken.API;
 using TORVATRA.Game.Touken.Battle;
+using TORVATRA.Game.Touken.Battle.Conf;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Formation;
 using TORVATRA.Game.Touken.Practice;
@@ -166,8 +167,9 @@ namespace Tests
             pre.SearchLightObject = light;
             pre.EnemyFormationText.AddComponent<Text>();
             var battle = new GameObject("Battle");
-            battle.SetActive(false);
-            battle.AddComponent<BattleScript>();
+            var script = battle.AddComponent<BattleScript>();
+            script.eventSystem = new GameObject("EventSystem");
+            script.BattleConf = ScriptableObject.CreateInstance<BattleConf>();
             select.mBattleBefore.mPreBattlePrefab = preBattle;
             select.mBattleBefore.mBattleScript = battle;
 
@@ -192,13 +194,44 @@ namespace Tests
             Assert.Equal(serial, data.Offer.enemy_party["1"].slot["1"].serial_id);
             Assert.Equal(data.Offer.enemy_sword[serial].hp_max, info.mTotalStatus[0].text);
 
-            PracticeParty.mSelectParty = 0;
-            select.mBattleBefore.gameObject.SetActive(true);
-
-            Assert.True(Scene.RunUntil(() => select.mBattleBefore.mPreBattle != null && search.ShaderObj.material.shader != null));
+            Scout();
             var formation = select.mBattleBefore.mPreBattle.GetComponent<TORVATRA.Game.Touken.PreBattle.PreBattle>().EnemyFormationText.GetComponent<Text>().text;
             Assert.True(search.ScoutScuccessFlag); // its own party's scouting (15) reaches its hiding (12)
             Assert.Contains(formation, new[] { "Line", "Wedge", "Circle" });
+        }
+
+        /// <summary>The pre-battle screen opened with party 1 on the opponent offered: its scout, until the search light is lit.</summary>
+        void Scout()
+        {
+            PracticeParty.mSelectParty = 0;
+            select.mBattleBefore.gameObject.SetActive(true);
+            Assert.True(Scene.RunUntil(() => select.mBattleBefore.mPreBattle != null && search.ShaderObj.material.shader != null));
+        }
+
+        [Fact]
+        public void TheScoutedOpponentIsFoughtAndThePracticeHurtsNoSword()
+        {
+            OpenPractice();
+            select.mSelectOpp[0].GetComponent<FormationStatus>().mSelectBtn.isOn = true;
+            select.ApplyBtn();
+            Assert.True(Scene.RunUntil(() => data.Offer != null));
+            Scout();
+            string hp = data.Practice.sword[serial].hp; // as the practice screen lists the player's sword
+            var battle = select.mBattleBefore.mBattleScript.GetComponent<BattleScript>();
+
+            // The first formation's tab, then the battle as the pre-battle's animator starts it on finishing.
+            var animator = select.mBattleBefore.mPreBattle.GetComponent<Animator>();
+            animator.SetInteger("FormationId", 1);
+            new TORVATRA.Game.Touken.PreBattle.FinishPreBattleSmb().OnStateEnter(animator, default, 0);
+
+            Assert.True(Scene.RunUntil(() => battle.debugBattleJsonLog != string.Empty));
+            Assert.Contains("POST /battle/practicebattle 200", Requests);
+            LitJson.JsonData slot = LitJson.JsonMapper.ToObject(battle.BattleConf.battleJsonString)["result"]["player"]["party"]["slot"]["1"];
+            Assert.True((int)slot["get_exp"] > 0);
+            Assert.Equal(hp, Player.secretary_hp.ToString());
+            LitJson.JsonData sword = Call("/party/list", null)["sword"][serial];
+            Assert.Equal(hp, sword["hp"].ToString());
+            Assert.Equal(slot["get_exp"].ToString(), sword["exp"].ToString());
         }
 
         [Fact]

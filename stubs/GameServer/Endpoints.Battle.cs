@@ -79,7 +79,7 @@ namespace GameServer
             if (swords.Count == 0) throw new Refused(Status.DataInvalid);
             var hp = swords.ToDictionary(s => s, s => s.Hp);
             var battle = new Battle(swords, opponents);
-            var result = Result(call, battle, p.PartyOf(scout.PartyNo).PartyName, new List<object>());
+            var result = Result(call, battle, p.PartyOf(scout.PartyNo).PartyName, null);
             foreach (var sword in swords) sword.Hp = hp[sword];
             p.PracticeScout = null;
             return BattleRecord(call, battle, formationId, scout.FormationId, result, new Dictionary<string, object>());
@@ -147,7 +147,8 @@ namespace GameServer
         /// 2 a win, 3 more harm done than taken, 4 some harm done, 5 none), mvp, the sides' life,
         /// soldiers, retired and gauge (hp left, in percent), the player's level and exp, each
         /// sword's slot after the battle; exp is given here: ten a defeated enemy's level to each
-        /// sword standing, twice that to the MVP, half the swords' sum to the player.
+        /// sword standing, twice that to the MVP, half the swords' sum to the player. A practice has no
+        /// reward (null): BattleScript reads any "reward" with the quest map's script.
         /// </summary>
         static Dictionary<string, object> Result(Call call, Battle battle, string partyName, List<object> reward)
         {
@@ -188,11 +189,13 @@ namespace GameServer
             player["is_level_up"] = p.Level > level;
             player["level_up_money"] = 0;
             player["evolution"] = new object[0];
-            return new Dictionary<string, object>
+            var result = new Dictionary<string, object>
             {
                 ["rank"] = rank, ["mvp"] = mvp.SerialId, ["get_sword_id"] = 0, ["is_first_get_sword"] = false,
-                ["reward"] = reward, ["event_reward_image_id"] = 0, ["player"] = player, ["enemy"] = Side(battle.Enemies, "Enemy", 0),
+                ["event_reward_image_id"] = 0, ["player"] = player, ["enemy"] = Side(battle.Enemies, "Enemy", 0),
             };
+            if (reward != null) result["reward"] = reward;
+            return result;
         }
 
         /// <summary>Adds exp to a sword and raises its level by sword_level_master (its Grow_type), up to Max_level; true when it rose.</summary>

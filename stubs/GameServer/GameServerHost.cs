@@ -96,6 +96,14 @@ namespace GameServer
             else store.Remove(publicPart);
         }
 
+        /// <summary>Whether a chain of the certificate builds, that is, whether it stands as a trusted root.</summary>
+        static bool Trusted(X509Certificate2 certificate)
+        {
+            using var chain = new X509Chain();
+            chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+            return chain.Build(certificate);
+        }
+
         static bool PortFree(int port)
         {
             try
@@ -131,6 +139,10 @@ namespace GameServer
             var certificate = X509CertificateLoader.LoadPkcs12(made.Export(X509ContentType.Pkcs12), null, X509KeyStorageFlags.Exportable);
             Trust(certificate, true);
             AppDomain.CurrentDomain.ProcessExit += (sender, args) => Trust(certificate, false);
+            // The trusted roots are read here, once, before the first connections (their handshakes, run at
+            // once on several threads, otherwise met the root unread now and then); where .NET's cache of
+            // them has not seen the new root yet, this waits for it, 10 s at the most.
+            for (int tries = 0; !Trusted(certificate) && tries < 100; tries++) System.Threading.Thread.Sleep(100);
             return certificate;
         }
 

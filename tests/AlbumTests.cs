@@ -15,9 +15,9 @@ namespace Tests
         {
             BootWithFirstSword();
             // The welcome present of a voice opener received, as PresentManager.GetPresentInfo keeps the items.
-            JsonData presents = Api("/receive/list", null)["receive"];
+            JsonData presents = Call("/receive/list", null)["receive"];
             string serial = presents.Keys.First(k => presents[k]["item_id"].ToString() == "24");
-            JsonData received = Api("/receive/get", new Dictionary<string, string> { ["serial_ids"] = serial });
+            JsonData received = Call("/receive/get", new Dictionary<string, string> { ["serial_ids"] = serial });
             for (int i = 0; i < received["item"].Count; i++)
                 Player.item[int.Parse(received["item"][i]["consumable_id"].ToString())] = int.Parse(received["item"][i]["num"].ToString());
             Assert.Equal(1, Player.item[24]);
@@ -43,7 +43,7 @@ namespace Tests
             Assert.Equal(0, Player.item[24]);
             Assert.True(part.bgOn.activeSelf);
             Assert.False(album.popUp.activeSelf);
-            JsonData anniversary = Api("/album/list", null)["anniversary"];
+            JsonData anniversary = Call("/album/list", null)["anniversary"];
             Assert.Equal(3, (int)anniversary[0]["open"][0]);
             Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }

@@ -13,15 +13,9 @@ namespace Tests
             var manager = SingletonMonoBehaviour<AssetBundleManager>.Instance;
             var loaded = new Dictionary<string, Object>();
             bool done = false;
-            manager.StartCoroutine(Wait(manager.LoadAssets(new List<string>(paths), loaded), () => done = true));
+            manager.StartCoroutine(Scene.Then(manager.LoadAssets(new List<string>(paths), loaded), () => done = true));
             Assert.True(Scene.RunUntil(() => done || manager.ErrorFlag));
             return loaded;
-        }
-
-        static System.Collections.IEnumerator Wait(System.Collections.IEnumerator inner, System.Action then)
-        {
-            yield return inner;
-            then();
         }
 
         [Fact]

@@ -15,10 +15,6 @@ namespace Tests
     /// <summary>A test on the screens that work on the player's swords, which it first gets from the forge.</summary>
     public abstract class SwordTest : ServerTest
     {
-        class Host : MonoBehaviour
-        {
-        }
-
         /// <summary>Changes the server's state of the player where no call of the test makes it (a wound, time passing).</summary>
         protected void Change(Action<GameServer.Player> change)
         {
@@ -36,23 +32,6 @@ namespace Tests
             TORVATRA.Game.Touken.Master.SwordCompositionMasterTable.Load(assets);
             TORVATRA.Game.Touken.Master.SwordLevelMasterTable.Load(assets);
             TORVATRA.Game.Touken.Master.LevelMasterTable.Load(assets);
-        }
-
-        /// <summary>A world call through the client's own request, as a screen makes it.</summary>
-        protected static JsonData Call(string path, Dictionary<string, string> param)
-        {
-            var host = new GameObject("Request").AddComponent<Host>();
-            var req = new ToukenAppServerRequest(host);
-            bool done = false;
-            host.StartCoroutine(Run());
-            Assert.True(Scene.RunUntil(() => done));
-            return req.getReceiveJsonData();
-
-            System.Collections.IEnumerator Run()
-            {
-                yield return host.StartCoroutine(req.api(path, param, false));
-                done = true;
-            }
         }
 
         /// <summary>

@@ -18,11 +18,6 @@ namespace Tests
     /// <summary>The set-up of the screens that work on the player's swords, against the server stand-in.</summary>
     public abstract class SwordScreenTest : SwordTest
     {
-        /// <summary>A plain behaviour that runs the set-up calls, as the register and equipment-making screens make them.</summary>
-        public sealed class Caller : MonoBehaviour { }
-
-        protected Caller Runner;
-
         /// <summary>
         /// A registered player with the master tables loaded as the Notice scene loads them, and the first
         /// sword (id 3) chosen as the Register scene sends it.
@@ -30,38 +25,17 @@ namespace Tests
         protected void BootWithFirstSword()
         {
             BootRegistered();
-            Runner = new GameObject("Caller").AddComponent<Caller>();
             var assets = new Dictionary<string, UnityEngine.Object>();
-            Run(AssetBundleManager.Instance.Load(new List<string> { "masterdata" }, assets));
+            Scene.RunCoroutine(AssetBundleManager.Instance, AssetBundleManager.Instance.Load(new List<string> { "masterdata" }, assets));
             // Every table, as NoticeManager.SetMasterData loads them.
             foreach (Type table in typeof(SwordMasterTable).Assembly.GetTypes().Where(t => t.Namespace == typeof(SwordMasterTable).Namespace && t.Name.EndsWith("MasterTable")))
                 table.GetMethod("Load", new[] { assets.GetType() })?.Invoke(null, new object[] { assets });
             Filled(new GameObject("ConfSwordSpriteManager").AddComponent<ConfSwordSpriteManager>());
-            JsonData registered = Api("/tutorial/sword", new Dictionary<string, string> { ["sword_id"] = "3" });
+            JsonData registered = Call("/tutorial/sword", new Dictionary<string, string> { ["sword_id"] = "3" });
             // What RegisterManager.SwordRegisterApi keeps of the reply.
             Player.tutorial = JsonUtil.toInt(registered["tutorial"]);
             Player.secretary = JsonUtil.toInt(registered["secretary"]);
             Player.secretary_serial_id = JsonUtil.toInt(registered["secretary_serial_id"]);
-        }
-
-        protected void Run(IEnumerator routine)
-        {
-            bool done = false;
-            Runner.StartCoroutine(Then(routine, () => done = true));
-            Assert.True(Scene.RunUntil(() => done));
-        }
-
-        IEnumerator Then(IEnumerator routine, Action done)
-        {
-            yield return Runner.StartCoroutine(routine);
-            done();
-        }
-
-        protected JsonData Api(string path, Dictionary<string, string> param)
-        {
-            var request = new ToukenAppServerRequest(Runner);
-            Run(request.api(path, param, false));
-            return request.getReceiveJsonData();
         }
 
         /// <summary>
@@ -182,7 +156,7 @@ namespace Tests
         /// <summary>The screen's object with the lists of FormationParty.InitSwordInfo filled from /party/list.</summary>
         void OpenScreen()
         {
-            partyList = Api("/party/list", null);
+            partyList = Call("/party/list", null);
             FormationParty.mJsonStatus = partyList["party"];
             FormationSword.mJsonSword.Clear();
             FormationSword.mLockStateList.Clear();
@@ -266,7 +240,7 @@ namespace Tests
             BootWithFirstSword();
             string second = ForgeSword(); // sword 12
             // The tutorial's formation and equipment steps done, as TutorialManager.RequestForUpdate keeps them.
-            Player.tutorial = int.Parse(Api("/tutorial/update", new Dictionary<string, string>
+            Player.tutorial = int.Parse(Call("/tutorial/update", new Dictionary<string, string>
             {
                 ["tutorial"] = (TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP).ToString(),
             })["tutorial"].ToString());
@@ -296,7 +270,7 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => Requests.Contains("POST /party/removesword 200") && !SceneManager.Instance.Mask.activeSelf));
 
             Assert.Equal(new[] { first, "", "", "", "", "" }, FormationParty.mJsonParty[0].Values);
-            Assert.Null(Api("/party/list", null)["party"]["1"]["slot"]["2"]["serial_id"]);
+            Assert.Null(Call("/party/list", null)["party"]["1"]["slot"]["2"]["serial_id"]);
             Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
 
@@ -304,7 +278,7 @@ namespace Tests
         public void EquipmentIsSetOnASwordAndRemoved()
         {
             BootWithFirstSword();
-            string made = Api("/produce/start", new Dictionary<string, string>
+            string made = Call("/produce/start", new Dictionary<string, string>
             {
                 ["charcoal"] = "50", ["steel"] = "50", ["coolant"] = "50", ["file"] = "50", ["consumable_id"] = "",
             })["serial_id"].ToString();
@@ -330,7 +304,7 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => FormationSword.mJsonSword[serial]["equip_serial_id1"] == null));
 
             Assert.DoesNotContain(int.Parse(made), FormationEquip.mUseEquip);
-            Assert.Null(Api("/party/list", null)["sword"][serial]["equip_serial_id1"]);
+            Assert.Null(Call("/party/list", null)["sword"][serial]["equip_serial_id1"]);
             Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
     }

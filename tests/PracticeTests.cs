@@ -21,38 +21,6 @@ namespace Tests
         const string SwordBattle = "Touken/Prefabs/Characters/Swords/000003/Common/Battle.prefab";
         const string HeaderFolder = "Touken/Prefabs/Common/";
 
-        /// <summary>Loads asset paths, or whole bundles, through the client's AssetBundleManager, as a screen does.</summary>
-        static Dictionary<string, Object> Load(bool bundles, params string[] names)
-        {
-            var manager = SingletonMonoBehaviour<AssetBundleManager>.Instance;
-            var assets = new Dictionary<string, Object>();
-            bool done = false;
-            IEnumerator Run()
-            {
-                yield return manager.StartCoroutine(bundles ? manager.Load(names.ToList(), assets) : manager.LoadAssets(names.ToList(), assets));
-                done = true;
-            }
-            manager.StartCoroutine(Run());
-            Assert.True(Scene.RunUntil(() => done));
-            return assets;
-        }
-
-        /// <summary>A world call through the client's own request code; its reply.</summary>
-        static LitJson.JsonData Call(string path, Dictionary<string, string> param)
-        {
-            var caller = new GameObject("Caller").AddComponent<TutorialManager>();
-            var request = new ToukenAppServerRequest(caller);
-            bool done = false;
-            IEnumerator Run()
-            {
-                yield return caller.StartCoroutine(request.api(path, param, false));
-                done = true;
-            }
-            caller.StartCoroutine(Run());
-            Assert.True(Scene.RunUntil(() => done));
-            return request.getReceiveJsonData();
-        }
-
         /// <summary>Every null GameObject and UI field of the component filled with a blank object holding it.</summary>
         static T Fill<T>(T component) where T : Component
         {
@@ -85,7 +53,7 @@ namespace Tests
         /// </summary>
         static void Prepare()
         {
-            var master = Load(true, "masterdata");
+            var master = ScreenAssets.Load(true, "masterdata");
             foreach (var table in typeof(TORVATRA.Game.Touken.Master.SwordMasterTable).Assembly.GetTypes().Where(t => t.Name.EndsWith("MasterTable")))
                 table.GetMethod("Load", new[] { typeof(Dictionary<string, Object>) })?.Invoke(null, new object[] { master });
             var sprites = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.SwordInfoSprite>();
@@ -94,7 +62,7 @@ namespace Tests
             Scene.Add<ConfSwordSpriteManager>(m => m.swordInfoSprite = sprites);
             Scene.Add<TutorialManager>(m => m.isManualInitialize = true);
             Scene.Add<SwordIconDownloadManager>();
-            var prefabs = Load(false, SwordIcons.Concat(new[] { SwordBattle, HeaderFolder + "Header.prefab", HeaderFolder + "HeaderButton.prefab", HeaderFolder + "GlobalMenuContent.prefab" }).ToArray());
+            var prefabs = ScreenAssets.Load(false, SwordIcons.Concat(new[] { SwordBattle, HeaderFolder + "Header.prefab", HeaderFolder + "HeaderButton.prefab", HeaderFolder + "GlobalMenuContent.prefab" }).ToArray());
             foreach (string icon in SwordIcons)
                 ((GameObject)prefabs[icon]).AddComponent<TORVATRA.Game.Touken.Conf.SwordInfoAssetBundle>();
             ((GameObject)prefabs[SwordBattle]).AddComponent<Image>();

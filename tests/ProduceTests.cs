@@ -109,7 +109,7 @@ namespace Tests
         {
             BootWithFirstSword();
             Player.tutorial |= (int)(TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP_FORGE | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY);
-            Api("/produce/start", new Dictionary<string, string>
+            Call("/produce/start", new Dictionary<string, string>
             {
                 ["charcoal"] = "50", ["steel"] = "60", ["coolant"] = "70", ["file"] = "80", ["consumable_id"] = "",
             });

@@ -153,7 +153,7 @@ namespace Tests
             LoadMasterData();
             GiveFirstSword(FirstSwordId);
             var sally = Scene.Add<ConfSallyManager>(s => s.SallyData = ScriptableObject.CreateInstance<SallyData>());
-            JsonData top = Request("/sally");
+            JsonData top = Call("/sally", null, jsonBody: true);
             var quest = Scene.Add<QuestTopScriptManager>(q =>
             {
                 q.enabled = false;
@@ -237,16 +237,6 @@ namespace Tests
             SwordMasterTable.Load(assets);
             SwordLevelMasterTable.Load(assets);
             LevelMasterTable.Load(assets);
-        }
-
-        /// <summary>A reply of the world server through the game's request class.</summary>
-        static JsonData Request(string path)
-        {
-            var owner = new GameObject("Request").AddComponent<SwordParam>();
-            var request = new ToukenAppServerRequest(owner);
-            owner.StartCoroutine(request.api(path, null, true));
-            Assert.True(Scene.RunUntil(() => request.getReceiveJsonText() != null));
-            return request.getReceiveJsonData();
         }
 
         /// <summary>The player as the server saved it after its last call.</summary>

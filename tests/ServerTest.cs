@@ -61,6 +61,20 @@ namespace Tests
             return scene;
         }
 
+        /// <summary>A plain behaviour that runs the test's own calls, as a screen runs its requests.</summary>
+        sealed class Caller : UnityEngine.MonoBehaviour
+        {
+        }
+
+        /// <summary>A world call through the client's own request, as a screen makes it (its parameters as a form, or as JSON): the reply.</summary>
+        protected static LitJson.JsonData Call(string path, Dictionary<string, string> param = null, bool jsonBody = false)
+        {
+            var caller = new UnityEngine.GameObject("Caller").AddComponent<Caller>();
+            var request = new ToukenAppServerRequest(caller);
+            Scene.RunCoroutine(caller, request.api(path, param, jsonBody));
+            return request.getReceiveJsonData();
+        }
+
         protected static PlayerData Player
         {
             get { return SingletonMonoBehaviour<ConfManager>.Instance.PlayerData; }

@@ -59,18 +59,12 @@ namespace Tests
             var manager = Manager();
             bool ended = false;
 
-            manager.StartCoroutine(Then(manager.AdvSceneStart(2), () => ended = true));
+            manager.StartCoroutine(Scene.Then(manager.AdvSceneStart(2), () => ended = true));
 
             Assert.True(Scene.RunUntil(() => ended));
             Assert.Contains("GET /d/" + Hash("swr_talk_000002") + ".json 404", Requests);
             Assert.Equal(0, manager.advMessage.SceneCount);
             Assert.Empty(manager.advMessage.StatusList);
-        }
-
-        static System.Collections.IEnumerator Then(System.Collections.IEnumerator inner, System.Action then)
-        {
-            yield return inner;
-            then();
         }
     }
 }

@@ -68,6 +68,41 @@ namespace Tests
                 }
         }
 
+        /// <summary>A blank GameObject left inactive, as a scene holds a part not shown yet (or one whose components must not wake).</summary>
+        public static GameObject Hidden(string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            return go;
+        }
+
+        /// <summary>Sets a field of the object, public or not, as the scene or an earlier step of the screen would have set it.</summary>
+        public static void SetField(object target, string field, object value)
+        {
+            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        /// <summary>A field of the object, public or not.</summary>
+        public static object Field(object target, string field)
+        {
+            return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+        }
+
+        /// <summary>The routine, then the action: tells the test when a coroutine it started has ended.</summary>
+        public static IEnumerator Then(IEnumerator routine, Action then)
+        {
+            yield return routine;
+            then();
+        }
+
+        /// <summary>Runs the routine as a coroutine of the behaviour, and frames until it has ended.</summary>
+        public static void RunCoroutine(MonoBehaviour host, IEnumerator routine)
+        {
+            bool done = false;
+            host.StartCoroutine(Then(routine, () => done = true));
+            Xunit.Assert.True(RunUntil(() => done));
+        }
+
         /// <summary>Runs frames while a request is under way on its own thread.</summary>
         public static bool RunUntil(Func<bool> condition)
         {
@@ -84,18 +119,11 @@ namespace Tests
     public static class ScreenAssets
     {
         /// <summary>Loads the named bundles or asset paths through the client's AssetBundleManager, as a screen does.</summary>
-        static Dictionary<string, UnityEngine.Object> Load(bool bundles, params string[] names)
+        public static Dictionary<string, UnityEngine.Object> Load(bool bundles, params string[] names)
         {
             var manager = TORVATRA.Game.Touken.Common.SingletonMonoBehaviour<TORVATRA.Game.Touken.Common.AssetBundleManager>.Instance;
             var assets = new Dictionary<string, UnityEngine.Object>();
-            bool done = false;
-            IEnumerator Run()
-            {
-                yield return manager.StartCoroutine(bundles ? manager.Load(names.ToList(), assets) : manager.LoadAssets(names.ToList(), assets));
-                done = true;
-            }
-            manager.StartCoroutine(Run());
-            if (!Scene.RunUntil(() => done)) throw new TimeoutException("assets " + string.Join(", ", names));
+            Scene.RunCoroutine(manager, bundles ? manager.Load(names.ToList(), assets) : manager.LoadAssets(names.ToList(), assets));
             return assets;
         }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Composition;
 using TORVATRA.Game.Touken.Master;
@@ -37,7 +36,7 @@ namespace Tests
             go.AddComponent<Animator>();
             SwordList(go);
             var script = Fill(go.AddComponent<CompositionScript>());
-            var start = (GameObject)typeof(CompositionScript).GetField("StartButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(script);
+            var start = (GameObject)Scene.Field(script, "StartButton");
             start.AddComponent<Animator>();
             start.AddComponent<TabEvent>();
             start.AddComponent<Toggle>();
@@ -63,8 +62,8 @@ namespace Tests
             var up = SwordCompositionMasterTable.getData(7);
 
             // The base picked and the material set in the first slot, as OpenToukenSelect and DecideToukenSelectPartner leave them.
-            typeof(CompositionScript).GetField("MyPartnerSerialId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, baseSword);
-            ((string[])typeof(CompositionScript).GetField("SelectedPartnerSerialIds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(script))[0] = material;
+            Scene.SetField(script, "MyPartnerSerialId", baseSword);
+            ((string[])Scene.Field(script, "SelectedPartnerSerialIds"))[0] = material;
             script.StartButtonAction();
             Assert.True(Scene.RunUntil(() => !script.CompositionData.Composition.sword.ContainsKey(material)));
 
@@ -94,7 +93,7 @@ namespace Tests
             script.ScrollPos.AddComponent<Toggle>();
 
             // The sword's return button (row 0) and the popup's yes, as OpenReturnConfrimPopup and ReturnClickHandler lead to it.
-            typeof(CompositionScript).GetField("NowSelectingContentNum", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, 0);
+            Scene.SetField(script, "NowSelectingContentNum", 0);
             script.StartCoroutine("SendBackRequest");
             Assert.True(Scene.RunUntil(() => Player.item[9] == 0));
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TORVATRA.Game.Touken.Boot;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Test;
@@ -36,7 +35,7 @@ namespace Tests
                 ["playerData"] = Player,
             };
             foreach (var field in fields)
-                typeof(DebugBoot).GetField(field.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(debugBoot, field.Value);
+                Scene.SetField(debugBoot, field.Key, field.Value);
             go.SetActive(true);
 
             Assert.True(Scene.RunUntil(() => Requests.Contains("POST /login/start 200")));

@@ -62,7 +62,7 @@ namespace Tests
         /// </summary>
         DutyRota DutyScreen()
         {
-            var go = ExpeditionTests.Hidden("Duty");
+            var go = Scene.Hidden("Duty");
             var rota = go.AddComponent<DutyRota>();
             rota.enabled = false;
             rota.mConfPlayer = Player;

@@ -1,4 +1,3 @@
-using System.Reflection;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Error;
 using UnityEngine;
@@ -27,8 +26,7 @@ namespace Tests
             var error = go.AddComponent<ErrorManager>();
             error.ErrorState = go.AddComponent<Animator>();
             error.ErrorCanvas = new GameObject("ErrorCanvas", typeof(Canvas), typeof(GraphicRaycaster)).GetComponent<Canvas>();
-            typeof(ErrorManager).GetField("MaskCanvas", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(error, PlayerLoop.CreatePrefab("MaskCanvas", typeof(MaskScript)));
+            Scene.SetField(error, "MaskCanvas", PlayerLoop.CreatePrefab("MaskCanvas", typeof(MaskScript)));
             var button = new GameObject("Title", typeof(Button)).GetComponent<Button>();
             button.onClick.AddListener(error.Reset);
             go.SetActive(true);

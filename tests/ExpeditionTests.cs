@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Expedition;
@@ -71,14 +70,14 @@ namespace Tests
             go.AddComponent<HeaderContentsManager>();
             objects.PartySelectBtn = new GameObject("PartySelect", typeof(Toggle));
             objects.PartyReturnBtn = new GameObject("PartyReturn", typeof(Toggle));
-            objects.PartySelectScroll = Hidden("PartySelectScroll");
+            objects.PartySelectScroll = Scene.Hidden("PartySelectScroll");
             objects.PartySelectScroll.AddComponent<CustomScroll>();
             objects.CanceledData = SingletonMonoBehaviour<ConfConquestManager>.Instance.CancelData;
             pigeon.mCompleteBtn = new GameObject("Complete", typeof(Toggle), typeof(TabEvent));
             go.SetActive(true);
-            Set(manager, "eo", objects);
-            Set(manager, "ep", pigeon);
-            Set(manager, "summary", new Dictionary<int, PartyStatusData>());
+            Scene.SetField(manager, "eo", objects);
+            Scene.SetField(manager, "ep", pigeon);
+            Scene.SetField(manager, "summary", new Dictionary<int, PartyStatusData>());
             manager.StartCoroutine(manager.GetQuestInfo());
             Assert.True(Scene.RunUntil(() => manager.data != null));
             return manager;
@@ -99,11 +98,11 @@ namespace Tests
             go.AddComponent<ShortCut>().enabled = false;
             go.AddComponent<Animator>().SetBool("Default", true);
             var header = go.AddComponent<HeaderContentsManager>();
-            header.globalMenu = Hidden("GlobalMenu").AddComponent<GlobalMenuContentScript>();
+            header.globalMenu = Scene.Hidden("GlobalMenu").AddComponent<GlobalMenuContentScript>();
             var contents = go.AddComponent<HomeContentsManager>();
             contents.enabled = false;
             contents.HeaderContentsManager = header;
-            contents.Sword = Hidden("Secretary");
+            contents.Sword = Scene.Hidden("Secretary");
             contents.Sword.AddComponent<Voice>();
             go.SetActive(true);
             return status;
@@ -124,18 +123,6 @@ namespace Tests
         {
             return new GameObject("Text").AddComponent<Text>();
         }
-
-        internal static GameObject Hidden(string name)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            return go;
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-        }
     }
 
     /// <summary>The first sword, chosen on the Register screen (RegisterManager.SwordRegister): it goes into party 1 and is the secretary.</summary>
@@ -145,7 +132,7 @@ namespace Tests
         {
             var node = new GameObject("Node");
             node.AddComponent<SwordParam>().swordId = swordId;
-            var scroll = ExpeditionTests.Hidden("CharaScroll").AddComponent<CustomScroll>();
+            var scroll = Scene.Hidden("CharaScroll").AddComponent<CustomScroll>();
             scroll.NodeList = new List<GameObject> { node };
             var register = Scene.Add<RegisterManager>(r =>
             {
@@ -153,7 +140,7 @@ namespace Tests
                 r.SwordRegisterModalCloseBt = new GameObject("Close").AddComponent<Toggle>();
                 r.SwordRegisterBt = new GameObject("Register").AddComponent<Toggle>();
             });
-            typeof(RegisterManager).GetField("conf", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(register, player);
+            Scene.SetField(register, "conf", player);
             register.SwordRegister();
             Assert.True(Scene.RunUntil(() => player.secretary == swordId));
             return player.secretary_serial_id;

@@ -73,8 +73,7 @@ namespace Tests
         {
             var header = on.AddComponent<HeaderContentsManager>();
             header.setPlayerData(Player);
-            typeof(HeaderContentsManager).GetField("HeaderParam", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(header, Fill(new GameObject("Header").AddComponent<HeaderScript>()));
+            Scene.SetField(header, "HeaderParam", Fill(new GameObject("Header").AddComponent<HeaderScript>()));
             return header;
         }
 
@@ -208,7 +207,7 @@ namespace Tests
             int charcoal = 1000 - 50, file = 1000 - 50; // a new player's stock, less ForgeSword's materials
 
             // The first sword of the list picked, as SelectBtn leaves it.
-            typeof(ForgeDismantle).GetField("mSwordSerialId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dismantle, serial);
+            Scene.SetField(dismantle, "mSwordSerialId", serial);
             dismantle.DismantleStartBtn();
             Assert.True(Scene.RunUntil(() => ForgeDismantle.mSwordIdList.Count == 0));
 

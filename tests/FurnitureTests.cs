@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Funitures;
 using TORVATRA.Game.Touken.Master;
@@ -36,7 +35,7 @@ namespace Tests
             var change = Scene.Add<FurnitureChangeButton>(c =>
             {
                 c.furnitureManager = screen.gameObject;
-                c.changePopUp = ExpeditionTests.Hidden("Changing");
+                c.changePopUp = Scene.Hidden("Changing");
                 c.scrollContent = new GameObject("OwnedScroll", typeof(RectTransform), typeof(ListScroll));
             });
             change.ButtonPush();
@@ -89,12 +88,11 @@ namespace Tests
             menuScript.menuBts = new Toggle[0];
             Scene.Add<TutorialManager>();
 
-            var go = ExpeditionTests.Hidden("Furniture");
+            var go = Scene.Hidden("Furniture");
             var manager = go.AddComponent<FurnitureContentsManager>();
             var headerContents = go.AddComponent<HeaderContentsManager>();
             foreach (var position in new[] { "HeaderPos", "HeaderButtonPos", "GlobalMenuPos" })
-                typeof(HeaderContentsManager).GetField(position, BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(headerContents, new GameObject(position, typeof(RectTransform)));
+                Scene.SetField(headerContents, position, new GameObject(position, typeof(RectTransform)));
             go.AddComponent<PopUp>();
             manager.settingButton = new GameObject("Setting", typeof(Toggle), typeof(ButtonEvent));
             manager.purchaseButton = new GameObject("Purchase", typeof(Toggle), typeof(ButtonEvent));

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Home;
 using TORVATRA.Game.Touken.Tutorial;
@@ -63,12 +62,12 @@ namespace Tests
             return Scene.Add<HomeContentsManager>(h =>
             {
                 h.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
-                Set(h, "canvasCamera", new GameObject("CanvasCamera", typeof(Camera)));
+                Scene.SetField(h, "canvasCamera", new GameObject("CanvasCamera", typeof(Camera)));
                 h.presentNotificationNumber = Ui("Number", new GameObject("Badge"), typeof(Text));
                 h.HeaderContentsManager = h.gameObject.AddComponent<HeaderContentsManager>();
                 var header = new GameObject("Header").AddComponent<HeaderScript>();
                 Scene.Fill(header);
-                Set(h.HeaderContentsManager, "HeaderParam", header);
+                Scene.SetField(h.HeaderContentsManager, "HeaderParam", header);
             });
         }
 
@@ -106,7 +105,7 @@ namespace Tests
             box.AddComponent<CommonItemManager>().itemSprites = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.CommonItemSprite>();
             box.AddComponent<PresentStatus>();
             var present = box.AddComponent<PresentManager>();
-            Set(present, "scrollObject", list);
+            Scene.SetField(present, "scrollObject", list);
             present.presentStateManager = Ui("State", box, false);
             present.presentAllGetBtn = Ui("GetAll", box, typeof(Button));
             present.presentGetActionContent = Ui("GetAction", box, false);
@@ -139,11 +138,6 @@ namespace Tests
             go.SetActive(active);
             go.transform.SetParent(parent.transform, false);
             return go;
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Master;
 using TORVATRA.Game.Touken.Notice;
@@ -27,7 +26,7 @@ namespace Tests
             notice.NoticeCanvas = new GameObject("NoticeCanvas", typeof(Canvas), typeof(GraphicRaycaster)).GetComponent<Canvas>();
             notice.AttentionStartArrow = new GameObject("Arrow").AddComponent<Image>();
             notice.Background = new GameObject("Background").AddComponent<Image>();
-            typeof(NoticeManager).GetField("conf", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(notice, Player);
+            Scene.SetField(notice, "conf", Player);
             // Named in full: a FadeInSmb of the global namespace would be taken before the using's.
             state.AddStateBehaviour("FadeIn", ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Notice.FadeInSmb>());
             state.AddStateBehaviour("FadeOut", ScriptableObject.CreateInstance<FadeOutSmb>());

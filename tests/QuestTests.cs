@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json;
 using LitJson;
 using TORVATRA.Game.Touken.Battle;
@@ -158,12 +157,12 @@ namespace Tests
             {
                 q.enabled = false;
                 q.SallyData = sally.SallyData;
-                Set(q, "Playerconf", Player);
-                Set(q, "data", top);
+                Scene.SetField(q, "Playerconf", Player);
+                Scene.SetField(q, "data", top);
                 // A normal field chosen: the area selection (setAreaToggle) clears the event's ids.
-                Set(q, "SelectEventId", 0);
-                Set(q, "SelectEventAreaId", 0);
-                Set(q, "SelectedAreaId", fieldId);
+                Scene.SetField(q, "SelectEventId", 0);
+                Scene.SetField(q, "SelectEventAreaId", 0);
+                Scene.SetField(q, "SelectedAreaId", fieldId);
             });
             quest.StartCoroutine(quest.SendQuestInfo());
             Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Contains(sceneReached)));
@@ -188,11 +187,10 @@ namespace Tests
                 m.EnemyEncountCharPref = new GameObject("EnemyEncount", typeof(Image));
                 var itemText = new GameObject("ItemText", typeof(Text));
                 itemText.GetComponent<Text>().font = new Font();
-                Set(m, "ItemText", itemText);
-                Set(m, "EnemySearchCharPref", new GameObject("EnemySearch", typeof(Image)));
-                Set(m, "ItemGetPref", new GameObject("ItemGet", typeof(Image)));
-                var sprites = (Dictionary<string, Sprite>)typeof(QuestMapScript)
-                    .GetField("EffectCharaSprites", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m);
+                Scene.SetField(m, "ItemText", itemText);
+                Scene.SetField(m, "EnemySearchCharPref", new GameObject("EnemySearch", typeof(Image)));
+                Scene.SetField(m, "ItemGetPref", new GameObject("ItemGet", typeof(Image)));
+                var sprites = (Dictionary<string, Sprite>)Scene.Field(m, "EffectCharaSprites");
                 foreach (string name in new[] { "Normal", "Battle", "Injury", "ItemNormal", "ItemInjury" }) sprites[name] = null;
             });
         }
@@ -218,7 +216,7 @@ namespace Tests
                 r.SwordRegisterModalCloseBt = new GameObject("Close", typeof(Toggle)).GetComponent<Toggle>();
                 r.SwordRegisterBt = new GameObject("Register", typeof(Toggle)).GetComponent<Toggle>();
                 r.RegisterState = r.gameObject.AddComponent<Animator>();
-                Set(r, "conf", Player);
+                Scene.SetField(r, "conf", Player);
             });
             register.SwordRegister();
             Assert.True(Scene.RunUntil(() => Player.secretary == swordId));
@@ -244,11 +242,6 @@ namespace Tests
         {
             var accounts = JsonDocument.Parse(File.ReadAllText(Path.Combine(DataPath, "server", "gameserver-accounts.json"))).RootElement;
             return accounts.EnumerateArray().Select(a => a.GetProperty("Player")).First(p => p.ValueKind != JsonValueKind.Null);
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
         }
     }
 }

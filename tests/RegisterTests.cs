@@ -1,4 +1,3 @@
-using System.Reflection;
 using TORVATRA.Game.Touken.Boot;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
@@ -20,19 +19,19 @@ namespace Tests
         /// </summary>
         WorldManager WorldScene(BootManager bootScene)
         {
-            var conf = (ToukenConf)Field(bootScene, "conf");
+            var conf = (ToukenConf)Scene.Field(bootScene, "conf");
             new GameObject("ConfUltimateEvolutionManager").AddComponent<ConfUltimateEvolutionManager>();
             var world = new GameObject("World");
             world.SetActive(false);
             world.AddComponent<Animator>();
             var boot = world.AddComponent<BootManager>();
-            SetField(boot, "conf", conf);
-            SetField(boot, "NextScene", Field(bootScene, "NextScene"));
+            Scene.SetField(boot, "conf", conf);
+            Scene.SetField(boot, "NextScene", Scene.Field(bootScene, "NextScene"));
             boot.ncmbObj = bootScene.ncmbObj;
             world.AddComponent<Auth>().LoginAPIData = ScriptableObject.CreateInstance<LoginAPI>();
             var manager = world.AddComponent<WorldManager>();
             manager.conf = conf;
-            SetField(manager, "EventSystem", new GameObject("EventSystem"));
+            Scene.SetField(manager, "EventSystem", new GameObject("EventSystem"));
             world.SetActive(true);
             return manager;
         }
@@ -43,7 +42,7 @@ namespace Tests
             return Scene.Add<RegisterManager>(r =>
             {
                 Scene.Fill(r);
-                SetField(r, "conf", Player);
+                Scene.SetField(r, "conf", Player);
                 r.RegisterState = r.gameObject.AddComponent<Animator>();
                 r.ngWordPopup.SetActive(false);
                 r.CharaSelectViwe.SetActive(false);
@@ -119,16 +118,6 @@ namespace Tests
             Assert.Contains("POST /user/name 200", Requests);
             Assert.Equal(string.Empty, Player.name);
             Assert.False(register.CharaSelectViwe.activeSelf);
-        }
-
-        static object Field(object target, string name)
-        {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Formation;
 using TORVATRA.Game.Touken.Repair;
@@ -82,7 +81,7 @@ namespace Tests
         void StartRepair(string serial, int slotNo)
         {
             select.gameObject.SetActive(true); // the list, as the slot's DisplaySwordLists shows it
-            typeof(RepairSelectManager).GetField("mSwordSerialId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(select, serial);
+            Scene.SetField(select, "mSwordSerialId", serial);
             select.SelectedSlotNo = slotNo;
             select.StartRepair();
         }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using LitJson;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
@@ -17,13 +16,6 @@ namespace Tests
 
         static T Make<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 
-        static GameObject Hidden(string name)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            return go;
-        }
-
         /// <summary>The shop's currency tab (VCShopManager) on the shop's object, as the shop screen holds it.</summary>
         internal static VCShopManager VirtualCurrencyShop(GameObject shop, ShopManager shopManager)
         {
@@ -34,16 +26,16 @@ namespace Tests
             vcsm.VCScroll.NextBt = Make<Image>("Next").gameObject.AddComponent<Button>();
             vcsm.VCScroll.PrevBt = Make<Image>("Prev").gameObject.AddComponent<Button>();
             vcsm.VCItemScroll = Tabs("VCTabs");
-            vcsm.backLayer = Hidden("BackLayer");
-            vcsm.BuyCancelPopUp = Hidden("BuyCancelPopUp");
-            vcsm.BuyPopUpContent = Hidden("BuyPopUpContent");
+            vcsm.backLayer = Scene.Hidden("BackLayer");
+            vcsm.BuyCancelPopUp = Scene.Hidden("BuyCancelPopUp");
+            vcsm.BuyPopUpContent = Scene.Hidden("BuyPopUpContent");
             return vcsm;
         }
 
         /// <summary>A page tab strip with its page numbers (ShopNombre).</summary>
         internal static PartySelectTabScriptManager Tabs(string name)
         {
-            var tabs = Hidden(name);
+            var tabs = Scene.Hidden(name);
             var nombre = tabs.AddComponent<ShopNombre>();
             nombre.nombre = new[] { Make<Image>("PageBack") };
             nombre.nombreText = new[] { Make<Text>("PageNo") };
@@ -55,20 +47,20 @@ namespace Tests
         public void UnpaidCurrencyPurchaseGrantsNothingAndShowsTheCancelPopup()
         {
             // The resident managers the shop finds as singletons.
-            var conf = Hidden("Conf");
+            var conf = Scene.Hidden("Conf");
             var confManager = conf.AddComponent<ConfManager>();
             confManager.PlayerData = ScriptableObject.CreateInstance<PlayerData>();
             conf.AddComponent<ConfSwordSpriteManager>();
             conf.AddComponent<SoundManager>();
             var scene = conf.AddComponent<SceneManager>();
             scene.FadeObj = Make<Image>("Fade");
-            scene.LoadingLogoObj = Hidden("Logo");
+            scene.LoadingLogoObj = Scene.Hidden("Logo");
             scene.LoadingLogoAnim = scene.LoadingLogoObj.AddComponent<Animation>();
             conf.SetActive(true);
 
             // The shop screen: ShopManager stays disabled, as its OnEnable asks the game server for
             // /shop/list; the test hands the list to BillingProductsSet as GetShopInfo does.
-            var shop = Hidden("Shop");
+            var shop = Scene.Hidden("Shop");
             var shopManager = shop.AddComponent<ShopManager>();
             shopManager.enabled = false;
             shopManager.NombreSprite = new Sprite[2];
@@ -82,8 +74,7 @@ namespace Tests
 
             // A pack slot as ChangeVCTab fills it (its display part needs master data and sprites).
             var slot = Make<VirtualCurrencyTabManager>("Slot");
-            typeof(VirtualCurrencyTabManager).GetField("gameConf", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(slot, ScriptableObject.CreateInstance<ToukenConf>());
+            Scene.SetField(slot, "gameConf", ScriptableObject.CreateInstance<ToukenConf>());
             slot.stateFlg = true;
             slot.billingProduct = product;
             slot.shopBilling = billing;

@@ -44,7 +44,7 @@ namespace Tests
             BootRegistered();
             SingletonMonoBehaviour<ConfManager>.Instance.gameObject.AddComponent<ConfSwordSpriteManager>();
             // The currency tab as in ShopBillingTests: the list handed over as GetShopInfo hands it.
-            var go = ExpeditionTests.Hidden("Shop");
+            var go = Scene.Hidden("Shop");
             var shop = go.AddComponent<ShopManager>();
             shop.enabled = false;
             shop.NombreSprite = new Sprite[2];
@@ -54,8 +54,7 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => shop.RequestFlg));
             var billing = go.GetComponent<ShopBilling>();
             var slot = new GameObject("Slot").AddComponent<VirtualCurrencyTabManager>();
-            typeof(VirtualCurrencyTabManager).GetField("gameConf", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(slot, ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.ToukenConf>());
+            Scene.SetField(slot, "gameConf", ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.ToukenConf>());
             slot.stateFlg = true;
             slot.billingProduct = Assert.Single(billing.BillingProductList);
             slot.shopBilling = billing;
@@ -89,7 +88,7 @@ namespace Tests
             var conf = SingletonMonoBehaviour<ConfManager>.Instance.gameObject;
             conf.AddComponent<CommonItemManager>().itemSprites = ScriptableObject.CreateInstance<CommonItemSprite>();
             conf.AddComponent<ConfSwordSpriteManager>();
-            var go = ExpeditionTests.Hidden("Shop");
+            var go = Scene.Hidden("Shop");
             var shop = go.AddComponent<ShopManager>();
             go.AddComponent<HeaderContentsManager>();
             shop.vcsm = ShopBillingTests.VirtualCurrencyShop(go, shop);
@@ -111,7 +110,7 @@ namespace Tests
             shop.categoryTitle = new GameObject[6];
             for (int i = 0; i < 6; i++) shop.categoryTitle[i] = new GameObject("Category" + i);
             shop.ItemScroll = ShopBillingTests.Tabs("ItemTabs");
-            shop.PurchaseActionPopup = ExpeditionTests.Hidden("PurchaseAction");
+            shop.PurchaseActionPopup = Scene.Hidden("PurchaseAction");
             shop.PurchaseActionPopup.AddComponent<ShopPopupManager>().BuyToggle = new GameObject("Buy").AddComponent<Toggle>();
             go.SetActive(true);
             Assert.True(Scene.RunUntil(() => shop.tab[0].Count > 0));

@@ -16,7 +16,7 @@ namespace Tests
         public void PairStartsADutyWhichTheHomeCompletesOnceTheShortcutFinishedIt()
         {
             BootRegistered();
-            int first = FirstSword.Give(Player, 3);
+            int first = GiveFirstSword(3);
             int second = int.Parse(ForgeSword());
 
             // The duty screen's start: the horse pair works for half an hour.

@@ -3,7 +3,6 @@ using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Expedition;
 using TORVATRA.Game.Touken.Home;
-using TORVATRA.Game.Touken.Register;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,7 +15,7 @@ namespace Tests
         public void PartyLeavesIsFinishedByTheDebugShortcutAndComesBackWithTheReward()
         {
             BootRegistered();
-            int serial = FirstSword.Give(Player, 3);
+            int serial = GiveFirstSword(3);
             var conquest = Scene.Add<ConfConquestManager>(c =>
             {
                 c.FinishData = ScriptableObject.CreateInstance<ConquestFinishedData>();
@@ -122,28 +121,6 @@ namespace Tests
         static Text Text()
         {
             return new GameObject("Text").AddComponent<Text>();
-        }
-    }
-
-    /// <summary>The first sword, chosen on the Register screen (RegisterManager.SwordRegister): it goes into party 1 and is the secretary.</summary>
-    static class FirstSword
-    {
-        public static int Give(PlayerData player, int swordId)
-        {
-            var node = new GameObject("Node");
-            node.AddComponent<SwordParam>().swordId = swordId;
-            var scroll = Scene.Hidden("CharaScroll").AddComponent<CustomScroll>();
-            scroll.NodeList = new List<GameObject> { node };
-            var register = Scene.Add<RegisterManager>(r =>
-            {
-                r.customScroll = scroll;
-                r.SwordRegisterModalCloseBt = new GameObject("Close").AddComponent<Toggle>();
-                r.SwordRegisterBt = new GameObject("Register").AddComponent<Toggle>();
-            });
-            Scene.SetField(register, "conf", player);
-            register.SwordRegister();
-            Assert.True(Scene.RunUntil(() => player.secretary == swordId));
-            return player.secretary_serial_id;
         }
     }
 }

@@ -8,7 +8,6 @@ using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Formation;
 using TORVATRA.Game.Touken.Master;
-using TORVATRA.Game.Touken.Util;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -31,11 +30,7 @@ namespace Tests
             foreach (Type table in typeof(SwordMasterTable).Assembly.GetTypes().Where(t => t.Namespace == typeof(SwordMasterTable).Namespace && t.Name.EndsWith("MasterTable")))
                 table.GetMethod("Load", new[] { assets.GetType() })?.Invoke(null, new object[] { assets });
             Filled(new GameObject("ConfSwordSpriteManager").AddComponent<ConfSwordSpriteManager>());
-            JsonData registered = Call("/tutorial/sword", new Dictionary<string, string> { ["sword_id"] = "3" });
-            // What RegisterManager.SwordRegisterApi keeps of the reply.
-            Player.tutorial = JsonUtil.toInt(registered["tutorial"]);
-            Player.secretary = JsonUtil.toInt(registered["secretary"]);
-            Player.secretary_serial_id = JsonUtil.toInt(registered["secretary_serial_id"]);
+            GiveFirstSword(3);
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace Tests
         {
             BootRegistered();
             Prepare();
-            serial = Call("/tutorial/sword", new Dictionary<string, string> { ["sword_id"] = "3" })["secretary_serial_id"].ToString();
+            serial = GiveFirstSword(3).ToString();
 
             var screen = new GameObject("Practice");
             screen.SetActive(false);
@@ -206,7 +206,7 @@ namespace Tests
         public void OtherPlayersOfTheWorldAreOfferedBeforeThePlayerItself()
         {
             BootRegistered();
-            Call("/tutorial/sword", new Dictionary<string, string> { ["sword_id"] = "7" });
+            GiveFirstSword(7);
             string other = TORVATRA.Game.Touken.Boot.Auth.playingUserId;
             PlayerLoop.Reset();
             Application.persistentDataPath = System.IO.Path.Combine(DataPath, "second"); // another device: a new guest

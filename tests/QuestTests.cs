@@ -9,7 +9,6 @@ using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Master;
 using TORVATRA.Game.Touken.Quest;
 using TORVATRA.Game.Touken.QuestMap;
-using TORVATRA.Game.Touken.Register;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -201,25 +200,6 @@ namespace Tests
             map.GetComponent<Animator>().ResetTrigger("TapToNext");
             map.StartCoroutine(map.ForwardAPI());
             Assert.True(Scene.RunUntil(() => map.NowSquareId != square && map.GetComponent<Animator>().GetBool("TapToNext")));
-        }
-
-        /// <summary>The Register scene's choice of the first sword, through RegisterManager's own request.</summary>
-        static void GiveFirstSword(int swordId)
-        {
-            var node = new GameObject("Node");
-            node.AddComponent<SwordParam>().swordId = swordId;
-            var register = Scene.Add<RegisterManager>(r =>
-            {
-                r.customScroll = r.gameObject.AddComponent<CustomScroll>();
-                r.customScroll.enabled = false;
-                r.customScroll.NodeList = new List<GameObject> { node };
-                r.SwordRegisterModalCloseBt = new GameObject("Close", typeof(Toggle)).GetComponent<Toggle>();
-                r.SwordRegisterBt = new GameObject("Register", typeof(Toggle)).GetComponent<Toggle>();
-                r.RegisterState = r.gameObject.AddComponent<Animator>();
-                Scene.SetField(r, "conf", Player);
-            });
-            register.SwordRegister();
-            Assert.True(Scene.RunUntil(() => Player.secretary == swordId));
         }
 
         /// <summary>The tables these screens read, from the server's masterdata bundle as NoticeManager loads them.</summary>

@@ -75,6 +75,29 @@ namespace Tests
             return request.getReceiveJsonData();
         }
 
+        /// <summary>
+        /// The first sword, chosen on the Register screen through RegisterManager.SwordRegister's own request
+        /// (/tutorial/sword): it goes into party 1 and is the secretary. Its serial id.
+        /// </summary>
+        protected static int GiveFirstSword(int swordId)
+        {
+            var node = new UnityEngine.GameObject("Node");
+            node.AddComponent<SwordParam>().swordId = swordId;
+            var register = Scene.Add<TORVATRA.Game.Touken.Register.RegisterManager>(r =>
+            {
+                r.customScroll = r.gameObject.AddComponent<CustomScroll>();
+                r.customScroll.enabled = false;
+                r.customScroll.NodeList = new List<UnityEngine.GameObject> { node };
+                r.SwordRegisterModalCloseBt = new UnityEngine.GameObject("Close", typeof(UnityEngine.UI.Toggle)).GetComponent<UnityEngine.UI.Toggle>();
+                r.SwordRegisterBt = new UnityEngine.GameObject("Register", typeof(UnityEngine.UI.Toggle)).GetComponent<UnityEngine.UI.Toggle>();
+                r.RegisterState = r.gameObject.AddComponent<UnityEngine.Animator>();
+                Scene.SetField(r, "conf", Player);
+            });
+            register.SwordRegister();
+            Assert.True(Scene.RunUntil(() => Player.secretary == swordId));
+            return Player.secretary_serial_id;
+        }
+
         protected static PlayerData Player
         {
             get { return SingletonMonoBehaviour<ConfManager>.Instance.PlayerData; }

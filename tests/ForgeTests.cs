@@ -22,16 +22,11 @@ namespace Tests
                 change(Server.Store.Find(GameDataManager.Load<string>("sp_id"), GameDataManager.Load<string>("passwd")).Player);
         }
 
-        /// <summary>A registered player's boot, then the master tables the sword screens read, made as the server's bundle makes them.</summary>
+        /// <summary>A registered player's boot, then the master tables as the Notice scene loads them from the server's bundle.</summary>
         protected void BootWithMasterData()
         {
             BootRegistered();
-            var csv = GameServer.StaticFiles.ReadResources("Data/", ".csv");
-            var assets = MasterAssets.Of(csv.Select(t => (t.Key, t.Value)).ToArray());
-            TORVATRA.Game.Touken.Master.SwordMasterTable.Load(assets);
-            TORVATRA.Game.Touken.Master.SwordCompositionMasterTable.Load(assets);
-            TORVATRA.Game.Touken.Master.SwordLevelMasterTable.Load(assets);
-            TORVATRA.Game.Touken.Master.LevelMasterTable.Load(assets);
+            ScreenAssets.LoadMasterData();
         }
 
         /// <summary>

@@ -23,12 +23,7 @@ namespace Tests
         /// </summary>
         protected void BootWithFirstSword()
         {
-            BootRegistered();
-            var assets = new Dictionary<string, UnityEngine.Object>();
-            Scene.RunCoroutine(AssetBundleManager.Instance, AssetBundleManager.Instance.Load(new List<string> { "masterdata" }, assets));
-            // Every table, as NoticeManager.SetMasterData loads them.
-            foreach (Type table in typeof(SwordMasterTable).Assembly.GetTypes().Where(t => t.Namespace == typeof(SwordMasterTable).Namespace && t.Name.EndsWith("MasterTable")))
-                table.GetMethod("Load", new[] { assets.GetType() })?.Invoke(null, new object[] { assets });
+            BootWithMasterData();
             Filled(new GameObject("ConfSwordSpriteManager").AddComponent<ConfSwordSpriteManager>());
             GiveFirstSword(3);
         }

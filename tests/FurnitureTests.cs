@@ -17,7 +17,7 @@ namespace Tests
         public void PieceBoughtWithKobanIsOwnedAndThenSet()
         {
             BootRegistered();
-            LoadMasters("furniture_master", "level_master");
+            ScreenAssets.LoadMasterData();
             var screen = FurnitureScreen();
             Assert.True(Scene.RunUntil(() => screen.getFurnitureShopListLength() == 2));
             Assert.Equal(1, screen.nowSetFurnitureId);
@@ -47,17 +47,6 @@ namespace Tests
             PlayerLoop.Reset();
             Boot();
             Assert.Equal(2, Player.furniture_id);
-        }
-
-        /// <summary>The master tables the path reads, loaded from the master-data bundle as the Notice scene's SetMasterData loads them.</summary>
-        static void LoadMasters(params string[] tables)
-        {
-            var assets = new Dictionary<string, Object>();
-            var bundles = SingletonMonoBehaviour<AssetBundleManager>.Instance;
-            bundles.StartCoroutine(bundles.LoadAssets(tables.Select(t => "Touken/Data/Master/Bin/" + t + ".bytes").ToList(), assets));
-            Assert.True(Scene.RunUntil(() => assets.Count == tables.Length));
-            FurnitureMasterTable.Load(assets);
-            LevelMasterTable.Load(assets);
         }
 
         /// <summary>

@@ -53,9 +53,7 @@ namespace Tests
         /// </summary>
         static void Prepare()
         {
-            var master = ScreenAssets.Load(true, "masterdata");
-            foreach (var table in typeof(TORVATRA.Game.Touken.Master.SwordMasterTable).Assembly.GetTypes().Where(t => t.Name.EndsWith("MasterTable")))
-                table.GetMethod("Load", new[] { typeof(Dictionary<string, Object>) })?.Invoke(null, new object[] { master });
+            ScreenAssets.LoadMasterData();
             var sprites = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.SwordInfoSprite>();
             foreach (var field in sprites.GetType().GetFields().Where(f => f.FieldType == typeof(Sprite[])))
                 field.SetValue(sprites, new Sprite[10]);

@@ -148,7 +148,7 @@ namespace Tests
         SallyData StartSortie(int fieldId = 1, string sceneReached = "QuestMap")
         {
             BootRegistered();
-            LoadMasterData();
+            ScreenAssets.LoadMasterData();
             GiveFirstSword(FirstSwordId);
             var sally = Scene.Add<ConfSallyManager>(s => s.SallyData = ScriptableObject.CreateInstance<SallyData>());
             JsonData top = Call("/sally", null, jsonBody: true);
@@ -200,21 +200,6 @@ namespace Tests
             map.GetComponent<Animator>().ResetTrigger("TapToNext");
             map.StartCoroutine(map.ForwardAPI());
             Assert.True(Scene.RunUntil(() => map.NowSquareId != square && map.GetComponent<Animator>().GetBool("TapToNext")));
-        }
-
-        /// <summary>The tables these screens read, from the server's masterdata bundle as NoticeManager loads them.</summary>
-        static void LoadMasterData()
-        {
-            var assets = new Dictionary<string, Object>();
-            var loader = AssetBundleManager.Instance;
-            loader.StartCoroutine(loader.Load(new List<string> { "masterdata" }, assets));
-            Assert.True(Scene.RunUntil(() => assets.Count > 0));
-            FieldMasterTable.Load(assets);
-            FieldSquareMasterTable.Load(assets);
-            FormationMasterTable.Load(assets);
-            SwordMasterTable.Load(assets);
-            SwordLevelMasterTable.Load(assets);
-            LevelMasterTable.Load(assets);
         }
 
         /// <summary>The player as the server saved it after its last call.</summary>

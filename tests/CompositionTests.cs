@@ -35,7 +35,7 @@ namespace Tests
             go.SetActive(false);
             go.AddComponent<Animator>();
             SwordList(go);
-            var script = Fill(go.AddComponent<CompositionScript>());
+            var script = Scene.Fill(go.AddComponent<CompositionScript>());
             var start = (GameObject)Scene.Field(script, "StartButton");
             start.AddComponent<Animator>();
             start.AddComponent<TabEvent>();

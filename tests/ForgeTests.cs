@@ -43,32 +43,12 @@ namespace Tests
             return Call("/forge/complete", new Dictionary<string, string> { ["slot_no"] = "1" })["serial_id"].ToString();
         }
 
-        /// <summary>
-        /// Sets every null public or serialized field of the component that holds a GameObject or an engine
-        /// component (Text, Toggle, Animator, ...) to a blank one, as a scene would have them wired.
-        /// </summary>
-        protected static T Fill<T>(T component) where T : Component
-        {
-            foreach (var field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (field.GetValue(component) != null || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)) continue;
-                if (field.FieldType == typeof(GameObject)) field.SetValue(component, new GameObject(field.Name));
-                else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && (field.FieldType.Namespace ?? "").StartsWith("UnityEngine"))
-                {
-                    var part = new GameObject(field.Name).AddComponent(field.FieldType);
-                    if (part is Text text) text.font = new Font();
-                    field.SetValue(component, part);
-                }
-            }
-            return component;
-        }
-
         /// <summary>The screen's header on the object, as its Initialize leaves it: its texts, on the player's data.</summary>
         protected static HeaderContentsManager Header(GameObject on)
         {
             var header = on.AddComponent<HeaderContentsManager>();
             header.setPlayerData(Player);
-            Scene.SetField(header, "HeaderParam", Fill(new GameObject("Header").AddComponent<HeaderScript>()));
+            Scene.SetField(header, "HeaderParam", Scene.Fill(new GameObject("Header").AddComponent<HeaderScript>()));
             return header;
         }
 
@@ -134,9 +114,9 @@ namespace Tests
             var go = new GameObject("Forge");
             go.SetActive(false);
             var status = go.AddComponent<ForgeStatus>();
-            var forge = Fill(new GameObject("CreateSword").AddComponent<CreateSwordScript>());
+            var forge = Scene.Fill(new GameObject("CreateSword").AddComponent<CreateSwordScript>());
             forge.CreateSowrdContentObj.SetActive(false);
-            forge.SelectSitScript = new[] { Fill(new GameObject("Slot1").AddComponent<CreateSelectSitScript>()) };
+            forge.SelectSitScript = new[] { Scene.Fill(new GameObject("Slot1").AddComponent<CreateSelectSitScript>()) };
             forge.SelectSitScript[0].CreateSowrdScript = forge;
             forge.CharaMaxNum = Player.max_sword;
             status.mForge = forge;
@@ -181,14 +161,14 @@ namespace Tests
             var go = new GameObject("Forge");
             go.SetActive(false);
             var status = go.AddComponent<ForgeStatus>();
-            status.mForge = Fill(new GameObject("CreateSword").AddComponent<CreateSwordScript>());
+            status.mForge = Scene.Fill(new GameObject("CreateSword").AddComponent<CreateSwordScript>());
             status.mConfPlayer = Player;
-            var dismantle = Fill(go.AddComponent<ForgeDismantle>());
+            var dismantle = Scene.Fill(go.AddComponent<ForgeDismantle>());
             dismantle.mForgeData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.API.ForgeData>();
             var list = SwordList(go);
             foreach (var rows in list.mListParent)
                 foreach (Transform row in rows.transform)
-                    row.gameObject.AddComponent<ForgeDisStatus>().mDisStatus = Fill(new GameObject("Dis").AddComponent<DisSwordSitScript>());
+                    row.gameObject.AddComponent<ForgeDisStatus>().mDisStatus = Scene.Fill(new GameObject("Dis").AddComponent<DisSwordSitScript>());
             Header(go);
             go.SetActive(true);
             ForgeStatus.mRNo = ForgeStatus.UPDATE_RNO_STAY_;

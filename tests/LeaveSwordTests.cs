@@ -29,8 +29,8 @@ namespace Tests
             var go = new GameObject("LeaveSword");
             go.SetActive(false);
             go.AddComponent<Animator>();
-            Fill(go.AddComponent<AdvMessage>()).TextList = new char[0];
-            var manager = Fill(go.AddComponent<LeaveSwordContentsManager>());
+            Scene.Fill(go.AddComponent<AdvMessage>()).TextList = new char[0];
+            var manager = Scene.Fill(go.AddComponent<LeaveSwordContentsManager>());
             manager.LeaveSelectMenu.AddComponent<CanvasGroup>().alpha = 1f; // the choice menu faded in
             go.SetActive(true);
             // OnEnable's load takes the sword to leave (its art bundles are not run here).

@@ -21,24 +21,9 @@ namespace Tests
         const string SwordBattle = "Touken/Prefabs/Characters/Swords/000003/Common/Battle.prefab";
         const string HeaderFolder = "Touken/Prefabs/Common/";
 
-        /// <summary>Every null GameObject and UI field of the component filled with a blank object holding it.</summary>
-        static T Fill<T>(T component) where T : Component
-        {
-            foreach (var field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (field.GetValue(component) != null || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)) continue;
-                if (field.FieldType == typeof(GameObject)) field.SetValue(component, new GameObject(field.Name));
-                else if (typeof(Component).IsAssignableFrom(field.FieldType) && (field.FieldType.Namespace ?? "").StartsWith("UnityEngine"))
-                    field.SetValue(component, new GameObject(field.Name).AddComponent(field.FieldType));
-                else if (field.FieldType.IsArray && field.FieldType.GetElementType() != typeof(Sprite))
-                    field.SetValue(component, System.Array.CreateInstance(field.FieldType.GetElementType(), 0));
-            }
-            return component;
-        }
-
         static FormationStatus Status(string name)
         {
-            var status = Fill(new GameObject(name).AddComponent<FormationStatus>());
+            var status = Scene.Fill(new GameObject(name).AddComponent<FormationStatus>());
             status.mCharaFace = status.gameObject.AddComponent<Image>();
             status.mHpGauge = status.mExpGauge = null; // the gauges, damage and fatigue marks are left out
             status.mDamageState = null;
@@ -66,7 +51,7 @@ namespace Tests
             ((GameObject)prefabs[SwordBattle]).AddComponent<Image>();
             foreach (var name in new[] { "Header", "HeaderButton", "GlobalMenuContent" })
                 ((GameObject)prefabs[HeaderFolder + name + ".prefab"]).AddComponent<RectTransform>();
-            Fill(((GameObject)prefabs[HeaderFolder + "Header.prefab"]).AddComponent<HeaderScript>());
+            Scene.Fill(((GameObject)prefabs[HeaderFolder + "Header.prefab"]).AddComponent<HeaderScript>());
             ((GameObject)prefabs[HeaderFolder + "HeaderButton.prefab"]).AddComponent<HeaderButton>().ToggleButton = new GameObject("Toggle", typeof(Toggle));
             var menu = ((GameObject)prefabs[HeaderFolder + "GlobalMenuContent.prefab"]).AddComponent<GlobalMenuContentScript>();
             menu.CloseButton = new GameObject("Close", typeof(Toggle));
@@ -93,34 +78,34 @@ namespace Tests
             var screen = new GameObject("Practice");
             screen.SetActive(false);
             data = ScriptableObject.CreateInstance<PracticeData>();
-            var practice = Scene.Add<PracticeScript>(p => Fill(p));
+            var practice = Scene.Add<PracticeScript>(p => Scene.Fill(p));
             select = screen.AddComponent<PracticeSelect>();
             select.mPracticeData = data;
             select.mSelectOpp = Enumerable.Range(1, 5).Select(n =>
             {
                 var opponent = Status("Opponent" + n).gameObject;
                 var script = opponent.AddComponent<PracticeOppSelectScript>();
-                Fill(script).PracticeScriptObj = practice;
+                Scene.Fill(script).PracticeScriptObj = practice;
                 script.EnemySlideObj = opponent.AddComponent<RectTransform>();
                 return opponent;
             }).ToArray();
-            var party = Fill(screen.AddComponent<PracticeParty>());
+            var party = Scene.Fill(screen.AddComponent<PracticeParty>());
             party.mTab = Enumerable.Range(1, 4).Select(n => new GameObject("Tab" + n).AddComponent<Toggle>()).ToArray();
             party.mTabNot = Enumerable.Range(1, 4).Select(n => new GameObject("TabNot" + n)).ToArray();
             party.mPracticeObj = practice.gameObject;
             var scroll = new GameObject("PartyScroll");
             scroll.SetActive(false);
             party.mScrollParty = scroll.AddComponent<ListScroll>();
-            info = Fill(screen.AddComponent<PracticeInfo>());
+            info = Scene.Fill(screen.AddComponent<PracticeInfo>());
             info.mPracticeData = data;
             info.mOppSword = Enumerable.Range(1, 6).Select(n => Status("Member" + n)).ToArray();
             info.mTotalStatus = Enumerable.Range(1, 9).Select(n => new GameObject("Total" + n).AddComponent<Text>()).ToArray();
             info.mTotalStatusGauge = Enumerable.Range(1, 9).Select(n => new GameObject("Gauge" + n).AddComponent<Image>()).ToArray();
-            Fill(screen.AddComponent<HeaderContentsManager>());
+            Scene.Fill(screen.AddComponent<HeaderContentsManager>());
 
             var before = new GameObject("BattleBefore");
             before.SetActive(false);
-            select.mBattleBefore = Fill(before.AddComponent<PracticeBattleBefore>());
+            select.mBattleBefore = Scene.Fill(before.AddComponent<PracticeBattleBefore>());
             select.mBattleBefore.mPracticeData = data;
             select.mBattleBefore.mPreBattle = null; // made by the screen itself
             var preBattle = PlayerLoop.CreatePrefab("PreBattle", typeof(Animator));
@@ -129,7 +114,7 @@ namespace Tests
             search = light.AddComponent<MathSinScript>();
             search.ShaderObj = light.AddComponent<Image>();
             search.ShaderObj.material = new Material();
-            var pre = Fill(preBattle.AddComponent<TORVATRA.Game.Touken.PreBattle.PreBattle>());
+            var pre = Scene.Fill(preBattle.AddComponent<TORVATRA.Game.Touken.PreBattle.PreBattle>());
             pre.SearchLightObject = light;
             pre.EnemyFormationText.AddComponent<Text>();
             var battle = new GameObject("Battle");

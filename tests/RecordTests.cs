@@ -21,13 +21,13 @@ namespace Tests
                 Scene.Fill(m);
                 m.edit_button = new GameObject("EditButton").AddComponent<RecordButton>();
             });
-            var header = Scene.Add<HeaderContentsManager>(Scene.Fill);
+            var header = Scene.Add<HeaderContentsManager>(h => Scene.Fill(h));
             var record = Scene.Add<RecordManager>(r =>
             {
                 Scene.Fill(r);
                 r.Header = header;
                 r.record_message = message;
-                r.expGage = Scene.Add<ExpGauge>(Scene.Fill);
+                r.expGage = Scene.Add<ExpGauge>(g => Scene.Fill(g));
                 r.editButton.AddComponent<RecordButton>();
             });
             Assert.True(Scene.RunUntil(() => record.BGM != null));

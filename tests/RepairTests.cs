@@ -34,7 +34,7 @@ namespace Tests
             var selectObject = new GameObject("ToukenSelect");
             selectObject.SetActive(false);
             var list = SwordList(selectObject);
-            select = Fill(selectObject.AddComponent<RepairSelectManager>());
+            select = Scene.Fill(selectObject.AddComponent<RepairSelectManager>());
             select.MaterialNum = new GameObject[0];
             new GameObject("HelpBillBtnDon'tUseOff").transform.SetParent(select.HelpBillBtn.transform);
             new GameObject("HelpBillBtnUse").transform.SetParent(select.HelpBillBtn.transform);
@@ -59,7 +59,7 @@ namespace Tests
             var slot = new GameObject("Slot" + number);
             slot.SetActive(false);
             slot.AddComponent<Toggle>();
-            var manager = Fill(slot.AddComponent<RepairSlotManager>());
+            var manager = Scene.Fill(slot.AddComponent<RepairSlotManager>());
             manager.slot = slot;
             manager.data = data;
             manager.scriptObj = screen;
@@ -69,7 +69,7 @@ namespace Tests
             manager.HpMeter.AddComponent<Image>();
             foreach (var text in new[] { manager.HpNum, manager.NameText, manager.LvContensNum }) text.AddComponent<Text>();
             new GameObject("ThumContentPos").AddComponent<Animator>().transform.SetParent(manager.playerContentsOn.transform);
-            var thumb = Fill(manager.ThumContents.AddComponent<FormationStatus>());
+            var thumb = Scene.Fill(manager.ThumContents.AddComponent<FormationStatus>());
             thumb.mFatigue.AddComponent<Image>();
             thumb.mFatigueIcon.AddComponent<Image>();
             thumb.mCharaFace = thumb.gameObject.AddComponent<Image>();

@@ -51,21 +51,29 @@ namespace Tests
         }
 
         /// <summary>
-        /// Gives each unset serialized field of a screen component whose type is GameObject or an
-        /// engine UI component (Text, Button, ...) a blank object of its own, as the scene wires them.
+        /// Gives each unset public or serialized field of a screen component (its bases' too) whose type is
+        /// GameObject or an engine component (Text, Button, Animator, ...) a blank object of its own, as the
+        /// scene wires them; a Text gets a font. An array field but of sprites gets an empty array.
         /// </summary>
-        public static void Fill(Component screen)
+        public static T Fill<T>(T screen) where T : Component
         {
             const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
-            for (Type type = screen.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            for (Type type = screen.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
                 foreach (var field in type.GetFields(flags | System.Reflection.BindingFlags.DeclaredOnly))
                 {
                     if (field.GetValue(screen) != null || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false))) continue;
                     if (field.FieldType == typeof(GameObject))
                         field.SetValue(screen, new GameObject(field.Name));
-                    else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType.Namespace == "UnityEngine.UI")
-                        field.SetValue(screen, new GameObject(field.Name).AddComponent(field.FieldType));
+                    else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && (field.FieldType.Namespace ?? "").StartsWith("UnityEngine"))
+                    {
+                        var part = new GameObject(field.Name).AddComponent(field.FieldType);
+                        if (part is UnityEngine.UI.Text text) text.font = new Font();
+                        field.SetValue(screen, part);
+                    }
+                    else if (field.FieldType.IsArray && field.FieldType.GetElementType() != typeof(Sprite))
+                        field.SetValue(screen, Array.CreateInstance(field.FieldType.GetElementType(), 0));
                 }
+            return screen;
         }
 
         /// <summary>A blank GameObject left inactive, as a scene holds a part not shown yet (or one whose components must not wake).</summary>

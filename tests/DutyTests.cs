@@ -29,7 +29,7 @@ namespace Tests
             Assert.InRange((DateTime.Parse(Player.duty_end_time) - now).TotalMinutes, 29.9, 30);
 
             // The debug panel's duty shortcut finishes it; the game started again reads the end from /login/start.
-            ExpeditionTests.DebugPanel().DebugChenge(false, true);
+            Screens.DebugPanel().DebugChenge(false, true);
             Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Contains("Notice")));
             Assert.Contains("POST /dummylogin/dutyfinish 200", Requests);
             PlayerLoop.Reset();
@@ -50,7 +50,7 @@ namespace Tests
                 prefab.AddComponent<Animator>();
                 prefab.AddComponent<DutyStatusUpPanelManager>().mStatus = new GameObject[0];
             }
-            ExpeditionTests.HomeScreen().StartUpdateWithoutNewsCheck();
+            Screens.HomeScreen().StartUpdateWithoutNewsCheck();
             Assert.True(Scene.RunUntil(() => Player.duty_end_time == string.Empty));
             Assert.Contains("POST /duty/complete 200", Requests);
         }

@@ -36,14 +36,14 @@ namespace Tests
             Assert.Equal(screen.data["now"].ToString(), screen.StartTime[0]);
 
             // The debug panel's expedition shortcut finishes it; the expedition screen shows it finished.
-            DebugPanel().DebugChenge(true, false);
+            Screens.DebugPanel().DebugChenge(true, false);
             Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Contains("Notice")));
             Assert.Contains("POST /dummylogin/conquest 200", Requests);
             ExpeditionScreen();
             Assert.True(Scene.RunUntil(() => parties.getPartyData(1).isStatusComplete(SingletonMonoBehaviour<ApptimeManager>.Instance.now)));
 
             // The home finds the finished party and completes it: the party waits again, the reward is in.
-            HomeScreen().StartUpdateWithoutNewsCheck();
+            Screens.HomeScreen().StartUpdateWithoutNewsCheck();
             Assert.True(Scene.RunUntil(() => conquest.conquestCompleteReceiveData != null));
             var reply = conquest.conquestCompleteReceiveData;
             Assert.True(parties.getPartyData(1).isWaiting());
@@ -80,47 +80,6 @@ namespace Tests
             manager.StartCoroutine(manager.GetQuestInfo());
             Assert.True(Scene.RunUntil(() => manager.data != null));
             return manager;
-        }
-
-        /// <summary>The home's party status with what its return check finds (ShortCut, Animator, header, home contents).</summary>
-        internal static HomePartyStatus HomeScreen()
-        {
-            if (SingletonMonoBehaviour<ConfConquestManager>.Instance == null)
-                Scene.Add<ConfConquestManager>(c => c.FinishData = ScriptableObject.CreateInstance<ConquestFinishedData>());
-            var go = new GameObject("Home");
-            go.SetActive(false);
-            var status = go.AddComponent<HomePartyStatus>();
-            status.partyText = new[] { Text(), Text(), Text(), Text() };
-            status.mDutySkip = new GameObject("Skip", typeof(RawImage), typeof(Toggle));
-            status.ScrollPos = new GameObject("ScrollPos", typeof(RectTransform), typeof(Toggle));
-            status.mDutyParameterPos = new GameObject("DutyParameterPos", typeof(RectTransform));
-            go.AddComponent<ShortCut>().enabled = false;
-            go.AddComponent<Animator>().SetBool("Default", true);
-            var header = go.AddComponent<HeaderContentsManager>();
-            header.globalMenu = Scene.Hidden("GlobalMenu").AddComponent<GlobalMenuContentScript>();
-            var contents = go.AddComponent<HomeContentsManager>();
-            contents.enabled = false;
-            contents.HeaderContentsManager = header;
-            contents.Sword = Scene.Hidden("Secretary");
-            contents.Sword.AddComponent<Voice>();
-            go.SetActive(true);
-            return status;
-        }
-
-        /// <summary>The debug panel, its loading-voice toggle on: after its shortcuts the game goes back through Notice.</summary>
-        internal static DebugPanel DebugPanel()
-        {
-            return Scene.Add<DebugPanel>(d =>
-            {
-                d.debug = new GameObject("Debug");
-                d.LoadingVoiceToggle = new GameObject("LoadingVoice").AddComponent<Toggle>();
-                d.LoadingVoiceToggle.isOn = true;
-            });
-        }
-
-        static Text Text()
-        {
-            return new GameObject("Text").AddComponent<Text>();
         }
     }
 }

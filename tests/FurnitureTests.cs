@@ -63,8 +63,8 @@ namespace Tests
             var header = (GameObject)prefabs[paths[0]];
             header.AddComponent<RectTransform>();
             var script = header.AddComponent<HeaderScript>();
-            script.CharcoalObj = Text(); script.SteelObj = Text(); script.CoolantObj = Text(); script.FileObj = Text();
-            script.NameObj = Text(); script.LevelObj = Text(); script.AccountingObj = Text();
+            script.CharcoalObj = Scene.Text(); script.SteelObj = Scene.Text(); script.CoolantObj = Scene.Text(); script.FileObj = Scene.Text();
+            script.NameObj = Scene.Text(); script.LevelObj = Scene.Text(); script.AccountingObj = Scene.Text();
             script.EXPObj = new GameObject("Exp").AddComponent<Image>();
             script.JewelsBtn1 = Button(); script.JewelsBtn2 = Button(); script.GoJewelTabBtn = Button(); script.CloseJewelPopUp = Button();
             var button = (GameObject)prefabs[paths[1]];
@@ -86,16 +86,9 @@ namespace Tests
             manager.settingButton = new GameObject("Setting", typeof(Toggle), typeof(ButtonEvent));
             manager.purchaseButton = new GameObject("Purchase", typeof(Toggle), typeof(ButtonEvent));
             manager.kobanObj = new GameObject("Koban");
-            Text().transform.SetParent(manager.kobanObj.transform, false);
+            Scene.Text().transform.SetParent(manager.kobanObj.transform, false);
             go.SetActive(true);
             return manager;
-        }
-
-        static Text Text()
-        {
-            var text = new GameObject("Text").AddComponent<Text>();
-            text.font = new Font();
-            return text;
         }
 
         static Button Button()

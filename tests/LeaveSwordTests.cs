@@ -92,10 +92,10 @@ namespace Tests
             Assert.Equal("2", ListOf("/composition")["sword"][serial]["status"].ToString());
         }
 
-        /// <summary>The home's party status (ExpeditionTests.HomeScreen) with the header button its checks turn off.</summary>
+        /// <summary>The home's party status (Screens.HomeScreen) with the header button its checks turn off.</summary>
         static HomePartyStatus Home()
         {
-            var home = ExpeditionTests.HomeScreen();
+            var home = Screens.HomeScreen();
             home.GetComponent<HeaderContentsManager>().headerButton = new GameObject("HeaderButton").AddComponent<HeaderButton>();
             return home;
         }

@@ -48,9 +48,9 @@ namespace Tests
             var shop = go.AddComponent<ShopManager>();
             shop.enabled = false;
             shop.NombreSprite = new Sprite[2];
-            var vcsm = ShopBillingTests.VirtualCurrencyShop(go, shop);
+            var vcsm = Screens.VirtualCurrencyShop(go, shop);
             go.SetActive(true);
-            vcsm.BillingProductsSet(LitJson.JsonMapper.ToObject(ShopBillingTests.ShopJson));
+            vcsm.BillingProductsSet(LitJson.JsonMapper.ToObject(Screens.ShopJson));
             Assert.True(Scene.RunUntil(() => shop.RequestFlg));
             var billing = go.GetComponent<ShopBilling>();
             var slot = new GameObject("Slot").AddComponent<VirtualCurrencyTabManager>();
@@ -91,7 +91,7 @@ namespace Tests
             var go = Scene.Hidden("Shop");
             var shop = go.AddComponent<ShopManager>();
             go.AddComponent<HeaderContentsManager>();
-            shop.vcsm = ShopBillingTests.VirtualCurrencyShop(go, shop);
+            shop.vcsm = Screens.VirtualCurrencyShop(go, shop);
             shop.NombreSprite = new Sprite[2];
             shop.scroll = new GameObject("ItemScroll", typeof(RectTransform), typeof(ListScroll)).GetComponent<ListScroll>();
             shop.scroll.transform.SetParent(new GameObject("ItemScrollMask").transform, false);
@@ -109,7 +109,7 @@ namespace Tests
             shop.itemPanel = new GameObject("ItemPanel");
             shop.categoryTitle = new GameObject[6];
             for (int i = 0; i < 6; i++) shop.categoryTitle[i] = new GameObject("Category" + i);
-            shop.ItemScroll = ShopBillingTests.Tabs("ItemTabs");
+            shop.ItemScroll = Screens.Tabs("ItemTabs");
             shop.PurchaseActionPopup = Scene.Hidden("PurchaseAction");
             shop.PurchaseActionPopup.AddComponent<ShopPopupManager>().BuyToggle = new GameObject("Buy").AddComponent<Toggle>();
             go.SetActive(true);

@@ -5,8 +5,13 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
+using TORVATRA.Game.Touken.Expedition;
+using TORVATRA.Game.Touken.Home;
+using TORVATRA.Game.Touken.Shop;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Tests
 {
@@ -74,6 +79,20 @@ namespace Tests
                         field.SetValue(screen, Array.CreateInstance(field.FieldType.GetElementType(), 0));
                 }
             return screen;
+        }
+
+        /// <summary>A component on a blank GameObject of its own.</summary>
+        public static T Make<T>(string name) where T : Component
+        {
+            return new GameObject(name).AddComponent<T>();
+        }
+
+        /// <summary>A blank Text in a font, as a scene's texts have theirs.</summary>
+        public static Text Text(string name = "Text")
+        {
+            var text = new GameObject(name).AddComponent<Text>();
+            text.font = new Font();
+            return text;
         }
 
         /// <summary>A blank GameObject left inactive, as a scene holds a part not shown yet (or one whose components must not wake).</summary>
@@ -165,6 +184,76 @@ namespace Tests
         {
             foreach (GameObject prefab in Load(true, "common-items").Values.OfType<GameObject>())
                 prefab.AddComponent<SpriteRenderer>();
+        }
+    }
+
+    /// <summary>Screens that more than one test class sets up.</summary>
+    public static class Screens
+    {
+        /// <summary>The shop list of /shop/list with one currency pack, as the shop screen hands it to BillingProductsSet.</summary>
+        public const string ShopJson =
+            "{\"status\":0,\"shop\":{\"20001\":{\"store_product_id\":\"vc120\",\"name\":\"120\",\"description\":\"pack\",\"price\":\"120\"}}}";
+
+        /// <summary>The home's party status with what its return check finds (ShortCut, Animator, header, home contents).</summary>
+        public static HomePartyStatus HomeScreen()
+        {
+            if (SingletonMonoBehaviour<ConfConquestManager>.Instance == null)
+                Scene.Add<ConfConquestManager>(c => c.FinishData = ScriptableObject.CreateInstance<ConquestFinishedData>());
+            var go = new GameObject("Home");
+            go.SetActive(false);
+            var status = go.AddComponent<HomePartyStatus>();
+            status.partyText = new[] { Scene.Text(), Scene.Text(), Scene.Text(), Scene.Text() };
+            status.mDutySkip = new GameObject("Skip", typeof(RawImage), typeof(Toggle));
+            status.ScrollPos = new GameObject("ScrollPos", typeof(RectTransform), typeof(Toggle));
+            status.mDutyParameterPos = new GameObject("DutyParameterPos", typeof(RectTransform));
+            go.AddComponent<ShortCut>().enabled = false;
+            go.AddComponent<Animator>().SetBool("Default", true);
+            var header = go.AddComponent<HeaderContentsManager>();
+            header.globalMenu = Scene.Hidden("GlobalMenu").AddComponent<GlobalMenuContentScript>();
+            var contents = go.AddComponent<HomeContentsManager>();
+            contents.enabled = false;
+            contents.HeaderContentsManager = header;
+            contents.Sword = Scene.Hidden("Secretary");
+            contents.Sword.AddComponent<Voice>();
+            go.SetActive(true);
+            return status;
+        }
+
+        /// <summary>The debug panel, its loading-voice toggle on: after its shortcuts the game goes back through Notice.</summary>
+        public static DebugPanel DebugPanel()
+        {
+            return Scene.Add<DebugPanel>(d =>
+            {
+                d.debug = new GameObject("Debug");
+                d.LoadingVoiceToggle = new GameObject("LoadingVoice").AddComponent<Toggle>();
+                d.LoadingVoiceToggle.isOn = true;
+            });
+        }
+
+        /// <summary>The shop's currency tab (VCShopManager) on the shop's object, as the shop screen holds it.</summary>
+        public static VCShopManager VirtualCurrencyShop(GameObject shop, ShopManager shopManager)
+        {
+            var vcsm = shop.AddComponent<VCShopManager>();
+            shopManager.vcsm = vcsm;
+            vcsm.shopManager = shopManager;
+            vcsm.VCScroll = new GameObject("VCScroll", typeof(RectTransform), typeof(ListScroll)).GetComponent<ListScroll>();
+            vcsm.VCScroll.NextBt = Scene.Make<Image>("Next").gameObject.AddComponent<Button>();
+            vcsm.VCScroll.PrevBt = Scene.Make<Image>("Prev").gameObject.AddComponent<Button>();
+            vcsm.VCItemScroll = Tabs("VCTabs");
+            vcsm.backLayer = Scene.Hidden("BackLayer");
+            vcsm.BuyCancelPopUp = Scene.Hidden("BuyCancelPopUp");
+            vcsm.BuyPopUpContent = Scene.Hidden("BuyPopUpContent");
+            return vcsm;
+        }
+
+        /// <summary>A page tab strip with its page numbers (ShopNombre).</summary>
+        public static PartySelectTabScriptManager Tabs(string name)
+        {
+            var tabs = Scene.Hidden(name);
+            var nombre = tabs.AddComponent<ShopNombre>();
+            nombre.nombre = new[] { Scene.Make<Image>("PageBack") };
+            nombre.nombreText = new[] { Scene.Text("PageNo") };
+            return tabs.AddComponent<PartySelectTabScriptManager>();
         }
     }
 }

@@ -64,13 +64,7 @@ namespace Tests
         /// </summary>
         protected static SwordScrollList SwordList(GameObject on)
         {
-            if (ConfSwordSpriteManager.Instance == null)
-            {
-                var sprites = ScriptableObject.CreateInstance<SwordInfoSprite>();
-                foreach (var field in sprites.GetType().GetFields().Where(f => f.FieldType == typeof(Sprite[])))
-                    field.SetValue(sprites, new Sprite[10]); // blank sprites, more than any kind or rarity indexes
-                Scene.Add<ConfSwordSpriteManager>(m => m.swordInfoSprite = sprites);
-            }
+            if (ConfSwordSpriteManager.Instance == null) ScreenAssets.PrepareSwordSprites();
             // The sword icons, as SwordIconDownloadManager.DownloadSwordIcon leaves them before a list is filled.
             foreach (var row in GameServer.StaticFiles.ReadResources("Data/", ".csv")["sword_master"].Split('\n').Where(r => r.Length > 0))
                 TORVATRA.Game.Touken.Formation.FormationStatus.mAssets[int.Parse(row.Split(',')[0])] =

@@ -51,30 +51,11 @@ namespace Tests
 
         /// <summary>
         /// The furniture screen, its OnEnable asking for /furniture/index. The header it builds comes from
-        /// three prefabs, made here as the bundle's UI prefabs are (a RectTransform and their scripts).
+        /// three prefabs, given what it reads as ScreenAssets.PrepareHeader gives them.
         /// </summary>
         FurnitureContentsManager FurnitureScreen()
         {
-            var prefabs = new Dictionary<string, Object>();
-            var bundles = SingletonMonoBehaviour<AssetBundleManager>.Instance;
-            var paths = new List<string> { "Header", "HeaderButton", "GlobalMenuContent" }.Select(AssetPathUtil.GetHeaderPath).ToList();
-            bundles.StartCoroutine(bundles.LoadAssets(paths, prefabs));
-            Assert.True(Scene.RunUntil(() => prefabs.Count == 3));
-            var header = (GameObject)prefabs[paths[0]];
-            header.AddComponent<RectTransform>();
-            var script = header.AddComponent<HeaderScript>();
-            script.CharcoalObj = Scene.Text(); script.SteelObj = Scene.Text(); script.CoolantObj = Scene.Text(); script.FileObj = Scene.Text();
-            script.NameObj = Scene.Text(); script.LevelObj = Scene.Text(); script.AccountingObj = Scene.Text();
-            script.EXPObj = new GameObject("Exp").AddComponent<Image>();
-            script.JewelsBtn1 = Button(); script.JewelsBtn2 = Button(); script.GoJewelTabBtn = Button(); script.CloseJewelPopUp = Button();
-            var button = (GameObject)prefabs[paths[1]];
-            button.AddComponent<RectTransform>();
-            button.AddComponent<HeaderButton>().ToggleButton = new GameObject("HeaderToggle", typeof(Toggle));
-            var menu = (GameObject)prefabs[paths[2]];
-            menu.AddComponent<RectTransform>();
-            var menuScript = menu.AddComponent<GlobalMenuContentScript>();
-            menuScript.CloseButton = new GameObject("Close", typeof(Toggle));
-            menuScript.menuBts = new Toggle[0];
+            ScreenAssets.PrepareHeader();
             Scene.Add<TutorialManager>();
 
             var go = Scene.Hidden("Furniture");
@@ -89,11 +70,6 @@ namespace Tests
             Scene.Text().transform.SetParent(manager.kobanObj.transform, false);
             go.SetActive(true);
             return manager;
-        }
-
-        static Button Button()
-        {
-            return new GameObject("Button", typeof(Image), typeof(Button)).GetComponent<Button>();
         }
     }
 }

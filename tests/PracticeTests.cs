@@ -19,7 +19,6 @@ namespace Tests
     {
         static readonly string[] SwordIcons = { "Touken/Prefabs/Characters/Icons/000003.prefab", "Touken/Prefabs/Characters/Icons/000007.prefab" };
         const string SwordBattle = "Touken/Prefabs/Characters/Swords/000003/Common/Battle.prefab";
-        const string HeaderFolder = "Touken/Prefabs/Common/";
 
         static FormationStatus Status(string name)
         {
@@ -39,23 +38,14 @@ namespace Tests
         static void Prepare()
         {
             ScreenAssets.LoadMasterData();
-            var sprites = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.SwordInfoSprite>();
-            foreach (var field in sprites.GetType().GetFields().Where(f => f.FieldType == typeof(Sprite[])))
-                field.SetValue(sprites, new Sprite[10]);
-            Scene.Add<ConfSwordSpriteManager>(m => m.swordInfoSprite = sprites);
+            ScreenAssets.PrepareSwordSprites();
             Scene.Add<TutorialManager>(m => m.isManualInitialize = true);
             Scene.Add<SwordIconDownloadManager>();
-            var prefabs = ScreenAssets.Load(false, SwordIcons.Concat(new[] { SwordBattle, HeaderFolder + "Header.prefab", HeaderFolder + "HeaderButton.prefab", HeaderFolder + "GlobalMenuContent.prefab" }).ToArray());
+            var prefabs = ScreenAssets.Load(false, SwordIcons.Append(SwordBattle).ToArray());
             foreach (string icon in SwordIcons)
                 ((GameObject)prefabs[icon]).AddComponent<TORVATRA.Game.Touken.Conf.SwordInfoAssetBundle>();
             ((GameObject)prefabs[SwordBattle]).AddComponent<Image>();
-            foreach (var name in new[] { "Header", "HeaderButton", "GlobalMenuContent" })
-                ((GameObject)prefabs[HeaderFolder + name + ".prefab"]).AddComponent<RectTransform>();
-            Scene.Fill(((GameObject)prefabs[HeaderFolder + "Header.prefab"]).AddComponent<HeaderScript>());
-            ((GameObject)prefabs[HeaderFolder + "HeaderButton.prefab"]).AddComponent<HeaderButton>().ToggleButton = new GameObject("Toggle", typeof(Toggle));
-            var menu = ((GameObject)prefabs[HeaderFolder + "GlobalMenuContent.prefab"]).AddComponent<GlobalMenuContentScript>();
-            menu.CloseButton = new GameObject("Close", typeof(Toggle));
-            menu.menuBts = new Toggle[0];
+            ScreenAssets.PrepareHeader();
         }
 
         PracticeSelect select;

@@ -179,6 +179,15 @@ namespace Tests
             menu.menuBts = new UnityEngine.UI.Toggle[0];
         }
 
+        /// <summary>The sword sprite set that ConfSwordSpriteManager hands out: blank sprites, more than any kind or rarity indexes.</summary>
+        public static void PrepareSwordSprites()
+        {
+            var sprites = ScriptableObject.CreateInstance<SwordInfoSprite>();
+            foreach (var field in sprites.GetType().GetFields().Where(f => f.FieldType == typeof(Sprite[])))
+                field.SetValue(sprites, new Sprite[10]);
+            Scene.Add<ConfSwordSpriteManager>(m => m.swordInfoSprite = sprites);
+        }
+
         /// <summary>The reward icons' prefabs of the bundle "common-items" (CommonItemManager.setSpriteLists), each with its SpriteRenderer.</summary>
         public static void PrepareCommonItems()
         {

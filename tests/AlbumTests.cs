@@ -23,8 +23,7 @@ namespace Tests
             Assert.Equal(1, Player.item[24]);
 
             // The album's object, its own load not run; its popup and the anniversary list of the sword's detail.
-            var screen = new GameObject("Album");
-            screen.SetActive(false);
+            var screen = Scene.Hidden("Album");
             var album = screen.AddComponent<AlbumManager>();
             album.enabled = false;
             Filled(album);

@@ -31,8 +31,7 @@ namespace Tests
         /// </summary>
         static CompositionScript Open()
         {
-            var go = new GameObject("Composition");
-            go.SetActive(false);
+            var go = Scene.Hidden("Composition");
             go.AddComponent<Animator>();
             SwordList(go);
             var script = Scene.Fill(go.AddComponent<CompositionScript>());

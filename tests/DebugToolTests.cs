@@ -20,8 +20,7 @@ namespace Tests
             lock (Requests) Requests.Clear();
 
             // The debug scene's boot object, its fields set as the scene holds them.
-            var go = new GameObject("DebugBoot");
-            go.SetActive(false);
+            var go = Scene.Hidden("DebugBoot");
             go.AddComponent<Auth>();
             var debugBoot = go.AddComponent<DebugBoot>();
             var conf = ScriptableObject.CreateInstance<ToukenConf>();

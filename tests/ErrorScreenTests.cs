@@ -21,8 +21,7 @@ namespace Tests
 
             // The scene Error: its manager, canvas and state animator, the mask canvas prefab and the
             // back-to-title button wired as in the inspector.
-            var go = new GameObject("Error");
-            go.SetActive(false);
+            var go = Scene.Hidden("Error");
             var error = go.AddComponent<ErrorManager>();
             error.ErrorState = go.AddComponent<Animator>();
             error.ErrorCanvas = new GameObject("ErrorCanvas", typeof(Canvas), typeof(GraphicRaycaster)).GetComponent<Canvas>();

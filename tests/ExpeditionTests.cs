@@ -60,8 +60,7 @@ namespace Tests
         /// </summary>
         ExpenditionManager ExpeditionScreen()
         {
-            var go = new GameObject("Expedition");
-            go.SetActive(false);
+            var go = Scene.Hidden("Expedition");
             var manager = go.AddComponent<ExpenditionManager>();
             manager.enabled = false;
             var objects = go.AddComponent<ExpeditionObjects>();

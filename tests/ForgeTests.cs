@@ -105,8 +105,7 @@ namespace Tests
         public void AForgeTakesItsMaterialsAndCompletesIntoANewSword()
         {
             BootWithMasterData();
-            var go = new GameObject("Forge");
-            go.SetActive(false);
+            var go = Scene.Hidden("Forge");
             var status = go.AddComponent<ForgeStatus>();
             var forge = Scene.Fill(new GameObject("CreateSword").AddComponent<CreateSwordScript>());
             forge.CreateSowrdContentObj.SetActive(false);
@@ -152,8 +151,7 @@ namespace Tests
         {
             BootWithMasterData();
             string serial = ForgeSword();
-            var go = new GameObject("Forge");
-            go.SetActive(false);
+            var go = Scene.Hidden("Forge");
             var status = go.AddComponent<ForgeStatus>();
             status.mForge = Scene.Fill(new GameObject("CreateSword").AddComponent<CreateSwordScript>());
             status.mConfPlayer = Player;

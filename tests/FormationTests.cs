@@ -162,8 +162,7 @@ namespace Tests
                 for (int s = 0; s < 6; s++)
                     FormationParty.mJsonParty[p][s] = partyList["party"][(p + 1).ToString()]["slot"][(s + 1).ToString()]["serial_id"]?.ToString() ?? "";
 
-            var screen = new GameObject("ScriptObj");
-            screen.SetActive(false);
+            var screen = Scene.Hidden("ScriptObj");
             party = screen.AddComponent<FormationParty>();
             party.enabled = false;
             sword = Filled(screen.AddComponent<FormationSword>());

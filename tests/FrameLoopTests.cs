@@ -9,8 +9,7 @@ namespace Tests
         /// <summary>A typewriter on an inactive object, its fields set as the scene holds them.</summary>
         static TypeScript Typer(string text)
         {
-            var go = new GameObject("Text");
-            go.SetActive(false);
+            var go = Scene.Hidden("Text");
             var typer = go.AddComponent<TypeScript>();
             typer.TextFild = go.AddComponent<Text>();
             typer.NextArrowObj = new GameObject("Arrow");

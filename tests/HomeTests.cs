@@ -74,8 +74,7 @@ namespace Tests
         /// <summary>The present box prefab: its list of three pages of four presents, tabs, buttons and popups.</summary>
         static PresentManager PresentPopUp()
         {
-            var box = new GameObject("PresentPopUpContent");
-            box.SetActive(false);
+            var box = Scene.Hidden("PresentPopUpContent");
             var scroll = box.AddComponent<PresentScrollList>();
             var list = Ui("ListScroll", Ui("Mask", box), typeof(ListScroll)).GetComponent<ListScroll>();
             scroll.listScroll = list;

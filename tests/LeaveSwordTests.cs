@@ -26,8 +26,7 @@ namespace Tests
             leave.serialID = int.Parse(serial);
             leave.swordID = 3;
             ConfUltimateEvolutionManager.Instance.selectLeaveData = leave;
-            var go = new GameObject("LeaveSword");
-            go.SetActive(false);
+            var go = Scene.Hidden("LeaveSword");
             go.AddComponent<Animator>();
             Scene.Fill(go.AddComponent<AdvMessage>()).TextList = new char[0];
             var manager = Scene.Fill(go.AddComponent<LeaveSwordContentsManager>());

@@ -17,8 +17,7 @@ namespace Tests
 
             // The scene Notice: its manager with the state animator and the update check beside it.
             new GameObject("LoadingSoundManager").AddComponent<LoadingSoundManager>();
-            var go = new GameObject("Notice");
-            go.SetActive(false);
+            var go = Scene.Hidden("Notice");
             var notice = go.AddComponent<NoticeManager>();
             var state = go.AddComponent<Animator>();
             go.AddComponent<AppUpdateManager>().updateContent = new GameObject("UpdateContent");

@@ -65,8 +65,7 @@ namespace Tests
             Prepare();
             serial = GiveFirstSword(3).ToString();
 
-            var screen = new GameObject("Practice");
-            screen.SetActive(false);
+            var screen = Scene.Hidden("Practice");
             data = ScriptableObject.CreateInstance<PracticeData>();
             var practice = Scene.Add<PracticeScript>(p => Scene.Fill(p));
             select = screen.AddComponent<PracticeSelect>();
@@ -83,8 +82,7 @@ namespace Tests
             party.mTab = Enumerable.Range(1, 4).Select(n => new GameObject("Tab" + n).AddComponent<Toggle>()).ToArray();
             party.mTabNot = Enumerable.Range(1, 4).Select(n => new GameObject("TabNot" + n)).ToArray();
             party.mPracticeObj = practice.gameObject;
-            var scroll = new GameObject("PartyScroll");
-            scroll.SetActive(false);
+            var scroll = Scene.Hidden("PartyScroll");
             party.mScrollParty = scroll.AddComponent<ListScroll>();
             info = Scene.Fill(screen.AddComponent<PracticeInfo>());
             info.mPracticeData = data;
@@ -93,14 +91,12 @@ namespace Tests
             info.mTotalStatusGauge = Enumerable.Range(1, 9).Select(n => new GameObject("Gauge" + n).AddComponent<Image>()).ToArray();
             Scene.Fill(screen.AddComponent<HeaderContentsManager>());
 
-            var before = new GameObject("BattleBefore");
-            before.SetActive(false);
+            var before = Scene.Hidden("BattleBefore");
             select.mBattleBefore = Scene.Fill(before.AddComponent<PracticeBattleBefore>());
             select.mBattleBefore.mPracticeData = data;
             select.mBattleBefore.mPreBattle = null; // made by the screen itself
             var preBattle = PlayerLoop.CreatePrefab("PreBattle", typeof(Animator));
-            var light = new GameObject("SearchLight");
-            light.SetActive(false);
+            var light = Scene.Hidden("SearchLight");
             search = light.AddComponent<MathSinScript>();
             search.ShaderObj = light.AddComponent<Image>();
             search.ShaderObj.material = new Material();

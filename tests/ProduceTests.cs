@@ -18,8 +18,7 @@ namespace Tests
         /// <summary>The screen's object as the scene holds it; its Awake starts the load.</summary>
         void OpenScreen()
         {
-            var go = new GameObject("ScriptObj");
-            go.SetActive(false);
+            var go = Scene.Hidden("ScriptObj");
             go.AddComponent<Animator>();
             go.AddComponent<ToggleGroup>();
             Filled(go.AddComponent<HeaderContentsManager>());

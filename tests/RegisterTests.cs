@@ -21,8 +21,7 @@ namespace Tests
         {
             var conf = (ToukenConf)Scene.Field(bootScene, "conf");
             new GameObject("ConfUltimateEvolutionManager").AddComponent<ConfUltimateEvolutionManager>();
-            var world = new GameObject("World");
-            world.SetActive(false);
+            var world = Scene.Hidden("World");
             world.AddComponent<Animator>();
             var boot = world.AddComponent<BootManager>();
             Scene.SetField(boot, "conf", conf);

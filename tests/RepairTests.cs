@@ -29,10 +29,8 @@ namespace Tests
 
             var repairData = ScriptableObject.CreateInstance<RepairData>();
             repairData.slots = new RepairInfo[4];
-            var screen = new GameObject("Repair");
-            screen.SetActive(false);
-            var selectObject = new GameObject("ToukenSelect");
-            selectObject.SetActive(false);
+            var screen = Scene.Hidden("Repair");
+            var selectObject = Scene.Hidden("ToukenSelect");
             var list = SwordList(selectObject);
             select = Scene.Fill(selectObject.AddComponent<RepairSelectManager>());
             select.MaterialNum = new GameObject[0];

@@ -16,8 +16,7 @@ namespace Tests
             var bg = new GameObject("Bg");
             bg.transform.SetParent(menu.transform, false);
             new GameObject("GlobalMenuCloseBtn", typeof(Toggle)).transform.SetParent(bg.transform, false);
-            var go = new GameObject("SoundSetting");
-            go.SetActive(false);
+            var go = Scene.Hidden("SoundSetting");
             go.transform.SetParent(menu.transform, false);
             var panel = go.AddComponent<SoundSetting>();
             Func<Slider> slider = () => new GameObject("Slider", typeof(Slider)).GetComponent<Slider>();

@@ -208,8 +208,7 @@ namespace Tests
         {
             if (SingletonMonoBehaviour<ConfConquestManager>.Instance == null)
                 Scene.Add<ConfConquestManager>(c => c.FinishData = ScriptableObject.CreateInstance<ConquestFinishedData>());
-            var go = new GameObject("Home");
-            go.SetActive(false);
+            var go = Scene.Hidden("Home");
             var status = go.AddComponent<HomePartyStatus>();
             status.partyText = new[] { Scene.Text(), Scene.Text(), Scene.Text(), Scene.Text() };
             status.mDutySkip = new GameObject("Skip", typeof(RawImage), typeof(Toggle));

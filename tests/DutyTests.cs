@@ -37,13 +37,8 @@ namespace Tests
             Assert.True(DateTime.Parse(Player.duty_end_time) <= SingletonMonoBehaviour<ApptimeManager>.Instance.now);
 
             // The home completes it: the end animations it loads are UI prefabs (a RectTransform, an Animator, the panel).
-            var effects = new Dictionary<string, UnityEngine.Object>();
-            var assets = SingletonMonoBehaviour<AssetBundleManager>.Instance;
-            assets.StartCoroutine(assets.LoadAssets(new List<string>
-            {
-                AssetPathUtil.GetPrefabPath("Effects/Duty/DutyFinishAnimation"), AssetPathUtil.GetPrefabPath("Effects/Duty/DutyFinishPanelAnimation"),
-            }, effects));
-            Assert.True(Scene.RunUntil(() => effects.Count == 2));
+            var effects = ScreenAssets.Load(false,
+                AssetPathUtil.GetPrefabPath("Effects/Duty/DutyFinishAnimation"), AssetPathUtil.GetPrefabPath("Effects/Duty/DutyFinishPanelAnimation"));
             foreach (GameObject prefab in effects.Values)
             {
                 prefab.AddComponent<RectTransform>();

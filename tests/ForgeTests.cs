@@ -43,15 +43,6 @@ namespace Tests
             return Call("/forge/complete", new Dictionary<string, string> { ["slot_no"] = "1" })["serial_id"].ToString();
         }
 
-        /// <summary>The screen's header on the object, as its Initialize leaves it: its texts, on the player's data.</summary>
-        protected static HeaderContentsManager Header(GameObject on)
-        {
-            var header = on.AddComponent<HeaderContentsManager>();
-            header.setPlayerData(Player);
-            Scene.SetField(header, "HeaderParam", Scene.Fill(new GameObject("Header").AddComponent<HeaderScript>()));
-            return header;
-        }
-
         /// <summary>A screen's list of swords as its load reads it from the server (for the list's InitData).</summary>
         protected static JsonData ListOf(string path)
         {

@@ -64,10 +64,7 @@ namespace Tests
                 h.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
                 Scene.SetField(h, "canvasCamera", new GameObject("CanvasCamera", typeof(Camera)));
                 h.presentNotificationNumber = Ui("Number", new GameObject("Badge"), typeof(Text));
-                h.HeaderContentsManager = h.gameObject.AddComponent<HeaderContentsManager>();
-                var header = new GameObject("Header").AddComponent<HeaderScript>();
-                Scene.Fill(header);
-                Scene.SetField(h.HeaderContentsManager, "HeaderParam", header);
+                h.HeaderContentsManager = Header(h.gameObject);
             });
         }
 

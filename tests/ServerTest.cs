@@ -98,6 +98,15 @@ namespace Tests
             return Player.secretary_serial_id;
         }
 
+        /// <summary>The screen's header on the object, as its Initialize leaves it: its texts, on the player's data.</summary>
+        protected static HeaderContentsManager Header(UnityEngine.GameObject on)
+        {
+            var header = on.AddComponent<HeaderContentsManager>();
+            header.setPlayerData(Player);
+            Scene.SetField(header, "HeaderParam", Scene.Fill(new UnityEngine.GameObject("Header").AddComponent<HeaderScript>()));
+            return header;
+        }
+
         protected static PlayerData Player
         {
             get { return SingletonMonoBehaviour<ConfManager>.Instance.PlayerData; }

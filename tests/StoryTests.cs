@@ -18,11 +18,7 @@ namespace Tests
         /// </summary>
         static AdvManager Manager()
         {
-            var bundles = SingletonMonoBehaviour<AssetBundleManager>.Instance;
-            var assets = new Dictionary<string, Object>();
-            bundles.StartCoroutine(bundles.LoadAssets(new List<string> { AdvPrefab }, assets));
-            Assert.True(Scene.RunUntil(() => assets.ContainsKey(AdvPrefab)));
-            var prefab = (GameObject)assets[AdvPrefab];
+            var prefab = (GameObject)ScreenAssets.Load(false, AdvPrefab)[AdvPrefab];
             prefab.AddComponent<AdvEffect>().advMessage = prefab.AddComponent<AdvMessage>();
             return Scene.Add<AdvManager>();
         }

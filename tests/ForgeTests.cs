@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using LitJson;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;

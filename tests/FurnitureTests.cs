@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Funitures;
-using TORVATRA.Game.Touken.Master;
 using TORVATRA.Game.Touken.Tutorial;
 using TORVATRA.Game.Touken.Util;
 using UnityEngine;

@@ -1,7 +1,5 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TORVATRA.Game.Touken.API;
 using TORVATRA.Game.Touken.Battle;
 using TORVATRA.Game.Touken.Battle.Conf;

@@ -6,7 +6,6 @@ using LitJson;
 using TORVATRA.Game.Touken.Battle;
 using TORVATRA.Game.Touken.Battle.Conf;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Master;
 using TORVATRA.Game.Touken.Quest;
 using TORVATRA.Game.Touken.QuestMap;
 using UnityEngine;

@@ -189,23 +189,31 @@ namespace Tests
             screen.SetActive(true);
         }
 
+        /// <summary>
+        /// The sword list filled from /party/list, the card the detail view shows in the screen's cache (as once
+        /// loaded), then the sword picked in the list for party 1's slot and its set button pressed.
+        /// </summary>
+        void SetIntoPartyOne(int slot, string serial, string card)
+        {
+            list.mSetSwordInfo = sword.SetSwordDisp;
+            list.InitData(partyList);
+            party.Pool["Touken/Prefabs/Characters/Cards/" + card + ".prefab"] = new GameObject("Card").AddComponent<FormationAssetSword>().gameObject;
+            FormationParty.mPartyId = 0;
+            FormationParty.mMemberId = slot;
+            list.GetSwordObj(Enumerable.Range(0, 6).First(i => list.GetSelectSwordSerialId(i) == serial)).mSelectBtn.isOn = true;
+            sword.SwordSelectBtn();
+            sword.SwordChangeBtn();
+        }
+
         [Fact]
         public void ASwordIsSetIntoAPartyAndPartyOnesLeaderIsNotRemoved()
         {
             BootWithFirstSword();
             OpenScreen();
             string serial = FormationParty.mJsonParty[0][0];
-            list.mSetSwordInfo = sword.SetSwordDisp;
-            list.InitData(partyList);
-            // The card the detail view shows, as the screen's cache holds it once loaded.
-            party.Pool["Touken/Prefabs/Characters/Cards/000003.prefab"] = new GameObject("Card").AddComponent<FormationAssetSword>().gameObject;
 
             // Party 1's first slot, the sword in the list, its set button: the tutorial's call.
-            FormationParty.mPartyId = 0;
-            FormationParty.mMemberId = 0;
-            list.GetSwordObj(0).mSelectBtn.isOn = true;
-            sword.SwordSelectBtn();
-            sword.SwordChangeBtn();
+            SetIntoPartyOne(0, serial, "000003");
             Assert.True(Scene.RunUntil(() => (Player.tutorial & (int)TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY) != 0));
             Assert.True(Scene.RunUntil(() => !SceneManager.Instance.Mask.activeSelf));
 
@@ -234,16 +242,9 @@ namespace Tests
             })["tutorial"].ToString());
             OpenScreen();
             string first = FormationParty.mJsonParty[0][0];
-            list.mSetSwordInfo = sword.SetSwordDisp;
-            list.InitData(partyList);
-            party.Pool["Touken/Prefabs/Characters/Cards/000012.prefab"] = new GameObject("Card").AddComponent<FormationAssetSword>().gameObject;
 
             // Party 1's second slot, the forged sword in the list, its set button.
-            FormationParty.mPartyId = 0;
-            FormationParty.mMemberId = 1;
-            list.GetSwordObj(Enumerable.Range(0, 6).First(i => list.GetSelectSwordSerialId(i) == second)).mSelectBtn.isOn = true;
-            sword.SwordSelectBtn();
-            sword.SwordChangeBtn();
+            SetIntoPartyOne(1, second, "000012");
             Assert.True(Scene.RunUntil(() => Requests.Contains("POST /party/setsword 200") && !SceneManager.Instance.Mask.activeSelf));
 
             Assert.Equal(new[] { first, second, "", "", "", "" }, FormationParty.mJsonParty[0].Values);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TORVATRA.Game.Touken.Boot;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Test;
@@ -21,8 +20,7 @@ namespace Tests
             lock (Requests) Requests.Clear();
 
             // The debug scene's boot object, its fields set as the scene holds them.
-            var go = new GameObject("DebugBoot");
-            go.SetActive(false);
+            var go = Scene.Hidden("DebugBoot");
             go.AddComponent<Auth>();
             var debugBoot = go.AddComponent<DebugBoot>();
             var conf = ScriptableObject.CreateInstance<ToukenConf>();
@@ -36,7 +34,7 @@ namespace Tests
                 ["playerData"] = Player,
             };
             foreach (var field in fields)
-                typeof(DebugBoot).GetField(field.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(debugBoot, field.Value);
+                Scene.SetField(debugBoot, field.Key, field.Value);
             go.SetActive(true);
 
             Assert.True(Scene.RunUntil(() => Requests.Contains("POST /login/start 200")));

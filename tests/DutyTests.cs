@@ -16,7 +16,7 @@ namespace Tests
         public void PairStartsADutyWhichTheHomeCompletesOnceTheShortcutFinishedIt()
         {
             BootRegistered();
-            int first = FirstSword.Give(Player, 3);
+            int first = GiveFirstSword(3);
             int second = int.Parse(ForgeSword());
 
             // The duty screen's start: the horse pair works for half an hour.
@@ -29,7 +29,7 @@ namespace Tests
             Assert.InRange((DateTime.Parse(Player.duty_end_time) - now).TotalMinutes, 29.9, 30);
 
             // The debug panel's duty shortcut finishes it; the game started again reads the end from /login/start.
-            ExpeditionTests.DebugPanel().DebugChenge(false, true);
+            Screens.DebugPanel().DebugChenge(false, true);
             Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Contains("Notice")));
             Assert.Contains("POST /dummylogin/dutyfinish 200", Requests);
             PlayerLoop.Reset();
@@ -37,20 +37,15 @@ namespace Tests
             Assert.True(DateTime.Parse(Player.duty_end_time) <= SingletonMonoBehaviour<ApptimeManager>.Instance.now);
 
             // The home completes it: the end animations it loads are UI prefabs (a RectTransform, an Animator, the panel).
-            var effects = new Dictionary<string, UnityEngine.Object>();
-            var assets = SingletonMonoBehaviour<AssetBundleManager>.Instance;
-            assets.StartCoroutine(assets.LoadAssets(new List<string>
-            {
-                AssetPathUtil.GetPrefabPath("Effects/Duty/DutyFinishAnimation"), AssetPathUtil.GetPrefabPath("Effects/Duty/DutyFinishPanelAnimation"),
-            }, effects));
-            Assert.True(Scene.RunUntil(() => effects.Count == 2));
+            var effects = ScreenAssets.Load(false,
+                AssetPathUtil.GetPrefabPath("Effects/Duty/DutyFinishAnimation"), AssetPathUtil.GetPrefabPath("Effects/Duty/DutyFinishPanelAnimation"));
             foreach (GameObject prefab in effects.Values)
             {
                 prefab.AddComponent<RectTransform>();
                 prefab.AddComponent<Animator>();
                 prefab.AddComponent<DutyStatusUpPanelManager>().mStatus = new GameObject[0];
             }
-            ExpeditionTests.HomeScreen().StartUpdateWithoutNewsCheck();
+            Screens.HomeScreen().StartUpdateWithoutNewsCheck();
             Assert.True(Scene.RunUntil(() => Player.duty_end_time == string.Empty));
             Assert.Contains("POST /duty/complete 200", Requests);
         }
@@ -62,7 +57,7 @@ namespace Tests
         /// </summary>
         DutyRota DutyScreen()
         {
-            var go = ExpeditionTests.Hidden("Duty");
+            var go = Scene.Hidden("Duty");
             var rota = go.AddComponent<DutyRota>();
             rota.enabled = false;
             rota.mConfPlayer = Player;

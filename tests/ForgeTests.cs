@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using LitJson;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
@@ -15,10 +14,6 @@ namespace Tests
     /// <summary>A test on the screens that work on the player's swords, which it first gets from the forge.</summary>
     public abstract class SwordTest : ServerTest
     {
-        class Host : MonoBehaviour
-        {
-        }
-
         /// <summary>Changes the server's state of the player where no call of the test makes it (a wound, time passing).</summary>
         protected void Change(Action<GameServer.Player> change)
         {
@@ -26,33 +21,11 @@ namespace Tests
                 change(Server.Store.Find(GameDataManager.Load<string>("sp_id"), GameDataManager.Load<string>("passwd")).Player);
         }
 
-        /// <summary>A registered player's boot, then the master tables the sword screens read, made as the server's bundle makes them.</summary>
+        /// <summary>A registered player's boot, then the master tables as the Notice scene loads them from the server's bundle.</summary>
         protected void BootWithMasterData()
         {
             BootRegistered();
-            var csv = GameServer.StaticFiles.ReadResources("Data/", ".csv");
-            var assets = MasterAssets.Of(csv.Select(t => (t.Key, t.Value)).ToArray());
-            TORVATRA.Game.Touken.Master.SwordMasterTable.Load(assets);
-            TORVATRA.Game.Touken.Master.SwordCompositionMasterTable.Load(assets);
-            TORVATRA.Game.Touken.Master.SwordLevelMasterTable.Load(assets);
-            TORVATRA.Game.Touken.Master.LevelMasterTable.Load(assets);
-        }
-
-        /// <summary>A world call through the client's own request, as a screen makes it.</summary>
-        protected static JsonData Call(string path, Dictionary<string, string> param)
-        {
-            var host = new GameObject("Request").AddComponent<Host>();
-            var req = new ToukenAppServerRequest(host);
-            bool done = false;
-            host.StartCoroutine(Run());
-            Assert.True(Scene.RunUntil(() => done));
-            return req.getReceiveJsonData();
-
-            System.Collections.IEnumerator Run()
-            {
-                yield return host.StartCoroutine(req.api(path, param, false));
-                done = true;
-            }
+            ScreenAssets.LoadMasterData();
         }
 
         /// <summary>
@@ -69,36 +42,6 @@ namespace Tests
             return Call("/forge/complete", new Dictionary<string, string> { ["slot_no"] = "1" })["serial_id"].ToString();
         }
 
-        /// <summary>
-        /// Sets every null public or serialized field of the component that holds a GameObject or an engine
-        /// component (Text, Toggle, Animator, ...) to a blank one, as a scene would have them wired.
-        /// </summary>
-        protected static T Fill<T>(T component) where T : Component
-        {
-            foreach (var field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (field.GetValue(component) != null || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)) continue;
-                if (field.FieldType == typeof(GameObject)) field.SetValue(component, new GameObject(field.Name));
-                else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && (field.FieldType.Namespace ?? "").StartsWith("UnityEngine"))
-                {
-                    var part = new GameObject(field.Name).AddComponent(field.FieldType);
-                    if (part is Text text) text.font = new Font();
-                    field.SetValue(component, part);
-                }
-            }
-            return component;
-        }
-
-        /// <summary>The screen's header on the object, as its Initialize leaves it: its texts, on the player's data.</summary>
-        protected static HeaderContentsManager Header(GameObject on)
-        {
-            var header = on.AddComponent<HeaderContentsManager>();
-            header.setPlayerData(Player);
-            typeof(HeaderContentsManager).GetField("HeaderParam", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(header, Fill(new GameObject("Header").AddComponent<HeaderScript>()));
-            return header;
-        }
-
         /// <summary>A screen's list of swords as its load reads it from the server (for the list's InitData).</summary>
         protected static JsonData ListOf(string path)
         {
@@ -111,13 +54,7 @@ namespace Tests
         /// </summary>
         protected static SwordScrollList SwordList(GameObject on)
         {
-            if (ConfSwordSpriteManager.Instance == null)
-            {
-                var sprites = ScriptableObject.CreateInstance<SwordInfoSprite>();
-                foreach (var field in sprites.GetType().GetFields().Where(f => f.FieldType == typeof(Sprite[])))
-                    field.SetValue(sprites, new Sprite[10]); // blank sprites, more than any kind or rarity indexes
-                Scene.Add<ConfSwordSpriteManager>(m => m.swordInfoSprite = sprites);
-            }
+            if (ConfSwordSpriteManager.Instance == null) ScreenAssets.PrepareSwordSprites();
             // The sword icons, as SwordIconDownloadManager.DownloadSwordIcon leaves them before a list is filled.
             foreach (var row in GameServer.StaticFiles.ReadResources("Data/", ".csv")["sword_master"].Split('\n').Where(r => r.Length > 0))
                 TORVATRA.Game.Touken.Formation.FormationStatus.mAssets[int.Parse(row.Split(',')[0])] =
@@ -158,12 +95,11 @@ namespace Tests
         public void AForgeTakesItsMaterialsAndCompletesIntoANewSword()
         {
             BootWithMasterData();
-            var go = new GameObject("Forge");
-            go.SetActive(false);
+            var go = Scene.Hidden("Forge");
             var status = go.AddComponent<ForgeStatus>();
-            var forge = Fill(new GameObject("CreateSword").AddComponent<CreateSwordScript>());
+            var forge = Scene.Fill(new GameObject("CreateSword").AddComponent<CreateSwordScript>());
             forge.CreateSowrdContentObj.SetActive(false);
-            forge.SelectSitScript = new[] { Fill(new GameObject("Slot1").AddComponent<CreateSelectSitScript>()) };
+            forge.SelectSitScript = new[] { Scene.Fill(new GameObject("Slot1").AddComponent<CreateSelectSitScript>()) };
             forge.SelectSitScript[0].CreateSowrdScript = forge;
             forge.CharaMaxNum = Player.max_sword;
             status.mForge = forge;
@@ -205,17 +141,16 @@ namespace Tests
         {
             BootWithMasterData();
             string serial = ForgeSword();
-            var go = new GameObject("Forge");
-            go.SetActive(false);
+            var go = Scene.Hidden("Forge");
             var status = go.AddComponent<ForgeStatus>();
-            status.mForge = Fill(new GameObject("CreateSword").AddComponent<CreateSwordScript>());
+            status.mForge = Scene.Fill(new GameObject("CreateSword").AddComponent<CreateSwordScript>());
             status.mConfPlayer = Player;
-            var dismantle = Fill(go.AddComponent<ForgeDismantle>());
+            var dismantle = Scene.Fill(go.AddComponent<ForgeDismantle>());
             dismantle.mForgeData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.API.ForgeData>();
             var list = SwordList(go);
             foreach (var rows in list.mListParent)
                 foreach (Transform row in rows.transform)
-                    row.gameObject.AddComponent<ForgeDisStatus>().mDisStatus = Fill(new GameObject("Dis").AddComponent<DisSwordSitScript>());
+                    row.gameObject.AddComponent<ForgeDisStatus>().mDisStatus = Scene.Fill(new GameObject("Dis").AddComponent<DisSwordSitScript>());
             Header(go);
             go.SetActive(true);
             ForgeStatus.mRNo = ForgeStatus.UPDATE_RNO_STAY_;
@@ -229,7 +164,7 @@ namespace Tests
             int charcoal = 1000 - 50, file = 1000 - 50; // a new player's stock, less ForgeSword's materials
 
             // The first sword of the list picked, as SelectBtn leaves it.
-            typeof(ForgeDismantle).GetField("mSwordSerialId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dismantle, serial);
+            Scene.SetField(dismantle, "mSwordSerialId", serial);
             dismantle.DismantleStartBtn();
             Assert.True(Scene.RunUntil(() => ForgeDismantle.mSwordIdList.Count == 0));
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -8,7 +7,6 @@ using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Formation;
 using TORVATRA.Game.Touken.Master;
-using TORVATRA.Game.Touken.Util;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -18,50 +16,15 @@ namespace Tests
     /// <summary>The set-up of the screens that work on the player's swords, against the server stand-in.</summary>
     public abstract class SwordScreenTest : SwordTest
     {
-        /// <summary>A plain behaviour that runs the set-up calls, as the register and equipment-making screens make them.</summary>
-        public sealed class Caller : MonoBehaviour { }
-
-        protected Caller Runner;
-
         /// <summary>
         /// A registered player with the master tables loaded as the Notice scene loads them, and the first
         /// sword (id 3) chosen as the Register scene sends it.
         /// </summary>
         protected void BootWithFirstSword()
         {
-            BootRegistered();
-            Runner = new GameObject("Caller").AddComponent<Caller>();
-            var assets = new Dictionary<string, UnityEngine.Object>();
-            Run(AssetBundleManager.Instance.Load(new List<string> { "masterdata" }, assets));
-            // Every table, as NoticeManager.SetMasterData loads them.
-            foreach (Type table in typeof(SwordMasterTable).Assembly.GetTypes().Where(t => t.Namespace == typeof(SwordMasterTable).Namespace && t.Name.EndsWith("MasterTable")))
-                table.GetMethod("Load", new[] { assets.GetType() })?.Invoke(null, new object[] { assets });
+            BootWithMasterData();
             Filled(new GameObject("ConfSwordSpriteManager").AddComponent<ConfSwordSpriteManager>());
-            JsonData registered = Api("/tutorial/sword", new Dictionary<string, string> { ["sword_id"] = "3" });
-            // What RegisterManager.SwordRegisterApi keeps of the reply.
-            Player.tutorial = JsonUtil.toInt(registered["tutorial"]);
-            Player.secretary = JsonUtil.toInt(registered["secretary"]);
-            Player.secretary_serial_id = JsonUtil.toInt(registered["secretary_serial_id"]);
-        }
-
-        protected void Run(IEnumerator routine)
-        {
-            bool done = false;
-            Runner.StartCoroutine(Then(routine, () => done = true));
-            Assert.True(Scene.RunUntil(() => done));
-        }
-
-        IEnumerator Then(IEnumerator routine, Action done)
-        {
-            yield return Runner.StartCoroutine(routine);
-            done();
-        }
-
-        protected JsonData Api(string path, Dictionary<string, string> param)
-        {
-            var request = new ToukenAppServerRequest(Runner);
-            Run(request.api(path, param, false));
-            return request.getReceiveJsonData();
+            GiveFirstSword(3);
         }
 
         /// <summary>
@@ -182,7 +145,7 @@ namespace Tests
         /// <summary>The screen's object with the lists of FormationParty.InitSwordInfo filled from /party/list.</summary>
         void OpenScreen()
         {
-            partyList = Api("/party/list", null);
+            partyList = Call("/party/list", null);
             FormationParty.mJsonStatus = partyList["party"];
             FormationSword.mJsonSword.Clear();
             FormationSword.mLockStateList.Clear();
@@ -198,8 +161,7 @@ namespace Tests
                 for (int s = 0; s < 6; s++)
                     FormationParty.mJsonParty[p][s] = partyList["party"][(p + 1).ToString()]["slot"][(s + 1).ToString()]["serial_id"]?.ToString() ?? "";
 
-            var screen = new GameObject("ScriptObj");
-            screen.SetActive(false);
+            var screen = Scene.Hidden("ScriptObj");
             party = screen.AddComponent<FormationParty>();
             party.enabled = false;
             sword = Filled(screen.AddComponent<FormationSword>());
@@ -227,23 +189,31 @@ namespace Tests
             screen.SetActive(true);
         }
 
+        /// <summary>
+        /// The sword list filled from /party/list, the card the detail view shows in the screen's cache (as once
+        /// loaded), then the sword picked in the list for party 1's slot and its set button pressed.
+        /// </summary>
+        void SetIntoPartyOne(int slot, string serial, string card)
+        {
+            list.mSetSwordInfo = sword.SetSwordDisp;
+            list.InitData(partyList);
+            party.Pool["Touken/Prefabs/Characters/Cards/" + card + ".prefab"] = new GameObject("Card").AddComponent<FormationAssetSword>().gameObject;
+            FormationParty.mPartyId = 0;
+            FormationParty.mMemberId = slot;
+            list.GetSwordObj(Enumerable.Range(0, 6).First(i => list.GetSelectSwordSerialId(i) == serial)).mSelectBtn.isOn = true;
+            sword.SwordSelectBtn();
+            sword.SwordChangeBtn();
+        }
+
         [Fact]
         public void ASwordIsSetIntoAPartyAndPartyOnesLeaderIsNotRemoved()
         {
             BootWithFirstSword();
             OpenScreen();
             string serial = FormationParty.mJsonParty[0][0];
-            list.mSetSwordInfo = sword.SetSwordDisp;
-            list.InitData(partyList);
-            // The card the detail view shows, as the screen's cache holds it once loaded.
-            party.Pool["Touken/Prefabs/Characters/Cards/000003.prefab"] = new GameObject("Card").AddComponent<FormationAssetSword>().gameObject;
 
             // Party 1's first slot, the sword in the list, its set button: the tutorial's call.
-            FormationParty.mPartyId = 0;
-            FormationParty.mMemberId = 0;
-            list.GetSwordObj(0).mSelectBtn.isOn = true;
-            sword.SwordSelectBtn();
-            sword.SwordChangeBtn();
+            SetIntoPartyOne(0, serial, "000003");
             Assert.True(Scene.RunUntil(() => (Player.tutorial & (int)TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY) != 0));
             Assert.True(Scene.RunUntil(() => !SceneManager.Instance.Mask.activeSelf));
 
@@ -266,22 +236,15 @@ namespace Tests
             BootWithFirstSword();
             string second = ForgeSword(); // sword 12
             // The tutorial's formation and equipment steps done, as TutorialManager.RequestForUpdate keeps them.
-            Player.tutorial = int.Parse(Api("/tutorial/update", new Dictionary<string, string>
+            Player.tutorial = int.Parse(Call("/tutorial/update", new Dictionary<string, string>
             {
                 ["tutorial"] = (TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP).ToString(),
             })["tutorial"].ToString());
             OpenScreen();
             string first = FormationParty.mJsonParty[0][0];
-            list.mSetSwordInfo = sword.SetSwordDisp;
-            list.InitData(partyList);
-            party.Pool["Touken/Prefabs/Characters/Cards/000012.prefab"] = new GameObject("Card").AddComponent<FormationAssetSword>().gameObject;
 
             // Party 1's second slot, the forged sword in the list, its set button.
-            FormationParty.mPartyId = 0;
-            FormationParty.mMemberId = 1;
-            list.GetSwordObj(Enumerable.Range(0, 6).First(i => list.GetSelectSwordSerialId(i) == second)).mSelectBtn.isOn = true;
-            sword.SwordSelectBtn();
-            sword.SwordChangeBtn();
+            SetIntoPartyOne(1, second, "000012");
             Assert.True(Scene.RunUntil(() => Requests.Contains("POST /party/setsword 200") && !SceneManager.Instance.Mask.activeSelf));
 
             Assert.Equal(new[] { first, second, "", "", "", "" }, FormationParty.mJsonParty[0].Values);
@@ -296,7 +259,7 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => Requests.Contains("POST /party/removesword 200") && !SceneManager.Instance.Mask.activeSelf));
 
             Assert.Equal(new[] { first, "", "", "", "", "" }, FormationParty.mJsonParty[0].Values);
-            Assert.Null(Api("/party/list", null)["party"]["1"]["slot"]["2"]["serial_id"]);
+            Assert.Null(Call("/party/list", null)["party"]["1"]["slot"]["2"]["serial_id"]);
             Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
 
@@ -304,7 +267,7 @@ namespace Tests
         public void EquipmentIsSetOnASwordAndRemoved()
         {
             BootWithFirstSword();
-            string made = Api("/produce/start", new Dictionary<string, string>
+            string made = Call("/produce/start", new Dictionary<string, string>
             {
                 ["charcoal"] = "50", ["steel"] = "50", ["coolant"] = "50", ["file"] = "50", ["consumable_id"] = "",
             })["serial_id"].ToString();
@@ -330,7 +293,7 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => FormationSword.mJsonSword[serial]["equip_serial_id1"] == null));
 
             Assert.DoesNotContain(int.Parse(made), FormationEquip.mUseEquip);
-            Assert.Null(Api("/party/list", null)["sword"][serial]["equip_serial_id1"]);
+            Assert.Null(Call("/party/list", null)["sword"][serial]["equip_serial_id1"]);
             Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Home;
 using TORVATRA.Game.Touken.Tutorial;
@@ -63,20 +62,16 @@ namespace Tests
             return Scene.Add<HomeContentsManager>(h =>
             {
                 h.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
-                Set(h, "canvasCamera", new GameObject("CanvasCamera", typeof(Camera)));
+                Scene.SetField(h, "canvasCamera", new GameObject("CanvasCamera", typeof(Camera)));
                 h.presentNotificationNumber = Ui("Number", new GameObject("Badge"), typeof(Text));
-                h.HeaderContentsManager = h.gameObject.AddComponent<HeaderContentsManager>();
-                var header = new GameObject("Header").AddComponent<HeaderScript>();
-                Scene.Fill(header);
-                Set(h.HeaderContentsManager, "HeaderParam", header);
+                h.HeaderContentsManager = Header(h.gameObject);
             });
         }
 
         /// <summary>The present box prefab: its list of three pages of four presents, tabs, buttons and popups.</summary>
         static PresentManager PresentPopUp()
         {
-            var box = new GameObject("PresentPopUpContent");
-            box.SetActive(false);
+            var box = Scene.Hidden("PresentPopUpContent");
             var scroll = box.AddComponent<PresentScrollList>();
             var list = Ui("ListScroll", Ui("Mask", box), typeof(ListScroll)).GetComponent<ListScroll>();
             scroll.listScroll = list;
@@ -106,7 +101,7 @@ namespace Tests
             box.AddComponent<CommonItemManager>().itemSprites = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.CommonItemSprite>();
             box.AddComponent<PresentStatus>();
             var present = box.AddComponent<PresentManager>();
-            Set(present, "scrollObject", list);
+            Scene.SetField(present, "scrollObject", list);
             present.presentStateManager = Ui("State", box, false);
             present.presentAllGetBtn = Ui("GetAll", box, typeof(Button));
             present.presentGetActionContent = Ui("GetAction", box, false);
@@ -139,11 +134,6 @@ namespace Tests
             go.SetActive(active);
             go.transform.SetParent(parent.transform, false);
             return go;
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }

@@ -26,11 +26,10 @@ namespace Tests
             leave.serialID = int.Parse(serial);
             leave.swordID = 3;
             ConfUltimateEvolutionManager.Instance.selectLeaveData = leave;
-            var go = new GameObject("LeaveSword");
-            go.SetActive(false);
+            var go = Scene.Hidden("LeaveSword");
             go.AddComponent<Animator>();
-            Fill(go.AddComponent<AdvMessage>()).TextList = new char[0];
-            var manager = Fill(go.AddComponent<LeaveSwordContentsManager>());
+            Scene.Fill(go.AddComponent<AdvMessage>()).TextList = new char[0];
+            var manager = Scene.Fill(go.AddComponent<LeaveSwordContentsManager>());
             manager.LeaveSelectMenu.AddComponent<CanvasGroup>().alpha = 1f; // the choice menu faded in
             go.SetActive(true);
             // OnEnable's load takes the sword to leave (its art bundles are not run here).
@@ -92,10 +91,10 @@ namespace Tests
             Assert.Equal("2", ListOf("/composition")["sword"][serial]["status"].ToString());
         }
 
-        /// <summary>The home's party status (ExpeditionTests.HomeScreen) with the header button its checks turn off.</summary>
+        /// <summary>The home's party status (Screens.HomeScreen) with the header button its checks turn off.</summary>
         static HomePartyStatus Home()
         {
-            var home = ExpeditionTests.HomeScreen();
+            var home = Screens.HomeScreen();
             home.GetComponent<HeaderContentsManager>().headerButton = new GameObject("HeaderButton").AddComponent<HeaderButton>();
             return home;
         }

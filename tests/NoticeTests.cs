@@ -1,4 +1,3 @@
-using System.Reflection;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Master;
 using TORVATRA.Game.Touken.Notice;
@@ -18,8 +17,7 @@ namespace Tests
 
             // The scene Notice: its manager with the state animator and the update check beside it.
             new GameObject("LoadingSoundManager").AddComponent<LoadingSoundManager>();
-            var go = new GameObject("Notice");
-            go.SetActive(false);
+            var go = Scene.Hidden("Notice");
             var notice = go.AddComponent<NoticeManager>();
             var state = go.AddComponent<Animator>();
             go.AddComponent<AppUpdateManager>().updateContent = new GameObject("UpdateContent");
@@ -27,7 +25,7 @@ namespace Tests
             notice.NoticeCanvas = new GameObject("NoticeCanvas", typeof(Canvas), typeof(GraphicRaycaster)).GetComponent<Canvas>();
             notice.AttentionStartArrow = new GameObject("Arrow").AddComponent<Image>();
             notice.Background = new GameObject("Background").AddComponent<Image>();
-            typeof(NoticeManager).GetField("conf", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(notice, Player);
+            Scene.SetField(notice, "conf", Player);
             // Named in full: a FadeInSmb of the global namespace would be taken before the using's.
             state.AddStateBehaviour("FadeIn", ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Notice.FadeInSmb>());
             state.AddStateBehaviour("FadeOut", ScriptableObject.CreateInstance<FadeOutSmb>());

@@ -18,8 +18,7 @@ namespace Tests
         /// <summary>The screen's object as the scene holds it; its Awake starts the load.</summary>
         void OpenScreen()
         {
-            var go = new GameObject("ScriptObj");
-            go.SetActive(false);
+            var go = Scene.Hidden("ScriptObj");
             go.AddComponent<Animator>();
             go.AddComponent<ToggleGroup>();
             Filled(go.AddComponent<HeaderContentsManager>());
@@ -109,7 +108,7 @@ namespace Tests
         {
             BootWithFirstSword();
             Player.tutorial |= (int)(TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP_FORGE | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY);
-            Api("/produce/start", new Dictionary<string, string>
+            Call("/produce/start", new Dictionary<string, string>
             {
                 ["charcoal"] = "50", ["steel"] = "60", ["coolant"] = "70", ["file"] = "80", ["consumable_id"] = "",
             });

@@ -1,16 +1,13 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json;
 using LitJson;
 using TORVATRA.Game.Touken.Battle;
 using TORVATRA.Game.Touken.Battle.Conf;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Master;
 using TORVATRA.Game.Touken.Quest;
 using TORVATRA.Game.Touken.QuestMap;
-using TORVATRA.Game.Touken.Register;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -150,20 +147,20 @@ namespace Tests
         SallyData StartSortie(int fieldId = 1, string sceneReached = "QuestMap")
         {
             BootRegistered();
-            LoadMasterData();
+            ScreenAssets.LoadMasterData();
             GiveFirstSword(FirstSwordId);
             var sally = Scene.Add<ConfSallyManager>(s => s.SallyData = ScriptableObject.CreateInstance<SallyData>());
-            JsonData top = Request("/sally");
+            JsonData top = Call("/sally", null, jsonBody: true);
             var quest = Scene.Add<QuestTopScriptManager>(q =>
             {
                 q.enabled = false;
                 q.SallyData = sally.SallyData;
-                Set(q, "Playerconf", Player);
-                Set(q, "data", top);
+                Scene.SetField(q, "Playerconf", Player);
+                Scene.SetField(q, "data", top);
                 // A normal field chosen: the area selection (setAreaToggle) clears the event's ids.
-                Set(q, "SelectEventId", 0);
-                Set(q, "SelectEventAreaId", 0);
-                Set(q, "SelectedAreaId", fieldId);
+                Scene.SetField(q, "SelectEventId", 0);
+                Scene.SetField(q, "SelectEventAreaId", 0);
+                Scene.SetField(q, "SelectedAreaId", fieldId);
             });
             quest.StartCoroutine(quest.SendQuestInfo());
             Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Contains(sceneReached)));
@@ -188,11 +185,10 @@ namespace Tests
                 m.EnemyEncountCharPref = new GameObject("EnemyEncount", typeof(Image));
                 var itemText = new GameObject("ItemText", typeof(Text));
                 itemText.GetComponent<Text>().font = new Font();
-                Set(m, "ItemText", itemText);
-                Set(m, "EnemySearchCharPref", new GameObject("EnemySearch", typeof(Image)));
-                Set(m, "ItemGetPref", new GameObject("ItemGet", typeof(Image)));
-                var sprites = (Dictionary<string, Sprite>)typeof(QuestMapScript)
-                    .GetField("EffectCharaSprites", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m);
+                Scene.SetField(m, "ItemText", itemText);
+                Scene.SetField(m, "EnemySearchCharPref", new GameObject("EnemySearch", typeof(Image)));
+                Scene.SetField(m, "ItemGetPref", new GameObject("ItemGet", typeof(Image)));
+                var sprites = (Dictionary<string, Sprite>)Scene.Field(m, "EffectCharaSprites");
                 foreach (string name in new[] { "Normal", "Battle", "Injury", "ItemNormal", "ItemInjury" }) sprites[name] = null;
             });
         }
@@ -205,60 +201,11 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => map.NowSquareId != square && map.GetComponent<Animator>().GetBool("TapToNext")));
         }
 
-        /// <summary>The Register scene's choice of the first sword, through RegisterManager's own request.</summary>
-        static void GiveFirstSword(int swordId)
-        {
-            var node = new GameObject("Node");
-            node.AddComponent<SwordParam>().swordId = swordId;
-            var register = Scene.Add<RegisterManager>(r =>
-            {
-                r.customScroll = r.gameObject.AddComponent<CustomScroll>();
-                r.customScroll.enabled = false;
-                r.customScroll.NodeList = new List<GameObject> { node };
-                r.SwordRegisterModalCloseBt = new GameObject("Close", typeof(Toggle)).GetComponent<Toggle>();
-                r.SwordRegisterBt = new GameObject("Register", typeof(Toggle)).GetComponent<Toggle>();
-                r.RegisterState = r.gameObject.AddComponent<Animator>();
-                Set(r, "conf", Player);
-            });
-            register.SwordRegister();
-            Assert.True(Scene.RunUntil(() => Player.secretary == swordId));
-        }
-
-        /// <summary>The tables these screens read, from the server's masterdata bundle as NoticeManager loads them.</summary>
-        static void LoadMasterData()
-        {
-            var assets = new Dictionary<string, Object>();
-            var loader = AssetBundleManager.Instance;
-            loader.StartCoroutine(loader.Load(new List<string> { "masterdata" }, assets));
-            Assert.True(Scene.RunUntil(() => assets.Count > 0));
-            FieldMasterTable.Load(assets);
-            FieldSquareMasterTable.Load(assets);
-            FormationMasterTable.Load(assets);
-            SwordMasterTable.Load(assets);
-            SwordLevelMasterTable.Load(assets);
-            LevelMasterTable.Load(assets);
-        }
-
-        /// <summary>A reply of the world server through the game's request class.</summary>
-        static JsonData Request(string path)
-        {
-            var owner = new GameObject("Request").AddComponent<SwordParam>();
-            var request = new ToukenAppServerRequest(owner);
-            owner.StartCoroutine(request.api(path, null, true));
-            Assert.True(Scene.RunUntil(() => request.getReceiveJsonText() != null));
-            return request.getReceiveJsonData();
-        }
-
         /// <summary>The player as the server saved it after its last call.</summary>
         JsonElement SavedPlayer()
         {
             var accounts = JsonDocument.Parse(File.ReadAllText(Path.Combine(DataPath, "server", "gameserver-accounts.json"))).RootElement;
             return accounts.EnumerateArray().Select(a => a.GetProperty("Player")).First(p => p.ValueKind != JsonValueKind.Null);
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Formation;
 using TORVATRA.Game.Touken.Repair;
@@ -30,12 +29,10 @@ namespace Tests
 
             var repairData = ScriptableObject.CreateInstance<RepairData>();
             repairData.slots = new RepairInfo[4];
-            var screen = new GameObject("Repair");
-            screen.SetActive(false);
-            var selectObject = new GameObject("ToukenSelect");
-            selectObject.SetActive(false);
+            var screen = Scene.Hidden("Repair");
+            var selectObject = Scene.Hidden("ToukenSelect");
             var list = SwordList(selectObject);
-            select = Fill(selectObject.AddComponent<RepairSelectManager>());
+            select = Scene.Fill(selectObject.AddComponent<RepairSelectManager>());
             select.MaterialNum = new GameObject[0];
             new GameObject("HelpBillBtnDon'tUseOff").transform.SetParent(select.HelpBillBtn.transform);
             new GameObject("HelpBillBtnUse").transform.SetParent(select.HelpBillBtn.transform);
@@ -60,7 +57,7 @@ namespace Tests
             var slot = new GameObject("Slot" + number);
             slot.SetActive(false);
             slot.AddComponent<Toggle>();
-            var manager = Fill(slot.AddComponent<RepairSlotManager>());
+            var manager = Scene.Fill(slot.AddComponent<RepairSlotManager>());
             manager.slot = slot;
             manager.data = data;
             manager.scriptObj = screen;
@@ -70,7 +67,7 @@ namespace Tests
             manager.HpMeter.AddComponent<Image>();
             foreach (var text in new[] { manager.HpNum, manager.NameText, manager.LvContensNum }) text.AddComponent<Text>();
             new GameObject("ThumContentPos").AddComponent<Animator>().transform.SetParent(manager.playerContentsOn.transform);
-            var thumb = Fill(manager.ThumContents.AddComponent<FormationStatus>());
+            var thumb = Scene.Fill(manager.ThumContents.AddComponent<FormationStatus>());
             thumb.mFatigue.AddComponent<Image>();
             thumb.mFatigueIcon.AddComponent<Image>();
             thumb.mCharaFace = thumb.gameObject.AddComponent<Image>();
@@ -82,7 +79,7 @@ namespace Tests
         void StartRepair(string serial, int slotNo)
         {
             select.gameObject.SetActive(true); // the list, as the slot's DisplaySwordLists shows it
-            typeof(RepairSelectManager).GetField("mSwordSerialId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(select, serial);
+            Scene.SetField(select, "mSwordSerialId", serial);
             select.SelectedSlotNo = slotNo;
             select.StartRepair();
         }

@@ -61,6 +61,52 @@ namespace Tests
             return scene;
         }
 
+        /// <summary>A plain behaviour that runs the test's own calls, as a screen runs its requests.</summary>
+        sealed class Caller : UnityEngine.MonoBehaviour
+        {
+        }
+
+        /// <summary>A world call through the client's own request, as a screen makes it (its parameters as a form, or as JSON): the reply.</summary>
+        protected static LitJson.JsonData Call(string path, Dictionary<string, string> param = null, bool jsonBody = false)
+        {
+            var caller = new UnityEngine.GameObject("Caller").AddComponent<Caller>();
+            var request = new ToukenAppServerRequest(caller);
+            Scene.RunCoroutine(caller, request.api(path, param, jsonBody));
+            return request.getReceiveJsonData();
+        }
+
+        /// <summary>
+        /// The first sword, chosen on the Register screen through RegisterManager.SwordRegister's own request
+        /// (/tutorial/sword): it goes into party 1 and is the secretary. Its serial id.
+        /// </summary>
+        protected static int GiveFirstSword(int swordId)
+        {
+            var node = new UnityEngine.GameObject("Node");
+            node.AddComponent<SwordParam>().swordId = swordId;
+            var register = Scene.Add<TORVATRA.Game.Touken.Register.RegisterManager>(r =>
+            {
+                r.customScroll = r.gameObject.AddComponent<CustomScroll>();
+                r.customScroll.enabled = false;
+                r.customScroll.NodeList = new List<UnityEngine.GameObject> { node };
+                r.SwordRegisterModalCloseBt = new UnityEngine.GameObject("Close", typeof(UnityEngine.UI.Toggle)).GetComponent<UnityEngine.UI.Toggle>();
+                r.SwordRegisterBt = new UnityEngine.GameObject("Register", typeof(UnityEngine.UI.Toggle)).GetComponent<UnityEngine.UI.Toggle>();
+                r.RegisterState = r.gameObject.AddComponent<UnityEngine.Animator>();
+                Scene.SetField(r, "conf", Player);
+            });
+            register.SwordRegister();
+            Assert.True(Scene.RunUntil(() => Player.secretary == swordId));
+            return Player.secretary_serial_id;
+        }
+
+        /// <summary>The screen's header on the object, as its Initialize leaves it: its texts, on the player's data.</summary>
+        protected static HeaderContentsManager Header(UnityEngine.GameObject on)
+        {
+            var header = on.AddComponent<HeaderContentsManager>();
+            header.setPlayerData(Player);
+            Scene.SetField(header, "HeaderParam", Scene.Fill(new UnityEngine.GameObject("Header").AddComponent<HeaderScript>()));
+            return header;
+        }
+
         protected static PlayerData Player
         {
             get { return SingletonMonoBehaviour<ConfManager>.Instance.PlayerData; }

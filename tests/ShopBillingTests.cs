@@ -1,4 +1,3 @@
-using System.Reflection;
 using LitJson;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
@@ -12,78 +11,38 @@ namespace Tests
 {
     public class ShopBillingTests : EngineTest
     {
-        internal const string ShopJson =
-            "{\"status\":0,\"shop\":{\"20001\":{\"store_product_id\":\"vc120\",\"name\":\"120\",\"description\":\"pack\",\"price\":\"120\"}}}";
-
-        static T Make<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
-
-        static GameObject Hidden(string name)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            return go;
-        }
-
-        /// <summary>The shop's currency tab (VCShopManager) on the shop's object, as the shop screen holds it.</summary>
-        internal static VCShopManager VirtualCurrencyShop(GameObject shop, ShopManager shopManager)
-        {
-            var vcsm = shop.AddComponent<VCShopManager>();
-            shopManager.vcsm = vcsm;
-            vcsm.shopManager = shopManager;
-            vcsm.VCScroll = new GameObject("VCScroll", typeof(RectTransform), typeof(ListScroll)).GetComponent<ListScroll>();
-            vcsm.VCScroll.NextBt = Make<Image>("Next").gameObject.AddComponent<Button>();
-            vcsm.VCScroll.PrevBt = Make<Image>("Prev").gameObject.AddComponent<Button>();
-            vcsm.VCItemScroll = Tabs("VCTabs");
-            vcsm.backLayer = Hidden("BackLayer");
-            vcsm.BuyCancelPopUp = Hidden("BuyCancelPopUp");
-            vcsm.BuyPopUpContent = Hidden("BuyPopUpContent");
-            return vcsm;
-        }
-
-        /// <summary>A page tab strip with its page numbers (ShopNombre).</summary>
-        internal static PartySelectTabScriptManager Tabs(string name)
-        {
-            var tabs = Hidden(name);
-            var nombre = tabs.AddComponent<ShopNombre>();
-            nombre.nombre = new[] { Make<Image>("PageBack") };
-            nombre.nombreText = new[] { Make<Text>("PageNo") };
-            nombre.nombreText[0].font = new Font();
-            return tabs.AddComponent<PartySelectTabScriptManager>();
-        }
-
         [Fact]
         public void UnpaidCurrencyPurchaseGrantsNothingAndShowsTheCancelPopup()
         {
             // The resident managers the shop finds as singletons.
-            var conf = Hidden("Conf");
+            var conf = Scene.Hidden("Conf");
             var confManager = conf.AddComponent<ConfManager>();
             confManager.PlayerData = ScriptableObject.CreateInstance<PlayerData>();
             conf.AddComponent<ConfSwordSpriteManager>();
             conf.AddComponent<SoundManager>();
             var scene = conf.AddComponent<SceneManager>();
-            scene.FadeObj = Make<Image>("Fade");
-            scene.LoadingLogoObj = Hidden("Logo");
+            scene.FadeObj = Scene.Make<Image>("Fade");
+            scene.LoadingLogoObj = Scene.Hidden("Logo");
             scene.LoadingLogoAnim = scene.LoadingLogoObj.AddComponent<Animation>();
             conf.SetActive(true);
 
             // The shop screen: ShopManager stays disabled, as its OnEnable asks the game server for
             // /shop/list; the test hands the list to BillingProductsSet as GetShopInfo does.
-            var shop = Hidden("Shop");
+            var shop = Scene.Hidden("Shop");
             var shopManager = shop.AddComponent<ShopManager>();
             shopManager.enabled = false;
             shopManager.NombreSprite = new Sprite[2];
-            var vcsm = VirtualCurrencyShop(shop, shopManager);
+            var vcsm = Screens.VirtualCurrencyShop(shop, shopManager);
             shop.SetActive(true);
 
-            vcsm.BillingProductsSet(JsonMapper.ToObject(ShopJson));
+            vcsm.BillingProductsSet(JsonMapper.ToObject(Screens.ShopJson));
             Assert.True(PlayerLoop.RunUntil(() => shopManager.RequestFlg, 10));
             var billing = shop.GetComponent<ShopBilling>();
             var product = Assert.Single(billing.BillingProductList);
 
             // A pack slot as ChangeVCTab fills it (its display part needs master data and sprites).
-            var slot = Make<VirtualCurrencyTabManager>("Slot");
-            typeof(VirtualCurrencyTabManager).GetField("gameConf", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(slot, ScriptableObject.CreateInstance<ToukenConf>());
+            var slot = Scene.Make<VirtualCurrencyTabManager>("Slot");
+            Scene.SetField(slot, "gameConf", ScriptableObject.CreateInstance<ToukenConf>());
             slot.stateFlg = true;
             slot.billingProduct = product;
             slot.shopBilling = billing;

@@ -18,11 +18,7 @@ namespace Tests
         /// </summary>
         static AdvManager Manager()
         {
-            var bundles = SingletonMonoBehaviour<AssetBundleManager>.Instance;
-            var assets = new Dictionary<string, Object>();
-            bundles.StartCoroutine(bundles.LoadAssets(new List<string> { AdvPrefab }, assets));
-            Assert.True(Scene.RunUntil(() => assets.ContainsKey(AdvPrefab)));
-            var prefab = (GameObject)assets[AdvPrefab];
+            var prefab = (GameObject)ScreenAssets.Load(false, AdvPrefab)[AdvPrefab];
             prefab.AddComponent<AdvEffect>().advMessage = prefab.AddComponent<AdvMessage>();
             return Scene.Add<AdvManager>();
         }
@@ -59,18 +55,12 @@ namespace Tests
             var manager = Manager();
             bool ended = false;
 
-            manager.StartCoroutine(Then(manager.AdvSceneStart(2), () => ended = true));
+            manager.StartCoroutine(Scene.Then(manager.AdvSceneStart(2), () => ended = true));
 
             Assert.True(Scene.RunUntil(() => ended));
             Assert.Contains("GET /d/" + Hash("swr_talk_000002") + ".json 404", Requests);
             Assert.Equal(0, manager.advMessage.SceneCount);
             Assert.Empty(manager.advMessage.StatusList);
-        }
-
-        static System.Collections.IEnumerator Then(System.Collections.IEnumerator inner, System.Action then)
-        {
-            yield return inner;
-            then();
         }
     }
 }

@@ -5,8 +5,13 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
+using TORVATRA.Game.Touken.Expedition;
+using TORVATRA.Game.Touken.Home;
+using TORVATRA.Game.Touken.Shop;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Tests
 {
@@ -51,21 +56,78 @@ namespace Tests
         }
 
         /// <summary>
-        /// Gives each unset serialized field of a screen component whose type is GameObject or an
-        /// engine UI component (Text, Button, ...) a blank object of its own, as the scene wires them.
+        /// Gives each unset public or serialized field of a screen component (its bases' too) whose type is
+        /// GameObject or an engine component (Text, Button, Animator, ...) a blank object of its own, as the
+        /// scene wires them; a Text gets a font. An array field but of sprites gets an empty array.
         /// </summary>
-        public static void Fill(Component screen)
+        public static T Fill<T>(T screen) where T : Component
         {
             const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
-            for (Type type = screen.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            for (Type type = screen.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
                 foreach (var field in type.GetFields(flags | System.Reflection.BindingFlags.DeclaredOnly))
                 {
                     if (field.GetValue(screen) != null || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false))) continue;
                     if (field.FieldType == typeof(GameObject))
                         field.SetValue(screen, new GameObject(field.Name));
-                    else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType.Namespace == "UnityEngine.UI")
-                        field.SetValue(screen, new GameObject(field.Name).AddComponent(field.FieldType));
+                    else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && (field.FieldType.Namespace ?? "").StartsWith("UnityEngine"))
+                    {
+                        var part = new GameObject(field.Name).AddComponent(field.FieldType);
+                        if (part is UnityEngine.UI.Text text) text.font = new Font();
+                        field.SetValue(screen, part);
+                    }
+                    else if (field.FieldType.IsArray && field.FieldType.GetElementType() != typeof(Sprite))
+                        field.SetValue(screen, Array.CreateInstance(field.FieldType.GetElementType(), 0));
                 }
+            return screen;
+        }
+
+        /// <summary>A component on a blank GameObject of its own.</summary>
+        public static T Make<T>(string name) where T : Component
+        {
+            return new GameObject(name).AddComponent<T>();
+        }
+
+        /// <summary>A blank Text in a font, as a scene's texts have theirs.</summary>
+        public static Text Text(string name = "Text")
+        {
+            var text = new GameObject(name).AddComponent<Text>();
+            text.font = new Font();
+            return text;
+        }
+
+        /// <summary>A blank GameObject left inactive, as a scene holds a part not shown yet (or one whose components must not wake).</summary>
+        public static GameObject Hidden(string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            return go;
+        }
+
+        /// <summary>Sets a field of the object, public or not, as the scene or an earlier step of the screen would have set it.</summary>
+        public static void SetField(object target, string field, object value)
+        {
+            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        /// <summary>A field of the object, public or not.</summary>
+        public static object Field(object target, string field)
+        {
+            return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+        }
+
+        /// <summary>The routine, then the action: tells the test when a coroutine it started has ended.</summary>
+        public static IEnumerator Then(IEnumerator routine, Action then)
+        {
+            yield return routine;
+            then();
+        }
+
+        /// <summary>Runs the routine as a coroutine of the behaviour, and frames until it has ended.</summary>
+        public static void RunCoroutine(MonoBehaviour host, IEnumerator routine)
+        {
+            bool done = false;
+            host.StartCoroutine(Then(routine, () => done = true));
+            Xunit.Assert.True(RunUntil(() => done));
         }
 
         /// <summary>Runs frames while a request is under way on its own thread.</summary>
@@ -84,18 +146,11 @@ namespace Tests
     public static class ScreenAssets
     {
         /// <summary>Loads the named bundles or asset paths through the client's AssetBundleManager, as a screen does.</summary>
-        static Dictionary<string, UnityEngine.Object> Load(bool bundles, params string[] names)
+        public static Dictionary<string, UnityEngine.Object> Load(bool bundles, params string[] names)
         {
             var manager = TORVATRA.Game.Touken.Common.SingletonMonoBehaviour<TORVATRA.Game.Touken.Common.AssetBundleManager>.Instance;
             var assets = new Dictionary<string, UnityEngine.Object>();
-            bool done = false;
-            IEnumerator Run()
-            {
-                yield return manager.StartCoroutine(bundles ? manager.Load(names.ToList(), assets) : manager.LoadAssets(names.ToList(), assets));
-                done = true;
-            }
-            manager.StartCoroutine(Run());
-            if (!Scene.RunUntil(() => done)) throw new TimeoutException("assets " + string.Join(", ", names));
+            Scene.RunCoroutine(manager, bundles ? manager.Load(names.ToList(), assets) : manager.LoadAssets(names.ToList(), assets));
             return assets;
         }
 
@@ -124,11 +179,89 @@ namespace Tests
             menu.menuBts = new UnityEngine.UI.Toggle[0];
         }
 
+        /// <summary>The sword sprite set that ConfSwordSpriteManager hands out: blank sprites, more than any kind or rarity indexes.</summary>
+        public static void PrepareSwordSprites()
+        {
+            var sprites = ScriptableObject.CreateInstance<SwordInfoSprite>();
+            foreach (var field in sprites.GetType().GetFields().Where(f => f.FieldType == typeof(Sprite[])))
+                field.SetValue(sprites, new Sprite[10]);
+            Scene.Add<ConfSwordSpriteManager>(m => m.swordInfoSprite = sprites);
+        }
+
         /// <summary>The reward icons' prefabs of the bundle "common-items" (CommonItemManager.setSpriteLists), each with its SpriteRenderer.</summary>
         public static void PrepareCommonItems()
         {
             foreach (GameObject prefab in Load(true, "common-items").Values.OfType<GameObject>())
                 prefab.AddComponent<SpriteRenderer>();
+        }
+    }
+
+    /// <summary>Screens that more than one test class sets up.</summary>
+    public static class Screens
+    {
+        /// <summary>The shop list of /shop/list with one currency pack, as the shop screen hands it to BillingProductsSet.</summary>
+        public const string ShopJson =
+            "{\"status\":0,\"shop\":{\"20001\":{\"store_product_id\":\"vc120\",\"name\":\"120\",\"description\":\"pack\",\"price\":\"120\"}}}";
+
+        /// <summary>The home's party status with what its return check finds (ShortCut, Animator, header, home contents).</summary>
+        public static HomePartyStatus HomeScreen()
+        {
+            if (SingletonMonoBehaviour<ConfConquestManager>.Instance == null)
+                Scene.Add<ConfConquestManager>(c => c.FinishData = ScriptableObject.CreateInstance<ConquestFinishedData>());
+            var go = Scene.Hidden("Home");
+            var status = go.AddComponent<HomePartyStatus>();
+            status.partyText = new[] { Scene.Text(), Scene.Text(), Scene.Text(), Scene.Text() };
+            status.mDutySkip = new GameObject("Skip", typeof(RawImage), typeof(Toggle));
+            status.ScrollPos = new GameObject("ScrollPos", typeof(RectTransform), typeof(Toggle));
+            status.mDutyParameterPos = new GameObject("DutyParameterPos", typeof(RectTransform));
+            go.AddComponent<ShortCut>().enabled = false;
+            go.AddComponent<Animator>().SetBool("Default", true);
+            var header = go.AddComponent<HeaderContentsManager>();
+            header.globalMenu = Scene.Hidden("GlobalMenu").AddComponent<GlobalMenuContentScript>();
+            var contents = go.AddComponent<HomeContentsManager>();
+            contents.enabled = false;
+            contents.HeaderContentsManager = header;
+            contents.Sword = Scene.Hidden("Secretary");
+            contents.Sword.AddComponent<Voice>();
+            go.SetActive(true);
+            return status;
+        }
+
+        /// <summary>The debug panel, its loading-voice toggle on: after its shortcuts the game goes back through Notice.</summary>
+        public static DebugPanel DebugPanel()
+        {
+            return Scene.Add<DebugPanel>(d =>
+            {
+                d.debug = new GameObject("Debug");
+                d.LoadingVoiceToggle = new GameObject("LoadingVoice").AddComponent<Toggle>();
+                d.LoadingVoiceToggle.isOn = true;
+            });
+        }
+
+        /// <summary>The shop's currency tab (VCShopManager) on the shop's object, as the shop screen holds it.</summary>
+        public static VCShopManager VirtualCurrencyShop(GameObject shop, ShopManager shopManager)
+        {
+            var vcsm = shop.AddComponent<VCShopManager>();
+            shopManager.vcsm = vcsm;
+            vcsm.shopManager = shopManager;
+            vcsm.VCScroll = new GameObject("VCScroll", typeof(RectTransform), typeof(ListScroll)).GetComponent<ListScroll>();
+            vcsm.VCScroll.NextBt = Scene.Make<Image>("Next").gameObject.AddComponent<Button>();
+            vcsm.VCScroll.PrevBt = Scene.Make<Image>("Prev").gameObject.AddComponent<Button>();
+            vcsm.VCItemScroll = Tabs("VCTabs");
+            vcsm.backLayer = Scene.Hidden("BackLayer");
+            vcsm.BuyCancelPopUp = Scene.Hidden("BuyCancelPopUp");
+            vcsm.BuyPopUpContent = Scene.Hidden("BuyPopUpContent");
+            return vcsm;
+        }
+
+        /// <summary>A page tab strip with its page numbers (ShopNombre).</summary>
+        public static PartySelectTabScriptManager Tabs(string name)
+        {
+            var tabs = Scene.Hidden(name);
+            var nombre = tabs.AddComponent<ShopNombre>();
+            nombre.nombre = new[] { Scene.Make<Image>("PageBack") };
+            nombre.nombreText = new[] { Scene.Text("PageNo") };
+            return tabs.AddComponent<PartySelectTabScriptManager>();
         }
     }
 }

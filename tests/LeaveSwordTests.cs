@@ -86,7 +86,9 @@ namespace Tests
             Evolution().backList[0].finishedAt = DateTime.Now.AddSeconds(-1); // the client's clock ahead of the server's
 
             Home().StartUpdateWithoutNewsCheck();
-            Assert.True(Scene.RunUntil(() => Requests.Contains("POST /home/back 200"))); // its status refuses it
+            // Its status refuses it: the client goes to the scene Error.
+            Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Contains("Error")));
+            Assert.Contains("POST /home/back 200", Requests);
 
             Assert.Equal("2", ListOf("/composition")["sword"][serial]["status"].ToString());
         }

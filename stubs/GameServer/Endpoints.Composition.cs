@@ -106,7 +106,7 @@ namespace GameServer
             p.Training.Remove(sword.SerialId);
             var json = sword.ToJson();
             json["old_sword_id"] = oldSwordId.ToString();
-            return new { item = ItemCounts(p), sword = json };
+            return new { item = p.ItemsJson(), sword = json };
         }
     }
 }

@@ -103,8 +103,8 @@ namespace GameServer
             Return(p, party);
 
             var reply = ConquestJson(p);
-            reply["item"] = ItemsJson(p);
-            reply["resource"] = ResourceJson(p);
+            reply["item"] = p.ItemsJson();
+            reply["resource"] = p.ResourceJson();
             reply["currency"] = new { money = p.Money, point = p.Point, point_free = p.PointFree };
             return reply;
         }
@@ -145,9 +145,5 @@ namespace GameServer
         }
 
         /// <summary>The player's consumables keyed by id, as /login/start's "item" (PlayerData.UpdateItemNum).</summary>
-        static Dictionary<string, object> ItemsJson(Player p)
-        {
-            return p.Items.ToDictionary(i => i.Key.ToString(), i => (object)new { consumable_id = i.Key, num = i.Value });
-        }
     }
 }

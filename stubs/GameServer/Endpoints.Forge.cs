@@ -17,15 +17,6 @@ namespace GameServer
         /// <summary>The forge slots under way, keyed by slot number (1 to ForgeSlot).</summary>
         public Dictionary<int, ForgeJob> Forges { get; set; } = new Dictionary<int, ForgeJob>();
 
-        /// <summary>The "resource" object: every value a number (the callers parse its text).</summary>
-        public Dictionary<string, object> ResourceJson()
-        {
-            return new Dictionary<string, object>
-            {
-                ["bill"] = Bill, ["charcoal"] = Charcoal, ["steel"] = Steel, ["coolant"] = Coolant, ["file"] = File,
-            };
-        }
-
         /// <summary>Takes one of a consumable, or the request is refused when the player has none.</summary>
         public void UseItem(int consumableId)
         {

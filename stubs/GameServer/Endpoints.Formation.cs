@@ -10,12 +10,6 @@ namespace GameServer
         /// <summary>The tutorial bits that the formation screen's tutorial calls set (Tutorial.Tutorial).</summary>
         public const int TutorialParty = 256, TutorialEquip = 512;
 
-        /// <summary>The held consumables keyed by id with their count ("item" of /item/recover, "consumable" of the equip calls).</summary>
-        public Dictionary<string, object> ItemsJson()
-        {
-            return Items.ToDictionary(i => i.Key.ToString(), i => (object)new { consumable_id = i.Key, num = i.Value });
-        }
-
         /// <summary>The party and slot index (0-based) that hold this sword, or null.</summary>
         public (Party party, int slot)? PlaceOf(int serialId)
         {

@@ -99,7 +99,7 @@ namespace GameServer
         object Home(Call call)
         {
             Player p = call.Player;
-            Sword secretary = p.SecretarySerialId is int serial && p.Swords.TryGetValue(serial, out Sword s) ? s : null;
+            Sword secretary = p.Secretary();
             return new
             {
                 resource = p.ResourceJson(),
@@ -142,7 +142,7 @@ namespace GameServer
             var ids = (call.Param("serial_ids") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries)
                 .Select(id => int.TryParse(id, out int serial) ? serial : throw new Refused(Status.Param)).ToList();
             List<int> received = p.ReceivePresents(call.Master, ids, call.Now);
-            return new { serial_ids = received, item = ItemCounts(p), resource = p.ResourceJson() };
+            return new { serial_ids = received, item = p.ItemsJson(), resource = p.ResourceJson() };
         }
     }
 }

@@ -80,11 +80,6 @@ namespace GameServer
         }
 
         /// <summary>The "item" object that PlayerData.UpdateItemNum reads: keyed by id, with num.</summary>
-        static Dictionary<string, object> ItemCounts(Player p)
-        {
-            return p.Items.ToDictionary(i => i.Key.ToString(), i => (object)new { consumable_id = i.Key, num = i.Value });
-        }
-
         /// <summary>
         /// LeaveSwordContentsManager.sendLeaveRequest: serial_id, is_leave ("1" leaves, "0" stays). A
         /// sword without a trained form, not free, or while another is away is refused; leaving takes
@@ -102,7 +97,7 @@ namespace GameServer
                 sword.Status = OnTraining;
                 p.Training[sword.SerialId] = Json.Time(call.Now + TrainingTime);
             }
-            return new { item = ItemCounts(p), evolution = Evolution(p, call.Now) };
+            return new { item = p.ItemsJson(), evolution = Evolution(p, call.Now) };
         }
 
         /// <summary>

@@ -91,7 +91,7 @@ namespace GameServer
             return new
             {
                 max_party = p.MaxParty,
-                resource = new { bill = p.Bill, charcoal = p.Charcoal, steel = p.Steel, coolant = p.Coolant, file = p.File },
+                resource = p.ResourceJson(),
                 item = Enumerable.Range(0, 5).Where(i => reward[i] > 0)
                     .Select(i => new { item_type = ResourceItemType, item_id = i + 1, item_num = reward[i] }).ToArray(),
             };

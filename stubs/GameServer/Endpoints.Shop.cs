@@ -37,7 +37,7 @@ namespace GameServer
                     ["price"] = r[6], ["sale_price"] = r[7], ["sale_type"] = r[8], ["store_product_id"] = null,
                 }),
                 goods = rows.ToDictionary(r => r[0], r => Goods(call.Master, int.Parse(r[0]))),
-                item = ItemsJson(call.Player),
+                item = call.Player.ItemsJson(),
             };
         }
 
@@ -63,7 +63,7 @@ namespace GameServer
             p.PointFree -= free;
             p.Point -= price - free;
             Give(p, int.Parse((string)goods["item_type"]), int.Parse((string)goods["item_id"]), 1);
-            return new { item = ItemsJson(p), resource = ResourceJson(p), currency = new { money = p.Money, point = p.Point, point_free = p.PointFree } };
+            return new { item = p.ItemsJson(), resource = p.ResourceJson(), currency = new { money = p.Money, point = p.Point, point_free = p.PointFree } };
         }
 
         /// <summary>ShopManager.UseItemAndReload: POST consumable_id; one is used up (refused when none). Read: resource, item.</summary>
@@ -73,7 +73,7 @@ namespace GameServer
             int id = call.Int("consumable_id");
             if (p.Items.GetValueOrDefault(id) <= 0) throw new Refused(Status.Param);
             p.Items[id]--;
-            return new { item = ItemsJson(p), resource = ResourceJson(p) };
+            return new { item = p.ItemsJson(), resource = p.ResourceJson() };
         }
 
         /// <summary>ShopManager.ReloadItemInfo: max_sword, max_equip, resource, forge_slot, repair_slot, item.</summary>
@@ -82,14 +82,10 @@ namespace GameServer
             Player p = call.Player;
             return new
             {
-                max_sword = p.MaxSword, max_equip = p.MaxEquip, resource = ResourceJson(p),
-                forge_slot = p.ForgeSlot, repair_slot = p.RepairSlot, item = ItemsJson(p),
+                max_sword = p.MaxSword, max_equip = p.MaxEquip, resource = p.ResourceJson(),
+                forge_slot = p.ForgeSlot, repair_slot = p.RepairSlot, item = p.ItemsJson(),
             };
         }
 
-        static object ResourceJson(Player p)
-        {
-            return new { bill = p.Bill, charcoal = p.Charcoal, steel = p.Steel, coolant = p.Coolant, file = p.File };
-        }
     }
 }

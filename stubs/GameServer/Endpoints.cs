@@ -307,7 +307,7 @@ namespace GameServer
         object LoginStart(Call call)
         {
             Player p = call.Player;
-            Sword secretary = p.SecretarySerialId is int serial && p.Swords.TryGetValue(serial, out Sword s) ? s : null;
+            Sword secretary = p.Secretary();
             return new
             {
                 name = p.Name,
@@ -321,8 +321,8 @@ namespace GameServer
                 secretary_hp = secretary?.Hp ?? 0,
                 secretary_hp_max = secretary?.HpMax ?? 0,
                 currency = new { money = p.Money, point = p.Point, point_free = p.PointFree },
-                item = p.Items.ToDictionary(i => i.Key.ToString(), i => new { consumable_id = i.Key, num = i.Value }),
-                resource = new { bill = p.Bill, charcoal = p.Charcoal, steel = p.Steel, coolant = p.Coolant, file = p.File },
+                item = p.ItemsJson(),
+                resource = p.ResourceJson(),
                 max_party = p.MaxParty,
                 forge_slot = p.ForgeSlot,
                 repair_slot = p.RepairSlot,

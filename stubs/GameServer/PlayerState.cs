@@ -153,6 +153,27 @@ namespace GameServer
             return sword;
         }
 
+        /// <summary>The "resource" object: every value a number (the callers parse its text).</summary>
+        public Dictionary<string, object> ResourceJson()
+        {
+            return new Dictionary<string, object>
+            {
+                ["bill"] = Bill, ["charcoal"] = Charcoal, ["steel"] = Steel, ["coolant"] = Coolant, ["file"] = File,
+            };
+        }
+
+        /// <summary>The held consumables keyed by id with their count ("item" of /login/start and most replies, "consumable" of the equip calls).</summary>
+        public Dictionary<string, object> ItemsJson()
+        {
+            return Items.ToDictionary(i => i.Key.ToString(), i => (object)new { consumable_id = i.Key, num = i.Value });
+        }
+
+        /// <summary>The secretary sword, or null before the first sword.</summary>
+        public Sword Secretary()
+        {
+            return SecretarySerialId is int serial && Swords.TryGetValue(serial, out Sword sword) ? sword : null;
+        }
+
         /// <summary>The sword of this serial id, or the request is refused.</summary>
         public Sword SwordOf(int serialId)
         {

@@ -105,7 +105,7 @@ namespace GameServer
             var reply = ConquestJson(p);
             reply["item"] = p.ItemsJson();
             reply["resource"] = p.ResourceJson();
-            reply["currency"] = new { money = p.Money, point = p.Point, point_free = p.PointFree };
+            reply["currency"] = p.CurrencyJson();
             return reply;
         }
 

@@ -63,7 +63,7 @@ namespace GameServer
             p.PointFree -= free;
             p.Point -= price - free;
             Give(p, int.Parse((string)goods["item_type"]), int.Parse((string)goods["item_id"]), 1);
-            return new { item = p.ItemsJson(), resource = p.ResourceJson(), currency = new { money = p.Money, point = p.Point, point_free = p.PointFree } };
+            return new { item = p.ItemsJson(), resource = p.ResourceJson(), currency = p.CurrencyJson() };
         }
 
         /// <summary>ShopManager.UseItemAndReload: POST consumable_id; one is used up (refused when none). Read: resource, item.</summary>

@@ -320,7 +320,7 @@ namespace GameServer
                 secretary_serial_id = secretary?.SerialId,
                 secretary_hp = secretary?.Hp ?? 0,
                 secretary_hp_max = secretary?.HpMax ?? 0,
-                currency = new { money = p.Money, point = p.Point, point_free = p.PointFree },
+                currency = p.CurrencyJson(),
                 item = p.ItemsJson(),
                 resource = p.ResourceJson(),
                 max_party = p.MaxParty,

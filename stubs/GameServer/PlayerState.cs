@@ -168,6 +168,12 @@ namespace GameServer
             return Items.ToDictionary(i => i.Key.ToString(), i => (object)new { consumable_id = i.Key, num = i.Value });
         }
 
+        /// <summary>The "currency" object: koban and the paid and free points.</summary>
+        public object CurrencyJson()
+        {
+            return new { money = Money, point = Point, point_free = PointFree };
+        }
+
         /// <summary>The secretary sword, or null before the first sword.</summary>
         public Sword Secretary()
         {

@@ -15,6 +15,9 @@ namespace Tests
         public void DebugBootLogsTheScenesAccountIntoItsWorldAndAsksForTheGameStart()
         {
             BootRegistered();
+            GiveFirstSword(3);
+            Call("/user/name", new Dictionary<string, string> { ["text_id"] = "Debugger" });
+            Player.name = null;
             string userId = Auth.playingUserId;
             Auth.playingUserId = null;
             lock (Requests) Requests.Clear();
@@ -37,7 +40,9 @@ namespace Tests
                 Scene.SetField(debugBoot, field.Key, field.Value);
             go.SetActive(true);
 
-            Assert.True(Scene.RunUntil(() => Requests.Contains("POST /login/start 200")));
+            // Its own reading of the game start fills the player's data, the training lists included.
+            Assert.True(Scene.RunUntil(() => Player.name == "Debugger"));
+            Assert.Empty(Player.leave);
 
             // Its own bundle set-up from the scene's ToukenConf, then the login with the scene's account.
             Assert.Equal(new[] { "GET /sp/1.0.0/asset/android/def/Android 200", "GET /sp/1.0.0/asset/android/def/MainManifest.json 200",

@@ -1,4 +1,5 @@
-// Stand-in for the native plug-in's web view: it keeps the page it is asked to load and what it is asked to do, and shows nothing.
+// Stand-in for the native plug-in's web view: it keeps the page it is asked to load and what it is asked to do, and shows nothing;
+// a test can hand it a message from the page as a person's tap on a link would send it (ReceiveMessage).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,10 +8,10 @@ namespace VoxelBusters.NativePlugins
 {
     public class WebView : MonoBehaviour
     {
-#pragma warning disable CS0067 // never raised: the stand-in loads no page and receives no message
+#pragma warning disable CS0067 // never raised: the stand-in loads no page
         public static event Action<WebView> DidFinishLoadEvent;
-        public static event Action<WebView, WebViewMessage> DidReceiveMessageEvent;
 #pragma warning restore CS0067
+        public static event Action<WebView, WebViewMessage> DidReceiveMessageEvent;
 
         public Rect Frame { get; set; }
 
@@ -30,6 +31,12 @@ namespace VoxelBusters.NativePlugins
         public void EvaluateJavaScriptFromString(string _javaScript) { EvaluatedScripts.Add(_javaScript); }
 
         public void Hide() { IsHidden = true; }
+
+        /// <summary>
+        /// The stand-in's own (not the plug-in's): a message from the page, as its link in the registered URL
+        /// scheme sends one when a person taps it (DidReceiveMessageEvent).
+        /// </summary>
+        public void ReceiveMessage(WebViewMessage message) { DidReceiveMessageEvent?.Invoke(this, message); }
 
         /// <summary>Removes the web view: the component is destroyed at the end of the frame.</summary>
         public void Destroy() { Destroy(this); }

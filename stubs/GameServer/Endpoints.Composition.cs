@@ -58,10 +58,7 @@ namespace GameServer
             Sword sword = p.SwordOf(call.Int("base_id"));
             string[] ids = (call.Param("material_id") ?? "").Split(',');
             List<Sword> materials = ids.Select(id => int.TryParse(id, out int serial) ? p.SwordOf(serial) : throw new Refused(Status.Param)).ToList();
-            bool Bound(Sword s) => s.Status != 0 || s.Protect || p.SecretarySerialId == s.SerialId
-                || p.Parties.Any(party => party.SlotSerialIds.Contains(s.SerialId))
-                || new[] { p.Duty.HorseIds, p.Duty.FieldIds, p.Duty.BoutIds }.Any(d => d.Contains(s.SerialId));
-            if (sword.Status != 0 || materials.Contains(sword) || materials.Distinct().Count() != materials.Count || materials.Any(Bound))
+            if (sword.Status != 0 || materials.Contains(sword) || materials.Distinct().Count() != materials.Count || materials.Any(p.IsBound))
                 throw new Refused(Status.Param);
 
             var ups = materials.Select(m => call.Master.Rows("sword_composition_master").First(r => int.Parse(r[0]) == m.SwordId)).ToList();

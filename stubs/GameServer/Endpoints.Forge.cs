@@ -149,9 +149,7 @@ namespace GameServer
         {
             Player p = call.Player;
             Sword sword = p.SwordOf(call.Int("serial_id"));
-            bool inParty = p.Parties.Any(party => party.SlotSerialIds.Contains(sword.SerialId));
-            bool onDuty = new[] { p.Duty.HorseIds, p.Duty.FieldIds, p.Duty.BoutIds }.Any(ids => ids.Contains(sword.SerialId));
-            if (inParty || onDuty || sword.Status != 0 || sword.Protect || p.SecretarySerialId == sword.SerialId) throw new Refused(Status.Param);
+            if (p.IsBound(sword)) throw new Refused(Status.Param);
 
             string[] row = call.Master.SwordRow(sword.SwordId);
             p.Charcoal += int.Parse(row[24]);

@@ -231,7 +231,7 @@ namespace GameServer
             Party party = p.PartyOf(call.Int("party_no"));
             int item = call.Int("consumable_id");
             string[] row = call.Master.Rows("consumable_master").FirstOrDefault(r => r[0] == item.ToString());
-            var swords = party.SlotSerialIds.Where(s => s != null).Select(s => p.SwordOf(s.Value)).ToList();
+            var swords = PartySwords(p, party.PartyNo);
             if (row == null || p.Items.GetValueOrDefault(item) <= 0 || swords.Count == 0 || party.Status == Away)
                 throw new Refused(Status.Param);
             p.Items[item]--;

@@ -174,6 +174,17 @@ namespace GameServer
             return new { money = Money, point = Point, point_free = PointFree };
         }
 
+        /// <summary>
+        /// Whether the sword is held where it is (busy, locked, the secretary, in a party or on duty), so that
+        /// it may not be dismantled or used up as a material.
+        /// </summary>
+        public bool IsBound(Sword sword)
+        {
+            return sword.Status != 0 || sword.Protect || SecretarySerialId == sword.SerialId
+                || Parties.Any(party => party.SlotSerialIds.Contains(sword.SerialId))
+                || new[] { Duty.HorseIds, Duty.FieldIds, Duty.BoutIds }.Any(ids => ids.Contains(sword.SerialId));
+        }
+
         /// <summary>The secretary sword, or null before the first sword.</summary>
         public Sword Secretary()
         {

@@ -1,3 +1,6 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using Xunit;
 using LoadedScenes = UnityEngine.SceneManagement.SceneManager;
 
@@ -40,6 +43,33 @@ namespace Tests
             Assert.Equal(new[] { "Error" }, LoadedScenes.LoadedScenes);
             Assert.True(scene.Auth.HasError);
             Assert.DoesNotContain(Requests, r => r.Contains("/sp/guest"));
+        }
+
+        [Fact]
+        public void BootReachesTheNextSceneWithAnotherLocalhostRootTrusted()
+        {
+            // Another CN=localhost root, as a development certificate or a killed stand-in leaves one, read by .NET before the boot.
+            using var rsa = RSA.Create(2048);
+            var request = new CertificateRequest("CN=localhost", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            request.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
+            using var other = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
+            using var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Add(other);
+            try
+            {
+                using var chain = new X509Chain();
+                chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                Assert.True(Scene.RunUntil(() => chain.Build(other)));
+
+                Boot();
+
+                Assert.Equal(new[] { "World" }, LoadedScenes.LoadedScenes);
+            }
+            finally
+            {
+                store.Remove(other);
+            }
         }
     }
 }

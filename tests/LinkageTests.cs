@@ -24,6 +24,7 @@ namespace Tests
                 l.views = new GameObject[6];
                 for (int i = 0; i < l.views.Length; i++) l.views[i] = new GameObject("View" + i);
                 Scene.Fill(l);
+                Scene.SetField(l, "MaskCanvas", PlayerLoop.CreatePrefab("MaskCanvas"));
             });
             PlayerLoop.RunFrames(3);
         }
@@ -92,6 +93,16 @@ namespace Tests
             Assert.True(linkage.inputErrorText.activeSelf);
             Assert.True(linkage.views[InputView].activeSelf);
             Assert.False(Registered(device[0], device[1]));
+        }
+
+        [Fact]
+        public void TheLeaveButtonGoesBackToTheBootScene()
+        {
+            OpenLinkage();
+
+            linkage.OnLeaveBtn();
+
+            Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Contains("Boot")));
         }
     }
 }

@@ -175,7 +175,10 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (var c in go.components) if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
             }
-            return found.ToArray();
+            // An array of the type asked for, as Unity's, so that a caller may cast it to that type's array.
+            var result = Array.CreateInstance(type, found.Count);
+            for (int i = 0; i < found.Count; i++) result.SetValue(found[i], i);
+            return (Object[])result;
         }
     }
 }

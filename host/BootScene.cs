@@ -48,13 +48,14 @@ namespace Host
             var managers = new List<GameObject>();
             var confManager = Root("ConfManager", managers).AddComponent<ConfManager>();
             confManager.PlayerData = playerData;
+            // Held by ConfManager's object, which keeps itself across loads: the training data the boot gives it reaches the home.
+            Child(confManager.gameObject, "ConfUltimateEvolutionManager").AddComponent<ConfUltimateEvolutionManager>();
             Root("ApptimeManager", managers).AddComponent<ApptimeManager>();
             var bundles = Root("AssetBundleManager", managers).AddComponent<AssetBundleManager>();
             // Its serialized lists, empty as the scene holds them (ErrorManager.Reset clears them before any login).
             bundles.sceneBundleNameList = new List<string>();
             bundles.soundBundleNameList = new List<string>();
             Root("ConfPartyDataManager", managers).AddComponent<ConfPartyDataManager>();
-            Root("ConfUltimateEvolutionManager", managers).AddComponent<ConfUltimateEvolutionManager>();
             var sound = Root("SoundManager", managers).AddComponent<SoundManager>();
             Apply(sound, settings.GetProperty("SoundManager"));
             sound.audioObj = PlayerLoop.CreatePrefab("Audio", typeof(AudioSource));

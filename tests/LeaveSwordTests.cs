@@ -20,7 +20,6 @@ namespace Tests
             {
                 foreach (int item in new[] { 18, 19, 20 }) p.Items[item] = 1;
             });
-            if (ConfUltimateEvolutionManager.Instance == null) Scene.Add<ConfUltimateEvolutionManager>(); // the boot's went with its scene
             // The sword picked on the composition screen, as OpenLeaveConfrimPopup leaves it.
             var leave = ScriptableObject.CreateInstance<LeaveData>();
             leave.serialID = int.Parse(serial);
@@ -49,8 +48,10 @@ namespace Tests
         public void ALetterOfTheSwordAwayIsReadThroughTheHome()
         {
             string serial = SendOnTraining(TimeSpan.FromDays(1.5)); // its first letter is in
-            var evolution = Evolution();
-            Assert.Equal(1, evolution.getLetterData().letterID);
+            PlayerLoop.Reset();
+            Boot(); // a new start: its boot gives the letter to the start's own ConfUltimateEvolutionManager
+            Assert.Equal(new[] { "Notice" }, UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+            Assert.Equal(1, ConfUltimateEvolutionManager.Instance.getLetterData().letterID);
             var home = Home();
             home.LetterViewPos = new GameObject("LetterViewPos");
 
@@ -118,7 +119,6 @@ namespace Tests
         /// <summary>The evolution state the boot takes from /login/start (BootManager), taken anew.</summary>
         static ConfUltimateEvolutionManager Evolution()
         {
-            if (ConfUltimateEvolutionManager.Instance == null) Scene.Add<ConfUltimateEvolutionManager>();
             ConfUltimateEvolutionManager.Instance.SetInfo(Call("/login/start", new Dictionary<string, string>()));
             return ConfUltimateEvolutionManager.Instance;
         }

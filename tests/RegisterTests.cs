@@ -14,13 +14,11 @@ namespace Tests
     {
         /// <summary>
         /// The World scene a new player's boot ends in: its WorldManager with the BootManager and Auth it
-        /// hands the boot back to, set as the boot scene's are, and the ConfUltimateEvolutionManager that
-        /// the boot's LoginStart finds (the boot scene's is not kept across the load).
+        /// hands the boot back to, set as the boot scene's are.
         /// </summary>
         WorldManager WorldScene(BootManager bootScene)
         {
             var conf = (ToukenConf)Scene.Field(bootScene, "conf");
-            new GameObject("ConfUltimateEvolutionManager").AddComponent<ConfUltimateEvolutionManager>();
             var world = Scene.Hidden("World");
             world.AddComponent<Animator>();
             var boot = world.AddComponent<BootManager>();

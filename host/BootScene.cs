@@ -111,6 +111,7 @@ namespace Host
             // The listeners the scene wires in the inspector.
             boot.ConsentCheckTg.onValueChanged.AddListener(boot.ConsentCheck);
             boot.GuestPlayBt.onClick.AddListener(boot.GuestPlaySelectPopOpen);
+            boot.HostPlayBt.onClick.AddListener(boot.LinkageBtn);
             scene.GuestPlayYes.onClick.AddListener(boot.GuestPlay);
 
             foreach (var root in managers) root.SetActive(true);

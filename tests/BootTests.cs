@@ -1,6 +1,7 @@
 using System;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using UnityEngine.EventSystems;
 using Xunit;
 using LoadedScenes = UnityEngine.SceneManagement.SceneManager;
 
@@ -70,6 +71,21 @@ namespace Tests
             {
                 store.Remove(other);
             }
+        }
+
+        [Fact]
+        public void ANewInstallsTakeoverButtonOpensTheLinkage()
+        {
+            var scene = StartBoot();
+            Assert.True(Scene.RunUntil(() => scene.GameSettingView.activeInHierarchy));
+            SimulatedInput.Tap(scene.Boot.ConsentCheckTg.gameObject);
+            Assert.True(Scene.RunUntil(() => scene.Boot.HostPlayBt.interactable));
+
+            SimulatedInput.Tap(scene.Boot.HostPlayBt.gameObject);
+
+            Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Count > 0));
+            Assert.Equal(new[] { "Linkage" }, LoadedScenes.LoadedScenes);
+            Assert.DoesNotContain(Requests, r => r.Contains("/sp/guest"));
         }
     }
 }

@@ -33,10 +33,17 @@ namespace Tests
         /// <summary>Builds the boot scene against the server and runs it until it loads a scene.</summary>
         protected BootScene Boot()
         {
+            var scene = StartBoot();
+            Assert.True(scene.RunUntilSceneLoaded());
+            return scene;
+        }
+
+        /// <summary>Builds the boot scene against the server, as the start does, and enters the state that starts the boot.</summary>
+        protected BootScene StartBoot()
+        {
             var scene = BootScene.Build(Path.Combine(AppContext.BaseDirectory, "settings.json"), Server.BaseUrl,
                 Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
             scene.Start();
-            Assert.True(scene.RunUntilSceneLoaded());
             return scene;
         }
 

@@ -21,9 +21,11 @@ namespace Host
             using (var server = GameServerHost.Start(dataDir))
             {
                 server.Requested += line => Console.WriteLine("server: " + line);
+                string settings = Path.Combine(AppContext.BaseDirectory, "settings.json");
+                server.Maintenance = System.Text.Json.JsonDocument.Parse(File.ReadAllText(settings)).RootElement.GetProperty("Maintenance").GetBoolean();
                 Console.WriteLine("server stand-in at " + server.BaseUrl);
                 Application.persistentDataPath = Path.Combine(dataDir, "player");
-                var scene = BootScene.Build(Path.Combine(AppContext.BaseDirectory, "settings.json"), server.BaseUrl,
+                var scene = BootScene.Build(settings, server.BaseUrl,
                     Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
                 scene.Start();
                 bool loaded = scene.RunUntilSceneLoaded();

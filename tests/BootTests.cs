@@ -87,5 +87,16 @@ namespace Tests
             Assert.Equal(new[] { "Linkage" }, LoadedScenes.LoadedScenes);
             Assert.DoesNotContain(Requests, r => r.Contains("/sp/guest"));
         }
+
+        [Fact]
+        public void ABootAgainstTheServerInMaintenanceReachesTheMaintenanceScene()
+        {
+            Server.Maintenance = true;
+
+            Boot();
+
+            Assert.Equal(new[] { "Maintenance" }, LoadedScenes.LoadedScenes);
+            Assert.Contains("POST /ver 200", Requests);
+        }
     }
 }

@@ -19,6 +19,8 @@ namespace GameServer
         /// <summary>Any other non-zero status sends the client to its "Error" scene.</summary>
         public const int DataInvalid = 2;
         public const int Param = 6;
+        /// <summary>Under maintenance: the client goes to its "Maintenance" scene.</summary>
+        public const int Maintenance = 97;
     }
 
     static class Json

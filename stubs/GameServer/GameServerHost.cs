@@ -37,6 +37,13 @@ namespace GameServer
 
         static readonly Lazy<X509Certificate2> certificate = new Lazy<X509Certificate2>(MakeTrustedCertificate);
 
+        /// <summary>
+        /// In maintenance, as a game server under maintenance, every game request but the version check (/ver, which
+        /// only hands out the servers) is answered with status 97 alone, which the client takes to its scene
+        /// Maintenance; the static files are still served. The start sets it from its settings file.
+        /// </summary>
+        public bool Maintenance { get; set; }
+
         /// <summary>One line per answered request: "METHOD /path STATUS", e.g. "POST /login/start 200".</summary>
         public event Action<string> Requested;
 
@@ -79,6 +86,9 @@ namespace GameServer
                 }
                 Requested?.Invoke(ctx.Request.Method + " " + ctx.Request.Path + " " + ctx.Response.StatusCode);
             });
+            app.Use((ctx, next) => Maintenance && ctx.Request.Path != "/ver" && !ctx.Request.Path.Value.Contains("/asset/android/")
+                ? Json.Reply(ctx, new { status = Status.Maintenance })
+                : next(ctx));
             endpoints.Map(app);
 
             app.StartAsync().GetAwaiter().GetResult();

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using LitJson;
 using TORVATRA.Game.Touken.Album;
 using UnityEngine;
@@ -14,12 +12,7 @@ namespace Tests
         public void AnAnniversaryVoiceIsOpenedWithAVoiceOpenerAndStaysOpen()
         {
             BootWithFirstSword();
-            // The welcome present of a voice opener received, as PresentManager.GetPresentInfo keeps the items.
-            JsonData presents = Call("/receive/list", null)["receive"];
-            string serial = presents.Keys.First(k => presents[k]["item_id"].ToString() == "24");
-            JsonData received = Call("/receive/get", new Dictionary<string, string> { ["serial_ids"] = serial });
-            for (int i = 0; i < received["item"].Count; i++)
-                Player.item[int.Parse(received["item"][i]["consumable_id"].ToString())] = int.Parse(received["item"][i]["num"].ToString());
+            ReceivePresent(24); // the welcome present of a voice opener
             Assert.Equal(1, Player.item[24]);
 
             // The album's object, its own load not run; its popup and the anniversary list of the sword's detail.

@@ -35,7 +35,11 @@ namespace Tests
             select = Scene.Fill(selectObject.AddComponent<RepairSelectManager>());
             select.MaterialNum = new GameObject[0];
             new GameObject("HelpBillBtnDon'tUseOff").transform.SetParent(select.HelpBillBtn.transform);
-            new GameObject("HelpBillBtnUse").transform.SetParent(select.HelpBillBtn.transform);
+            var use = new GameObject("HelpBillBtnUse"); // with the images SetBillDisp turns on and off
+            use.transform.SetParent(select.HelpBillBtn.transform);
+            foreach (string part in new[] { "BackgroundOff", "MaskOff", "Background", "Mask" }) new GameObject(part).transform.SetParent(use.transform);
+            new GameObject("TextImageOff").transform.SetParent(use.transform.Find("MaskOff"));
+            new GameObject("TextImage").transform.SetParent(use.transform.Find("Mask"));
             select.repairData = repairData;
             select.scriptObj = screen;
             slots = Enumerable.Range(1, 4).Select(n => Slot(n, repairData, screen, selectObject)).ToArray();
@@ -112,6 +116,27 @@ namespace Tests
             Assert.Equal("0", RepairManager.swordData[serial].status);
             Assert.Contains("POST /repair/complete 200", Requests);
             Assert.Equal(hpMax.ToString(), ListOf("/repair")["sword"][serial]["hp"].ToString());
+        }
+
+        [Fact]
+        public void AHelpTokenReceivedAsAPresentMendsTheSwordAtOnce()
+        {
+            string serial = OpenOnAWoundedSword();
+            ReceivePresent(8); // the welcome present of three help tokens
+            select.gameObject.SetActive(true); // the list, the sword picked
+            Scene.SetField(select, "mSwordSerialId", serial);
+            select.clickHelpBillBtn();
+            Assert.True(select.UseBillFlag);
+
+            StartRepair(serial, 1);
+            Assert.True(Scene.RunUntil(() => manager.repairData.slots[0] != null));
+
+            Assert.Equal(2, Player.item[8]);
+            Assert.Equal("0", RepairManager.swordData[serial].status);
+            var repair = ListOf("/repair");
+            Assert.Equal(RepairManager.swordData[serial].hp_max, repair["sword"][serial]["hp"].ToString());
+            Assert.Empty(repair["repair"].Keys);
+            Assert.Equal("2", Call("/user/param")["item"]["8"]["num"].ToString());
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using GameServer;
 using Host;
 using TORVATRA.Game.Touken.Common;
@@ -73,6 +74,16 @@ namespace Tests
             var request = new ToukenAppServerRequest(caller);
             Scene.RunCoroutine(caller, request.api(path, param, jsonBody));
             return request.getReceiveJsonData();
+        }
+
+        /// <summary>The waiting present of this item received, as PresentManager.GetPresentInfo receives it and keeps the items.</summary>
+        protected static void ReceivePresent(int itemId)
+        {
+            LitJson.JsonData presents = Call("/receive/list")["receive"];
+            string serial = presents.Keys.First(k => presents[k]["item_id"].ToString() == itemId.ToString());
+            LitJson.JsonData received = Call("/receive/get", new Dictionary<string, string> { ["serial_ids"] = serial });
+            for (int i = 0; i < received["item"].Count; i++)
+                Player.item[int.Parse(received["item"][i]["consumable_id"].ToString())] = int.Parse(received["item"][i]["num"].ToString());
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => Player.freePoint != 150));
             Assert.Equal(50, Player.freePoint);
             Assert.Equal(0, Player.point);
-            Assert.Equal(1, Player.item[1]);
+            Assert.Equal(1, Player.item[8]);
             Assert.Contains("POST /shop/buy 200", Requests);
         }
 

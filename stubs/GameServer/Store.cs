@@ -154,7 +154,7 @@ namespace GameServer
                         PartyNo = n, PartyName = "Party " + n, Status = n == 1 ? Party.Waiting : Party.Closed,
                     }).ToList(),
                 };
-                account.Player.AddPresent(Present.Consumable, 1, 3, "Help Token", "A welcome gift", now);
+                account.Player.AddPresent(Present.Consumable, 8, 3, "Help Token", "A welcome gift", now);
                 account.Player.AddPresent(Present.Consumable, 3, 2, "Lunch Box", "A welcome gift", now);
                 account.Player.AddPresent(Present.Consumable, 24, 1, "Voice Opener", "A welcome gift", now);
                 Save();

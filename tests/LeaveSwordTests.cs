@@ -38,7 +38,7 @@ namespace Tests
             manager.leaveOKRequest();
             Assert.True(Scene.RunUntil(() => go.GetComponent<Animator>().GetBool("LEAVE_CONFRIM_OK")));
 
-            Assert.Contains(ConfUltimateEvolutionManager.Instance.backList, back => back.serialID == leave.serialID);
+            Assert.Equal(leave.serialID, Assert.Single(ConfUltimateEvolutionManager.Instance.backList).serialID); // listed once
             Assert.Equal(new[] { 0, 0, 0 }, new[] { Player.item[18], Player.item[19], Player.item[20] });
             var composition = ListOf("/composition");
             Assert.Equal("2", composition["sword"][serial]["status"].ToString()); // away on training

@@ -45,8 +45,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The "evolution" block that ConfUltimateEvolutionManager.SetInfo reads from /login/start and
-        /// /home/leave: letter, the letters arrived and not read (serial_id, sword_id, letter_id; it takes
+        /// The "evolution" block that ConfUltimateEvolutionManager.SetInfo reads from /login/start:
+        /// letter, the letters arrived and not read (serial_id, sword_id, letter_id; it takes
         /// the first), back, the swords away (serial_id, finished_at; it takes the first, and the home
         /// brings it back once due). No "leave" (a sword's note asking to go): nothing here writes one.
         /// </summary>
@@ -83,7 +83,7 @@ namespace GameServer
         /// <summary>
         /// LeaveSwordContentsManager.sendLeaveRequest: serial_id, is_leave ("1" leaves, "0" stays). A
         /// sword without a trained form, not free, or while another is away is refused; leaving takes
-        /// the training items. Read: item, evolution (the client adds the sword away to it itself as well).
+        /// the training items. Read: item; no evolution, as the client adds the sword sent to its list itself.
         /// </summary>
         object Leave(Call call)
         {
@@ -97,7 +97,7 @@ namespace GameServer
                 sword.Status = OnTraining;
                 p.Training[sword.SerialId] = Json.Time(call.Now + TrainingTime);
             }
-            return new { item = p.ItemsJson(), evolution = Evolution(p, call.Now) };
+            return new { item = p.ItemsJson() };
         }
 
         /// <summary>

@@ -9,8 +9,17 @@ namespace Tests
 {
     public class MissionTests : ServerTest
     {
+        /// <summary>What the scenes before the mission screen leave: the header and reward icon prefabs, the reward icons' manager.</summary>
+        internal static void Prepare()
+        {
+            ScreenAssets.PrepareHeader();
+            ScreenAssets.PrepareCommonItems();
+            SingletonMonoBehaviour<ConfManager>.Instance.gameObject.AddComponent<CommonItemManager>().itemSprites =
+                ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.CommonItemSprite>();
+        }
+
         /// <summary>The mission screen as its scene holds it, enabled and run until its list and assets are in.</summary>
-        static MissionManager OpenMissions()
+        internal static MissionManager OpenMissions()
         {
             var scroll = new GameObject("ScrollContent").AddComponent<RectTransform>();
             var nodes = Scene.Add<ListScroll>(l =>
@@ -51,6 +60,7 @@ namespace Tests
                 });
             });
             Assert.True(Scene.RunUntil(() => manager.BGM != null));
+            foreach (var text in Object.FindObjectsOfType<Text>()) text.font = new Font(); // as the scene's texts have theirs
             return manager;
         }
 
@@ -64,10 +74,7 @@ namespace Tests
         {
             BootRegistered();
             ScreenAssets.LoadMasterData();
-            ScreenAssets.PrepareHeader();
-            ScreenAssets.PrepareCommonItems();
-            SingletonMonoBehaviour<ConfManager>.Instance.gameObject.AddComponent<CommonItemManager>().itemSprites =
-                ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.CommonItemSprite>();
+            Prepare();
             Player.secretary = 3; // the first sword, as the home screen leaves it
             var missions = OpenMissions();
             var stale = OpenMissions();
@@ -79,7 +86,6 @@ namespace Tests
             Assert.True(missions.missionRewardPanelManager.gameObject.activeSelf);
 
             // The other screen, opened before the claim, still offers it: the server refuses.
-            foreach (var text in Object.FindObjectsOfType<Text>()) text.font = new Font(); // as the scene's texts have theirs
             stale.clearButton(Slot("1"));
             Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Count > 0));
             Assert.Equal(new[] { "Error" }, UnityEngine.SceneManagement.SceneManager.LoadedScenes);

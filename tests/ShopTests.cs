@@ -83,7 +83,7 @@ namespace Tests
         /// The shop screen, its OnEnable asking for /shop/list: the item pages (a ListScroll over three
         /// nodes of six slots), the category titles, the page tabs and the purchase popup.
         /// </summary>
-        static ShopManager ShopScreen()
+        internal static ShopManager ShopScreen()
         {
             var conf = SingletonMonoBehaviour<ConfManager>.Instance.gameObject;
             conf.AddComponent<CommonItemManager>().itemSprites = ScriptableObject.CreateInstance<CommonItemSprite>();

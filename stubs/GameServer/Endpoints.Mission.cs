@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json;
 using Microsoft.AspNetCore.Routing;
 
 namespace GameServer
@@ -24,6 +25,9 @@ namespace GameServer
 
         /// <summary>ItemImageMaster's item type of resources; item ids 1 to 5 are bill, charcoal, steel, coolant, file.</summary>
         const int ResourceItemType = 5;
+
+        /// <summary>The item type of a reward that opens the next party (MissionRewardPanelManager.getRewardData).</summary>
+        const int PartyItemType = 100;
 
         void MapMission(IEndpointRouteBuilder app)
         {
@@ -69,9 +73,10 @@ namespace GameServer
 
         /// <summary>
         /// MissionManager.DataSend: form mission_id. The mission_reward_master resources are added to
-        /// the player. Read by MissionRewardPanelManager.getRewardData: max_party, resource (the
-        /// totals, set on the player), item (item_type, item_id, item_num; type 5 a resource). A
-        /// mission not achieved or already claimed is refused.
+        /// the player, and its Drop_item items: type 100 opens the next party. Read by
+        /// MissionRewardPanelManager.getRewardData: max_party (set on the player where an item of type
+        /// 100 came), resource (the totals, set on the player), item (item_type, item_id, item_num;
+        /// type 5 a resource). A mission not achieved or already claimed is refused.
         /// </summary>
         object MissionReward(Call call)
         {
@@ -80,8 +85,13 @@ namespace GameServer
             string[] mission = call.Master.Rows("mission_master").FirstOrDefault(m => int.Parse(m[0]) == missionId);
             if (mission == null || MissionStatus(call, mission) != MissionAchieved)
                 throw new Refused(Status.Param);
-            // Columns: Mission_id, Bill, Charcoal, Steel, Coolant, File, Drop_item (the rows carry no drop items).
-            int[] reward = call.Master.Rows("mission_reward_master").First(r => r[0] == mission[0]).Skip(1).Take(5).Select(int.Parse).ToArray();
+            // Columns: Mission_id, Bill, Charcoal, Steel, Coolant, File, Drop_item (a JSON list, its commas split too).
+            string[] row = call.Master.Rows("mission_reward_master").First(r => r[0] == mission[0]);
+            int[] reward = row.Skip(1).Take(5).Select(int.Parse).ToArray();
+            var drops = JsonSerializer.Deserialize<List<Dictionary<string, int>>>(string.Join(",", row.Skip(6)));
+            foreach (var drop in drops)
+                if (drop["item_type"] != PartyItemType) Give(p, drop["item_type"], drop["item_id"], drop["item_num"]);
+                else if (p.MaxParty < p.Parties.Count) p.PartyOf(++p.MaxParty).Status = Party.Waiting;
             p.Bill += reward[0];
             p.Charcoal += reward[1];
             p.Steel += reward[2];
@@ -92,8 +102,8 @@ namespace GameServer
             {
                 max_party = p.MaxParty,
                 resource = p.ResourceJson(),
-                item = Enumerable.Range(0, 5).Where(i => reward[i] > 0)
-                    .Select(i => new { item_type = ResourceItemType, item_id = i + 1, item_num = reward[i] }).ToArray(),
+                item = Enumerable.Range(0, 5).Where(i => reward[i] > 0).Select(i => new Dictionary<string, int>
+                    { ["item_type"] = ResourceItemType, ["item_id"] = i + 1, ["item_num"] = reward[i] }).Concat(drops).ToArray(),
             };
         }
     }

@@ -78,12 +78,8 @@ namespace Tests
         {
             BootWithMasterData();
             string serial = ForgeSword(51); // sword 3, which has a trained form
-            Change(p =>
-            {
-                foreach (int item in new[] { 9, 18, 19, 20 }) p.Items[item] = 1;
-            });
+            Buy(13, 14, 15, 16); // the quick return and the three training items
             Call("/home/leave", new Dictionary<string, string> { ["serial_id"] = serial, ["is_leave"] = "1" });
-            Player.item[9] = 1; // as the home screen's data after the leave holds it
             var script = Open();
             Assert.Equal("2", script.CompositionData.Composition.sword[serial].status);
             var list = script.GetComponent<SwordScrollList>();

@@ -21,6 +21,13 @@ namespace Tests
                 change(Server.Store.Find(GameDataManager.Load<string>("sp_id"), GameDataManager.Load<string>("passwd")).Player);
         }
 
+        /// <summary>One each of these shop goods bought, as ShopManager.SendPayment buys them and keeps the items.</summary>
+        protected static void Buy(params int[] shopIds)
+        {
+            foreach (int shopId in shopIds)
+                Player.UpdateItemNum(Call("/shop/buy", new Dictionary<string, string> { ["shop_id"] = shopId.ToString() }), "item");
+        }
+
         /// <summary>A registered player's boot, then the master tables as the Notice scene loads them from the server's bundle.</summary>
         protected void BootWithMasterData()
         {

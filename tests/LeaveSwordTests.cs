@@ -16,10 +16,7 @@ namespace Tests
         {
             BootWithMasterData();
             string serial = ForgeSword(51); // sword 3, which has a trained form
-            Change(p =>
-            {
-                foreach (int item in new[] { 18, 19, 20 }) p.Items[item] = 1;
-            });
+            Buy(14, 15, 16); // the three training items
             if (ConfUltimateEvolutionManager.Instance == null) Scene.Add<ConfUltimateEvolutionManager>(); // the boot's went with its scene
             // The sword picked on the composition screen, as OpenLeaveConfrimPopup leaves it.
             var leave = ScriptableObject.CreateInstance<LeaveData>();
@@ -106,10 +103,7 @@ namespace Tests
         {
             BootWithMasterData();
             string serial = ForgeSword(51);
-            Change(p =>
-            {
-                foreach (int item in new[] { 18, 19, 20 }) p.Items[item] = 1;
-            });
+            Buy(14, 15, 16); // the three training items
             Call("/home/leave", new Dictionary<string, string> { ["serial_id"] = serial, ["is_leave"] = "1" });
             Change(p => p.Training[int.Parse(serial)] = (DateTime.Now + TimeSpan.FromDays(4) - since).ToString("yyyy-MM-dd HH:mm:ss"));
             return serial;

@@ -16,10 +16,7 @@ namespace Tests
         {
             BootWithMasterData();
             string serial = ForgeSword(51); // sword 3, which has a trained form
-            Change(p =>
-            {
-                foreach (int item in new[] { 18, 19, 20 }) p.Items[item] = 1;
-            });
+            Buy(14, 15, 16); // the three training items
             // The sword picked on the composition screen, as OpenLeaveConfrimPopup leaves it.
             var leave = ScriptableObject.CreateInstance<LeaveData>();
             leave.serialID = int.Parse(serial);
@@ -37,7 +34,7 @@ namespace Tests
             manager.leaveOKRequest();
             Assert.True(Scene.RunUntil(() => go.GetComponent<Animator>().GetBool("LEAVE_CONFRIM_OK")));
 
-            Assert.Contains(ConfUltimateEvolutionManager.Instance.backList, back => back.serialID == leave.serialID);
+            Assert.Equal(leave.serialID, Assert.Single(ConfUltimateEvolutionManager.Instance.backList).serialID); // listed once
             Assert.Equal(new[] { 0, 0, 0 }, new[] { Player.item[18], Player.item[19], Player.item[20] });
             var composition = ListOf("/composition");
             Assert.Equal("2", composition["sword"][serial]["status"].ToString()); // away on training
@@ -107,10 +104,7 @@ namespace Tests
         {
             BootWithMasterData();
             string serial = ForgeSword(51);
-            Change(p =>
-            {
-                foreach (int item in new[] { 18, 19, 20 }) p.Items[item] = 1;
-            });
+            Buy(14, 15, 16); // the three training items
             Call("/home/leave", new Dictionary<string, string> { ["serial_id"] = serial, ["is_leave"] = "1" });
             Change(p => p.Training[int.Parse(serial)] = (DateTime.Now + TimeSpan.FromDays(4) - since).ToString("yyyy-MM-dd HH:mm:ss"));
             return serial;

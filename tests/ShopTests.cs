@@ -21,7 +21,7 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => Player.freePoint != 150));
             Assert.Equal(50, Player.freePoint);
             Assert.Equal(0, Player.point);
-            Assert.Equal(1, Player.item[1]);
+            Assert.Equal(1, Player.item[8]);
             Assert.Contains("POST /shop/buy 200", Requests);
         }
 
@@ -83,7 +83,7 @@ namespace Tests
         /// The shop screen, its OnEnable asking for /shop/list: the item pages (a ListScroll over three
         /// nodes of six slots), the category titles, the page tabs and the purchase popup.
         /// </summary>
-        static ShopManager ShopScreen()
+        internal static ShopManager ShopScreen()
         {
             var conf = SingletonMonoBehaviour<ConfManager>.Instance.gameObject;
             conf.AddComponent<CommonItemManager>().itemSprites = ScriptableObject.CreateInstance<CommonItemSprite>();

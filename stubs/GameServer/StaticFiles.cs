@@ -50,13 +50,14 @@ namespace GameServer
                 ("masterdata" + BundleExtension, csv.ToDictionary(
                     t => "Touken/Data/Master/Bin/" + t.Key + ".bytes",
                     t => Encrypt(Encoding.UTF8.GetBytes(t.Value)))),
-                // Right after, it loads three "Loading" voices (categories 2 to 4) of a random
-                // sword through VoicePathUtil.GetVoicePath. The clips are empty placeholders.
-                ("voice_loading" + BundleExtension, LoadingVoices(csv["voice_master"])),
             };
+            // The swords' voices that the screens fetch through VoicePathUtil.GetVoicePath, one bundle a folder
+            // ("voice_loading": the three "Loading" voices that Notice loads right after). The clips are empty placeholders.
+            foreach (var folder in VoiceFolders)
+                bundles.Add(("voice_" + folder.Key.ToLowerInvariant() + BundleExtension, Voices(csv["voice_master"], folder.Key, folder.Value)));
             // The screens' art, sounds and prefabs: blank placeholders, one bundle a list (see Data/README.md). The
-            // client takes an asset to be in one bundle only, so a path that an earlier list holds is passed over.
-            var listed = new HashSet<string>();
+            // client takes an asset to be in one bundle only, so a path that an earlier bundle holds is passed over.
+            var listed = new HashSet<string>(bundles.SelectMany(b => b.Assets.Keys));
             foreach (var list in ReadResources("Data/Assets/", ".txt").OrderBy(l => l.Key, StringComparer.Ordinal))
                 bundles.Add((list.Key + BundleExtension, list.Value.Split('\n').Select(l => l.Trim())
                     .Where(l => l.Length > 0 && !l.StartsWith("#") && listed.Add(l)).ToDictionary(l => l, l => new byte[0])));
@@ -101,19 +102,45 @@ namespace GameServer
         }
 
         /// <summary>
-        /// "Touken/Sounds/Voices/{sword:D6}/Loading/{Filename}.mp3" for every voice_master row of
-        /// category 2, 3 or 4 (columns Sword_id, Voice_category, Voice_type, Message, Filename).
+        /// The voice categories of each folder, as the callers of VoicePathUtil.GetVoicePath(folder, sword, category)
+        /// name them (each category in one folder).
         /// </summary>
-        static Dictionary<string, byte[]> LoadingVoices(string voiceMaster)
+        static readonly Dictionary<string, int[]> VoiceFolders = new Dictionary<string, int[]>
+        {
+            ["Loading"] = new[] { 2, 3, 4 },                     // NoticeManager
+            ["ExpenditionResult"] = new[] { 5 },                 // HomePartyStatus, ExpeditionPigeon
+            ["Home"] = new[] { 6, 7, 8, 9, 10 },                 // HomeContentsManager
+            ["RankMaster"] = new[] { 11, 24, 100 },              // HomeContentsManager, LeaveSwordContentsManager, AdvManager
+            ["Forge"] = new[] { 12, 13, 904 },                   // ForgeStatus, AdvManager
+            ["Produce"] = new[] { 14 },                          // ProduceScript
+            ["Formation"] = new[] { 15, 16, 17, 18, 19 },        // FormationEquip, FormationSword
+            ["Repair"] = new[] { 20, 21 },                       // RepairManager
+            ["Composition"] = new[] { 22 },                      // CompositionScript
+            ["Rank"] = new[] { 23 },                             // AdvManager
+            ["Mission"] = new[] { 25 },                          // MissionManager
+            ["Shop"] = new[] { 26 },                             // ShopManager
+            ["Album"] = new[] { 27 },                            // AlbumStatus, RegisterManager
+            ["Expendition"] = new[] { 28 },                      // ExpenditionManager
+            ["QuestTop"] = new[] { 30 },                         // QuestTopScriptManager
+            ["QuestMap"] = new[] { 31, 32, 41 },                 // QuestMapScript, PracticeBattleBefore
+            ["Battle"] = new[] { 33, 42, 43, 44, 45, 46, 47, 48, 49, 50, 51, 52, 900 }, // BattleScript, QuestResultScriptManager
+            ["Duty"] = new[] { 34, 35, 36, 37, 38, 39 },         // AdvManager
+            ["Record"] = new[] { 40 },                           // RecordManager
+            ["Anniversary"] = new[] { 902 },                     // HomeContentsManager, AdvManager
+        };
+
+        /// <summary>
+        /// "Touken/Sounds/Voices/{sword:D6}/{folder}/{Filename}.mp3" for every voice_master row of one of the
+        /// folder's categories (columns Sword_id, Voice_category, Voice_type, Message, Filename).
+        /// </summary>
+        static Dictionary<string, byte[]> Voices(string voiceMaster, string folder, int[] categories)
         {
             var result = new Dictionary<string, byte[]>();
             foreach (string line in voiceMaster.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0))
             {
                 string[] columns = line.Split(',');
-                int swordId = int.Parse(columns[0]);
-                int category = int.Parse(columns[1]);
-                if (category >= 2 && category <= 4)
-                    result["Touken/Sounds/Voices/" + swordId.ToString("D6") + "/Loading/" + columns[4] + ".mp3"] = new byte[0];
+                if (categories.Contains(int.Parse(columns[1])))
+                    result["Touken/Sounds/Voices/" + int.Parse(columns[0]).ToString("D6") + "/" + folder + "/" + columns[4] + ".mp3"] = new byte[0];
             }
             return result;
         }

@@ -75,13 +75,7 @@ namespace Tests
             QuestMapScript map = OpenMap();
             Forward(map);
             Forward(map);
-            var preBattle = Scene.Add<TORVATRA.Game.Touken.PreBattle.PreBattle>(p => { p.enabled = false; p.ScriptObj = map.gameObject; });
-            var battle = Scene.Add<BattleScript>(b =>
-            {
-                b.eventSystem = new GameObject("EventSystem");
-                b.BattleConf = ScriptableObject.CreateInstance<BattleConf>();
-                b.PreBattle = preBattle;
-            });
+            BattleScript battle = Battle(map);
 
             battle.StartCoroutine(battle.InitBattle(1));
 
@@ -120,6 +114,35 @@ namespace Tests
         }
 
         [Fact]
+        public void TwoBattlesInARowOfAnotherSwordEachEndOnTheirResult()
+        {
+            StartSortie(swordId: 7);
+            PrepareBattleArt(7, 20001);
+            for (int sortie = 1; sortie <= 2; sortie++)
+            {
+                if (sortie == 2)
+                {
+                    Player.MemberInfo.Clear(); // as the first battle's result screen leaves it
+                    LoadedScenes.LoadedScenes.Clear();
+                    Sally(1, "QuestMap");
+                }
+                QuestMapScript map = OpenMap();
+                Forward(map);
+                Forward(map);
+                BattleScript battle = Battle(map);
+
+                battle.StartCoroutine(battle.InitBattle(1));
+
+                // InitBattle runs through its loads (sword 7's voices among them) to the battle's start.
+                Assert.True(Scene.RunUntil(() => battle.GetComponent<Animator>().GetBool("BattleStartFlg")));
+                Assert.NotNull(battle.BattleStartInstance.GetComponent<BattleStartCanvas>().StartVoiceObject.clip);
+                JsonData slot = JsonMapper.ToObject(battle.BattleConf.battleJsonString)["result"]["player"]["party"]["slot"]["1"];
+                Assert.Equal(slot["hp"].ToString(), Player.MemberInfo[Player.secretary_serial_id.ToString()]["hp"].ToString());
+                Assert.Equal(new[] { "QuestMap" }, LoadedScenes.LoadedScenes);
+            }
+        }
+
+        [Fact]
         public void APracticeBattleWithNoOpponentScoutedIsRefused()
         {
             BootRegistered();
@@ -144,11 +167,16 @@ namespace Tests
         /// own request. The screen's /sally reply is set where GetQuestInfo keeps it (its UI set-up needs
         /// the scene's art), as are the serialized player data and the field chosen.
         /// </summary>
-        SallyData StartSortie(int fieldId = 1, string sceneReached = "QuestMap")
+        SallyData StartSortie(int fieldId = 1, string sceneReached = "QuestMap", int swordId = FirstSwordId)
         {
             BootRegistered();
             ScreenAssets.LoadMasterData();
-            GiveFirstSword(FirstSwordId);
+            GiveFirstSword(swordId);
+            return Sally(fieldId, sceneReached);
+        }
+
+        SallyData Sally(int fieldId, string sceneReached)
+        {
             var sally = Scene.Add<ConfSallyManager>(s => s.SallyData = ScriptableObject.CreateInstance<SallyData>());
             JsonData top = Call("/sally", null, jsonBody: true);
             var quest = Scene.Add<QuestTopScriptManager>(q =>
@@ -191,6 +219,47 @@ namespace Tests
                 var sprites = (Dictionary<string, Sprite>)Scene.Field(m, "EffectCharaSprites");
                 foreach (string name in new[] { "Normal", "Battle", "Injury", "ItemNormal", "ItemInjury" }) sprites[name] = null;
             });
+        }
+
+        /// <summary>The battle on the map's square, as the map scene holds it: its pre-battle screen, animator and canvas.</summary>
+        static BattleScript Battle(QuestMapScript map)
+        {
+            var preBattle = Scene.Add<TORVATRA.Game.Touken.PreBattle.PreBattle>(p =>
+            {
+                p.enabled = false;
+                p.ScriptObj = map.gameObject;
+                p.gameObject.AddComponent<Animator>();
+            });
+            return Scene.Add<BattleScript>(b =>
+            {
+                b.eventSystem = new GameObject("EventSystem");
+                b.BattleConf = ScriptableObject.CreateInstance<BattleConf>();
+                b.PreBattle = preBattle;
+                b.gameObject.AddComponent<Animator>();
+                Scene.SetField(b, "ScreenCanvas", new GameObject("ScreenCanvas"));
+            });
+        }
+
+        /// <summary>
+        /// The swords' battle art and the battle's start canvas as the bundles hold them once loaded, given the
+        /// components InitBattle reads from them (the stand-in's prefabs are blank).
+        /// </summary>
+        static void PrepareBattleArt(params int[] swordIds)
+        {
+            const string start = "Touken/Prefabs/Effects/Battle/BattleStart/BattleStartCanvas.prefab";
+            var art = swordIds.SelectMany(id => new[] { "Battle", "Injury" }.Select(a => $"Touken/Prefabs/Characters/Swords/{id:D6}/Common/{a}.prefab")).ToArray();
+            var prefabs = ScreenAssets.Load(false, art.Append(start).ToArray());
+            foreach (string path in art) ((GameObject)prefabs[path]).AddComponent<Image>();
+            var canvas = (GameObject)prefabs[start];
+            canvas.AddComponent<RectTransform>();
+            canvas.AddComponent<Animator>();
+            canvas.AddComponent<BattleScriptAttacher>();
+            var startCanvas = canvas.AddComponent<BattleStartCanvas>();
+            startCanvas.StartVoiceObject = canvas.AddComponent<AnimationVoice>();
+            startCanvas.PlayerFormationBg = new GameObject("PlayerFormationBg", typeof(Image));
+            startCanvas.EnemyFormationBg = new GameObject("EnemyFormationBg", typeof(Image));
+            startCanvas.PlayerFormationBg.transform.SetParent(canvas.transform, false);
+            startCanvas.EnemyFormationBg.transform.SetParent(canvas.transform, false);
         }
 
         static void Forward(QuestMapScript map)

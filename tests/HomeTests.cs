@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Home;
 using TORVATRA.Game.Touken.Tutorial;
 using UnityEngine;
@@ -12,19 +13,38 @@ namespace Tests
 {
     public class HomeTests : ServerTest
     {
+        /// <summary>
+        /// A player whose first sword is not sword 3, past the battle and repair tutorials the home shows, on the home
+        /// as its scene holds it: the home's own load (/home, then its bundles with the secretary's art and voices)
+        /// runs to its Initialize.
+        /// </summary>
         [Fact]
-        public void HomeReplyRefreshesTheResourcesAndCountsTheWaitingPresents()
+        public void TheHomeLoadsItsSecretaryThenShowsItsResourcesPresentsAndMissions()
         {
             BootRegistered();
+            ScreenAssets.LoadMasterData();
+            ScreenAssets.PrepareHeader();
+            GiveFirstSword(7);
+            Player.tutorial |= (int)(Tutorial.TUTORIAL_BATTLE | Tutorial.TUTORIAL_REPAIR_START);
             Player.charcoal = Player.steel = Player.coolant = Player.file = 0;
+            // The secretary's art as its bundle holds it once loaded, with the Image the home sets (the stand-in's is blank).
+            ((GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Characters/Swords/000007/Common/Normal.prefab").Values.Single()).AddComponent<Image>();
 
-            var home = Scene.Add<HomeContentsManager>(h => h.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos"));
-            Assert.True(Scene.RunUntil(() => home.json != null));
+            if (ConfUltimateEvolutionManager.Instance == null) Scene.Add<ConfUltimateEvolutionManager>(); // the boot's went with its scene
+            var status = Screens.HomeScreen();
+            var home = status.GetComponent<HomeContentsManager>();
+            home.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
+            home.presentNotificationNumber = Ui("Number", new GameObject("Badge"), typeof(Text));
+            Scene.Fill(home);
+            Scene.Fill(home.HeaderContentsManager);
+            home.enabled = true;
+            Assert.True(Scene.RunUntil(() => status.mRNo == 1));
 
             Assert.Contains("POST /home 200", Requests);
             Assert.Equal(new[] { 1000, 1000, 1000, 1000 }, new[] { Player.charcoal, Player.steel, Player.coolant, Player.file });
-            Assert.Equal(3, (int)home.json["receive"]);
-            Assert.Equal(0, (int)home.json["party"]["1"]["repair"]);
+            Assert.Equal("3", home.presentNotificationNumber.GetComponent<Text>().text);
+            Assert.Equal(1, Player.missionCount);
+            Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
 
         [Fact]

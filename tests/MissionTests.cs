@@ -68,7 +68,7 @@ namespace Tests
             ScreenAssets.PrepareCommonItems();
             SingletonMonoBehaviour<ConfManager>.Instance.gameObject.AddComponent<CommonItemManager>().itemSprites =
                 ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.CommonItemSprite>();
-            Player.secretary = 3; // the first sword, as the home screen leaves it
+            GiveFirstSword(7); // the secretary, whose mission voice the screen loads
             var missions = OpenMissions();
             var stale = OpenMissions();
             Assert.Equal(1, Player.missionCount); // "Reach level 1", the first main mission

@@ -15,8 +15,8 @@ namespace Tests
 {
     public class PracticeTests : ServerTest
     {
-        static readonly string[] SwordIcons = { "Touken/Prefabs/Characters/Icons/000003.prefab", "Touken/Prefabs/Characters/Icons/000007.prefab" };
-        const string SwordBattle = "Touken/Prefabs/Characters/Swords/000003/Common/Battle.prefab";
+        static readonly string[] SwordIcons = { "Touken/Prefabs/Characters/Icons/000007.prefab", "Touken/Prefabs/Characters/Icons/000012.prefab" };
+        const string SwordBattle = "Touken/Prefabs/Characters/Swords/000007/Common/Battle.prefab";
 
         static FormationStatus Status(string name)
         {
@@ -53,7 +53,7 @@ namespace Tests
         string serial;
 
         /// <summary>
-        /// A registered player with its first sword, on the practice screen as the scene holds it: the
+        /// A registered player with its first sword (7), on the practice screen as the scene holds it: the
         /// opponents' cards, the party tabs, the opponent's detail, the header, and the pre-battle screen
         /// (left inactive) with its prefab, search light and battle script. Runs until the list is shown.
         /// </summary>
@@ -61,7 +61,7 @@ namespace Tests
         {
             BootRegistered();
             Prepare();
-            serial = GiveFirstSword(3).ToString();
+            serial = GiveFirstSword(7).ToString();
 
             var screen = Scene.Hidden("Practice");
             data = ScriptableObject.CreateInstance<PracticeData>();
@@ -131,7 +131,7 @@ namespace Tests
 
             Scout();
             var formation = select.mBattleBefore.mPreBattle.GetComponent<TORVATRA.Game.Touken.PreBattle.PreBattle>().EnemyFormationText.GetComponent<Text>().text;
-            Assert.True(search.ScoutScuccessFlag); // its own party's scouting (15) reaches its hiding (12)
+            Assert.True(search.ScoutScuccessFlag); // its own party's scouting (18) reaches its hiding (10)
             Assert.Contains(formation, new[] { "Line", "Wedge", "Circle" });
         }
 
@@ -173,7 +173,7 @@ namespace Tests
         public void OtherPlayersOfTheWorldAreOfferedBeforeThePlayerItself()
         {
             BootRegistered();
-            GiveFirstSword(7);
+            GiveFirstSword(12);
             string other = TORVATRA.Game.Touken.Boot.Auth.playingUserId;
             PlayerLoop.Reset();
             Application.persistentDataPath = System.IO.Path.Combine(DataPath, "second"); // another device: a new guest
@@ -181,7 +181,7 @@ namespace Tests
             OpenPractice();
 
             Assert.Equal(other, data.Practice.summary["1"].enemy_id);
-            Assert.Equal("7", data.Practice.summary["1"].sword_id);
+            Assert.Equal("12", data.Practice.summary["1"].sword_id);
             Assert.Equal(TORVATRA.Game.Touken.Boot.Auth.playingUserId, data.Practice.summary["2"].enemy_id);
         }
 

@@ -60,6 +60,13 @@ namespace Tests
             Assert.Equal(new[] { int.Parse(baseSword) }, script._leaveArray); // sword 3 has a trained form
             var up = SwordCompositionMasterTable.getData(7);
 
+            // The base sword's art as its bundle holds it once loaded, and the effect prefab, with what the screen sets on them.
+            ((GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Characters/Swords/000003/Common/Normal.prefab").Values.Single()).AddComponent<Image>();
+            var effect = PlayerLoop.CreatePrefab("EffectComposition", typeof(RectTransform), typeof(CompositionEffect));
+            effect.GetComponent<CompositionEffect>().mCharObj = new GameObject("Char");
+            effect.GetComponent<CompositionEffect>().mCharObj.transform.SetParent(effect.transform, false);
+            Scene.SetField(script, "EffectComposition", effect);
+
             // The base picked and the material set in the first slot, as OpenToukenSelect and DecideToukenSelectPartner leave them.
             Scene.SetField(script, "MyPartnerSerialId", baseSword);
             ((string[])Scene.Field(script, "SelectedPartnerSerialIds"))[0] = material;
@@ -71,6 +78,9 @@ namespace Tests
             Assert.Equal(int.Parse(before.def) + System.Math.Min(int.Parse(before.def_up), up.Def_up), int.Parse(after.def));
             Assert.Equal(int.Parse(before.atk_up) - (int.Parse(after.atk) - int.Parse(before.atk)), int.Parse(after.atk_up));
             Assert.Contains("POST /composition/compose 200", Requests);
+            // Then the screen loads the base sword's art and composition voice into its effect.
+            Assert.True(Scene.RunUntil(() => script.Effect.GetComponent<CompositionEffect>()?.voice != null));
+            Assert.Single(script.Effect.GetComponent<CompositionEffect>().mCharObj.transform.Cast<Transform>());
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TORVATRA.Game.Touken.ADV;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Home;
@@ -31,9 +32,14 @@ namespace Tests
             Scene.Fill(go.AddComponent<AdvMessage>()).TextList = new char[0];
             var manager = Scene.Fill(go.AddComponent<LeaveSwordContentsManager>());
             manager.LeaveSelectMenu.AddComponent<CanvasGroup>().alpha = 1f; // the choice menu faded in
+            manager.SystemText.AddComponent<UnityEngine.UI.Text>();
+            Scene.Add<TORVATRA.Game.Touken.Tutorial.TutorialManager>(m => m.isManualInitialize = true);
+            // The sword's art as its bundle holds it once loaded, with the Image the screen sets (the stand-in's is blank).
+            ((GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Characters/Swords/000003/Common/Normal.prefab").Values.Single()).AddComponent<UnityEngine.UI.Image>();
             go.SetActive(true);
-            // OnEnable's load takes the sword to leave (its art bundles are not run here).
-            Assert.True(Scene.RunUntil(() => manager.leaveData != null));
+            // OnEnable's load: the sword to leave, its art, its leaving voice, the room and the tutorial's canvas.
+            Assert.True(Scene.RunUntil(() => manager.DownLoadFlag));
+            Assert.Equal(leave, manager.leaveData);
 
             manager.leaveOKRequest();
             Assert.True(Scene.RunUntil(() => go.GetComponent<Animator>().GetBool("LEAVE_CONFRIM_OK")));

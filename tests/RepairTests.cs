@@ -99,6 +99,8 @@ namespace Tests
             Assert.Equal(charcoal - 10 * master.Care_charcoal, Player.charcoal);
             Assert.Equal("1", RepairManager.swordData[serial].status);
             Assert.Contains(serial, RepairManager.mNotRepairList);
+            // The screen plays the sword's (12's) repair voice: its bundle is fetched.
+            Assert.True(Scene.RunUntil(() => Requests.Any(r => r.EndsWith("/voice_repair.unity3d.zip 200"))));
             // The slot's finish time: SwordStatus.getRepairTimeInt's rule, as the list showed it.
             int seconds = new GameObject().AddComponent<SwordStatus>().getRepairTimeInt(RepairManager.swordData[serial]);
             var info = manager.repairData.slots[0];

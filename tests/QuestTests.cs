@@ -172,17 +172,19 @@ namespace Tests
             BootRegistered();
             ScreenAssets.LoadMasterData();
             GiveFirstSword(swordId);
+            Scene.Add<ConfSallyManager>(s => s.SallyData = ScriptableObject.CreateInstance<SallyData>());
             return Sally(fieldId, sceneReached);
         }
 
+        /// <summary>The quest screen's sortie on the field (SendQuestInfo), run until the scene is loaded.</summary>
         SallyData Sally(int fieldId, string sceneReached)
         {
-            var sally = Scene.Add<ConfSallyManager>(s => s.SallyData = ScriptableObject.CreateInstance<SallyData>());
+            SallyData sally = ConfSallyManager.Instance.SallyData;
             JsonData top = Call("/sally", null, jsonBody: true);
             var quest = Scene.Add<QuestTopScriptManager>(q =>
             {
                 q.enabled = false;
-                q.SallyData = sally.SallyData;
+                q.SallyData = sally;
                 Scene.SetField(q, "Playerconf", Player);
                 Scene.SetField(q, "data", top);
                 // A normal field chosen: the area selection (setAreaToggle) clears the event's ids.
@@ -192,7 +194,7 @@ namespace Tests
             });
             quest.StartCoroutine(quest.SendQuestInfo());
             Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Contains(sceneReached)));
-            return sally.SallyData;
+            return sally;
         }
 
         /// <summary>

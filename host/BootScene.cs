@@ -126,12 +126,15 @@ namespace Host
 
         /// <summary>
         /// One frame, with a short real-time pause so that requests on their own threads move on between frames;
-        /// where the game-settings view is up, the next tap a new player makes.
+        /// where the game-settings view is up, the next tap a new player makes, once the fade's mask no longer
+        /// covers the screen (a tap during the splash's fade-in would start the fade-out over it).
         /// </summary>
         public void Frame()
         {
             PlayerLoop.RunFrame();
             System.Threading.Thread.Sleep(5);
+            if (SingletonMonoBehaviour<SceneManager>.Instance.Mask.activeSelf)
+                return;
             if (tapStep == 0 && GameSettingView.activeInHierarchy)
             {
                 UnityEngine.EventSystems.SimulatedInput.Tap(Boot.ConsentCheckTg.gameObject);

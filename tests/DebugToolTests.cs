@@ -22,7 +22,10 @@ namespace Tests
             Auth.playingUserId = null;
             lock (Requests) Requests.Clear();
 
-            // The debug scene's boot object, its fields set as the scene holds them.
+            // The debug scene's boot object, its fields set as the scene holds them, and the managers its preload
+            // and story bundle step find.
+            Scene.Add<TORVATRA.Game.Touken.Common.PoolManager>();
+            Scene.Add<TORVATRA.Game.Touken.ADV.AdvManager>();
             var go = Scene.Hidden("DebugBoot");
             go.AddComponent<Auth>();
             var debugBoot = go.AddComponent<DebugBoot>();
@@ -49,9 +52,9 @@ namespace Tests
                 "GET /login/sp/ 200", "POST /login/sp/ 200", "POST /login/start 200" }, Requests.Take(5));
             Assert.Equal(userId, Auth.playingUserId);
             Assert.Equal(0.4f, PlayerPrefs.GetFloat("MUSIC"));
-            // The session it opened was taken: a refused one ends on the scene TokenError.
-            PlayerLoop.RunFrames(5);
-            Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+            // The session it opened was taken (a refused one ends on the scene TokenError); it opens the view named.
+            Assert.True(Scene.RunUntil(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Count > 0));
+            Assert.Equal(new[] { "Home" }, UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
     }
 }

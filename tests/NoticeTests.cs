@@ -109,5 +109,22 @@ namespace Tests
 
             Assert.Equal(new[] { "Home" }, LoadedScenes.LoadedScenes);
         }
+
+        [Fact]
+        public void ANewPlayersGameStartPlaysTheOpeningMovieThenGoesToRegister()
+        {
+            BootRegistered();
+            RunNotice();
+            // The movie prefab as the bundle "movie" holds it once loaded, with its player; the opening text has played.
+            var movie = (GameObject)ScreenAssets.Load(true, "movie")["Touken/Prefabs/Common/MovieManager.prefab"];
+            var player = Scene.Fill(movie.AddComponent<MovieManager>());
+            player.MovieText.SetBool("EndFlag", true);
+            var loading = LoadingScene();
+            Assert.Same(movie, loading.Movie);
+
+            GameStart(loading);
+
+            Assert.Equal(new[] { "Register" }, LoadedScenes.LoadedScenes);
+        }
     }
 }

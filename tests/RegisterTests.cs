@@ -1,3 +1,4 @@
+using System.Linq;
 using TORVATRA.Game.Touken.Boot;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
@@ -14,11 +15,13 @@ namespace Tests
     {
         /// <summary>
         /// The World scene a new player's boot ends in: its WorldManager with the BootManager and Auth it
-        /// hands the boot back to, set as the boot scene's are, and the ConfUltimateEvolutionManager that
-        /// the boot's LoginStart finds (the boot scene's is not kept across the load).
+        /// hands the boot back to, set as the boot scene's are (the login's world list in the one LoginAPI asset),
+        /// and the ConfUltimateEvolutionManager that the boot's LoginStart finds (the boot scene's is not kept
+        /// across the load).
         /// </summary>
-        WorldManager WorldScene(BootManager bootScene)
+        WorldManager WorldScene(Host.BootScene scene)
         {
+            var bootScene = scene.Boot;
             var conf = (ToukenConf)Scene.Field(bootScene, "conf");
             new GameObject("ConfUltimateEvolutionManager").AddComponent<ConfUltimateEvolutionManager>();
             var world = Scene.Hidden("World");
@@ -27,12 +30,37 @@ namespace Tests
             Scene.SetField(boot, "conf", conf);
             Scene.SetField(boot, "NextScene", Scene.Field(bootScene, "NextScene"));
             boot.ncmbObj = bootScene.ncmbObj;
-            world.AddComponent<Auth>().LoginAPIData = ScriptableObject.CreateInstance<LoginAPI>();
+            world.AddComponent<Auth>().LoginAPIData = scene.Auth.LoginAPIData;
             var manager = world.AddComponent<WorldManager>();
             manager.conf = conf;
-            Scene.SetField(manager, "EventSystem", new GameObject("EventSystem"));
+            manager.LoginAPIData = scene.Auth.LoginAPIData;
+            // The world list's scroll: one node of five places.
+            var scroll = Scene.Scroll("ScrollContent", 1);
+            Scene.SetField(manager, "ScrollContent", scroll);
+            Scene.SetField(manager, "Nodes", new[] { scroll.transform.GetChild(0).gameObject });
+            Scene.Fill(manager);
             world.SetActive(true);
             return manager;
+        }
+
+        /// <summary>
+        /// The worlds' prefabs (world001, world002: the stand-in's worlds) as the bundle holds them once
+        /// loaded, given what WorldManager's list and World find on them: the button with its gauge.
+        /// </summary>
+        static void PrepareWorlds()
+        {
+            var paths = new[] { "Touken/Prefabs/World/world001.prefab", "Touken/Prefabs/World/world002.prefab" };
+            var assets = ScreenAssets.Load(false, paths);
+            for (int i = 0; i < paths.Length; i++)
+            {
+                var prefab = (GameObject)assets[paths[i]];
+                prefab.AddComponent<RectTransform>();
+                prefab.AddComponent<CanvasRenderer>();
+                prefab.AddComponent<Button>();
+                var world = prefab.AddComponent<World>();
+                world.WorldId = (i + 1).ToString();
+                world.Gauge = new GameObject("Gauge", typeof(Slider));
+            }
         }
 
         /// <summary>The Register scene's name view and first-sword choice, with two swords to choose from.</summary>
@@ -65,8 +93,15 @@ namespace Tests
             Assert.Equal(new[] { "World" }, LoadedScenes.LoadedScenes);
             LoadedScenes.LoadedScenes.Clear();
 
-            var world = WorldScene(bootScene.Boot);
-            world.StartCoroutine(world.Register("1"));
+            // The world list loads its worlds' prefabs and shows them (LoadSmb, StartSmb); world 1 is tapped.
+            var world = WorldScene(bootScene);
+            PrepareWorlds();
+            Scene.RunCoroutine(world, world.Load());
+            world.Run();
+            var worlds = (GameObject[])Scene.Field(world, "World");
+            Assert.Equal(new[] { "2", "1" }, worlds.Select(w => w.GetComponent<World>().WorldId));
+            Assert.All(worlds, w => Assert.True(w.GetComponent<Button>().interactable));
+            worlds[1].GetComponent<World>().Register();
             Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Count > 0));
             Assert.Equal(new[] { "Notice" }, LoadedScenes.LoadedScenes);
             Assert.Contains("POST /login/spworld 200", Requests);

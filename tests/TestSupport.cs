@@ -103,6 +103,16 @@ namespace Tests
             return go;
         }
 
+        /// <summary>A scroll (CustomScroll) on its content in its area, with its nodes, each with the LayoutElement that InitScroll reads.</summary>
+        public static CustomScroll Scroll(string name, int nodes)
+        {
+            var content = new GameObject(name, typeof(RectTransform));
+            content.transform.SetParent(new GameObject(name + "Area").transform, false);
+            for (int i = 1; i <= nodes; i++)
+                new GameObject("Node" + i, typeof(LayoutElement)).transform.SetParent(content.transform, false);
+            return content.AddComponent<CustomScroll>();
+        }
+
         /// <summary>Sets a field of the object, public or not, as the scene or an earlier step of the screen would have set it.</summary>
         public static void SetField(object target, string field, object value)
         {

@@ -3,6 +3,7 @@ using System.Linq;
 using TORVATRA.Game.Touken.ADV;
 using TORVATRA.Game.Touken.Common;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -61,6 +62,23 @@ namespace Tests
             Assert.Contains("GET /d/" + Hash("swr_talk_000002") + ".json 404", Requests);
             Assert.Equal(0, manager.advMessage.SceneCount);
             Assert.Empty(manager.advMessage.StatusList);
+        }
+
+        [Fact]
+        public void AStrongEnemysSceneLoadsItsEffectThenRequestsItsLine()
+        {
+            BootRegistered();
+            var manager = Manager();
+            var message = ((GameObject)ScreenAssets.Load(false, AdvPrefab)[AdvPrefab]).GetComponent<AdvMessage>();
+            message.SkipBtn = Scene.Make<Button>("Skip");
+            message.NextBtnObj = Scene.Make<Button>("Next");
+
+            manager.StartCoroutine(manager.AdvPowerfulStart(1, 1));
+
+            Assert.True(Scene.RunUntil(() => (object)manager.advMessage != null && manager.advMessage.VoicetoTextList.ContainsKey(1)));
+            Assert.Contains("GET /t/" + Hash("swr_powerful_1_1") + ".html 200", Requests);
+            Assert.Equal("PowerfulApp", manager.advEffect.effectPrefab.name);
+            Assert.Equal("A strong enemy stands in the way.", manager.advMessage.VoicetoTextList[1].Values.Single());
         }
     }
 }

@@ -46,6 +46,23 @@ namespace Tests
         }
 
         [Fact]
+        public void TheQuestScreensLoadPlacesTheFieldsArtFromTheirBundlesAndShowsTheEvent()
+        {
+            var quest = OpenQuestTop();
+
+            // Episode 1's fields and era, the drop of the event's field 1 and its banner, from their bundles.
+            Assert.Equal(new[] { "BgArea1_1(Clone)", "BgArea1_2(Clone)", "BgArea1_3(Clone)", "BgArea1_4(Clone)" },
+                quest.QuestThumObjs.Select(t => t.transform.GetChild(0).name));
+            Assert.Equal("BgEra01(Clone)", quest.EraThumListObjs[0].transform.GetChild(0).GetChild(0).name);
+            Assert.False(quest.EraThumListObjs[1].activeSelf);
+            Assert.Equal("ItemBgContent(Clone)", quest.DropItemThumBgObjs[0].transform.GetChild(0).name);
+            Assert.Equal(Vector3.one, quest.DropItemThumBgObjs[0].transform.localScale);
+            Assert.Equal(Vector3.zero, quest.DropItemThumBgObjs[1].transform.localScale);
+            Assert.Equal("EventBannerType000001(Clone)", quest.EventBannerContent.transform.GetChild(0).name);
+            Assert.Equal("Event Field One", quest.fieldNameText.GetComponent<Text>().text);
+        }
+
+        [Fact]
         public void ASortieToAFieldNotYetOpenIsRefused()
         {
             SallyData sally = StartSortie(fieldId: 2, sceneReached: "Error");
@@ -139,32 +156,73 @@ namespace Tests
         }
 
         /// <summary>
-        /// A registered player with a first sword (as the Register scene gives it) and the master data
-        /// (as the Notice scene loads it) sorties with party 1 on field 1-1 through the quest screen's
-        /// own request. The screen's /sally reply is set where GetQuestInfo keeps it (its UI set-up needs
-        /// the scene's art), as are the serialized player data and the field chosen.
+        /// A registered player with a first sword (as the Register scene gives it) and the master data (as the
+        /// Notice scene loads it) opens the quest screen: its own load of /sally (GetQuestInfo) places the
+        /// fields' art from their bundles and keeps the reply.
         /// </summary>
-        SallyData StartSortie(int fieldId = 1, string sceneReached = "QuestMap")
+        QuestTopScriptManager OpenQuestTop()
         {
             BootRegistered();
             ScreenAssets.LoadMasterData();
             GiveFirstSword(FirstSwordId);
             var sally = Scene.Add<ConfSallyManager>(s => s.SallyData = ScriptableObject.CreateInstance<SallyData>());
-            JsonData top = Call("/sally", null, jsonBody: true);
-            var quest = Scene.Add<QuestTopScriptManager>(q =>
-            {
-                q.enabled = false;
-                q.SallyData = sally.SallyData;
-                Scene.SetField(q, "Playerconf", Player);
-                Scene.SetField(q, "data", top);
-                // A normal field chosen: the area selection (setAreaToggle) clears the event's ids.
-                Scene.SetField(q, "SelectEventId", 0);
-                Scene.SetField(q, "SelectEventAreaId", 0);
-                Scene.SetField(q, "SelectedAreaId", fieldId);
-            });
+            var quest = QuestTop(sally.SallyData);
+            quest.StartCoroutine(quest.GetQuestInfo());
+            Assert.True(Scene.RunUntil(() => sally.SallyData.NewestEpisodeId == 1));
+            return quest;
+        }
+
+        /// <summary>
+        /// The sortie from the quest screen opened: party 1 on the field chosen (a tap on a normal field clears
+        /// the event's ids that the screen's load selected), through the screen's own request.
+        /// </summary>
+        SallyData StartSortie(int fieldId = 1, string sceneReached = "QuestMap")
+        {
+            var quest = OpenQuestTop();
+            Scene.SetField(quest, "SelectEventId", 0);
+            Scene.SetField(quest, "SelectEventAreaId", 0);
+            Scene.SetField(quest, "SelectedAreaId", fieldId);
             quest.StartCoroutine(quest.SendQuestInfo());
             Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Contains(sceneReached)));
-            return sally.SallyData;
+            return quest.SallyData;
+        }
+
+        /// <summary>
+        /// The quest screen as its scene holds what its load of /sally fills: the eras (one an episode) with their
+        /// check buttons, the field thumbnails (1 to 4) with their marks, the nine drop item places, the party
+        /// scroll, the texts; no party panels.
+        /// </summary>
+        static QuestTopScriptManager QuestTop(SallyData sallyData)
+        {
+            return Scene.Add<QuestTopScriptManager>(q =>
+            {
+                q.enabled = false;
+                q.SallyData = sallyData;
+                q.SceneMgr = SceneManager.Instance;
+                Scene.SetField(q, "Playerconf", Player);
+                q.DetailText = Scene.Text("DetailText").gameObject;
+                q.fieldNameText = Scene.Text("FieldName").gameObject;
+                q.PartySelectScroll = Scene.Scroll("PartySelectScroll", 4).gameObject;
+                q.EraThumListObjs = Places(2, "ChekBtn");
+                q.QuestThumObjs = Places(4, "FixIcon", "KebiisiIcon", "KebiisiBgIcon1");
+                q.DropItemThumObj = new GameObject("DropItemThum");
+                q.DropItemThumBgObjs = Enumerable.Range(1, 9).Select(i => new GameObject("ThumBg" + i)).ToArray();
+                foreach (var place in q.DropItemThumBgObjs)
+                    place.transform.SetParent(q.DropItemThumObj.transform, false);
+                Scene.Fill(q);
+            });
+        }
+
+        /// <summary>Toggles named 1 to count, each with the named children (toggles too).</summary>
+        static GameObject[] Places(int count, params string[] children)
+        {
+            return Enumerable.Range(1, count).Select(i =>
+            {
+                var place = new GameObject(i.ToString(), typeof(Toggle));
+                foreach (string child in children)
+                    new GameObject(child, typeof(Toggle)).transform.SetParent(place.transform, false);
+                return place;
+            }).ToArray();
         }
 
         /// <summary>

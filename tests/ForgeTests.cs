@@ -85,6 +85,10 @@ namespace Tests
                     status.mRarity = new Image[0];
                     status.HeiBack = new Image[0];
                     status.HeiName = new Text[0];
+                    status.mPartyNum = new GameObject("PartyNum").AddComponent<Image>(); // the party mark and the lock the screens set
+                    status.mPartyNumObj = status.mPartyNum.gameObject;
+                    status.mPartyStatus01 = new GameObject("Lock", typeof(Image));
+                    status.mPartyStatus02 = new GameObject("LockBack", typeof(Image));
                 }
             }
             var list = on.AddComponent<SwordScrollList>();

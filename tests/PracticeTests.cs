@@ -15,7 +15,6 @@ namespace Tests
 {
     public class PracticeTests : ServerTest
     {
-        static readonly string[] SwordIcons = { "Touken/Prefabs/Characters/Icons/000007.prefab", "Touken/Prefabs/Characters/Icons/000012.prefab" };
         const string SwordBattle = "Touken/Prefabs/Characters/Swords/000007/Common/Battle.prefab";
 
         static FormationStatus Status(string name)
@@ -38,11 +37,8 @@ namespace Tests
             ScreenAssets.LoadMasterData();
             ScreenAssets.PrepareSwordSprites();
             Scene.Add<TutorialManager>(m => m.isManualInitialize = true);
-            Scene.Add<SwordIconDownloadManager>();
-            var prefabs = ScreenAssets.Load(false, SwordIcons.Append(SwordBattle).ToArray());
-            foreach (string icon in SwordIcons)
-                ((GameObject)prefabs[icon]).AddComponent<TORVATRA.Game.Touken.Conf.SwordInfoAssetBundle>();
-            ((GameObject)prefabs[SwordBattle]).AddComponent<Image>();
+            ScreenAssets.PrepareSwordIcons();
+            ((GameObject)ScreenAssets.Load(false, SwordBattle).Values.Single()).AddComponent<Image>();
             ScreenAssets.PrepareHeader();
         }
 

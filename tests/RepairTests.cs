@@ -17,15 +17,19 @@ namespace Tests
         RepairSlotManager[] slots;
 
         /// <summary>
-        /// A forged sword, wounded by ten hp on the server, and the repair screen opened on it: RepairManager's
-        /// GetRepairInfo reads /repair (up to the sword icons' download, which needs the art bundles), and the
-        /// list is filled from its reply as GetRepairInfo goes on to do.
+        /// A player with its first sword (3), a forged sword wounded by ten hp on the server, and the repair screen
+        /// opened on it: RepairManager's GetRepairInfo reads /repair, fills the list from it (the swords' icons
+        /// downloaded) and loads its assets.
         /// </summary>
         string OpenOnAWoundedSword()
         {
             BootWithMasterData();
+            GiveFirstSword(3);
             string serial = ForgeSword();
             Change(p => p.Swords[int.Parse(serial)].Hp -= 10);
+            ScreenAssets.PrepareSwordIcons();
+            ScreenAssets.PrepareHeader();
+            Scene.Add<TORVATRA.Game.Touken.Tutorial.TutorialManager>(m => m.isManualInitialize = true);
 
             var repairData = ScriptableObject.CreateInstance<RepairData>();
             repairData.slots = new RepairInfo[4];
@@ -47,11 +51,12 @@ namespace Tests
             manager.ToukenSelect = selectObject;
             manager.repairData = repairData;
             manager.playerData = Player;
+            (manager.mLockBtnIcon, manager.mLockBtnBack, manager.mPartyNum) = (new Sprite[2], new Sprite[2], new Sprite[4]);
             (manager.slot1, manager.slot2, manager.slot3, manager.slot4) = (slots[0].slot, slots[1].slot, slots[2].slot, slots[3].slot);
-            Header(screen);
+            Scene.Fill(screen.AddComponent<HeaderContentsManager>());
             screen.SetActive(true);
-            Assert.True(Scene.RunUntil(() => manager.data != null));
-            list.InitData(manager.data);
+            Assert.True(Scene.RunUntil(() => manager.BGM != null));
+            Assert.Equal(serial, list.GetSelectSwordSerialId(0)); // the list sorted by damage: the wounded sword first
             return serial;
         }
 

@@ -179,6 +179,17 @@ namespace Tests
             menu.menuBts = new UnityEngine.UI.Toggle[0];
         }
 
+        /// <summary>
+        /// The icon manager the screens' scenes hold (SwordIconDownloadManager), and each player sword's icon prefab as the
+        /// bundle holds it once loaded, given the SwordInfoAssetBundle whose faces the sword lists show.
+        /// </summary>
+        public static void PrepareSwordIcons()
+        {
+            Scene.Add<SwordIconDownloadManager>();
+            foreach (GameObject icon in Load(false, new[] { 3, 7, 12, 1003 }.Select(id => "Touken/Prefabs/Characters/Icons/" + id.ToString("d6") + ".prefab").ToArray()).Values)
+                icon.AddComponent<SwordInfoAssetBundle>();
+        }
+
         /// <summary>The sword sprite set that ConfSwordSpriteManager hands out: blank sprites, more than any kind or rarity indexes.</summary>
         public static void PrepareSwordSprites()
         {

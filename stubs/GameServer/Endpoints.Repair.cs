@@ -52,7 +52,7 @@ namespace GameServer
         /// <summary>
         /// RepairManager.GetRepairInfo: status read with an (int) cast; resource, sword (SwordInfo's
         /// fields), party 1 to 4 with status and slots, repair keyed by slot (sword_serial_id,
-        /// finished_at), now, t.
+        /// finished_at), campaign (read as a bool: no repair campaign), now, t.
         /// </summary>
         object RepairList(Call call)
         {
@@ -63,6 +63,7 @@ namespace GameServer
                 sword = p.SwordsJson(),
                 party = p.PartiesJson(),
                 repair = RepairsJson(p),
+                campaign = false,
             };
         }
 

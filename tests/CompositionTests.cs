@@ -3,6 +3,7 @@ using System.Linq;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Composition;
 using TORVATRA.Game.Touken.Master;
+using TORVATRA.Game.Touken.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -14,27 +15,40 @@ namespace Tests
         /// <summary>A list row's prefab of the screen: its buttons blank toggles.</summary>
         static GameObject Row<T>() where T : Component
         {
-            var prefab = PlayerLoop.CreatePrefab("Row", typeof(RectTransform), typeof(T));
-            foreach (var field in typeof(T).GetFields().Where(f => f.FieldType == typeof(GameObject)))
-            {
-                var button = new GameObject(field.Name);
-                button.AddComponent<Toggle>();
-                button.transform.SetParent(prefab.transform);
-                field.SetValue(prefab.GetComponent<T>(), button);
-            }
+            var prefab = PlayerLoop.CreatePrefab("Row", typeof(RectTransform));
+            Buttons<T>(prefab);
             return prefab;
         }
 
+        /// <summary>The row's component T, each of its buttons a blank toggle with its animator.</summary>
+        static void Buttons<T>(GameObject row) where T : Component
+        {
+            var component = row.AddComponent<T>();
+            foreach (var field in typeof(T).GetFields().Where(f => f.FieldType == typeof(GameObject)))
+            {
+                var button = new GameObject(field.Name, typeof(Toggle), typeof(Animator));
+                button.transform.SetParent(row.transform);
+                field.SetValue(component, button);
+            }
+        }
+
         /// <summary>
-        /// The composition screen, its Initialize run: it reads /composition (up to the sword icons' download,
-        /// which needs the art bundles).
+        /// The composition screen, its Initialize run: it reads /composition, fills its sword list (the swords'
+        /// icons downloaded, each row with the buttons the screen sets) and loads its assets.
         /// </summary>
         static CompositionScript Open()
         {
+            ScreenAssets.PrepareSwordIcons();
+            ScreenAssets.PrepareHeader();
+            Scene.Add<TutorialManager>(m => m.isManualInitialize = true);
             var go = Scene.Hidden("Composition");
             go.AddComponent<Animator>();
-            SwordList(go);
+            foreach (GameObject rows in SwordList(go).mListParent)
+                foreach (Transform row in rows.transform) Buttons<TORVATRA.Game.Touken.Composition.NodeContent>(row.gameObject);
+            Scene.Fill(go.AddComponent<HeaderContentsManager>());
             var script = Scene.Fill(go.AddComponent<CompositionScript>());
+            script.FormationText = new Sprite[4];
+            script.PartnerPartyScrollContent.AddComponent<SwordScrollList>(); // the materials' list
             var start = (GameObject)Scene.Field(script, "StartButton");
             start.AddComponent<Animator>();
             start.AddComponent<TabEvent>();
@@ -45,7 +59,7 @@ namespace Tests
             script.PartnerBoardPlayerContents = new[] { new GameObject("Partner0"), new GameObject("Partner1"), new GameObject("Partner2") };
             script.CompositionData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.API.CompositionData>();
             go.SetActive(true);
-            Assert.True(Scene.RunUntil(() => script.CompositionData.Composition != null));
+            Assert.True(Scene.RunUntil(() => go.GetComponent<Animator>().GetBool("Idle"))); // ReSetContentData, after the load
             return script;
         }
 
@@ -92,9 +106,10 @@ namespace Tests
             Call("/home/leave", new Dictionary<string, string> { ["serial_id"] = serial, ["is_leave"] = "1" });
             var script = Open();
             Assert.Equal("2", script.CompositionData.Composition.sword[serial].status);
-            var list = script.GetComponent<SwordScrollList>();
-            list.mSetSwordInfo = null; // the rows' buttons are not drawn here
-            list.InitData(ListOf("/composition")); // as Initialize goes on to do
+            // Its row, as the screen's load filled the list, shows the return button in place of the select button.
+            var row = script.GetComponent<SwordScrollList>().GetSwordObj(0).GetComponent<TORVATRA.Game.Touken.Composition.NodeContent>();
+            Assert.True(row.ReturnButton.activeSelf);
+            Assert.False(row.SelectButton.activeSelf);
             script.ScrollPos.AddComponent<Toggle>();
 
             // The sword's return button (row 0) and the popup's yes, as OpenReturnConfrimPopup and ReturnClickHandler lead to it.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using LitJson;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Formation;
@@ -132,7 +131,6 @@ namespace Tests
         FormationSword sword;
         FormationEquip equip;
         SwordScrollList list;
-        JsonData partyList;
 
         public override void Dispose()
         {
@@ -142,28 +140,19 @@ namespace Tests
             base.Dispose();
         }
 
-        /// <summary>The screen's object with the lists of FormationParty.InitSwordInfo filled from /party/list.</summary>
+        /// <summary>
+        /// The screen's object as the scene holds it, run through FormationParty's own load to its fade-in: its
+        /// assets, /party/list, the swords' icons, the lists and party 1's rows filled.
+        /// </summary>
         void OpenScreen()
         {
-            partyList = Call("/party/list", null);
-            FormationParty.mJsonStatus = partyList["party"];
-            FormationSword.mJsonSword.Clear();
-            FormationSword.mLockStateList.Clear();
-            foreach (string serial in partyList["sword"].Keys)
-            {
-                FormationSword.mJsonSword[serial] = partyList["sword"][serial];
-                FormationSword.mLockStateList[serial] = int.Parse(partyList["sword"][serial]["protect"].ToString());
-            }
-            FormationEquip.mJsonEquip.Clear();
-            FormationEquip.mJsonEquip.Add(partyList["equip"]);
-            FormationEquip.mUseEquip.Clear();
-            for (int p = 0; p < 4; p++)
-                for (int s = 0; s < 6; s++)
-                    FormationParty.mJsonParty[p][s] = partyList["party"][(p + 1).ToString()]["slot"][(s + 1).ToString()]["serial_id"]?.ToString() ?? "";
-
+            ScreenAssets.PrepareSwordIcons();
+            ScreenAssets.PrepareHeader();
+            Scene.Add<TORVATRA.Game.Touken.Tutorial.TutorialManager>(m => m.isManualInitialize = true);
+            SceneManager.Instance.currentUIViewName = "Formation"; // as EnableUIView leaves it (a scene change then clears the texts at once)
             var screen = Scene.Hidden("ScriptObj");
+            Scene.Fill(screen.AddComponent<HeaderContentsManager>());
             party = screen.AddComponent<FormationParty>();
-            party.enabled = false;
             sword = Filled(screen.AddComponent<FormationSword>());
             list = Filled(screen.AddComponent<SwordScrollList>());
             list.enabled = false;
@@ -171,8 +160,10 @@ namespace Tests
             list.mListParent = list.mScrollObject.NodeList.ToArray();
             equip = Filled(screen.AddComponent<FormationEquip>(), 2, 6);
             Filled(party);
-            party.mConfPlayer = Player;
-            party.mSwordInfo = ConfSwordSpriteManager.Instance.swordInfoSprite;
+            (party.mPartyNum, party.mPartyNumBack) = (new Sprite[6], new Sprite[2]);
+            foreach (GameObject tab in party.mPartyTab) tab.AddComponent<Toggle>();
+            party.mScrollParty = Pages(); // the party's rows, as its OnEnable takes them
+            party.mListParent = party.mScrollParty.NodeList.ToArray();
             equip.mEquipScroll = Pages();
             equip.mListParent = equip.mEquipScroll.NodeList.ToArray();
             foreach (GameObject button in equip.mSoldierBtn.Concat(equip.mSoldierRemoveBtn).Append(equip.mAllRemoveBtn))
@@ -187,17 +178,16 @@ namespace Tests
             sword.mSwordDetail = Status("SwordDetail").gameObject;
             sword.mDetailCard = Status("DetailCard").gameObject;
             screen.SetActive(true);
+            Assert.True(Scene.RunUntil(() => (int)Scene.Field(party, "mRNo") == 3));
         }
 
         /// <summary>
-        /// The sword list filled from /party/list, the card the detail view shows in the screen's cache (as once
-        /// loaded), then the sword picked in the list for party 1's slot and its set button pressed.
+        /// The card the detail view loads, given the FormationAssetSword it reads, then the sword picked in the
+        /// list for party 1's slot and its set button pressed.
         /// </summary>
         void SetIntoPartyOne(int slot, string serial, string card)
         {
-            list.mSetSwordInfo = sword.SetSwordDisp;
-            list.InitData(partyList);
-            party.Pool["Touken/Prefabs/Characters/Cards/" + card + ".prefab"] = new GameObject("Card").AddComponent<FormationAssetSword>().gameObject;
+            ((GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Characters/Cards/" + card + ".prefab").Values.Single()).AddComponent<FormationAssetSword>();
             FormationParty.mPartyId = 0;
             FormationParty.mMemberId = slot;
             list.GetSwordObj(Enumerable.Range(0, 6).First(i => list.GetSelectSwordSerialId(i) == serial)).mSelectBtn.isOn = true;
@@ -211,6 +201,7 @@ namespace Tests
             BootWithFirstSword();
             OpenScreen();
             string serial = FormationParty.mJsonParty[0][0];
+            Assert.Equal(Player.secretary_serial_id.ToString(), serial); // party 1's leader, from the screen's /party/list
 
             // Party 1's first slot, the sword in the list, its set button: the tutorial's call.
             SetIntoPartyOne(0, serial, "000003");
@@ -250,11 +241,7 @@ namespace Tests
             Assert.Equal(new[] { first, second, "", "", "", "" }, FormationParty.mJsonParty[0].Values);
             Assert.Equal(int.Parse(first), Player.secretary_serial_id);
 
-            // The party's rows, as its OnEnable takes them when the screen opens; then the slot's removal button.
-            party.mScrollParty = Pages();
-            party.mListParent = party.mScrollParty.NodeList.ToArray();
-            party.enabled = true;
-            party.enabled = false;
+            // The slot's removal button.
             party.RemoveBtn();
             Assert.True(Scene.RunUntil(() => Requests.Contains("POST /party/removesword 200") && !SceneManager.Instance.Mask.activeSelf));
 

@@ -15,9 +15,16 @@ namespace Tests
     {
         ProduceScript screen;
 
-        /// <summary>The screen's object as the scene holds it; its Awake starts the load.</summary>
+        /// <summary>
+        /// The screen's object as the scene holds it; its Awake starts the load, run to its end: /produce, the
+        /// lists, its assets (the flick circle given the ForgeTouchAndFlickCircle it reads), the header.
+        /// </summary>
         void OpenScreen()
         {
+            ScreenAssets.PrepareHeader();
+            var circle = (GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Effects/Forge/TouchAndFlickCircleL.prefab").Values.Single();
+            circle.AddComponent<TORVATRA.Game.Touken.Forge.ForgeTouchAndFlickCircle>();
+            circle.SetActive(false); // shown when a digit is touched (ForgeMaterial)
             var go = Scene.Hidden("ScriptObj");
             go.AddComponent<Animator>();
             go.AddComponent<ToggleGroup>();
@@ -36,12 +43,11 @@ namespace Tests
                 button.AddComponent<Button>();
             screen.DisStartBtn.AddComponent<Toggle>();
             screen.AnimFixBtn.AddComponent<Toggle>();
-            go.GetComponent<HeaderContentsManager>().Header.AddComponent<HeaderScript>();
-            Filled(go.GetComponent<HeaderContentsManager>().Header.GetComponent<HeaderScript>(), 1);
             // The material picker's up and down buttons, three a material, each with its greyed look as child 1.
             screen.material.mMaterialUpBtn = Enumerable.Range(0, 12).Select(i => Button("Up" + i)).ToArray();
             screen.material.mMaterialDownBtn = Enumerable.Range(0, 12).Select(i => Button("Down" + i)).ToArray();
             go.SetActive(true);
+            Assert.True(Scene.RunUntil(() => go.GetComponent<Animator>().GetBool("Idle"))); // ReSetContentData, after the load
         }
 
         static GameObject Button(string name)
@@ -87,7 +93,6 @@ namespace Tests
             // Past the equipment-making tutorial, whose first make the client plays without a call.
             Player.tutorial |= (int)(TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP_FORGE | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY);
             OpenScreen();
-            Assert.True(Scene.RunUntil(() => screen.ProduceData.Produce != null && screen.ProduceData.Produce.resource != null));
             Assert.Empty(screen.ProduceData.Produce.equip);
 
             screen.CreateEquipmentAction();
@@ -113,7 +118,6 @@ namespace Tests
                 ["charcoal"] = "50", ["steel"] = "60", ["coolant"] = "70", ["file"] = "80", ["consumable_id"] = "",
             });
             OpenScreen();
-            Assert.True(Scene.RunUntil(() => screen.ProduceData.Produce != null && screen.ProduceData.Produce.resource != null));
             Assert.Single(screen.ProduceData.Produce.equip);
 
             // The scrap tab's first cell on the shown page, then the scrap button.
@@ -136,7 +140,6 @@ namespace Tests
             BootWithFirstSword();
             Player.tutorial |= (int)(TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP_FORGE | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY);
             OpenScreen();
-            Assert.True(Scene.RunUntil(() => screen.ProduceData.Produce != null && screen.ProduceData.Produce.resource != null));
 
             screen.material.mMaterialNum[ProduceScript.MATERIAL_TYPE_STEEL_] = 40;
             screen.CreateEquipmentAction();

@@ -79,7 +79,9 @@ namespace Tests
             var scene = StartBoot();
             Assert.True(Scene.RunUntil(() => scene.GameSettingView.activeInHierarchy));
             SimulatedInput.Tap(scene.Boot.ConsentCheckTg.gameObject);
-            Assert.True(Scene.RunUntil(() => scene.Boot.HostPlayBt.interactable));
+            // As a person taps it: once the splash's fade is off the screen.
+            Assert.True(Scene.RunUntil(() => scene.Boot.HostPlayBt.interactable
+                && !global::SceneManager.Instance.Mask.activeSelf));
 
             SimulatedInput.Tap(scene.Boot.HostPlayBt.gameObject);
 

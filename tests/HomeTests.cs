@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TORVATRA.Game.Touken.Common;
-using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Home;
 using TORVATRA.Game.Touken.Tutorial;
 using UnityEngine;
@@ -30,7 +29,6 @@ namespace Tests
             // The secretary's art as its bundle holds it once loaded, with the Image the home sets (the stand-in's is blank).
             ((GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Characters/Swords/000007/Common/Normal.prefab").Values.Single()).AddComponent<Image>();
 
-            if (ConfUltimateEvolutionManager.Instance == null) Scene.Add<ConfUltimateEvolutionManager>(); // the boot's went with its scene
             var status = Screens.HomeScreen();
             var home = status.GetComponent<HomeContentsManager>();
             home.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");

@@ -7,7 +7,8 @@ namespace GameServer
 {
     /// <summary>
     /// The shop (ShopManager): the shop_master goods, paid in points (free points first), each giving
-    /// one of the item that item_image_master names for its shop id; the player's items and the
+    /// the item that item_image_master names for its shop id, as many as the row's count (Dummy_1,
+    /// which the client does not read); the player's items and the
     /// purchase check, which verifies no receipt.
     /// </summary>
     sealed partial class Endpoints
@@ -36,17 +37,20 @@ namespace GameServer
                     ["shop_id"] = r[0], ["name"] = r[1], ["description"] = r[2], ["category"] = r[3], ["order_num"] = r[0],
                     ["price"] = r[6], ["sale_price"] = r[7], ["sale_type"] = r[8], ["store_product_id"] = null,
                 }),
-                goods = rows.ToDictionary(r => r[0], r => Goods(call.Master, int.Parse(r[0]))),
+                goods = rows.ToDictionary(r => r[0], r => Goods(call.Master, r)),
                 item = call.Player.ItemsJson(),
             };
         }
 
-        /// <summary>The item_image_master row of a shop id as the "goods" entry: shop_id, item_type, item_id, num.</summary>
-        static Dictionary<string, object> Goods(MasterData master, int shopId)
+        /// <summary>
+        /// The item_image_master row of a shop_master row's shop id as the "goods" entry: shop_id, item_type,
+        /// item_id, num (the shop row's count).
+        /// </summary>
+        static Dictionary<string, object> Goods(MasterData master, string[] shopRow)
         {
-            string[] row = master.Rows("item_image_master").FirstOrDefault(r => int.Parse(r[3]) == shopId);
+            string[] row = master.Rows("item_image_master").FirstOrDefault(r => r[3] == shopRow[0]);
             if (row == null) return null;
-            return new Dictionary<string, object> { ["shop_id"] = shopId.ToString(), ["item_type"] = row[1], ["item_id"] = row[2], ["num"] = "1" };
+            return new Dictionary<string, object> { ["shop_id"] = shopRow[0], ["item_type"] = row[1], ["item_id"] = row[2], ["num"] = shopRow[4] };
         }
 
         /// <summary>ShopManager.SendPayment: POST shop_id. Too few points refuse it. Read: item, resource, currency.</summary>
@@ -55,14 +59,14 @@ namespace GameServer
             Player p = call.Player;
             int shopId = call.Int("shop_id");
             string[] row = call.Master.Rows("shop_master").FirstOrDefault(r => int.Parse(r[0]) == shopId);
-            Dictionary<string, object> goods = Goods(call.Master, shopId);
-            if (row == null || goods == null) throw new Refused(Status.Param);
+            Dictionary<string, object> goods = row == null ? null : Goods(call.Master, row);
+            if (goods == null) throw new Refused(Status.Param);
             int price = int.Parse(row[row[8] == "0" ? 6 : 7]);
             if (p.Point + p.PointFree < price) throw new Refused(Status.Param);
             int free = Math.Min(price, p.PointFree);
             p.PointFree -= free;
             p.Point -= price - free;
-            Give(p, int.Parse((string)goods["item_type"]), int.Parse((string)goods["item_id"]), 1);
+            Give(p, int.Parse((string)goods["item_type"]), int.Parse((string)goods["item_id"]), int.Parse((string)goods["num"]));
             return new { item = p.ItemsJson(), resource = p.ResourceJson(), currency = p.CurrencyJson() };
         }
 

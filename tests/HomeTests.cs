@@ -13,9 +13,9 @@ namespace Tests
     public class HomeTests : ServerTest
     {
         /// <summary>
-        /// A player whose first sword is not sword 3, past the battle and repair tutorials the home shows, on the home
-        /// as its scene holds it: the home's own load (/home, then its bundles with the secretary's art and voices)
-        /// runs to its Initialize.
+        /// A player just registered through the Register screen (a first sword that is not sword 3), the battle tutorial
+        /// ahead, on the home as its scene holds it: the home's own load (/home, then its bundles with the secretary's
+        /// art and voices and the battle tutorial's canvas) runs to its Initialize, which places that canvas.
         /// </summary>
         [Fact]
         public void TheHomeLoadsItsSecretaryThenShowsItsResourcesPresentsAndMissions()
@@ -24,14 +24,22 @@ namespace Tests
             ScreenAssets.LoadMasterData();
             ScreenAssets.PrepareHeader();
             GiveFirstSword(7);
-            Player.tutorial |= (int)(Tutorial.TUTORIAL_BATTLE | Tutorial.TUTORIAL_REPAIR_START);
             Player.charcoal = Player.steel = Player.coolant = Player.file = 0;
-            // The secretary's art as its bundle holds it once loaded, with the Image the home sets (the stand-in's is blank).
-            ((GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Characters/Swords/000007/Common/Normal.prefab").Values.Single()).AddComponent<Image>();
+            // The secretary's art and the tutorial's canvas as their bundles hold them once loaded, with the Image the
+            // home sets and the canvas's guide (Home_1 with its fox) that Initialize shows (the stand-in's are blank).
+            const string secretary = "Touken/Prefabs/Characters/Swords/000007/Common/Normal.prefab";
+            const string canvas = "Touken/Effects/Tutorial/TutorialPrefabs/TutorialNaviHome_1_NewCanvas.prefab";
+            var assets = ScreenAssets.Load(false, secretary, canvas);
+            ((GameObject)assets[secretary]).AddComponent<Image>();
+            var guide = ((GameObject)assets[canvas]).AddComponent<Home_1>();
+            guide.navi = new GameObject("Navi");
+            guide.navi.transform.SetParent(guide.transform, false);
+            guide.navi.AddComponent<FoxNavi>().TutorialNaviAnim = guide.navi.AddComponent<Animator>();
 
             var status = Screens.HomeScreen();
             var home = status.GetComponent<HomeContentsManager>();
             home.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
+            Scene.Add<NewsManager>();
             home.presentNotificationNumber = Ui("Number", new GameObject("Badge"), typeof(Text));
             Scene.Fill(home);
             Scene.Fill(home.HeaderContentsManager);
@@ -42,6 +50,10 @@ namespace Tests
             Assert.Equal(new[] { 1000, 1000, 1000, 1000 }, new[] { Player.charcoal, Player.steel, Player.coolant, Player.file });
             Assert.Equal("3", home.presentNotificationNumber.GetComponent<Text>().text);
             Assert.Equal(1, Player.missionCount);
+            GameObject placed = home.GetComponent<HomeTutorial>().mInstanceTutorial;
+            Assert.Same(home.GetComponent<HomeTutorial>().mTutorialPos.transform, placed.transform.parent);
+            Assert.True(placed.GetComponent<Home_1>().navi.GetComponent<FoxNavi>().TutorialNaviAnim.gameObject.activeSelf);
+            Assert.False(status.enabled);
             Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
 

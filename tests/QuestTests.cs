@@ -62,6 +62,36 @@ namespace Tests
             Assert.Equal("Event Field One", quest.fieldNameText.GetComponent<Text>().text);
         }
 
+        /// <summary>
+        /// A player just registered, the battle tutorial ahead, opens the quest select screen as its scene holds it:
+        /// its own load (the header, its sounds and the battle tutorial's guide) runs to its end and places the guide.
+        /// </summary>
+        [Fact]
+        public void TheQuestSelectScreensLoadInTheBattleTutorialPlacesItsGuide()
+        {
+            BootRegistered();
+            ScreenAssets.LoadMasterData();
+            GiveFirstSword(FirstSwordId);
+            ScreenAssets.PrepareHeader();
+
+            var select = Scene.Add<TORVATRA.Game.Touken.QuestSelect.QuestSelect>(q =>
+            {
+                q.HeaderContentsManager = Scene.Fill(q.gameObject.AddComponent<HeaderContentsManager>());
+                q.mConquestBtn = Scene.Make<Toggle>("ConquestBtn");
+                q.mConquestBtn.gameObject.AddComponent<TabEvent>();
+                q.tutorial = q.gameObject.AddComponent<TORVATRA.Game.Touken.Tutorial.CheckTutorial>();
+                q.tutorial.isManualInitialize = true;
+                q.tutorial.sceneNames = new List<string> { "TUTORIAL_BATTLE" };
+                q.tutorial.funcName = string.Empty;
+            });
+
+            Assert.True(Scene.RunUntil(() => select.tutorial.isTutorial));
+            Assert.Equal("TutorialNaviQuestSelectCanvas(Clone)", select.tutorial.instance.name);
+            Assert.NotNull(select.BGM);
+            Assert.False(select.mConquestBtn.interactable);
+            Assert.Empty(LoadedScenes.LoadedScenes);
+        }
+
         [Fact]
         public void ASortieToAFieldNotYetOpenIsRefused()
         {

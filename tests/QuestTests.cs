@@ -92,6 +92,28 @@ namespace Tests
             Assert.Empty(LoadedScenes.LoadedScenes);
         }
 
+        /// <summary>
+        /// The first sortie of a player just registered, the battle tutorial ahead: the map screen's own load (the
+        /// leader's art, the pre-battle screen, the battle tutorial's guide, then the field's road map and the shaders)
+        /// runs to its end, places the guide and the horse on the road map, and waits for its scenes.
+        /// </summary>
+        [Fact]
+        public void TheMapScreensLoadInTheBattleTutorialPlacesItsGuideAndTheFieldsRoadMap()
+        {
+            StartSortie();
+            PrepareMapArt(FirstSwordId);
+
+            QuestMapScript map = LoadMap();
+
+            Assert.True(Scene.RunUntil(() => map.GetComponent<Animator>().GetBool("FinishTutorial")));
+            Assert.Equal("TutorialNaviBattleCanvas(Clone)", map.tutorial.instance.name);
+            Assert.Equal("RoadMap1_1(Clone)", map.RoadMapObj.name);
+            Assert.Same(map.RoadMapObj.GetComponent<Squares>().PathContent.transform, map.Horse.transform.parent);
+            Assert.NotNull(map.PreBattlePrefab);
+            Assert.NotNull(map.MapBGM);
+            Assert.DoesNotContain("Error", LoadedScenes.LoadedScenes);
+        }
+
         [Fact]
         public void ASortieToAFieldNotYetOpenIsRefused()
         {
@@ -318,6 +340,49 @@ namespace Tests
                 var sprites = (Dictionary<string, Sprite>)Scene.Field(m, "EffectCharaSprites");
                 foreach (string name in new[] { "Normal", "Battle", "Injury", "ItemNormal", "ItemInjury" }) sprites[name] = null;
             });
+        }
+
+        /// <summary>The map screen as its scene holds it, its own load (OnEnable) run: the places its art goes, the horse, the guide's CheckTutorial.</summary>
+        static QuestMapScript LoadMap()
+        {
+            return Scene.Add<QuestMapScript>(m =>
+            {
+                m.gameObject.AddComponent<Animator>();
+                m.APIValue = ScriptableObject.CreateInstance<APIValue>();
+                m.Horse = new GameObject("Horse", typeof(RectTransform));
+                m.tutorial = m.gameObject.AddComponent<TORVATRA.Game.Touken.Tutorial.CheckTutorial>();
+                m.tutorial.isManualInitialize = true;
+                m.tutorial.sceneNames = new List<string> { "TUTORIAL_BATTLE" };
+                m.tutorial.funcName = string.Empty;
+                Scene.Fill(m);
+            });
+        }
+
+        /// <summary>
+        /// The art the map screen's load takes, as the bundles hold it once loaded, given the components it reads (the
+        /// stand-in's prefabs are blank): the leader's images, the pre-battle screen, and field 1-1's road map with its
+        /// path of one point and its squares' places.
+        /// </summary>
+        static void PrepareMapArt(int swordId)
+        {
+            const string preBattle = "Touken/Prefabs/Effects/Battle/PreBattle/PreBattle.prefab";
+            var art = new[] { "Normal", "Battle" }.Select(a => $"Touken/Prefabs/Characters/Swords/{swordId:D6}/Common/{a}.prefab").ToArray();
+            var prefabs = ScreenAssets.Load(false, art.Append(preBattle).ToArray());
+            foreach (string image in art) ((GameObject)prefabs[image]).AddComponent<Image>();
+            ((GameObject)prefabs[preBattle]).AddComponent<TORVATRA.Game.Touken.PreBattle.PreBattle>();
+            var roadMap = (GameObject)ScreenAssets.Load(true, "roadmap1-1").Values.Single();
+            roadMap.AddComponent<RectTransform>();
+            var squares = roadMap.AddComponent<Squares>();
+            squares.PathContent = new GameObject("PathContent", typeof(RectTransform));
+            squares.PointContent = new GameObject("PointContent", typeof(RectTransform));
+            squares.PathContent.transform.SetParent(roadMap.transform, false);
+            squares.PointContent.transform.SetParent(roadMap.transform, false);
+            var point = new GameObject("1", typeof(RectTransform));
+            point.transform.SetParent(squares.PathContent.transform, false);
+            var path = roadMap.AddComponent<TweenPath>();
+            path.pathName = "1";
+            path.path.Add(point.GetComponent<RectTransform>());
+            roadMap.AddComponent<TweenPathManager>();
         }
 
         /// <summary>The battle on the map's square, as the map scene holds it: its pre-battle screen, animator and canvas.</summary>

@@ -100,8 +100,46 @@ namespace Tests
         }
     }
 
-    public class ForgeTests : SwordTest
+    public class ForgeTests : SwordScreenTest
     {
+        /// <summary>
+        /// A player just registered, the forge tutorial ahead, opens the forge as its scene holds it: its own load (its
+        /// assets with the tutorial's guide, /forge, the swords' icons, the slots and the lists) runs to its fade-in,
+        /// which places the guide.
+        /// </summary>
+        [Fact]
+        public void TheForgesLoadInTheForgeTutorialPlacesItsGuide()
+        {
+            BootWithFirstSword();
+            ScreenAssets.PrepareHeader();
+            ScreenAssets.PrepareSwordIcons();
+            var circle = (GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Effects/Forge/TouchAndFlickCircleL.prefab").Values.Single();
+            circle.AddComponent<ForgeTouchAndFlickCircle>();
+            circle.SetActive(false); // shown when a digit is touched (ForgeMaterial)
+            var go = Scene.Hidden("Forge");
+            Filled(go.AddComponent<HeaderContentsManager>());
+            var status = go.AddComponent<ForgeStatus>();
+            status.mForge = Filled(new GameObject("CreateSword").AddComponent<CreateSwordScript>(), 2, 4);
+            status.mForge.BillNum = Enumerable.Range(4, 4).Select(id => Scene.Text("Bill" + id)).ToArray();
+            status.mForgeData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.API.ForgeData>();
+            status.tutorial = go.AddComponent<TORVATRA.Game.Touken.Tutorial.CheckTutorial>();
+            status.tutorial.isManualInitialize = true;
+            status.tutorial.sceneNames = new List<string> { "TUTORIAL_EQUIP_FORGE" };
+            status.tutorial.funcName = string.Empty;
+            Filled(go.AddComponent<ForgeMaterial>(), 1);
+            go.AddComponent<ForgeMaterialFlick>();
+            Filled(go.AddComponent<ForgeDismantle>(), 1).mForgeData = status.mForgeData; // the scene's one ForgeData
+            DismantleList(go);
+            go.SetActive(true);
+
+            Assert.True(Scene.RunUntil(() => status.tutorial.isTutorial));
+            Assert.Equal("TutorialNaviForgeNewCanvas(Clone)", status.tutorial.instance.name);
+            Assert.Equal(1, status.mForge.CharaNum);
+            Assert.Empty(ForgeDismantle.mSwordIdList); // the first sword, in party 1, is not offered to dismantle
+            Assert.NotNull(status.BGM);
+            Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+
         [Fact]
         public void AForgeTakesItsMaterialsAndCompletesIntoANewSword()
         {
@@ -158,10 +196,7 @@ namespace Tests
             status.mConfPlayer = Player;
             var dismantle = Scene.Fill(go.AddComponent<ForgeDismantle>());
             dismantle.mForgeData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.API.ForgeData>();
-            var list = SwordList(go);
-            foreach (var rows in list.mListParent)
-                foreach (Transform row in rows.transform)
-                    row.gameObject.AddComponent<ForgeDisStatus>().mDisStatus = Scene.Fill(new GameObject("Dis").AddComponent<DisSwordSitScript>());
+            var list = DismantleList(go);
             Header(go);
             go.SetActive(true);
             ForgeStatus.mRNo = ForgeStatus.UPDATE_RNO_STAY_;
@@ -183,6 +218,16 @@ namespace Tests
             Assert.Equal(file + master.Get_file, Player.file);
             Assert.Contains("POST /sword/dismantle 200", Requests);
             Assert.Empty(ListOf("/forge")["sword"]);
+        }
+
+        /// <summary>The forge's sword list, each row with the dismantle status (ForgeDisStatus) that the dismantle tab reads.</summary>
+        static SwordScrollList DismantleList(GameObject on)
+        {
+            var list = SwordList(on);
+            foreach (var rows in list.mListParent)
+                foreach (Transform row in rows.transform)
+                    row.gameObject.AddComponent<ForgeDisStatus>().mDisStatus = Scene.Fill(new GameObject("Dis").AddComponent<DisSwordSitScript>());
+            return list;
         }
     }
 }

@@ -26,6 +26,12 @@ namespace Tests
             GiveFirstSword(3);
         }
 
+        /// <summary>These steps of the tutorial done, as TutorialManager.RequestForUpdate sends them and keeps the reply.</summary>
+        protected static void FinishTutorialSteps(uint steps)
+        {
+            Player.tutorial = int.Parse(Call("/tutorial/update", new Dictionary<string, string> { ["tutorial"] = steps.ToString() })["tutorial"].ToString());
+        }
+
         /// <summary>
         /// A screen component as the scene holds it: each unset serialized field gets a blank object of its
         /// type: a GameObject with an Image and a Text, as the UI's are; a component on a GameObject of its
@@ -226,11 +232,7 @@ namespace Tests
         {
             BootWithFirstSword();
             string second = ForgeSword(); // sword 12
-            // The tutorial's formation and equipment steps done, as TutorialManager.RequestForUpdate keeps them.
-            Player.tutorial = int.Parse(Call("/tutorial/update", new Dictionary<string, string>
-            {
-                ["tutorial"] = (TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP).ToString(),
-            })["tutorial"].ToString());
+            FinishTutorialSteps(TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP);
             OpenScreen();
             string first = FormationParty.mJsonParty[0][0];
 

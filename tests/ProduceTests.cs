@@ -90,8 +90,8 @@ namespace Tests
         public void EquipmentIsMadeFromTheChosenResources()
         {
             BootWithFirstSword();
-            // Past the equipment-making tutorial, whose first make the client plays without a call.
-            Player.tutorial |= (int)(TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP_FORGE | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY);
+            // Past the equipment-making tutorial (whose first make the client plays without a call), as its steps are kept.
+            FinishTutorialSteps(TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP_FORGE | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY);
             OpenScreen();
             Assert.Empty(screen.ProduceData.Produce.equip);
 
@@ -112,7 +112,7 @@ namespace Tests
         public void ScrappedEquipmentGivesItsResourcesBack()
         {
             BootWithFirstSword();
-            Player.tutorial |= (int)(TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP_FORGE | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY);
+            FinishTutorialSteps(TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP_FORGE | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY);
             Call("/produce/start", new Dictionary<string, string>
             {
                 ["charcoal"] = "50", ["steel"] = "60", ["coolant"] = "70", ["file"] = "80", ["consumable_id"] = "",
@@ -138,7 +138,7 @@ namespace Tests
         public void AMakeWithLessThanTheLeastOfAResourceIsRefused()
         {
             BootWithFirstSword();
-            Player.tutorial |= (int)(TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP_FORGE | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY);
+            FinishTutorialSteps(TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_EQUIP_FORGE | TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_PARTY);
             OpenScreen();
 
             screen.material.mMaterialNum[ProduceScript.MATERIAL_TYPE_STEEL_] = 40;

@@ -122,10 +122,7 @@ namespace Tests
             status.mForge = Filled(new GameObject("CreateSword").AddComponent<CreateSwordScript>(), 2, 4);
             status.mForge.BillNum = Enumerable.Range(4, 4).Select(id => Scene.Text("Bill" + id)).ToArray();
             status.mForgeData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.API.ForgeData>();
-            status.tutorial = go.AddComponent<TORVATRA.Game.Touken.Tutorial.CheckTutorial>();
-            status.tutorial.isManualInitialize = true;
-            status.tutorial.sceneNames = new List<string> { "TUTORIAL_EQUIP_FORGE" };
-            status.tutorial.funcName = string.Empty;
+            status.tutorial = Screens.TutorialCheck(go, "TUTORIAL_EQUIP_FORGE");
             Filled(go.AddComponent<ForgeMaterial>(), 1);
             go.AddComponent<ForgeMaterialFlick>();
             Filled(go.AddComponent<ForgeDismantle>(), 1).mForgeData = status.mForgeData; // the scene's one ForgeData

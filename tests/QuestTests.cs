@@ -79,10 +79,7 @@ namespace Tests
                 q.HeaderContentsManager = Scene.Fill(q.gameObject.AddComponent<HeaderContentsManager>());
                 q.mConquestBtn = Scene.Make<Toggle>("ConquestBtn");
                 q.mConquestBtn.gameObject.AddComponent<TabEvent>();
-                q.tutorial = q.gameObject.AddComponent<TORVATRA.Game.Touken.Tutorial.CheckTutorial>();
-                q.tutorial.isManualInitialize = true;
-                q.tutorial.sceneNames = new List<string> { "TUTORIAL_BATTLE" };
-                q.tutorial.funcName = string.Empty;
+                q.tutorial = Screens.TutorialCheck(q.gameObject, "TUTORIAL_BATTLE");
             });
 
             Assert.True(Scene.RunUntil(() => select.tutorial.isTutorial));
@@ -342,7 +339,7 @@ namespace Tests
             });
         }
 
-        /// <summary>The map screen as its scene holds it, its own load (OnEnable) run: the places its art goes, the horse, the guide's CheckTutorial.</summary>
+        /// <summary>The map screen as its scene holds it, its own load (OnEnable) run: the places its art goes, the horse, its tutorial check.</summary>
         static QuestMapScript LoadMap()
         {
             return Scene.Add<QuestMapScript>(m =>
@@ -350,10 +347,7 @@ namespace Tests
                 m.gameObject.AddComponent<Animator>();
                 m.APIValue = ScriptableObject.CreateInstance<APIValue>();
                 m.Horse = new GameObject("Horse", typeof(RectTransform));
-                m.tutorial = m.gameObject.AddComponent<TORVATRA.Game.Touken.Tutorial.CheckTutorial>();
-                m.tutorial.isManualInitialize = true;
-                m.tutorial.sceneNames = new List<string> { "TUTORIAL_BATTLE" };
-                m.tutorial.funcName = string.Empty;
+                m.tutorial = Screens.TutorialCheck(m.gameObject, "TUTORIAL_BATTLE");
                 Scene.Fill(m);
             });
         }

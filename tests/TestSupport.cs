@@ -220,6 +220,19 @@ namespace Tests
     /// <summary>Screens that more than one test class sets up.</summary>
     public static class Screens
     {
+        /// <summary>
+        /// A screen's tutorial check (CheckTutorial) on its object, as the scene holds it: the screen's load hands it the
+        /// guide it loaded and places it while this step is ahead; the guide's own play (funcName) is not run.
+        /// </summary>
+        public static TORVATRA.Game.Touken.Tutorial.CheckTutorial TutorialCheck(GameObject on, string step)
+        {
+            var check = on.AddComponent<TORVATRA.Game.Touken.Tutorial.CheckTutorial>();
+            check.isManualInitialize = true;
+            check.sceneNames = new List<string> { step };
+            check.funcName = string.Empty;
+            return check;
+        }
+
         /// <summary>The shop list of /shop/list with one currency pack, as the shop screen hands it to BillingProductsSet.</summary>
         public const string ShopJson =
             "{\"status\":0,\"shop\":{\"20001\":{\"store_product_id\":\"vc120\",\"name\":\"120\",\"description\":\"pack\",\"price\":\"120\"}}}";

@@ -27,9 +27,10 @@ namespace GameServer
 
         /// <summary>
         /// BattleScript.InitBattle: POST formation_id. The battle against the enemies of the square
-        /// reached; the swords' hp and exp, the player's exp and the drops (the square's item, on a
-        /// win) are kept, and the last square or a party all down ends the sortie. Refused with no
-        /// enemies met or an unknown formation. tutorialBit is set before the record is made.
+        /// reached; the swords' hp and exp, the player's exp and the drops (the square's item and the
+        /// sword sortie_drop names, on a win) are kept, and the last square or a party all down ends the
+        /// sortie. A boss won gives the field's boss scene (sortie_scene), which the client plays at home.
+        /// Refused with no enemies met or an unknown formation. tutorialBit is set before the record is made.
         /// </summary>
         object QuestBattle(Call call, int tutorialBit = 0)
         {
@@ -44,7 +45,11 @@ namespace GameServer
             var battle = new Battle(swords, sortie.Enemies);
             var reward = new List<object>();
             if (battle.Won) reward.AddRange(GiveSquareItem(call, square));
+            var drop = battle.Won ? DropSword(call, sortie) : default;
+            string[] scene = battle.Won && int.Parse(square[4]) == SquareBoss ? StoryScene(call, sortie, BossScene) : new string[0];
             var result = Result(call, battle, p.PartyOf(sortie.PartyNo).PartyName, reward);
+            result["get_sword_id"] = drop.SwordId;
+            result["is_first_get_sword"] = drop.First;
             sortie.Enemies = new List<Sword>();
             bool finished = square == squares[squares.Count - 1] || battle.Players.All(s => s.Hp == 0);
             var opened = finished ? EndSortie(call, battle.Won && square == squares[squares.Count - 1]) : null;
@@ -54,7 +59,7 @@ namespace GameServer
                 is_finish = finished, episode_id = opened?.EpisodeId ?? 0, field_id = opened?.FieldId ?? 0, is_powerful = false,
                 is_event_finish = finished && sortie.IsEvent && p.ClearedEventFields.Contains(sortie.EpisodeId + "-" + sortie.FieldId),
             };
-            return BattleRecord(call, battle, formationId, sortie.EnemyFormationId, result, finish);
+            return BattleRecord(call, battle, formationId, sortie.EnemyFormationId, result, finish, scene);
         }
 
         /// <summary>
@@ -101,7 +106,8 @@ namespace GameServer
         sealed class Battle
         {
             public readonly List<Sword> Players, Enemies;
-            public readonly Dictionary<Sword, int> HpBefore, Dealt;
+            /// <summary>Each side's hp and sword id at the start (a rank-up after the battle changes the sword's), and the damage dealt.</summary>
+            public readonly Dictionary<Sword, int> HpBefore, SwordIds, Dealt;
             public readonly List<object> Turns = new List<object>();
 
             public bool Won => Enemies.All(e => e.Hp == 0);
@@ -112,6 +118,7 @@ namespace GameServer
                 Enemies = enemies;
                 var all = players.Concat(enemies).ToList();
                 HpBefore = all.ToDictionary(s => s, s => s.Hp);
+                SwordIds = all.ToDictionary(s => s, s => s.SwordId);
                 Dealt = all.ToDictionary(s => s, s => 0);
                 var order = all.OrderByDescending(s => s.Mobile).ThenBy(s => enemies.Contains(s)).ToList();
                 for (int round = 0; round < Rounds; round++)
@@ -147,7 +154,8 @@ namespace GameServer
         /// 2 a win, 3 more harm done than taken, 4 some harm done, 5 none), mvp, the sides' life,
         /// soldiers, retired and gauge (hp left, in percent), the player's level and exp, each
         /// sword's slot after the battle; exp is given here: ten a defeated enemy's level to each
-        /// sword standing, twice that to the MVP, half the swords' sum to the player. A practice has no
+        /// sword standing, twice that to the MVP, half the swords' sum to the player; a sword at its rank-up
+        /// level then takes its rank-up form (evolution). A practice has no
         /// reward (null): BattleScript reads any "reward" with the quest map's script.
         /// </summary>
         static Dictionary<string, object> Result(Call call, Battle battle, string partyName, List<object> reward)
@@ -188,7 +196,7 @@ namespace GameServer
             player["sword_exp"] = baseExp;
             player["is_level_up"] = p.Level > level;
             player["level_up_money"] = 0;
-            player["evolution"] = new object[0];
+            player["evolution"] = battle.Players.Select(s => RankUp(call, s)).Where(e => e != null).ToArray();
             var result = new Dictionary<string, object>
             {
                 ["rank"] = rank, ["mvp"] = mvp.SerialId, ["get_sword_id"] = 0, ["is_first_get_sword"] = false,
@@ -210,6 +218,37 @@ namespace GameServer
             return sword.Level > level;
         }
 
+        /// <summary>
+        /// The rank-up that sword_rankup names for the sword's id, once its level reaches the one named: the sword
+        /// becomes that form (a sword_master row of its Base_id); the entry of the result's evolution, or null.
+        /// </summary>
+        static object RankUp(Call call, Sword sword)
+        {
+            string[] rule = call.Master.Rows("sword_rankup").FirstOrDefault(r => int.Parse(r[0]) == sword.SwordId && sword.Level >= int.Parse(r[1]));
+            if (rule == null) return null;
+            int before = sword.SwordId;
+            string[] form = call.Master.SwordRow(int.Parse(rule[2]));
+            sword.SwordId = int.Parse(form[0]);
+            sword.Symbol = int.Parse(form[4]);
+            return new { sword_id = before, after_id = sword.SwordId };
+        }
+
+        /// <summary>
+        /// The sword sortie_drop names for the square of a normal field won, given where the player holds fewer
+        /// swords than its limit: its id and whether the player never held that sword id before; else (0, false).
+        /// </summary>
+        static (int SwordId, bool First) DropSword(Call call, Sortie sortie)
+        {
+            Player p = call.Player;
+            string[] row = call.Master.Rows("sortie_drop").FirstOrDefault(r => !sortie.IsEvent && int.Parse(r[0]) == sortie.EpisodeId
+                && int.Parse(r[1]) == sortie.FieldId && int.Parse(r[2]) == sortie.SquareId);
+            if (row == null || p.Swords.Count >= p.MaxSword) return (0, false);
+            int swordId = int.Parse(row[3]);
+            bool first = !p.CollectedSwords(call.Master).Contains(swordId);
+            p.AddSword(call.Master, swordId, call.Now);
+            return (swordId, first);
+        }
+
         /// <summary>PartyHelper.getInjury: 0 unhurt (90% and up), 1 slightly, 2 half, 3 badly, 4 down.</summary>
         static int Injury(Sword sword)
         {
@@ -223,7 +262,7 @@ namespace GameServer
         /// phase, which this battle does not have), level and exp after (ResultPartyStatus.SetSwordExp)
         /// and the turns; sent as hex "iv" and "data".
         /// </summary>
-        static object BattleRecord(Call call, Battle battle, int formationId, int enemyFormationId, object result, object finish)
+        static object BattleRecord(Call call, Battle battle, int formationId, int enemyFormationId, object result, object finish, string[] scene = null)
         {
             Player p = call.Player;
             Sword secretary = battle.Players.FirstOrDefault(s => s.SerialId == p.SecretarySerialId);
@@ -232,8 +271,8 @@ namespace GameServer
                 ["formation_id"] = formation,
                 ["party"] = side.Select((s, i) => (s, i)).ToDictionary(x => (x.i + 1).ToString(), x => (object)new Dictionary<string, object>
                 {
-                    ["serial_id"] = x.s.SerialId, ["sword_id"] = x.s.SwordId, ["symbol"] = x.s.Symbol, ["rarity"] = x.s.Rarity,
-                    ["level"] = x.s.Level, ["exp"] = x.s.Exp, ["type"] = int.Parse(call.Master.SwordRow(x.s.SwordId)[6]),
+                    ["serial_id"] = x.s.SerialId, ["sword_id"] = battle.SwordIds[x.s], ["symbol"] = x.s.Symbol, ["rarity"] = x.s.Rarity,
+                    ["level"] = x.s.Level, ["exp"] = x.s.Exp, ["type"] = int.Parse(call.Master.SwordRow(battle.SwordIds[x.s])[6]),
                     ["horse_id"] = x.s.HorseSerialId is int horse && p.Equips.ContainsKey(horse) ? p.Equips[horse].EquipId : 0,
                     ["hp"] = battle.HpBefore[x.s], ["turn_end_hp"] = battle.HpBefore[x.s], ["hp_max"] = x.s.HpMax, ["deadly_flg"] = false,
                 }),
@@ -244,7 +283,7 @@ namespace GameServer
                 record["secretary_hp"] = secretary.Hp;
                 record["secretary_hp_max"] = secretary.HpMax;
             }
-            record["scene"] = new int[0];
+            record["scene"] = scene ?? new string[0];
             record["info"] = new object[0];
             record["player"] = Side(battle.Players, formationId);
             record["enemy"] = Side(battle.Enemies, enemyFormationId);

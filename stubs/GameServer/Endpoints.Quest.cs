@@ -103,7 +103,7 @@ namespace GameServer
                 throw new Refused(Status.DataInvalid);
             if (party.Status != Party.Waiting || party.SlotSerialIds.All(s => s == null)) throw new Refused(Status.DataInvalid);
             p.Sortie = new Sortie { PartyNo = party.PartyNo, IsEvent = isEvent, EpisodeId = episodeId, FieldId = fieldId, LayerNum = 1 };
-            return new { layer_num = p.Sortie.LayerNum, history = p.Sortie.History, scene = new string[0], info = new object[0] };
+            return new { layer_num = p.Sortie.LayerNum, history = p.Sortie.History, scene = StoryScene(call, p.Sortie, SortieScene), info = new object[0] };
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace GameServer
             {
                 square_id = sortie.SquareId,
                 dice = 0,
-                scene = new string[0],
+                scene = StoryScene(call, sortie, SquareScene),
                 is_finish = last,
                 scout = new
                 {
@@ -153,6 +153,25 @@ namespace GameServer
                 reward,
                 info = new object[0],
             };
+        }
+
+        /// <summary>The columns of sortie_scene (Data/README.md): the first sortie's scene, the story square and its scene, the boss's scene.</summary>
+        const int SortieScene = 2, StorySquare = 3, SquareScene = 4, BossScene = 5;
+
+        /// <summary>
+        /// The scene list of a normal field's story scene, in this column of its sortie_scene row (a square's only
+        /// on its story square): the scene id, noted as seen (Player.AlbumScenes), or none where there is none or
+        /// the player has seen it, so each plays once.
+        /// </summary>
+        static string[] StoryScene(Call call, Sortie sortie, int column)
+        {
+            Player p = call.Player;
+            string[] row = call.Master.Rows("sortie_scene").FirstOrDefault(r => !sortie.IsEvent
+                && int.Parse(r[0]) == sortie.EpisodeId && int.Parse(r[1]) == sortie.FieldId);
+            int scene = row == null || (column == SquareScene && int.Parse(row[StorySquare]) != sortie.SquareId) ? 0 : int.Parse(row[column]);
+            if (scene == 0 || p.AlbumScenes.Contains(scene)) return new string[0];
+            p.AlbumScenes.Add(scene);
+            return new[] { scene.ToString() };
         }
 
         /// <summary>The field_master (or event_field_master) row; an unknown field is refused.</summary>

@@ -46,8 +46,8 @@ namespace GameServer
             {
                 // NoticeManager.SesstionDataLoad loads the bundle "masterdata"; every
                 // *MasterTable.Load reads "Touken/Data/Master/Bin/<table>.bytes" from it
-                // (MasterTableBase.LoadFromAssetPath).
-                ("masterdata" + BundleExtension, csv.ToDictionary(
+                // (MasterTableBase.LoadFromAssetPath). The stand-in's own rules (no "_master") stay here.
+                ("masterdata" + BundleExtension, csv.Where(t => t.Key.EndsWith("_master")).ToDictionary(
                     t => "Touken/Data/Master/Bin/" + t.Key + ".bytes",
                     t => Encrypt(Encoding.UTF8.GetBytes(t.Value)))),
             };

@@ -25,25 +25,9 @@ namespace Tests
             ScreenAssets.PrepareHeader();
             GiveFirstSword(7);
             Player.charcoal = Player.steel = Player.coolant = Player.file = 0;
-            // The secretary's art and the tutorial's canvas as their bundles hold them once loaded, with the Image the
-            // home sets and the canvas's guide (Home_1 with its fox) that Initialize shows (the stand-in's are blank).
-            const string secretary = "Touken/Prefabs/Characters/Swords/000007/Common/Normal.prefab";
-            const string canvas = "Touken/Effects/Tutorial/TutorialPrefabs/TutorialNaviHome_1_NewCanvas.prefab";
-            var assets = ScreenAssets.Load(false, secretary, canvas);
-            ((GameObject)assets[secretary]).AddComponent<Image>();
-            var guide = ((GameObject)assets[canvas]).AddComponent<Home_1>();
-            guide.navi = new GameObject("Navi");
-            guide.navi.transform.SetParent(guide.transform, false);
-            guide.navi.AddComponent<FoxNavi>().TutorialNaviAnim = guide.navi.AddComponent<Animator>();
 
-            var status = Screens.HomeScreen();
+            var status = Screens.LoadHome(7, "TutorialNaviHome_1_NewCanvas");
             var home = status.GetComponent<HomeContentsManager>();
-            home.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
-            Scene.Add<NewsManager>();
-            home.presentNotificationNumber = Ui("Number", new GameObject("Badge"), typeof(Text));
-            Scene.Fill(home);
-            Scene.Fill(home.HeaderContentsManager);
-            home.enabled = true;
             Assert.True(Scene.RunUntil(() => status.mRNo == 1));
 
             Assert.Contains("POST /home 200", Requests);

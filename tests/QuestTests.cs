@@ -3,9 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using LitJson;
+using TORVATRA.Game.Touken.ADV;
 using TORVATRA.Game.Touken.Battle;
 using TORVATRA.Game.Touken.Battle.Conf;
 using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Home;
 using TORVATRA.Game.Touken.Quest;
 using TORVATRA.Game.Touken.QuestMap;
 using UnityEngine;
@@ -16,7 +18,7 @@ using LoadedScenes = UnityEngine.SceneManagement.SceneManager;
 namespace Tests
 {
     /// <summary>The sortie from the quest screen, the moves on the field's map and the battle on a square.</summary>
-    public class QuestTests : ServerTest
+    public class QuestTests : SwordTest
     {
         const int FirstSwordId = 3;
 
@@ -111,6 +113,53 @@ namespace Tests
             Assert.DoesNotContain("Error", LoadedScenes.LoadedScenes);
         }
 
+        /// <summary>
+        /// A player's first sortie to a field plays the field's scene (sortie_scene) through the map's own PlayScenes, as
+        /// its PlayScene state starts it, to its end; the player's second sortie there has none.
+        /// </summary>
+        [Fact]
+        public void AFieldsFirstSortiePlaysItsSceneThroughTheMapAndTheSecondDoesNot()
+        {
+            SallyData sally = StartSortie();
+            Screens.Adv();
+            QuestMapScript map = OpenMap();
+
+            new PlaySceneSmb().OnStateEnter(map.GetComponent<Animator>(), default, 0);
+
+            Assert.True(Screens.PlayStory(() => map.GetComponent<Animator>().GetBool("FinishScenePlay")));
+            Assert.Contains("GET /d/" + GameDataManager.calcMd5("swr_talk_000004SALT_PLACEHOLDER") + ".json 200", Requests);
+            Assert.Equal("The road starts here. Stay close.", AdvManager.Instance.advMessage.TextFild.text);
+            LoadedScenes.LoadedScenes.Clear();
+            Assert.Empty(Sortie(LoadQuestTop(), 1, "QuestMap").sally.scene);
+        }
+
+        /// <summary>
+        /// The move onto a field's story square (sortie_scene) plays its scene through the map's own CheckPlayScene, as
+        /// its PlayingScene state starts it on the move's trigger, to its end; the next sortie's move there has none.
+        /// </summary>
+        [Fact]
+        public void AMoveOntoAStorySquarePlaysItsSceneOnce()
+        {
+            StartSortie();
+            Screens.Adv();
+            QuestMapScript map = OpenMap();
+            Forward(map);
+            Forward(map);
+            Assert.True(map.GetComponent<Animator>().GetBool("StartScenePlay"));
+
+            new PlayingSceneSmb().OnStateEnter(map.GetComponent<Animator>(), default, 0);
+
+            Assert.True(Screens.PlayStory(() => map.GetComponent<Animator>().GetBool("EndScenePlay")));
+            Assert.Contains("GET /d/" + GameDataManager.calcMd5("swr_talk_000005SALT_PLACEHOLDER") + ".json 200", Requests);
+            Assert.Equal("The ford is shallow. Cross now.", AdvManager.Instance.advMessage.TextFild.text);
+            LoadedScenes.LoadedScenes.Clear();
+            Sortie(LoadQuestTop(), 1, "QuestMap");
+            map = OpenMap();
+            Forward(map);
+            Forward(map);
+            Assert.Empty(map.APIValue.QuestMap.scene);
+        }
+
         [Fact]
         public void ASortieToAFieldNotYetOpenIsRefused()
         {
@@ -166,15 +215,7 @@ namespace Tests
             Assert.Equal(2, player.GetProperty("OpenFieldId").GetInt32());
 
             // The result screen, handed the record as EndBattle hands it, reads the sortie's end and no sword dropped.
-            var resultScreen = Scene.Add<TORVATRA.Game.Touken.QuestResult.QuestResultScriptManager>(r =>
-            {
-                r.enabled = false;
-                r.gameObject.AddComponent<Animator>();
-                r.questResult = r.gameObject.AddComponent<TORVATRA.Game.Touken.QuestResult.QuestResult>();
-                r.playerData = Player;
-                r.battleJsonString = battle.BattleConf.battleJsonString;
-            });
-            resultScreen.ReadBattle();
+            var resultScreen = ResultScreen(battle.BattleConf.battleJsonString);
             Assert.True(resultScreen.GetComponent<Animator>().GetBool("IsFinish"));
             Assert.False(resultScreen.GetComponent<Animator>().GetBool("ResultDropSword"));
         }
@@ -188,7 +229,6 @@ namespace Tests
             {
                 if (sortie == 2)
                 {
-                    Player.MemberInfo.Clear(); // as the first battle's result screen leaves it
                     LoadedScenes.LoadedScenes.Clear();
                     Sortie(LoadQuestTop(), 1, "QuestMap");
                 }
@@ -206,6 +246,96 @@ namespace Tests
                 Assert.Equal(slot["hp"].ToString(), Player.MemberInfo[Player.secretary_serial_id.ToString()]["hp"].ToString());
                 Assert.Equal(new[] { "QuestMap" }, LoadedScenes.LoadedScenes);
             }
+        }
+
+        /// <summary>
+        /// A win on field 1-2's drop square (sortie_drop) gives its sword: the result screen reads the drop with that
+        /// sword id, the player's first of it, and the server holds the sword.
+        /// </summary>
+        [Fact]
+        public void AWinOnADropSquareGivesItsSword()
+        {
+            Fight(SortieTo(1, OpenQuestTop()), 2);
+
+            string record = Fight(SortieTo(2), 2);
+
+            JsonData result = JsonMapper.ToObject(record)["result"];
+            var resultScreen = ResultScreen(record);
+            Assert.True(resultScreen.GetComponent<Animator>().GetBool("ResultDropSword"));
+            Assert.Equal(12, resultScreen.GetComponent<Animator>().GetInteger("NomalDropSwordId"));
+            Assert.True((bool)result["is_first_get_sword"]);
+            Assert.Contains(SavedPlayer().GetProperty("Swords").EnumerateObject(), s => s.Value.GetProperty("SwordId").GetInt32() == 12);
+        }
+
+        /// <summary>The same drop won a second time gives the sword again, no longer the player's first of it.</summary>
+        [Fact]
+        public void TheSameDropASecondTimeIsNotTheFirst()
+        {
+            Fight(SortieTo(1, OpenQuestTop()), 2);
+            Fight(SortieTo(2), 2);
+
+            JsonData result = JsonMapper.ToObject(Fight(SortieTo(2), 2))["result"];
+
+            Assert.Equal(12, (int)result["get_sword_id"]);
+            Assert.False((bool)result["is_first_get_sword"]);
+        }
+
+        /// <summary>With as many swords as its limit (max_sword), the player gets no sword from a drop square.</summary>
+        [Fact]
+        public void WithTheSwordLimitReachedADropGivesNoSword()
+        {
+            Fight(SortieTo(1, OpenQuestTop()), 2);
+            Change(p => p.MaxSword = p.Swords.Count);
+
+            string record = Fight(SortieTo(2), 2);
+
+            Assert.Equal(0, (int)JsonMapper.ToObject(record)["result"]["get_sword_id"]);
+            Assert.False(ResultScreen(record).GetComponent<Animator>().GetBool("ResultDropSword"));
+            Assert.Single(SavedPlayer().GetProperty("Swords").EnumerateObject());
+        }
+
+        /// <summary>
+        /// A battle that leaves sword 7 one level below its rank-up level (sword_rankup) leaves it as it is; the next,
+        /// which takes it to that level, lists it in the result's evolution, and the sword is then its rank-up form.
+        /// </summary>
+        [Fact]
+        public void ABattleTakingASwordToItsRankUpLevelRanksItUp()
+        {
+            JsonData first = JsonMapper.ToObject(Fight(SortieTo(1, OpenQuestTop(7)), 2))["result"];
+            string serial = Player.secretary_serial_id.ToString();
+            Assert.Equal(0, first["player"]["evolution"].Count);
+            Assert.Equal(7, SavedPlayer().GetProperty("Swords").GetProperty(serial).GetProperty("SwordId").GetInt32());
+
+            string record = Fight(SortieTo(1), 2);
+
+            JsonData evolution = JsonMapper.ToObject(record)["result"]["player"]["evolution"];
+            Assert.Equal(new[] { 7, 2007 }, new[] { (int)evolution[0]["sword_id"], (int)evolution[0]["after_id"] });
+            Assert.Equal(new Dictionary<int, int> { [7] = 2007 }, ResultScreen(record).rankUpSwordList.Single());
+            Assert.Equal(2007, SavedPlayer().GetProperty("Swords").GetProperty(serial).GetProperty("SwordId").GetInt32());
+        }
+
+        /// <summary>
+        /// The first defeat of field 1-2's boss (sortie_scene) gives its scene in the battle's record, which the client
+        /// queues for the home; the next home's own load plays it to its end.
+        /// </summary>
+        [Fact]
+        public void ABossFirstDefeatQueuesItsSceneWhichTheNextHomePlays()
+        {
+            Register(FirstSwordId);
+            Call("/party/setsword", new Dictionary<string, string> { ["party_no"] = "1", ["order"] = "2", ["serial_id"] = ForgeSword() });
+            Fight(SortieTo(1), 2);
+            QuestMapScript map = SortieTo(2);
+            Fight(map, 2);
+
+            Fight(map, 3);
+
+            Assert.Equal(new List<int> { 6 }, ConfManager.Instance.HomePlaySceneIDs);
+            Screens.Adv();
+            ScreenAssets.PrepareHeader();
+            var home = Screens.LoadHome(FirstSwordId, "TutorialNaviHome_1_NewCanvas");
+            Assert.True(Screens.PlayStory(() => !ConfManager.Instance.isHomePlayScene() && home.GetComponent<ShortCut>().CanOpen));
+            Assert.Contains("GET /d/" + GameDataManager.calcMd5("swr_talk_000006SALT_PLACEHOLDER") + ".json 200", Requests);
+            Assert.Equal("The pass is ours. Back home.", AdvManager.Instance.advMessage.TextFild.text);
         }
 
         [Fact]
@@ -234,11 +364,17 @@ namespace Tests
         /// </summary>
         QuestTopScriptManager OpenQuestTop(int swordId = FirstSwordId)
         {
+            Register(swordId);
+            return LoadQuestTop();
+        }
+
+        /// <summary>A registered player with a first sword and the master data, as the quest screen finds them.</summary>
+        void Register(int swordId)
+        {
             BootRegistered();
             ScreenAssets.LoadMasterData();
             GiveFirstSword(swordId);
             Scene.Add<ConfSallyManager>(s => s.SallyData = ScriptableObject.CreateInstance<SallyData>());
-            return LoadQuestTop();
         }
 
         /// <summary>The quest screen opened anew, through its own load of /sally.</summary>
@@ -268,6 +404,7 @@ namespace Tests
             Scene.SetField(quest, "SelectEventId", 0);
             Scene.SetField(quest, "SelectEventAreaId", 0);
             Scene.SetField(quest, "SelectedAreaId", fieldId);
+            Player.MemberInfo.Clear(); // as Quest, which the tap starts, clears it before SendQuestInfo
             quest.StartCoroutine(quest.SendQuestInfo());
             Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Contains(sceneReached)));
             return quest.SallyData;
@@ -418,6 +555,39 @@ namespace Tests
             startCanvas.EnemyFormationBg = new GameObject("EnemyFormationBg", typeof(Image));
             startCanvas.PlayerFormationBg.transform.SetParent(canvas.transform, false);
             startCanvas.EnemyFormationBg.transform.SetParent(canvas.transform, false);
+        }
+
+        /// <summary>A sortie to the field from the quest screen given or opened anew: its map, opened.</summary>
+        QuestMapScript SortieTo(int fieldId, QuestTopScriptManager quest = null)
+        {
+            LoadedScenes.LoadedScenes.Clear();
+            Sortie(quest ?? LoadQuestTop(), fieldId, "QuestMap");
+            return OpenMap();
+        }
+
+        /// <summary>The moves on the map up to the square (from the one it stands on), then the battle there: its record.</summary>
+        static string Fight(QuestMapScript map, int square)
+        {
+            while (map.NowSquareId < square) Forward(map);
+            BattleScript battle = Battle(map);
+            battle.StartCoroutine(battle.InitBattle(1));
+            Assert.True(Scene.RunUntil(() => battle.debugBattleJsonLog != string.Empty));
+            return battle.BattleConf.battleJsonString;
+        }
+
+        /// <summary>The result screen handed the battle's record as EndBattle hands it, which it has read.</summary>
+        static TORVATRA.Game.Touken.QuestResult.QuestResultScriptManager ResultScreen(string record)
+        {
+            var resultScreen = Scene.Add<TORVATRA.Game.Touken.QuestResult.QuestResultScriptManager>(r =>
+            {
+                r.enabled = false;
+                r.gameObject.AddComponent<Animator>();
+                r.questResult = r.gameObject.AddComponent<TORVATRA.Game.Touken.QuestResult.QuestResult>();
+                r.playerData = Player;
+                r.battleJsonString = record;
+            });
+            resultScreen.ReadBattle();
+            return resultScreen;
         }
 
         static void Forward(QuestMapScript map)

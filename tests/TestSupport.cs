@@ -196,7 +196,7 @@ namespace Tests
         public static void PrepareSwordIcons()
         {
             Scene.Add<SwordIconDownloadManager>();
-            foreach (GameObject icon in Load(false, new[] { 3, 7, 12, 1003 }.Select(id => "Touken/Prefabs/Characters/Icons/" + id.ToString("d6") + ".prefab").ToArray()).Values)
+            foreach (GameObject icon in Load(false, new[] { 3, 7, 12, 1003, 2007 }.Select(id => "Touken/Prefabs/Characters/Icons/" + id.ToString("d6") + ".prefab").ToArray()).Values)
                 icon.AddComponent<SwordInfoAssetBundle>();
         }
 
@@ -233,6 +233,37 @@ namespace Tests
             return check;
         }
 
+        /// <summary>
+        /// The story manager (AdvManager) and its ADV prefab as the bundle holds it once loaded (the stand-in's is
+        /// blank): the AdvEffect and AdvMessage the manager finds on it, with the places, texts and buttons a scene
+        /// plays on; and the talk art of sword 3, which the scenes place, with its Image.
+        /// </summary>
+        public static TORVATRA.Game.Touken.ADV.AdvManager Adv()
+        {
+            const string prefab = "Touken/Prefabs/ADV/Adv.prefab", art = "Touken/Prefabs/Characters/Swords/000003/Common/Normal.prefab";
+            var assets = ScreenAssets.Load(false, prefab, art);
+            var adv = (GameObject)assets[prefab];
+            var effect = adv.AddComponent<TORVATRA.Game.Touken.ADV.AdvEffect>();
+            effect.advMessage = Scene.Fill(adv.AddComponent<TORVATRA.Game.Touken.ADV.AdvMessage>());
+            effect.advMessage.NextArrowObj.SetActive(false); // shown once a line is
+            Scene.Fill(effect);
+            foreach (string place in new[] { "LeftPos", "RightPos", "CenterPos", "CutInPos" })
+                ((GameObject)Scene.Field(effect, place)).AddComponent<RectTransform>();
+            ((GameObject)assets[art]).AddComponent<Image>();
+            return Scene.Add<TORVATRA.Game.Touken.ADV.AdvManager>();
+        }
+
+        /// <summary>Runs frames, tapping each line on as a player does once it is shown, until the condition holds.</summary>
+        public static bool PlayStory(Func<bool> done)
+        {
+            var manager = TORVATRA.Game.Touken.ADV.AdvManager.Instance;
+            return Scene.RunUntil(() =>
+            {
+                if ((object)manager.advMessage != null && manager.advMessage && manager.advMessage.NextArrowObj.activeSelf) manager.advMessage.Next();
+                return done();
+            });
+        }
+
         /// <summary>The shop list of /shop/list with one currency pack, as the shop screen hands it to BillingProductsSet.</summary>
         public const string ShopJson =
             "{\"status\":0,\"shop\":{\"20001\":{\"store_product_id\":\"vc120\",\"name\":\"120\",\"description\":\"pack\",\"price\":\"120\"}}}";
@@ -258,6 +289,34 @@ namespace Tests
             contents.Sword = Scene.Hidden("Secretary");
             contents.Sword.AddComponent<Voice>();
             go.SetActive(true);
+            return status;
+        }
+
+        /// <summary>
+        /// The home as its scene holds it (HomeScreen, with its tutorial, news and present badge), its own load (OnEnable)
+        /// started: /home, then its bundles. The secretary's art and the canvas of the tutorial ahead as their bundles hold
+        /// them once loaded, with the Image the home sets and the canvas's guide (Home_1 with its fox) that Initialize shows.
+        /// </summary>
+        public static HomePartyStatus LoadHome(int secretary, string canvas)
+        {
+            string art = $"Touken/Prefabs/Characters/Swords/{secretary:D6}/Common/Normal.prefab";
+            string guidePath = "Touken/Effects/Tutorial/TutorialPrefabs/" + canvas + ".prefab";
+            var assets = ScreenAssets.Load(false, art, guidePath);
+            if (!((GameObject)assets[art]).GetComponent<Image>()) ((GameObject)assets[art]).AddComponent<Image>();
+            var guide = ((GameObject)assets[guidePath]).AddComponent<Home_1>();
+            guide.navi = new GameObject("Navi");
+            guide.navi.transform.SetParent(guide.transform, false);
+            guide.navi.AddComponent<FoxNavi>().TutorialNaviAnim = guide.navi.AddComponent<Animator>();
+
+            var status = HomeScreen();
+            var home = status.GetComponent<HomeContentsManager>();
+            home.gameObject.AddComponent<TORVATRA.Game.Touken.Tutorial.HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
+            Scene.Add<NewsManager>();
+            home.presentNotificationNumber = new GameObject("Number", typeof(RectTransform), typeof(Text));
+            home.presentNotificationNumber.transform.SetParent(new GameObject("Badge").transform, false);
+            Scene.Fill(home);
+            Scene.Fill(home.HeaderContentsManager);
+            home.enabled = true;
             return status;
         }
 

@@ -329,7 +329,7 @@ namespace GameServer
                 forge_slot = p.ForgeSlot,
                 repair_slot = p.RepairSlot,
                 furniture = p.FurnitureJson(),
-                news = new object[0],
+                news = News(),
                 created_at = p.CreatedAt,
                 duty = p.DutyJson(),
                 party = p.PartiesJson(),

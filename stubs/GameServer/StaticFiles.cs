@@ -47,7 +47,7 @@ namespace GameServer
                 // NoticeManager.SesstionDataLoad loads the bundle "masterdata"; every
                 // *MasterTable.Load reads "Touken/Data/Master/Bin/<table>.bytes" from it
                 // (MasterTableBase.LoadFromAssetPath).
-                ("masterdata" + BundleExtension, csv.ToDictionary(
+                ("masterdata" + BundleExtension, csv.Where(t => t.Key != Endpoints.NewsTable).ToDictionary(
                     t => "Touken/Data/Master/Bin/" + t.Key + ".bytes",
                     t => Encrypt(Encoding.UTF8.GetBytes(t.Value)))),
             };

@@ -26,12 +26,6 @@ namespace Tests
             GiveFirstSword(3);
         }
 
-        /// <summary>These steps of the tutorial done, as TutorialManager.RequestForUpdate sends them and keeps the reply.</summary>
-        protected static void FinishTutorialSteps(uint steps)
-        {
-            Player.tutorial = int.Parse(Call("/tutorial/update", new Dictionary<string, string> { ["tutorial"] = steps.ToString() })["tutorial"].ToString());
-        }
-
         /// <summary>
         /// A screen component as the scene holds it: each unset serialized field gets a blank object of its
         /// type: a GameObject with an Image and a Text, as the UI's are; a component on a GameObject of its

@@ -22,27 +22,18 @@ namespace Tests
         {
             BootRegistered();
             ScreenAssets.LoadMasterData();
-            ScreenAssets.PrepareHeader();
             GiveFirstSword(7);
             Player.charcoal = Player.steel = Player.coolant = Player.file = 0;
-            // The secretary's art and the tutorial's canvas as their bundles hold them once loaded, with the Image the
-            // home sets and the canvas's guide (Home_1 with its fox) that Initialize shows (the stand-in's are blank).
-            const string secretary = "Touken/Prefabs/Characters/Swords/000007/Common/Normal.prefab";
+            // The tutorial's canvas as its bundle holds it once loaded, with the guide (Home_1 with its fox) that Initialize
+            // shows (the stand-in's is blank).
             const string canvas = "Touken/Effects/Tutorial/TutorialPrefabs/TutorialNaviHome_1_NewCanvas.prefab";
-            var assets = ScreenAssets.Load(false, secretary, canvas);
-            ((GameObject)assets[secretary]).AddComponent<Image>();
-            var guide = ((GameObject)assets[canvas]).AddComponent<Home_1>();
+            var guide = ((GameObject)ScreenAssets.Load(false, canvas)[canvas]).AddComponent<Home_1>();
             guide.navi = new GameObject("Navi");
             guide.navi.transform.SetParent(guide.transform, false);
             guide.navi.AddComponent<FoxNavi>().TutorialNaviAnim = guide.navi.AddComponent<Animator>();
 
-            var status = Screens.HomeScreen();
-            var home = status.GetComponent<HomeContentsManager>();
-            home.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
-            Scene.Add<NewsManager>();
-            home.presentNotificationNumber = Ui("Number", new GameObject("Badge"), typeof(Text));
-            Scene.Fill(home);
-            Scene.Fill(home.HeaderContentsManager);
+            var home = Home(7);
+            var status = home.GetComponent<HomePartyStatus>();
             home.enabled = true;
             Assert.True(Scene.RunUntil(() => status.mRNo == 1));
 
@@ -55,6 +46,154 @@ namespace Tests
             Assert.True(placed.GetComponent<Home_1>().navi.GetComponent<FoxNavi>().TutorialNaviAnim.gameObject.activeSelf);
             Assert.False(status.enabled);
             Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+
+        /// <summary>
+        /// A player with every step before the summary done (as TutorialManager.RequestForUpdate sends them): the home's own
+        /// load ends in HomeTutorial.PlayTutorial, which opens the view TutorialSummary. The summary's own load (its BGM and SE,
+        /// then /tutorial/update) sends the summary's step, which the client and the server keep; its Next taps, and the
+        /// animator states that steps 3, 5 and 7 play to their end, lead to the last, which opens the view Home.
+        /// </summary>
+        [Fact]
+        public void TheHomeOpensTheSummaryWhichSendsItsStepAndEndsOnTheHome()
+        {
+            BootRegistered();
+            ScreenAssets.LoadMasterData();
+            GiveFirstSword(7);
+            FinishTutorialSteps(StepsBeforeSummary);
+            Home(7).enabled = true;
+            Assert.True(Scene.RunUntil(() => LoadedScenes.Contains("TutorialSummary")));
+            Assert.DoesNotContain("Error", LoadedScenes);
+
+            var summary = Scene.Add<TutorialSummaryScript>(s =>
+            {
+                Scene.Fill(s);
+                s.TypeScriptObj = Typer();
+                s.TypeScriptObj2 = Typer();
+            });
+            Assert.True(Scene.RunUntil(() => Tutorial.isCompelte((uint)Player.tutorial, Tutorial.TUTORIAL_SUMMARY)));
+            Assert.Equal(Player.tutorial, Server.Store.PlayersOf(1).Single().Tutorial);
+            var animator = summary.SummaryAnimatorObj;
+            for (int step = 2; summary.NextCounter < 11;)
+            {
+                summary.NextCheck(); // the Next button's tap
+                if (step <= 4 && animator.GetBool("Step" + step + "Flg"))
+                {
+                    // The controller moves on the flag to the step's state; Update goes on at its end.
+                    int counter = summary.NextCounter;
+                    animator.Play("Tutorial_Summary_Step" + step++);
+                    Assert.True(Scene.RunUntil(() => summary.NextCounter == counter + 1));
+                }
+            }
+            Assert.True(Scene.RunUntil(() => LoadedScenes.Last() == "Home"));
+        }
+
+        /// <summary>
+        /// A player past the tutorial, on the home after its login: the home's own load takes the news banner
+        /// (EventModal), NewsManager places one banner per news entry of the login, the server's first on top, each
+        /// with its image from the static server (Data/news.csv: entries 3 and 2) or, for the entry whose image the
+        /// server does not serve (1), the error sprite; the load then reaches Initialize.
+        /// </summary>
+        [Fact]
+        public void TheHomePastTheTutorialShowsABannerPerNewsEntry()
+        {
+            PastTheTutorial();
+            var status = HomeWithNews().GetComponent<HomePartyStatus>();
+            Assert.True(Scene.RunUntil(() => status.mRNo == 1));
+
+            Assert.DoesNotContain("Error", LoadedScenes);
+            EventParam[] banners = Banners();
+            Assert.Equal(new[] { "3", "2", "1" }, banners.Select(b => b.newsId));
+            Assert.All(banners.Take(2), b => Assert.Equal(1, b.EventWindow.sprite.texture.width));
+            Assert.Same(banners[2].ErrorSprite, banners[2].EventWindow.sprite);
+        }
+
+        /// <summary>
+        /// A banner closed with its radio box on (EventParam.CloseWindow) is kept as seen: the next login's home shows
+        /// the other entries and not it.
+        /// </summary>
+        [Fact]
+        public void ABannerClosedWithItsRadioBoxOnIsNotShownByTheNextLoginsHome()
+        {
+            PastTheTutorial();
+            var status = HomeWithNews().GetComponent<HomePartyStatus>();
+            Assert.True(Scene.RunUntil(() => status.mRNo == 1));
+            EventParam[] banners = Banners();
+            banners[0].RadioboxToggle.isOn = true;
+            foreach (var banner in banners) banner.CloseWindow();
+
+            PlayerLoop.Reset();
+            Boot();
+            status = HomeWithNews().GetComponent<HomePartyStatus>();
+            Assert.True(Scene.RunUntil(() => status.mRNo == 1));
+            Assert.Equal(new[] { "2", "1" }, Banners().Select(b => b.newsId));
+        }
+
+        /// <summary>The steps of the tutorial before its summary: the battle, repair, forge, equipment-making, party and equipment.</summary>
+        static readonly uint StepsBeforeSummary = Tutorial.TUTORIAL_BATTLE | Tutorial.TUTORIAL_REPAIR_START | Tutorial.TUTORIAL_REPAIR_END
+            | Tutorial.TUTORIAL_FORGE_START | Tutorial.TUTORIAL_FORGE_END | Tutorial.TUTORIAL_EQUIP_FORGE | Tutorial.TUTORIAL_PARTY | Tutorial.TUTORIAL_EQUIP;
+
+        static List<string> LoadedScenes
+        {
+            get { return UnityEngine.SceneManagement.SceneManager.LoadedScenes; }
+        }
+
+        /// <summary>A player registered, its first sword 7 chosen, and every step of the tutorial through its summary done.</summary>
+        void PastTheTutorial()
+        {
+            BootRegistered();
+            ScreenAssets.LoadMasterData();
+            GiveFirstSword(7);
+            FinishTutorialSteps(StepsBeforeSummary | Tutorial.TUTORIAL_SUMMARY);
+        }
+
+        /// <summary>
+        /// The home (secretary 7), its own load started; the news banner as its bundle holds it once loaded, with its
+        /// EventParam (the window's Image, the radio box, the error sprite).
+        /// </summary>
+        static HomeContentsManager HomeWithNews()
+        {
+            const string modal = "Touken/Prefabs/Common/EventModal.prefab";
+            var banner = ((GameObject)ScreenAssets.Load(false, modal)[modal]).AddComponent<EventParam>();
+            banner.EventWindow = Ui("Window", banner.gameObject, typeof(Image)).GetComponent<Image>();
+            banner.RadioboxToggle = Ui("Radiobox", banner.gameObject, typeof(Toggle)).GetComponent<Toggle>();
+            banner.ErrorSprite = new Sprite();
+            var home = Home(7);
+            home.enabled = true;
+            return home;
+        }
+
+        /// <summary>The banners NewsManager shows, the top one (its last child) first.</summary>
+        static EventParam[] Banners()
+        {
+            return NewsManager.Instance.GetComponentsInChildren<EventParam>().Reverse().ToArray();
+        }
+
+        /// <summary>
+        /// The home as its scene holds it (party status, tutorial, news manager with its mask, present badge, header), its
+        /// load not started; the secretary's art and the header's prefabs as their bundles hold them once loaded.
+        /// </summary>
+        static HomeContentsManager Home(int secretary)
+        {
+            ScreenAssets.PrepareHeader();
+            string art = "Touken/Prefabs/Characters/Swords/" + secretary.ToString("d6") + "/Common/Normal.prefab";
+            ((GameObject)ScreenAssets.Load(false, art)[art]).AddComponent<Image>();
+            var home = Screens.HomeScreen().GetComponent<HomeContentsManager>();
+            home.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
+            Scene.Add<NewsManager>(n => n.Mask = Scene.Make<Image>("Mask"));
+            home.presentNotificationNumber = Ui("Number", new GameObject("Badge"), typeof(Text));
+            home.presentNotificationNumber.GetComponent<Text>().font = new Font();
+            Scene.Fill(home);
+            Scene.Fill(home.HeaderContentsManager);
+            return home;
+        }
+
+        /// <summary>A typewriter of the summary's text on an inactive object, as the scene holds it.</summary>
+        static TypeScript Typer()
+        {
+            var typer = Scene.Hidden("Text").AddComponent<TypeScript>();
+            typer.NextArrowObj = new GameObject("Arrow");
+            return typer;
         }
 
         [Fact]

@@ -116,6 +116,12 @@ namespace Tests
             return Player.secretary_serial_id;
         }
 
+        /// <summary>These steps of the tutorial done, as TutorialManager.RequestForUpdate sends them and keeps the reply.</summary>
+        protected static void FinishTutorialSteps(uint steps)
+        {
+            Player.tutorial = int.Parse(Call("/tutorial/update", new Dictionary<string, string> { ["tutorial"] = steps.ToString() })["tutorial"].ToString());
+        }
+
         /// <summary>The screen's header on the object, as its Initialize leaves it: its texts, on the player's data.</summary>
         protected static HeaderContentsManager Header(UnityEngine.GameObject on)
         {

@@ -99,5 +99,7 @@ namespace UnityEngine
 
         public byte[] bytes { get { return data; } }
         public string text { get { return Encoding.UTF8.GetString(data); } }
+        /// <summary>The text, as Unity gives it (QuestMapScript.InfoFoxLoad and the letter views read their html so).</summary>
+        public override string ToString() { return text; }
     }
 }

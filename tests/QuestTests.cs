@@ -8,6 +8,7 @@ using TORVATRA.Game.Touken.Battle.Conf;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Quest;
 using TORVATRA.Game.Touken.QuestMap;
+using TORVATRA.Game.Touken.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -208,6 +209,57 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// The boss of field 1-1 beaten twice (powerful_field's count) through the map and battle screens: the first win
+        /// brings nothing; the second's finish gives the strong enemy's advance notice, the quest screen's next load shows
+        /// its icon on field 1-1 (not on 1-2), and the next sortie's move onto the field's category 2 square shows its
+        /// icon and, the first time, starts the fox's warning.
+        /// </summary>
+        [Fact]
+        public void AFieldWhoseBossIsBeatenOftenBecomesTheStrongEnemysField()
+        {
+            QuestTopScriptManager quest = OpenQuestTop();
+            PrepareBattleArt(FirstSwordId, 20001);
+            foreach (GameObject background in ScreenAssets.Load(true, "episode01-fieldicons").Values) // the fields' backgrounds
+                background.AddComponent<Image>();
+            for (int win = 1; win <= 2; win++)
+            {
+                Sortie(quest, 1, "QuestMap");
+                QuestMapScript map = OpenMap();
+                Forward(map);
+                Forward(map);
+                Assert.False(map.GetComponent<Animator>().GetBool("IconKebiishi"));
+                BattleScript battle = Battle(map);
+
+                battle.StartCoroutine(battle.InitBattle(1));
+
+                Assert.True(Scene.RunUntil(() => battle.GetComponent<Animator>().GetBool("BattleStartFlg")));
+                Assert.InRange((int)JsonMapper.ToObject(battle.BattleConf.battleJsonString)["result"]["rank"], 1, 2); // won
+                Assert.Equal(win == 2, battle.kebiishiAdvanceNotice != null);
+                Player.MemberInfo.Clear(); // as the result screen leaves it
+                LoadedScenes.LoadedScenes.Clear();
+                quest = LoadQuestTop();
+                TapEra(quest, 1);
+                Assert.Equal(win == 2, quest.QuestThumObjs[0].transform.Find("KebiisiIcon").gameObject.activeSelf);
+            }
+            Assert.False(quest.QuestThumObjs[1].transform.Find("KebiisiIcon").gameObject.activeSelf);
+
+            Sortie(quest, 1, "QuestMap");
+            QuestMapScript next = OpenMap();
+            Forward(next);
+            Forward(next);
+            Animator animator = next.GetComponent<Animator>();
+            Assert.True(animator.GetBool("IconKebiishi"));
+            Assert.True(animator.GetBool("KebiishiTutorial"));
+            PrepareInfoFox();
+            new KebiishiTutorialSmb().OnStateEnter(animator, default, 0);
+
+            Assert.True(Scene.RunUntil(() => next.InfoFoxIns != null));
+            var fox = next.InfoFoxIns.GetComponent<InfoFox>().FoxNavi.GetComponent<FoxNavi>();
+            Assert.Equal((List<string>)Scene.Field(next, "FoxText"), fox.FoxText);
+            Assert.Equal("検非違使", fox.InText.GetComponent<TypeScript>().KeyWord); // the lines of status 1, the first field met
+        }
+
         [Fact]
         public void APracticeBattleWithNoOpponentScoutedIsRefused()
         {
@@ -301,6 +353,22 @@ namespace Tests
             });
         }
 
+        /// <summary>
+        /// A tap on the era's check button, the eras' buttons in their toggle group as the scene holds them: its
+        /// EraToggleScript hands it to the screen, which shows the era's fields.
+        /// </summary>
+        static void TapEra(QuestTopScriptManager quest, int era)
+        {
+            var group = new GameObject("Eras").AddComponent<ToggleGroup>();
+            foreach (GameObject place in quest.EraThumListObjs) place.transform.Find("ChekBtn").GetComponent<Toggle>().group = group;
+            var button = quest.EraThumListObjs[era - 1].transform.Find("ChekBtn").gameObject;
+            var tap = button.AddComponent<EraToggleScript>();
+            tap.ScriptObj = quest.gameObject;
+            PlayerLoop.RunFrame(); // its Start
+            button.GetComponent<Toggle>().isOn = true;
+            tap.OnPointerClick(null);
+        }
+
         /// <summary>Toggles named 1 to count, each with the named children (toggles too).</summary>
         static GameObject[] Places(int count, params string[] children)
         {
@@ -379,7 +447,10 @@ namespace Tests
             roadMap.AddComponent<TweenPathManager>();
         }
 
-        /// <summary>The battle on the map's square, as the map scene holds it: its pre-battle screen, animator and canvas.</summary>
+        /// <summary>
+        /// The battle on the map's square, as the map scene holds it: its pre-battle screen, animator, canvas and the strong
+        /// enemy's advance notice.
+        /// </summary>
         static BattleScript Battle(QuestMapScript map)
         {
             var preBattle = Scene.Add<TORVATRA.Game.Touken.PreBattle.PreBattle>(p =>
@@ -395,6 +466,7 @@ namespace Tests
                 b.PreBattle = preBattle;
                 b.gameObject.AddComponent<Animator>();
                 Scene.SetField(b, "ScreenCanvas", new GameObject("ScreenCanvas"));
+                Scene.SetField(b, "KebiishiAdvanceNotice", new GameObject("KebiishiAdvanceNotice"));
             });
         }
 
@@ -418,6 +490,22 @@ namespace Tests
             startCanvas.EnemyFormationBg = new GameObject("EnemyFormationBg", typeof(Image));
             startCanvas.PlayerFormationBg.transform.SetParent(canvas.transform, false);
             startCanvas.EnemyFormationBg.transform.SetParent(canvas.transform, false);
+        }
+
+        /// <summary>
+        /// The fox's prefab as the bundle holds it once loaded, given what InfoFoxLoad reads: its InfoFox and the FoxNavi
+        /// child with its text (a typewriter, not yet shown) and its animator.
+        /// </summary>
+        static void PrepareInfoFox()
+        {
+            var prefab = (GameObject)ScreenAssets.Load(false, "Touken/Effects/Tutorial/TutorialPrefabs/InfoFox.prefab").Values.Single();
+            var navi = new GameObject("FoxNavi", typeof(Animator)).AddComponent<FoxNavi>();
+            navi.transform.SetParent(prefab.transform, false);
+            navi.InText = Scene.Hidden("InText");
+            navi.InText.transform.SetParent(navi.transform, false);
+            navi.TypeScriptObj = navi.InText.AddComponent<TypeScript>();
+            navi.TutorialNaviAnim = navi.GetComponent<Animator>();
+            prefab.AddComponent<InfoFox>().FoxNavi = navi.gameObject;
         }
 
         static void Forward(QuestMapScript map)

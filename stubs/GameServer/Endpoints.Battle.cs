@@ -28,8 +28,10 @@ namespace GameServer
         /// <summary>
         /// BattleScript.InitBattle: POST formation_id. The battle against the enemies of the square
         /// reached; the swords' hp and exp, the player's exp and the drops (the square's item, on a
-        /// win) are kept, and the last square or a party all down ends the sortie. Refused with no
-        /// enemies met or an unknown formation. tutorialBit is set before the record is made.
+        /// win) are kept, and the last square or a party all down ends the sortie. A win on a normal
+        /// field's last square beats its boss once more: the win that makes it the strong enemy's
+        /// field (powerful_field) has finish's is_powerful.
+        /// Refused with no enemies met or an unknown formation. tutorialBit is set before the record is made.
         /// </summary>
         object QuestBattle(Call call, int tutorialBit = 0)
         {
@@ -49,9 +51,13 @@ namespace GameServer
             bool finished = square == squares[squares.Count - 1] || battle.Players.All(s => s.Hp == 0);
             var opened = finished ? EndSortie(call, battle.Won && square == squares[squares.Count - 1]) : null;
             p.Tutorial |= tutorialBit;
+            string field = sortie.EpisodeId + "-" + sortie.FieldId;
+            bool wasPowerful = PowerfulRow(call, sortie.EpisodeId, sortie.FieldId) != null;
+            if (battle.Won && square == squares[squares.Count - 1] && !sortie.IsEvent) p.BossWins[field] = p.BossWins.GetValueOrDefault(field) + 1;
+            bool madePowerful = !wasPowerful && PowerfulRow(call, sortie.EpisodeId, sortie.FieldId) != null;
             var finish = new
             {
-                is_finish = finished, episode_id = opened?.EpisodeId ?? 0, field_id = opened?.FieldId ?? 0, is_powerful = false,
+                is_finish = finished, episode_id = opened?.EpisodeId ?? 0, field_id = opened?.FieldId ?? 0, is_powerful = madePowerful,
                 is_event_finish = finished && sortie.IsEvent && p.ClearedEventFields.Contains(sortie.EpisodeId + "-" + sortie.FieldId),
             };
             return BattleRecord(call, battle, formationId, sortie.EnemyFormationId, result, finish);

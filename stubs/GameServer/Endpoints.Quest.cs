@@ -30,6 +30,10 @@ namespace GameServer
         public int OpenFieldId { get; set; }
         /// <summary>The event fields won to their last square, as "event-field".</summary>
         public List<string> ClearedEventFields { get; set; } = new List<string>();
+        /// <summary>The battles won on each normal field's last square (its boss), keyed "episode-field".</summary>
+        public Dictionary<string, int> BossWins { get; set; } = new Dictionary<string, int>();
+        /// <summary>The fields where the strong enemy has been met, as "episode-field", in the order met.</summary>
+        public List<string> PowerfulMet { get; set; } = new List<string>();
     }
 
     sealed partial class Endpoints
@@ -38,8 +42,8 @@ namespace GameServer
         const int EnemySwordIds = 10000;
         /// <summary>Enemies' serial ids are counted from here, apart from the player's.</summary>
         const int EnemySerialIds = 1000000;
-        /// <summary>Square categories of field_square_master / event_square_master: an item, a battle, the boss.</summary>
-        const int SquareItem = 1, SquareBoss = 3;
+        /// <summary>Square categories of field_square_master / event_square_master: an item, a battle (where the strong enemy appears, Squares.SetSquareColor), the boss.</summary>
+        const int SquareItem = 1, SquarePowerful = 2, SquareBoss = 3;
         /// <summary>Tutorial.TUTORIAL_BATTLE.</summary>
         const int TutorialBattle = 4;
 
@@ -60,8 +64,9 @@ namespace GameServer
         /// <summary>
         /// QuestTopScriptManager.GetQuestInfo, QuestResultScriptManager.SetRankUpInfo: the newest open
         /// field ("episode"), the events keyed by id with their fields keyed by id (is_finish read with
-        /// Convert.ToBoolean), "powerful" (an object), the parties (each slot with its sword_id too, which
-        /// getAllSwordId and SetRankUpInfo read), swords and equipment.
+        /// Convert.ToBoolean), "powerful" (the strong enemy's fields, an object whose values
+        /// EpisodeData.Powerful_status searches for "episode_id":E,"field_id":F), the parties (each
+        /// slot with its sword_id too, which getAllSwordId and SetRankUpInfo read), swords and equipment.
         /// </summary>
         object SallyTop(Call call)
         {
@@ -81,7 +86,8 @@ namespace GameServer
                     }),
                 }),
                 episode = new { episode_id = p.OpenEpisodeId, field_id = p.OpenFieldId },
-                powerful = new Dictionary<string, object>(),
+                powerful = call.Master.Rows("powerful_field").Where(r => PowerfulRow(call, int.Parse(r[0]), int.Parse(r[1])) != null)
+                    .Select((r, i) => (r, i)).ToDictionary(x => (x.i + 1).ToString(), x => new { episode_id = int.Parse(x.r[0]), field_id = int.Parse(x.r[1]) }),
                 party = parties,
                 sword = p.SwordsJson(),
                 equip = p.EquipsJson(),
@@ -110,7 +116,9 @@ namespace GameServer
         /// QuestMapScript.ForwardAPI: the next square of the field's map (its square master rows of
         /// the layer, in order), read as QuestMap.QuestMap: square_id, dice (0: no roll, the map does
         /// not branch), scene, is_finish (the last square), scout (image_id parsed off item squares),
-        /// powerful, item_effect, reward (an item square's item, given at once). A battle square's
+        /// powerful (the strong enemy on a category 2 square of its field: is_appear, is_first the
+        /// first time on this field, status the count of its fields met, up to 3), item_effect, reward
+        /// (an item square's item, given at once). A battle square's
         /// enemies are kept for the battle. Refused with no sortie, with the battle not yet fought,
         /// or for the wrong kind of sortie.
         /// </summary>
@@ -125,6 +133,10 @@ namespace GameServer
             bool last = square == squares[squares.Count - 1];
             sortie.SquareId = int.Parse(square[3]);
             sortie.History.Add(sortie.SquareId);
+            string field = sortie.EpisodeId + "-" + sortie.FieldId;
+            string[] powerful = !isEvent && category == SquarePowerful ? PowerfulRow(call, sortie.EpisodeId, sortie.FieldId) : null;
+            bool first = powerful != null && !p.PowerfulMet.Contains(field);
+            if (first) p.PowerfulMet.Add(field);
             var reward = new List<object>();
             if (category == SquareItem)
             {
@@ -133,7 +145,7 @@ namespace GameServer
             }
             else
             {
-                MakeEnemies(call, sortie, category == SquareBoss);
+                MakeEnemies(call, sortie, category == SquareBoss, powerful?[3].Split(';'));
             }
             bool scouted = sortie.Enemies.Count > 0 && sortie.Enemies.Sum(e => e.Hide) <= PartySwords(p, sortie.PartyNo).Sum(s => s.Scout);
             return new
@@ -148,7 +160,7 @@ namespace GameServer
                     enemy = scouted ? sortie.Enemies.Select(e => e.SwordId.ToString()).ToArray() : new string[0],
                     image_id = sortie.EpisodeId.ToString(),
                 },
-                powerful = new { status = 0, is_appear = false, is_first = false },
+                powerful = new { status = powerful == null ? 0 : Math.Min(3, p.PowerfulMet.IndexOf(field) + 1), is_appear = powerful != null, is_first = first },
                 item_effect = 0,
                 reward,
                 info = new object[0],
@@ -184,16 +196,17 @@ namespace GameServer
 
         /// <summary>
         /// No enemy master is sent to the client: the enemies are the enemy swords of sword_master
-        /// (ids from 10000), as many as the field's difficulty (one more at the boss), their values
-        /// the master's grown by the difficulty.
+        /// (ids from 10000), as many as the field's difficulty (one more at the boss), or the sword
+        /// ids named, their values the master's grown by the difficulty.
         /// </summary>
-        static void MakeEnemies(Call call, Sortie sortie, bool boss)
+        static void MakeEnemies(Call call, Sortie sortie, bool boss, string[] named = null)
         {
             int difficulty = int.Parse(FieldRow(call, sortie.IsEvent, sortie.EpisodeId, sortie.FieldId)[4]);
             var kinds = call.Master.Rows("sword_master").Where(r => int.Parse(r[0]) >= EnemySwordIds).ToList();
             int count = Math.Min(Party.Slots, difficulty + (boss ? 1 : 0));
             int Grown(string value) => int.Parse(value) * (9 + difficulty) / 10;
-            sortie.Enemies = Enumerable.Range(0, count).Select(i => kinds[(sortie.SquareId + i) % kinds.Count]).Select((r, i) => new Sword
+            var rows = named?.Select(id => call.Master.SwordRow(int.Parse(id))) ?? Enumerable.Range(0, count).Select(i => kinds[(sortie.SquareId + i) % kinds.Count]);
+            sortie.Enemies = rows.Select((r, i) => new Sword
             {
                 SerialId = EnemySerialIds + i + 1, SwordId = int.Parse(r[0]), Symbol = int.Parse(r[4]), Rarity = int.Parse(r[8]),
                 Level = difficulty, Hp = Grown(r[10]), HpMax = Grown(r[10]), Atk = Grown(r[11]), Def = Grown(r[12]),
@@ -201,6 +214,13 @@ namespace GameServer
             }).ToList();
             var formations = call.Master.Rows("formation_master");
             sortie.EnemyFormationId = int.Parse(formations[sortie.SquareId % formations.Count][0]);
+        }
+
+        /// <summary>The powerful_field row of a normal field whose boss the player has beaten its Boss_wins times, or null.</summary>
+        static string[] PowerfulRow(Call call, int episodeId, int fieldId)
+        {
+            return call.Master.Rows("powerful_field").FirstOrDefault(r => int.Parse(r[0]) == episodeId && int.Parse(r[1]) == fieldId
+                && call.Player.BossWins.GetValueOrDefault(episodeId + "-" + fieldId) >= int.Parse(r[2]));
         }
 
         /// <summary>An item square's item (Item_type, Item_id, Giving_amount), given to the player, as the reward list holds it.</summary>

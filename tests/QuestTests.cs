@@ -260,6 +260,33 @@ namespace Tests
             Assert.Equal("検非違使", fox.InText.GetComponent<TypeScript>().KeyWord); // the lines of status 1, the first field met
         }
 
+        /// <summary>
+        /// A move onto square 1 of field 1-1, which field_info names, loads the fox (its InfoFox state) with the square's
+        /// two texts in order, as the stand-in serves them; the move onto square 2, which it does not name, ends on the
+        /// map's tap prompt without the fox.
+        /// </summary>
+        [Fact]
+        public void AMoveOntoASquareTheFieldInfoNamesLoadsTheFoxWithItsTexts()
+        {
+            StartSortie();
+            PrepareInfoFox();
+            QuestMapScript map = OpenMap();
+            Animator animator = map.GetComponent<Animator>();
+            Forward(map);
+            Assert.True(animator.GetBool("InfoFox"));
+            var state = new InfoFoxSmb();
+
+            state.OnStateEnter(animator, default, 0);
+
+            Assert.True(Scene.RunUntil(() => map.InfoFoxIns != null));
+            Assert.Equal(new[] { "The fox's text ep_1_1_01.", "The fox's text ep_1_1_02." },
+                map.InfoFoxIns.GetComponent<InfoFox>().FoxNavi.GetComponent<FoxNavi>().FoxText);
+            state.OnStateExit(animator, default, 0);
+            Forward(map);
+            Assert.False(animator.GetBool("InfoFox"));
+            Assert.True(animator.GetBool("TapToNext"));
+        }
+
         [Fact]
         public void APracticeBattleWithNoOpponentScoutedIsRefused()
         {

@@ -30,7 +30,7 @@ namespace GameServer
         /// reached; the swords' hp and exp, the player's exp and the drops (the square's item, on a
         /// win) are kept, and the last square or a party all down ends the sortie. A win on a normal
         /// field's last square beats its boss once more: the win that makes it the strong enemy's
-        /// field (powerful_field) has finish's is_powerful.
+        /// field (powerful_field) has finish's is_powerful. The record's info is the square's fox texts.
         /// Refused with no enemies met or an unknown formation. tutorialBit is set before the record is made.
         /// </summary>
         object QuestBattle(Call call, int tutorialBit = 0)
@@ -60,7 +60,7 @@ namespace GameServer
                 is_finish = finished, episode_id = opened?.EpisodeId ?? 0, field_id = opened?.FieldId ?? 0, is_powerful = madePowerful,
                 is_event_finish = finished && sortie.IsEvent && p.ClearedEventFields.Contains(sortie.EpisodeId + "-" + sortie.FieldId),
             };
-            return BattleRecord(call, battle, formationId, sortie.EnemyFormationId, result, finish);
+            return BattleRecord(call, battle, formationId, sortie.EnemyFormationId, result, finish, FoxInfo(call, sortie));
         }
 
         /// <summary>
@@ -227,9 +227,9 @@ namespace GameServer
         /// The battle record BattleScript.InitBattle decrypts, in the order ReadBattle needs ("result"
         /// before "finish"): the sides with each member's hp before (and at the end of the ranged
         /// phase, which this battle does not have), level and exp after (ResultPartyStatus.SetSwordExp)
-        /// and the turns; sent as hex "iv" and "data".
+        /// and the turns, the fox's info (none in a practice); sent as hex "iv" and "data".
         /// </summary>
-        static object BattleRecord(Call call, Battle battle, int formationId, int enemyFormationId, object result, object finish)
+        static object BattleRecord(Call call, Battle battle, int formationId, int enemyFormationId, object result, object finish, object[] info = null)
         {
             Player p = call.Player;
             Sword secretary = battle.Players.FirstOrDefault(s => s.SerialId == p.SecretarySerialId);
@@ -251,7 +251,7 @@ namespace GameServer
                 record["secretary_hp_max"] = secretary.HpMax;
             }
             record["scene"] = new int[0];
-            record["info"] = new object[0];
+            record["info"] = info ?? new object[0];
             record["player"] = Side(battle.Players, formationId);
             record["enemy"] = Side(battle.Enemies, enemyFormationId);
             var noRanged = new { player = new Dictionary<string, object>(), enemy = new Dictionary<string, object>() };

@@ -118,7 +118,7 @@ namespace GameServer
         /// not branch), scene, is_finish (the last square), scout (image_id parsed off item squares),
         /// powerful (the strong enemy on a category 2 square of its field: is_appear, is_first the
         /// first time on this field, status the count of its fields met, up to 3), item_effect, reward
-        /// (an item square's item, given at once). A battle square's
+        /// (an item square's item, given at once), info (an item square's fox texts). A battle square's
         /// enemies are kept for the battle. Refused with no sortie, with the battle not yet fought,
         /// or for the wrong kind of sortie.
         /// </summary>
@@ -163,7 +163,7 @@ namespace GameServer
                 powerful = new { status = powerful == null ? 0 : Math.Min(3, p.PowerfulMet.IndexOf(field) + 1), is_appear = powerful != null, is_first = first },
                 item_effect = 0,
                 reward,
-                info = new object[0],
+                info = category == SquareItem ? FoxInfo(call, sortie) : new object[0],
             };
         }
 
@@ -221,6 +221,17 @@ namespace GameServer
         {
             return call.Master.Rows("powerful_field").FirstOrDefault(r => int.Parse(r[0]) == episodeId && int.Parse(r[1]) == fieldId
                 && call.Player.BossWins.GetValueOrDefault(episodeId + "-" + fieldId) >= int.Parse(r[2]));
+        }
+
+        /// <summary>
+        /// The fox's info of the normal field's square reached (GetFoxText): its field_info rows' text files in
+        /// order, one entry of type 1 (texts); none where no row names it.
+        /// </summary>
+        static object[] FoxInfo(Call call, Sortie sortie)
+        {
+            string[] files = call.Master.Rows("field_info").Where(r => !sortie.IsEvent && int.Parse(r[0]) == sortie.EpisodeId
+                && int.Parse(r[1]) == sortie.FieldId && int.Parse(r[2]) == sortie.LayerNum && int.Parse(r[3]) == sortie.SquareId).Select(r => r[4]).ToArray();
+            return files.Length == 0 ? new object[0] : new object[] { new { file_name = files, type = "1" } };
         }
 
         /// <summary>An item square's item (Item_type, Item_id, Giving_amount), given to the player, as the reward list holds it.</summary>

@@ -55,6 +55,11 @@ namespace GameServer
             // ("voice_loading": the three "Loading" voices that Notice loads right after). The clips are empty placeholders.
             foreach (var folder in VoiceFolders)
                 bundles.Add(("voice_" + folder.Key.ToLowerInvariant() + BundleExtension, Voices(csv["voice_master"], folder.Key, folder.Value)));
+            // The fox's texts that field_info names (Endpoints.FoxInfo): a line each, in the folder GetFoxText.CheckFolderPath
+            // picks for a name "ep_E_F_N" (swr_ep_E_F), as InfoFoxLoad loads them.
+            bundles.Add(("foxtext" + BundleExtension, csv["field_info"].Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).Select(l => l.Split(',')[4])
+                .Distinct().ToDictionary(f => "Touken/Data/Text/swr_" + f.Substring(0, f.LastIndexOf('_')) + "/swr_" + f + ".html",
+                    f => Encoding.UTF8.GetBytes("The fox's text " + f + "."))));
             // The screens' art, sounds and prefabs: blank placeholders, one bundle a list (see Data/README.md). The
             // client takes an asset to be in one bundle only, so a path that an earlier bundle holds is passed over.
             var listed = new HashSet<string>(bundles.SelectMany(b => b.Assets.Keys));

@@ -10,6 +10,7 @@ using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Home;
 using TORVATRA.Game.Touken.Quest;
 using TORVATRA.Game.Touken.QuestMap;
+using TORVATRA.Game.Touken.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -120,7 +121,7 @@ namespace Tests
         [Fact]
         public void AFieldsFirstSortiePlaysItsSceneThroughTheMapAndTheSecondDoesNot()
         {
-            SallyData sally = StartSortie();
+            StartSortie();
             Screens.Adv();
             QuestMapScript map = OpenMap();
 
@@ -315,27 +316,99 @@ namespace Tests
         }
 
         /// <summary>
-        /// The first defeat of field 1-2's boss (sortie_scene) gives its scene in the battle's record, which the client
-        /// queues for the home; the next home's own load plays it to its end.
+        /// The first defeat of a field's boss (its last square; sortie_scene) gives its scene in the battle's record, which
+        /// the client queues for the home; the next home's own load plays it to its end.
         /// </summary>
         [Fact]
         public void ABossFirstDefeatQueuesItsSceneWhichTheNextHomePlays()
         {
-            Register(FirstSwordId);
-            Call("/party/setsword", new Dictionary<string, string> { ["party_no"] = "1", ["order"] = "2", ["serial_id"] = ForgeSword() });
-            Fight(SortieTo(1), 2);
-            QuestMapScript map = SortieTo(2);
-            Fight(map, 2);
-
-            Fight(map, 3);
+            Fight(SortieTo(1, OpenQuestTop()), 2);
 
             Assert.Equal(new List<int> { 6 }, ConfManager.Instance.HomePlaySceneIDs);
+            Screens.PrepareHomeGuide();
+            var home = Screens.Home(FirstSwordId);
             Screens.Adv();
-            ScreenAssets.PrepareHeader();
-            var home = Screens.LoadHome(FirstSwordId, "TutorialNaviHome_1_NewCanvas");
+            home.enabled = true;
             Assert.True(Screens.PlayStory(() => !ConfManager.Instance.isHomePlayScene() && home.GetComponent<ShortCut>().CanOpen));
             Assert.Contains("GET /d/" + GameDataManager.calcMd5("swr_talk_000006SALT_PLACEHOLDER") + ".json 200", Requests);
-            Assert.Equal("The pass is ours. Back home.", AdvManager.Instance.advMessage.TextFild.text);
+            Assert.Equal("The field is ours. Back home.", AdvManager.Instance.advMessage.TextFild.text);
+        }
+
+        /// <summary>
+        /// The boss of field 1-1 beaten twice (powerful_field's count) through the map and battle screens: the first win
+        /// brings nothing; the second's finish gives the strong enemy's advance notice, the quest screen's next load shows
+        /// its icon on field 1-1 (not on 1-2), and the next sortie's move onto the field's category 2 square shows its
+        /// icon and, the first time, starts the fox's warning.
+        /// </summary>
+        [Fact]
+        public void AFieldWhoseBossIsBeatenOftenBecomesTheStrongEnemysField()
+        {
+            QuestTopScriptManager quest = OpenQuestTop();
+            PrepareBattleArt(FirstSwordId, 20001);
+            foreach (GameObject background in ScreenAssets.Load(true, "episode01-fieldicons").Values) // the fields' backgrounds
+                background.AddComponent<Image>();
+            for (int win = 1; win <= 2; win++)
+            {
+                Sortie(quest, 1, "QuestMap");
+                QuestMapScript map = OpenMap();
+                Forward(map);
+                Forward(map);
+                Assert.False(map.GetComponent<Animator>().GetBool("IconKebiishi"));
+                BattleScript battle = Battle(map);
+
+                battle.StartCoroutine(battle.InitBattle(1));
+
+                Assert.True(Scene.RunUntil(() => battle.GetComponent<Animator>().GetBool("BattleStartFlg")));
+                Assert.InRange((int)JsonMapper.ToObject(battle.BattleConf.battleJsonString)["result"]["rank"], 1, 2); // won
+                Assert.Equal(win == 2, battle.kebiishiAdvanceNotice != null);
+                LoadedScenes.LoadedScenes.Clear();
+                quest = LoadQuestTop();
+                TapEra(quest, 1);
+                Assert.Equal(win == 2, quest.QuestThumObjs[0].transform.Find("KebiisiIcon").gameObject.activeSelf);
+            }
+            Assert.False(quest.QuestThumObjs[1].transform.Find("KebiisiIcon").gameObject.activeSelf);
+
+            Sortie(quest, 1, "QuestMap");
+            QuestMapScript next = OpenMap();
+            Forward(next);
+            Forward(next);
+            Animator animator = next.GetComponent<Animator>();
+            Assert.True(animator.GetBool("IconKebiishi"));
+            Assert.True(animator.GetBool("KebiishiTutorial"));
+            PrepareInfoFox();
+            new KebiishiTutorialSmb().OnStateEnter(animator, default, 0);
+
+            Assert.True(Scene.RunUntil(() => next.InfoFoxIns != null));
+            var fox = next.InfoFoxIns.GetComponent<InfoFox>().FoxNavi.GetComponent<FoxNavi>();
+            Assert.Equal((List<string>)Scene.Field(next, "FoxText"), fox.FoxText);
+            Assert.Equal("検非違使", fox.InText.GetComponent<TypeScript>().KeyWord); // the lines of status 1, the first field met
+        }
+
+        /// <summary>
+        /// A move onto square 1 of field 1-1, which field_info names, loads the fox (its InfoFox state) with the square's
+        /// two texts in order, as the stand-in serves them; the move onto square 2, which it does not name, ends on the
+        /// map's tap prompt without the fox.
+        /// </summary>
+        [Fact]
+        public void AMoveOntoASquareTheFieldInfoNamesLoadsTheFoxWithItsTexts()
+        {
+            StartSortie();
+            PrepareInfoFox();
+            QuestMapScript map = OpenMap();
+            Animator animator = map.GetComponent<Animator>();
+            Forward(map);
+            Assert.True(animator.GetBool("InfoFox"));
+            var state = new InfoFoxSmb();
+
+            state.OnStateEnter(animator, default, 0);
+
+            Assert.True(Scene.RunUntil(() => map.InfoFoxIns != null));
+            Assert.Equal(new[] { "The fox's text ep_1_1_01.", "The fox's text ep_1_1_02." },
+                map.InfoFoxIns.GetComponent<InfoFox>().FoxNavi.GetComponent<FoxNavi>().FoxText);
+            state.OnStateExit(animator, default, 0);
+            Forward(map);
+            Assert.False(animator.GetBool("InfoFox"));
+            Assert.True(animator.GetBool("TapToNext"));
         }
 
         [Fact]
@@ -364,17 +437,11 @@ namespace Tests
         /// </summary>
         QuestTopScriptManager OpenQuestTop(int swordId = FirstSwordId)
         {
-            Register(swordId);
-            return LoadQuestTop();
-        }
-
-        /// <summary>A registered player with a first sword and the master data, as the quest screen finds them.</summary>
-        void Register(int swordId)
-        {
             BootRegistered();
             ScreenAssets.LoadMasterData();
             GiveFirstSword(swordId);
             Scene.Add<ConfSallyManager>(s => s.SallyData = ScriptableObject.CreateInstance<SallyData>());
+            return LoadQuestTop();
         }
 
         /// <summary>The quest screen opened anew, through its own load of /sally.</summary>
@@ -436,6 +503,22 @@ namespace Tests
                     place.transform.SetParent(q.DropItemThumObj.transform, false);
                 Scene.Fill(q);
             });
+        }
+
+        /// <summary>
+        /// A tap on the era's check button, the eras' buttons in their toggle group as the scene holds them: its
+        /// EraToggleScript hands it to the screen, which shows the era's fields.
+        /// </summary>
+        static void TapEra(QuestTopScriptManager quest, int era)
+        {
+            var group = new GameObject("Eras").AddComponent<ToggleGroup>();
+            foreach (GameObject place in quest.EraThumListObjs) place.transform.Find("ChekBtn").GetComponent<Toggle>().group = group;
+            var button = quest.EraThumListObjs[era - 1].transform.Find("ChekBtn").gameObject;
+            var tap = button.AddComponent<EraToggleScript>();
+            tap.ScriptObj = quest.gameObject;
+            PlayerLoop.RunFrame(); // its Start
+            button.GetComponent<Toggle>().isOn = true;
+            tap.OnPointerClick(null);
         }
 
         /// <summary>Toggles named 1 to count, each with the named children (toggles too).</summary>
@@ -516,7 +599,10 @@ namespace Tests
             roadMap.AddComponent<TweenPathManager>();
         }
 
-        /// <summary>The battle on the map's square, as the map scene holds it: its pre-battle screen, animator and canvas.</summary>
+        /// <summary>
+        /// The battle on the map's square, as the map scene holds it: its pre-battle screen, animator, canvas and the strong
+        /// enemy's advance notice.
+        /// </summary>
         static BattleScript Battle(QuestMapScript map)
         {
             var preBattle = Scene.Add<TORVATRA.Game.Touken.PreBattle.PreBattle>(p =>
@@ -532,6 +618,7 @@ namespace Tests
                 b.PreBattle = preBattle;
                 b.gameObject.AddComponent<Animator>();
                 Scene.SetField(b, "ScreenCanvas", new GameObject("ScreenCanvas"));
+                Scene.SetField(b, "KebiishiAdvanceNotice", new GameObject("KebiishiAdvanceNotice"));
             });
         }
 
@@ -588,6 +675,22 @@ namespace Tests
             });
             resultScreen.ReadBattle();
             return resultScreen;
+        }
+
+        /// <summary>
+        /// The fox's prefab as the bundle holds it once loaded, given what InfoFoxLoad reads: its InfoFox and the FoxNavi
+        /// child with its text (a typewriter, not yet shown) and its animator.
+        /// </summary>
+        static void PrepareInfoFox()
+        {
+            var prefab = (GameObject)ScreenAssets.Load(false, "Touken/Effects/Tutorial/TutorialPrefabs/InfoFox.prefab").Values.Single();
+            var navi = new GameObject("FoxNavi", typeof(Animator)).AddComponent<FoxNavi>();
+            navi.transform.SetParent(prefab.transform, false);
+            navi.InText = Scene.Hidden("InText");
+            navi.InText.transform.SetParent(navi.transform, false);
+            navi.TypeScriptObj = navi.InText.AddComponent<TypeScript>();
+            navi.TutorialNaviAnim = navi.GetComponent<Animator>();
+            prefab.AddComponent<InfoFox>().FoxNavi = navi.gameObject;
         }
 
         static void Forward(QuestMapScript map)

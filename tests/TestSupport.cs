@@ -249,7 +249,7 @@ namespace Tests
             Scene.Fill(effect);
             foreach (string place in new[] { "LeftPos", "RightPos", "CenterPos", "CutInPos" })
                 ((GameObject)Scene.Field(effect, place)).AddComponent<RectTransform>();
-            ((GameObject)assets[art]).AddComponent<Image>();
+            if (!((GameObject)assets[art]).GetComponent<Image>()) ((GameObject)assets[art]).AddComponent<Image>(); // the home's secretary too
             return Scene.Add<TORVATRA.Game.Touken.ADV.AdvManager>();
         }
 
@@ -293,31 +293,36 @@ namespace Tests
         }
 
         /// <summary>
-        /// The home as its scene holds it (HomeScreen, with its tutorial, news and present badge), its own load (OnEnable)
-        /// started: /home, then its bundles. The secretary's art and the canvas of the tutorial ahead as their bundles hold
-        /// them once loaded, with the Image the home sets and the canvas's guide (Home_1 with its fox) that Initialize shows.
+        /// The home as its scene holds it (party status, tutorial, news manager with its mask, present badge, header), its
+        /// load not started; the secretary's art and the header's prefabs as their bundles hold them once loaded.
         /// </summary>
-        public static HomePartyStatus LoadHome(int secretary, string canvas)
+        public static HomeContentsManager Home(int secretary)
         {
-            string art = $"Touken/Prefabs/Characters/Swords/{secretary:D6}/Common/Normal.prefab";
-            string guidePath = "Touken/Effects/Tutorial/TutorialPrefabs/" + canvas + ".prefab";
-            var assets = ScreenAssets.Load(false, art, guidePath);
-            if (!((GameObject)assets[art]).GetComponent<Image>()) ((GameObject)assets[art]).AddComponent<Image>();
-            var guide = ((GameObject)assets[guidePath]).AddComponent<Home_1>();
+            ScreenAssets.PrepareHeader();
+            string art = "Touken/Prefabs/Characters/Swords/" + secretary.ToString("d6") + "/Common/Normal.prefab";
+            ((GameObject)ScreenAssets.Load(false, art)[art]).AddComponent<Image>();
+            var home = HomeScreen().GetComponent<HomeContentsManager>();
+            home.gameObject.AddComponent<TORVATRA.Game.Touken.Tutorial.HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
+            Scene.Add<NewsManager>(n => n.Mask = Scene.Make<Image>("Mask"));
+            home.presentNotificationNumber = new GameObject("Number", typeof(RectTransform), typeof(Text));
+            home.presentNotificationNumber.transform.SetParent(new GameObject("Badge").transform, false);
+            home.presentNotificationNumber.GetComponent<Text>().font = new Font();
+            Scene.Fill(home);
+            Scene.Fill(home.HeaderContentsManager);
+            return home;
+        }
+
+        /// <summary>
+        /// The home's battle tutorial canvas as its bundle holds it once loaded, with the guide (Home_1 with its fox) that
+        /// the home's Initialize shows while that tutorial is ahead (the stand-in's is blank).
+        /// </summary>
+        public static void PrepareHomeGuide()
+        {
+            const string canvas = "Touken/Effects/Tutorial/TutorialPrefabs/TutorialNaviHome_1_NewCanvas.prefab";
+            var guide = ((GameObject)ScreenAssets.Load(false, canvas)[canvas]).AddComponent<Home_1>();
             guide.navi = new GameObject("Navi");
             guide.navi.transform.SetParent(guide.transform, false);
             guide.navi.AddComponent<FoxNavi>().TutorialNaviAnim = guide.navi.AddComponent<Animator>();
-
-            var status = HomeScreen();
-            var home = status.GetComponent<HomeContentsManager>();
-            home.gameObject.AddComponent<TORVATRA.Game.Touken.Tutorial.HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
-            Scene.Add<NewsManager>();
-            home.presentNotificationNumber = new GameObject("Number", typeof(RectTransform), typeof(Text));
-            home.presentNotificationNumber.transform.SetParent(new GameObject("Badge").transform, false);
-            Scene.Fill(home);
-            Scene.Fill(home.HeaderContentsManager);
-            home.enabled = true;
-            return status;
         }
 
         /// <summary>The debug panel, its loading-voice toggle on: after its shortcuts the game goes back through Notice.</summary>

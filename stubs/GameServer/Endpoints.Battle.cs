@@ -29,7 +29,10 @@ namespace GameServer
         /// BattleScript.InitBattle: POST formation_id. The battle against the enemies of the square
         /// reached; the swords' hp and exp, the player's exp and the drops (the square's item and the
         /// sword sortie_drop names, on a win) are kept, and the last square or a party all down ends the
-        /// sortie. A boss won gives the field's boss scene (sortie_scene), which the client plays at home.
+        /// sortie. A win on a normal field's last square beats its boss once more: the win that makes it
+        /// the strong enemy's field (powerful_field) has finish's is_powerful, and the first gives the
+        /// field's boss scene (sortie_scene), which the client plays at home. The record's info is the
+        /// square's fox texts.
         /// Refused with no enemies met or an unknown formation. tutorialBit is set before the record is made.
         /// </summary>
         object QuestBattle(Call call, int tutorialBit = 0)
@@ -46,7 +49,7 @@ namespace GameServer
             var reward = new List<object>();
             if (battle.Won) reward.AddRange(GiveSquareItem(call, square));
             var drop = battle.Won ? DropSword(call, sortie) : default;
-            string[] scene = battle.Won && int.Parse(square[4]) == SquareBoss ? StoryScene(call, sortie, BossScene) : new string[0];
+            string[] scene = battle.Won && square == squares[squares.Count - 1] ? StoryScene(call, sortie, BossScene) : new string[0];
             var result = Result(call, battle, p.PartyOf(sortie.PartyNo).PartyName, reward);
             result["get_sword_id"] = drop.SwordId;
             result["is_first_get_sword"] = drop.First;
@@ -54,12 +57,16 @@ namespace GameServer
             bool finished = square == squares[squares.Count - 1] || battle.Players.All(s => s.Hp == 0);
             var opened = finished ? EndSortie(call, battle.Won && square == squares[squares.Count - 1]) : null;
             p.Tutorial |= tutorialBit;
+            string field = sortie.EpisodeId + "-" + sortie.FieldId;
+            bool wasPowerful = PowerfulRow(call, sortie.EpisodeId, sortie.FieldId) != null;
+            if (battle.Won && square == squares[squares.Count - 1] && !sortie.IsEvent) p.BossWins[field] = p.BossWins.GetValueOrDefault(field) + 1;
+            bool madePowerful = !wasPowerful && PowerfulRow(call, sortie.EpisodeId, sortie.FieldId) != null;
             var finish = new
             {
-                is_finish = finished, episode_id = opened?.EpisodeId ?? 0, field_id = opened?.FieldId ?? 0, is_powerful = false,
+                is_finish = finished, episode_id = opened?.EpisodeId ?? 0, field_id = opened?.FieldId ?? 0, is_powerful = madePowerful,
                 is_event_finish = finished && sortie.IsEvent && p.ClearedEventFields.Contains(sortie.EpisodeId + "-" + sortie.FieldId),
             };
-            return BattleRecord(call, battle, formationId, sortie.EnemyFormationId, result, finish, scene);
+            return BattleRecord(call, battle, formationId, sortie.EnemyFormationId, result, finish, FoxInfo(call, sortie), scene);
         }
 
         /// <summary>
@@ -260,9 +267,10 @@ namespace GameServer
         /// The battle record BattleScript.InitBattle decrypts, in the order ReadBattle needs ("result"
         /// before "finish"): the sides with each member's hp before (and at the end of the ranged
         /// phase, which this battle does not have), level and exp after (ResultPartyStatus.SetSwordExp)
-        /// and the turns; sent as hex "iv" and "data".
+        /// and the turns, the fox's info (none in a practice); sent as hex "iv" and "data".
         /// </summary>
-        static object BattleRecord(Call call, Battle battle, int formationId, int enemyFormationId, object result, object finish, string[] scene = null)
+        static object BattleRecord(Call call, Battle battle, int formationId, int enemyFormationId, object result, object finish, object[] info = null,
+            string[] scene = null)
         {
             Player p = call.Player;
             Sword secretary = battle.Players.FirstOrDefault(s => s.SerialId == p.SecretarySerialId);
@@ -284,7 +292,7 @@ namespace GameServer
                 record["secretary_hp_max"] = secretary.HpMax;
             }
             record["scene"] = scene ?? new string[0];
-            record["info"] = new object[0];
+            record["info"] = info ?? new object[0];
             record["player"] = Side(battle.Players, formationId);
             record["enemy"] = Side(battle.Enemies, enemyFormationId);
             var noRanged = new { player = new Dictionary<string, object>(), enemy = new Dictionary<string, object>() };

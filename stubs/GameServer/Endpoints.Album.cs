@@ -40,7 +40,8 @@ namespace GameServer
 
         /// <summary>
         /// AlbumManager.ServerRequest: data="{}". Mapped onto API.Album (scene string[]; sword objects
-        /// with int sword_id, string image_flg) and read as JSON: each sword's letter (int.Parse),
+        /// with int sword_id, string image_flg) and read as JSON: each sword's letter (int.Parse: the letters read,
+        /// LetterList.setData opens that many of the letter box), see Letters below,
         /// scene ids (JsonUtil.toInt), anniversary (Anniversary voices below).
         /// </summary>
         object AlbumList(Call call)
@@ -49,10 +50,22 @@ namespace GameServer
             return new
             {
                 // image_flg: bit 1, the first card image, which every collected sword shows.
-                sword = p.CollectedSwords(call.Master).Select(id => new { sword_id = id, image_flg = "1", letter = 0 }).ToArray(),
+                sword = p.CollectedSwords(call.Master).Select(id => new { sword_id = id, image_flg = "1", letter = Letters(call.Master, p, id) }).ToArray(),
                 scene = p.AlbumScenes.Select(id => id.ToString()).ToArray(),
                 anniversary = AnniversaryVoices(call),
             };
+        }
+
+        /// <summary>
+        /// The letters read (Player.LettersRead) of the swords sent on training as this sword id: a sword of its
+        /// Base_id, itself no trained form (Symbol 2, which writes none); the most read of any such sword.
+        /// </summary>
+        static int Letters(MasterData master, Player p, int swordId)
+        {
+            string[] row = master.SwordRow(swordId);
+            if (int.Parse(row[4]) == Kiwame) return 0;
+            return p.LettersRead.Where(l => p.Swords.ContainsKey(l.Key) && master.SwordRow(p.Swords[l.Key].SwordId)[1] == row[1])
+                .Select(l => l.Value).DefaultIfEmpty(0).Max();
         }
 
         /// <summary>

@@ -27,9 +27,10 @@ namespace GameServer
 
         /// <summary>
         /// BattleScript.InitBattle: POST formation_id. The battle against the enemies of the square
-        /// reached; the swords' hp and exp, the player's exp and the drops (the square's item, on a
-        /// win) are kept, and the last square or a party all down ends the sortie. Refused with no
-        /// enemies met or an unknown formation. tutorialBit is set before the record is made.
+        /// reached, counted (won or not) on the player; the swords' hp, charms and exp, the player's exp
+        /// and the drops (the square's item, on a win) are kept, and the last square or a party all down
+        /// ends the sortie. Refused with no enemies met or an unknown formation. tutorialBit is set before
+        /// the record is made.
         /// </summary>
         object QuestBattle(Call call, int tutorialBit = 0)
         {
@@ -41,7 +42,9 @@ namespace GameServer
             string[] square = squares.First(s => int.Parse(s[3]) == sortie.SquareId);
             var swords = PartySwords(p, sortie.PartyNo);
             if (swords.Count == 0) throw new Refused(Status.DataInvalid);
-            var battle = new Battle(swords, sortie.Enemies);
+            var battle = new Battle(swords, sortie.Enemies, charms: true);
+            p.Battle++;
+            if (battle.Won) p.BattleWin++;
             var reward = new List<object>();
             if (battle.Won) reward.AddRange(GiveSquareItem(call, square));
             var result = Result(call, battle, p.PartyOf(sortie.PartyNo).PartyName, reward);
@@ -62,7 +65,8 @@ namespace GameServer
         /// /battle/practicescout kept (Player.PracticeScout): its party 1 fights, as copies that keep
         /// its own swords as they are, with the sent party of the player, in the formation the scout
         /// gave it. The player's swords gain exp; their hp is as before (a practice wounds nobody). The
-        /// finish is empty, as the client reads a practice. Refused with no opponent scouted.
+        /// finish is empty, as the client reads a practice. The practice is counted (won or not) and its
+        /// rank kept for the opponent (/practice). Refused with no opponent scouted.
         /// </summary>
         object PracticeBattle(Call call)
         {
@@ -82,6 +86,9 @@ namespace GameServer
             var result = Result(call, battle, p.PartyOf(scout.PartyNo).PartyName, null);
             foreach (var sword in swords) sword.Hp = hp[sword];
             p.PracticeScout = null;
+            p.Practice++;
+            if (battle.Won) p.PracticeWin++;
+            p.PracticeRanks[scout.EnemyId] = (int)result["rank"];
             return BattleRecord(call, battle, formationId, scout.FormationId, result, new Dictionary<string, object>());
         }
 
@@ -96,33 +103,54 @@ namespace GameServer
         /// <summary>
         /// A plain battle: for up to three rounds each sword still standing, the quickest first (the
         /// player's on a tie), strikes the first enemy standing for half its attack less a quarter
-        /// of the other's defence (at least 1), until one side is down. Hp changes in place.
+        /// of the other's defence (at least 1), until one side is down. Hp changes in place. Each
+        /// blow's defender carries its status, its injury grade as the blow leaves it (Injury), and
+        /// is_damage_effect, whether the blow raised that grade. With charms (a quest battle), a
+        /// player's sword wearing one that a blow would take down is saved and the charm used up:
+        /// consumable 1 keeps it at 1 hp (status 6), consumable 2 restores it whole (status 7).
         /// </summary>
         sealed class Battle
         {
+            /// <summary>The charms (consumable ids) and the status of a sword each saves (BattleScript's resurrection).</summary>
+            static readonly Dictionary<int, int> Charms = new Dictionary<int, int> { [1] = 6, [2] = 7 };
+
             public readonly List<Sword> Players, Enemies;
-            public readonly Dictionary<Sword, int> HpBefore, Dealt;
+            public readonly Dictionary<Sword, int> HpBefore, HpAfter, Dealt;
             public readonly List<object> Turns = new List<object>();
 
             public bool Won => Enemies.All(e => e.Hp == 0);
 
-            public Battle(List<Sword> players, List<Sword> enemies)
+            public Battle(List<Sword> players, List<Sword> enemies, bool charms = false)
             {
                 Players = players;
                 Enemies = enemies;
                 var all = players.Concat(enemies).ToList();
                 HpBefore = all.ToDictionary(s => s, s => s.Hp);
                 Dealt = all.ToDictionary(s => s, s => 0);
-                var order = all.OrderByDescending(s => s.Mobile).ThenBy(s => enemies.Contains(s)).ToList();
+                Fight(all.OrderByDescending(s => s.Mobile).ThenBy(s => enemies.Contains(s)).ToList(), charms);
+                HpAfter = all.ToDictionary(s => s, s => s.Hp);
+            }
+
+            void Fight(List<Sword> order, bool charms)
+            {
                 for (int round = 0; round < Rounds; round++)
                     foreach (Sword attacker in order)
                     {
-                        Sword target = (enemies.Contains(attacker) ? players : enemies).FirstOrDefault(s => s.Hp > 0);
+                        Sword target = (Enemies.Contains(attacker) ? Players : Enemies).FirstOrDefault(s => s.Hp > 0);
                         if (target == null) return;
                         if (attacker.Hp == 0) continue;
                         int damage = Math.Min(target.Hp, Math.Max(1, attacker.Atk / 2 - target.Def / 4));
+                        int before = Injury(target);
                         target.Hp -= damage;
                         Dealt[attacker] += damage;
+                        int status = Injury(target);
+                        bool raised = status > before;
+                        if (target.Hp == 0 && charms && Players.Contains(target) && target.ItemId is int charm && Charms.TryGetValue(charm, out int saved))
+                        {
+                            status = saved;
+                            target.Hp = saved == 6 ? 1 : target.HpMax;
+                            target.ItemId = null;
+                        }
                         Turns.Add(new Dictionary<string, object>
                         {
                             ["atk"] = attacker.SerialId, ["double"] = "", ["one_on_one"] = 0,
@@ -130,13 +158,13 @@ namespace GameServer
                             {
                                 new
                                 {
-                                    serial_id = target.SerialId, critical = 0, status = 0, serious = new int[0],
+                                    serial_id = target.SerialId, critical = 0, status, is_damage_effect = raised, serious = new int[0],
                                     damage = new[] { new { sword = damage, soldier1 = 0, soldier2 = 0, soldier3 = 0 } },
                                 },
                             },
                             // Each member's step back this turn, keyed by slot: none.
-                            ["player"] = Enumerable.Range(1, players.Count).ToDictionary(n => n.ToString(), n => 0),
-                            ["enemy"] = Enumerable.Range(1, enemies.Count).ToDictionary(n => n.ToString(), n => 0),
+                            ["player"] = Enumerable.Range(1, Players.Count).ToDictionary(n => n.ToString(), n => 0),
+                            ["enemy"] = Enumerable.Range(1, Enemies.Count).ToDictionary(n => n.ToString(), n => 0),
                         });
                     }
             }
@@ -147,7 +175,8 @@ namespace GameServer
         /// 2 a win, 3 more harm done than taken, 4 some harm done, 5 none), mvp, the sides' life,
         /// soldiers, retired and gauge (hp left, in percent), the player's level and exp, each
         /// sword's slot after the battle; exp is given here: ten a defeated enemy's level to each
-        /// sword standing, twice that to the MVP, half the swords' sum to the player. A practice has no
+        /// sword standing, twice that to the MVP, half the swords' sum to the player, who gets level_master's
+        /// Gold of each level it gains in koban (level_up_money). A practice has no
         /// reward (null): BattleScript reads any "reward" with the quest map's script.
         /// </summary>
         static Dictionary<string, object> Result(Call call, Battle battle, string partyName, List<object> reward)
@@ -165,6 +194,8 @@ namespace GameServer
             int level = p.Level;
             p.Exp += playerExp;
             while (call.Master.Rows("level_master").Any(r => int.Parse(r[0]) == p.Level + 1 && int.Parse(r[1]) <= p.Exp)) p.Level++;
+            int levelUpMoney = call.Master.Rows("level_master").Where(r => int.Parse(r[0]) > level && int.Parse(r[0]) <= p.Level).Sum(r => int.Parse(r[3]));
+            p.Money += levelUpMoney;
             int soldiers = battle.Players.Sum(s => s.EquipSerialIds.Where(e => e != null && p.Equips.ContainsKey(e.Value)).Sum(e => p.Equips[e.Value].Soldier));
             Dictionary<string, object> Side(List<Sword> side, string name, int soldier) => new Dictionary<string, object>
             {
@@ -187,7 +218,7 @@ namespace GameServer
             player["get_exp"] = playerExp;
             player["sword_exp"] = baseExp;
             player["is_level_up"] = p.Level > level;
-            player["level_up_money"] = 0;
+            player["level_up_money"] = levelUpMoney;
             player["evolution"] = new object[0];
             var result = new Dictionary<string, object>
             {
@@ -219,9 +250,9 @@ namespace GameServer
 
         /// <summary>
         /// The battle record BattleScript.InitBattle decrypts, in the order ReadBattle needs ("result"
-        /// before "finish"): the sides with each member's hp before (and at the end of the ranged
-        /// phase, which this battle does not have), level and exp after (ResultPartyStatus.SetSwordExp)
-        /// and the turns; sent as hex "iv" and "data".
+        /// before "finish"): the sides with each member's hp before and at the battle's end (turn_end_hp,
+        /// from which InitBattle loads the wounded art that the turns show), level and exp after
+        /// (ResultPartyStatus.SetSwordExp) and the turns; sent as hex "iv" and "data".
         /// </summary>
         static object BattleRecord(Call call, Battle battle, int formationId, int enemyFormationId, object result, object finish)
         {
@@ -235,7 +266,7 @@ namespace GameServer
                     ["serial_id"] = x.s.SerialId, ["sword_id"] = x.s.SwordId, ["symbol"] = x.s.Symbol, ["rarity"] = x.s.Rarity,
                     ["level"] = x.s.Level, ["exp"] = x.s.Exp, ["type"] = int.Parse(call.Master.SwordRow(x.s.SwordId)[6]),
                     ["horse_id"] = x.s.HorseSerialId is int horse && p.Equips.ContainsKey(horse) ? p.Equips[horse].EquipId : 0,
-                    ["hp"] = battle.HpBefore[x.s], ["turn_end_hp"] = battle.HpBefore[x.s], ["hp_max"] = x.s.HpMax, ["deadly_flg"] = false,
+                    ["hp"] = battle.HpBefore[x.s], ["turn_end_hp"] = battle.HpAfter[x.s], ["hp_max"] = x.s.HpMax, ["deadly_flg"] = false,
                 }),
             };
             var record = new Dictionary<string, object> { ["tutorial"] = p.Tutorial };

@@ -67,19 +67,20 @@ namespace GameServer
             return ConquestJson(p);
         }
 
-        /// <summary>ExpenditionManager.SendStopQuest: POST party_no; the party comes back with nothing.</summary>
+        /// <summary>ExpenditionManager.SendStopQuest: POST party_no; the party comes back with nothing (an expedition, not a success).</summary>
         object ConquestCancel(Call call)
         {
             Player p = call.Player;
             Party party = p.PartyOf(call.Int("party_no"));
             if (party.Status != OnExpedition) throw new Refused(Status.Param);
             Return(p, party);
+            p.Conquest++;
             return ConquestJson(p);
         }
 
         /// <summary>
         /// HomePartyStatus (/conquest/complete, once finished_at has passed) and ExpeditionPigeon
-        /// (/conquest/skyrocket, at once for one pigeon): POST party_no. The party comes back; the
+        /// (/conquest/skyrocket, at once for one pigeon): POST party_no. The party comes back, a success; the
         /// player gets the field's Exp_user and conquest_reward_master rows (item_type 1 consumable,
         /// 4 koban, 5 resource 1-5), each sword of the party Exp_touken. The reply adds item, resource
         /// and currency to /conquest's shape.
@@ -101,6 +102,8 @@ namespace GameServer
             foreach (string[] reward in call.Master.Rows("conquest_reward_master").Where(r => int.Parse(r[0]) == fieldId && r[4] == "1"))
                 Give(p, int.Parse(reward[1]), int.Parse(reward[2]), int.Parse(reward[3]));
             Return(p, party);
+            p.Conquest++;
+            p.ConquestSuccess++;
 
             var reply = ConquestJson(p);
             reply["item"] = p.ItemsJson();

@@ -16,6 +16,8 @@ namespace GameServer
     public sealed partial class Player
     {
         public PracticeScout PracticeScout { get; set; }
+        /// <summary>The rank of the practice fought against each opponent (user id); an opponent fought is not offered to a pick again.</summary>
+        public Dictionary<int, int> PracticeRanks { get; set; } = new Dictionary<int, int>();
 
         /// <summary>The sword leading party 1 (slot 1), or null: a player without one offers no practice.</summary>
         public Sword PracticeLeader()
@@ -59,8 +61,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// PracticeSelect.SetData: POST data="{}". Read: summary "1".."5" (enemy_id, rank "0" for one not yet
-        /// fought, name, introduction, level, sword_id of its leader), and the player's own sword, party
+        /// PracticeSelect.SetData: POST data="{}". Read: summary "1".."5" (enemy_id, rank: that of the practice
+        /// fought against it, "0" for one not yet fought; name, introduction: its own profile comment, level,
+        /// sword_id of its leader), and the player's own sword, party
         /// ("1".."4", slot "1".."6") and equip.
         /// </summary>
         object PracticeList(Call call)
@@ -73,7 +76,8 @@ namespace GameServer
                 ["summary"] = Enumerable.Range(1, opponents.Count).ToDictionary(n => n.ToString(), n => (object)new Dictionary<string, object>
                 {
                     ["user_id"] = p.UserId.ToString(), ["num"] = n.ToString(), ["enemy_id"] = opponents[n - 1].UserId.ToString(),
-                    ["rank"] = "0", ["created_at"] = Json.Time(call.Now), ["name"] = opponents[n - 1].Name, ["introduction"] = "",
+                    ["rank"] = p.PracticeRanks.GetValueOrDefault(opponents[n - 1].UserId).ToString(), ["created_at"] = Json.Time(call.Now),
+                    ["name"] = opponents[n - 1].Name, ["introduction"] = opponents[n - 1].Introduction ?? "",
                     ["level"] = opponents[n - 1].Level.ToString(), ["sword_id"] = opponents[n - 1].PracticeLeader().SwordId.ToString(),
                 }),
                 ["sword"] = p.SwordsJson(),

@@ -8,7 +8,11 @@ namespace GameServer
     {
         /// <summary>The profile comment (/user/edit), null until one is set.</summary>
         public string Introduction { get; set; }
-        /// <summary>The battle, practice and expedition counts the record screen shows; the screens that fight add to them.</summary>
+        /// <summary>
+        /// The battle, practice and expedition counts the record screen shows, each added where it ends: a quest
+        /// battle and a practice, won where every enemy is down (Endpoints.Battle.cs); an expedition completed, a
+        /// success, or called back (Endpoints.Expedition.cs).
+        /// </summary>
         public int Battle { get; set; }
         public int BattleWin { get; set; }
         public int Practice { get; set; }

@@ -16,7 +16,7 @@ using LoadedScenes = UnityEngine.SceneManagement.SceneManager;
 namespace Tests
 {
     /// <summary>The sortie from the quest screen, the moves on the field's map and the battle on a square.</summary>
-    public class QuestTests : ServerTest
+    public class QuestTests : SwordScreenTest
     {
         const int FirstSwordId = 3;
 
@@ -206,6 +206,103 @@ namespace Tests
                 Assert.Equal(slot["hp"].ToString(), Player.MemberInfo[Player.secretary_serial_id.ToString()]["hp"].ToString());
                 Assert.Equal(new[] { "QuestMap" }, LoadedScenes.LoadedScenes);
             }
+        }
+
+        /// <summary>
+        /// The first battle's turns played as the battle's animator states call BattleScript, to the result: the
+        /// enemy's blow leaves the first sword half hurt, and its wound's cut-in plays between the blows.
+        /// </summary>
+        [Fact]
+        public void TheFirstBattlesTurnsPlayTheSwordsWoundToTheResult()
+        {
+            StartSortie();
+            PrepareTurnArt();
+            BattleScript battle = BattleOnSquare();
+
+            var played = PlayTurns(battle);
+
+            // The sword strikes, the enemy's blow (30 to 13 hp: half hurt) and its wound's cut-in, the last blow, the finish.
+            Assert.Equal(new[] { "Attacker", "Attacker", "DamageScratch", "Attacker", "Finish" }, played.Select(e => e.name));
+            Assert.True(played[2].animator.GetBool("SlanderFlg"));
+            Assert.Equal(13, battle.BattleMemberInstance.GetComponent<BattleMemberContentCanvas>().PlayerP[0].GetComponent<MemberStatus>().mHp);
+            var result = battle.BattleResult.GetComponent<TORVATRA.Game.Touken.QuestResult.QuestResultScriptManager>();
+            Assert.True(Scene.RunUntil(() => result.GetComponent<Animator>().GetBool("ResultStartFlg")));
+            Assert.Equal("2", result.jsonResult["rank"].ToString());
+        }
+
+        /// <summary>
+        /// The battle's first win raises a new player to level 2: the result's last state shows level_master's
+        /// koban of it, and the server has added them to the player's money (300 to start).
+        /// </summary>
+        [Fact]
+        public void ALevelUpsKobanAreGivenAndTheResultShowsThem()
+        {
+            StartSortie();
+            PrepareTurnArt();
+            BattleScript battle = BattleOnSquare();
+            PlayTurns(battle);
+            var result = battle.BattleResult.GetComponent<TORVATRA.Game.Touken.QuestResult.QuestResultScriptManager>();
+            Assert.True(Scene.RunUntil(() => result.GetComponent<Animator>().GetBool("ResultStartFlg")));
+
+            new TORVATRA.Game.Touken.QuestResultStateAnimator.WaitSmb().OnStateEnter(result.GetComponent<Animator>(), default, 0);
+
+            Assert.Equal(2, Player.level);
+            Assert.True(result.playerLvUpObj.activeSelf);
+            Assert.Equal("小判10枚獲得！", result.levelUpMoneyText.text);
+            Assert.Equal("310", Call("/furniture/index")["money"].ToString()); // as the furniture screen reads it
+        }
+
+        /// <summary>
+        /// The first battle's win drops a charm, which the formation's call puts on the sword, half hurt; in the next
+        /// sortie the enemy's blow would take the sword down: the charm saves it at 1 hp (its break, then the charm's
+        /// cut-in), and is used up.
+        /// </summary>
+        [Fact]
+        public void ACharmWornSavesTheSwordOnceFromGoingDown()
+        {
+            StartSortie();
+            PrepareTurnArt();
+            BattleScript first = BattleOnSquare();
+            string serial = Player.secretary_serial_id.ToString();
+            Call("/equip/setitem", new Dictionary<string, string> { ["sword_serial_id"] = serial, ["consumable_id"] = "1" });
+            NextSortie(first);
+            BattleScript battle = BattleOnSquare();
+
+            var played = PlayTurns(battle);
+
+            Assert.Equal(new[] { "Attacker", "Attacker", "Break", "Resurrection", "Attacker", "Finish" }, played.Select(e => e.name));
+            Assert.True(played[2].animator.GetBool("ShirahasenBreakFlg"));
+            Assert.Equal(1, battle.BattleMemberInstance.GetComponent<BattleMemberContentCanvas>().PlayerP[0].GetComponent<MemberStatus>().mHp);
+            JsonData sword = Call("/party/list")["sword"][serial];
+            Assert.Equal("1", sword["hp"].ToString());
+            Assert.Null(sword["item_id"]); // used up
+            Assert.Equal("2", JsonMapper.ToObject(battle.debugBattleJsonLog)["result"]["rank"].ToString()); // won, with harm taken
+        }
+
+        /// <summary>
+        /// The record screen of a player back from an expedition and then in two sorties, the first won, the second
+        /// lost (its sword, half hurt, goes down): the profile counts them.
+        /// </summary>
+        [Fact]
+        public void TheProfileCountsTheBattlesWonAndLostAndTheExpedition()
+        {
+            var quest = OpenQuestTop();
+            Call("/conquest/start", new Dictionary<string, string> { ["party_no"] = "1", ["field_id"] = "1" });
+            Call("/dummylogin/conquest"); // the debug panel's shortcut: the expedition's time is up
+            Call("/conquest/complete", new Dictionary<string, string> { ["party_no"] = "1" }); // as the home completes it
+            Sortie(quest, 1, "QuestMap");
+            PrepareTurnArt();
+            BattleScript first = BattleOnSquare();
+            NextSortie(first);
+            BattleOnSquare();
+
+            var record = RecordTests.Open();
+
+            Assert.Equal("2戦", record.battle_num_text.text);
+            Assert.Equal("1勝", record.battle_win_num.text);
+            Assert.Equal("1負", record.battle_lose.text);
+            Assert.Equal("1回", record.conquest_num_text.text);
+            Assert.Equal("1成功", record.conquest_success_num.text);
         }
 
         [Fact]
@@ -418,6 +515,159 @@ namespace Tests
             startCanvas.EnemyFormationBg = new GameObject("EnemyFormationBg", typeof(Image));
             startCanvas.PlayerFormationBg.transform.SetParent(canvas.transform, false);
             startCanvas.EnemyFormationBg.transform.SetParent(canvas.transform, false);
+        }
+
+        /// <summary>
+        /// The sortie's map moved on to its battle square, and the battle there as the map scene holds it, with what
+        /// its turns and its end reach: the result screen that EndBattle opens (its place three levels under the map,
+        /// whose road map the result's last state shows again) and the next field's place; run to the battle's start.
+        /// </summary>
+        BattleScript BattleOnSquare()
+        {
+            QuestMapScript map = OpenMap();
+            Forward(map);
+            Forward(map);
+            BattleScript battle = Battle(map);
+            battle.mSwordInfo = ConfSwordSpriteManager.Instance.swordInfoSprite;
+            map.BattleScript = battle.gameObject;
+            map.RoadMapContent = new GameObject("RoadMapContent", typeof(CanvasGroup));
+            map.AddNewStage_EraThum = Scene.Make<Image>("NewEra");
+            map.AddNewStage_AreaThum = Scene.Make<Image>("NewArea");
+            var place = new GameObject("BattleResultPos");
+            place.transform.SetParent(new GameObject("ResultCanvas").transform, false);
+            place.transform.parent.SetParent(map.transform, false);
+            var prefab = PlayerLoop.CreatePrefab("QuestResult", typeof(Animator));
+            var screen = Filled(prefab.AddComponent<TORVATRA.Game.Touken.QuestResult.QuestResultScriptManager>(), 1, 6);
+            Filled(prefab.AddComponent<ResultPartyStatus>(), 1, 6);
+            foreach (var icon in screen.partyPlayerIcons.Concat(screen.partyEnemyIcons).Concat(screen.partyPlayerIcons2))
+            {
+                Filled(icon.AddComponent<TORVATRA.Game.Touken.Formation.FormationStatus>());
+                new GameObject("StatusIcon", typeof(Image)).transform.SetParent(icon.transform, false);
+                var frame = new GameObject("Frame").transform; // each icon in a frame of its own, which an empty slot hides
+                frame.SetParent(prefab.transform, false);
+                icon.transform.SetParent(frame, false);
+            }
+            var results = Scene.Fill(new GameObject("QuestResult").AddComponent<TORVATRA.Game.Touken.QuestResult.QuestResult>());
+            results.battleResultPOS = place;
+            results.QuestResultPrefab = prefab;
+            results.mToggleObj.AddComponent<Toggle>();
+            battle.QuestResultScriptObj = results.gameObject;
+
+            battle.StartCoroutine(battle.InitBattle(1));
+            Assert.True(Scene.RunUntil(() => battle.GetComponent<Animator>().GetBool("BattleStartFlg")));
+            return battle;
+        }
+
+        /// <summary>The next sortie of party 1 to field 1-1, from the quest screen opened anew, the last battle's map scene gone.</summary>
+        void NextSortie(BattleScript last)
+        {
+            Object.DestroyImmediate(last.PreBattle.ScriptObj);
+            Object.DestroyImmediate(last.gameObject);
+            Player.MemberInfo.Clear(); // as the result screen leaves it
+            LoadedScenes.LoadedScenes.Clear();
+            Sortie(LoadQuestTop(), 1, "QuestMap");
+        }
+
+        /// <summary>
+        /// The art a battle and its turns take, as the bundles hold it once loaded, given the components their code reads
+        /// (the stand-in's prefabs are blank): the sword sprites and icons, the swords' battle art (PrepareBattleArt), the
+        /// next field's icons (which the battle that opens it shows), and the effects, each with the attacher through
+        /// which its last state hands back to BattleScript: the members' canvas with its twelve places three levels
+        /// down, the blows' and cut-ins' places, voices and animators, the damage numbers, the break's sword and the
+        /// charm's two sprites.
+        /// </summary>
+        static void PrepareTurnArt()
+        {
+            ScreenAssets.PrepareSwordSprites();
+            ScreenAssets.PrepareSwordIcons();
+            PrepareBattleArt(FirstSwordId, 20001);
+            foreach (GameObject icon in ScreenAssets.Load(false, "Touken/Prefabs/FieldIcons/BgEra01.prefab", "Touken/Prefabs/FieldIcons/BgArea1_2.prefab").Values)
+                icon.AddComponent<Image>();
+            const string path = "Touken/Prefabs/Effects/Battle/";
+            string[] effects = { "BattleStart/BattleMemberContentCanvas", "BattleDamage/DamageNumContent", "BattleDamage/PlayerDamageEffect",
+                "BattleDamage/EnemyDamageEffect", "BattleMain/ShirahasenCanvas", "BattleDamage/AttackEffectContentCanvas",
+                "BattleMain/AttackerContentCanvas", "BattleMain/FinishContentCanvas", "BattleDamage/DamageScratchContentCanvas",
+                "BattleDamage/BreakSwordContent", "BattleDamage/ResurrectionContentCanvas" };
+            var art = new[] { FirstSwordId, 20001 }.SelectMany(id => new[] { "Battle", "Injury" }.Select(a => $"Touken/Prefabs/Characters/Swords/{id:D6}/Common/{a}.prefab"));
+            var prefabs = ScreenAssets.Load(false, effects.Select(e => path + e + ".prefab").ToArray());
+            foreach (var prefab in prefabs.Values.Cast<GameObject>())
+            {
+                prefab.AddComponent<RectTransform>();
+                prefab.AddComponent<Animator>();
+                prefab.AddComponent<BattleScriptAttacher>();
+            }
+            foreach (var prefab in ScreenAssets.Load(false, art.ToArray()).Values.Cast<GameObject>()) prefab.AddComponent<RectTransform>();
+            ((GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Characters/Icons/020001.prefab").Values.Single()).AddComponent<TORVATRA.Game.Touken.Conf.SwordInfoAssetBundle>();
+            var start = (GameObject)ScreenAssets.Load(false, path + "BattleStart/BattleStartCanvas.prefab").Values.Single();
+            start.GetComponent<BattleStartCanvas>().SelectFormationText = new GameObject("SelectFormationText", typeof(Image));
+            start.GetComponent<BattleStartCanvas>().SelectFormationText.transform.SetParent(start.transform, false);
+            GameObject Effect(string name) => (GameObject)prefabs[path + name + ".prefab"];
+            var members = Effect("BattleStart/BattleMemberContentCanvas").AddComponent<BattleMemberContentCanvas>();
+            members.PlayerP = Enumerable.Range(0, 12).Select(i =>
+            {
+                var row = new GameObject("Row" + i);
+                row.transform.SetParent(new GameObject("Side" + i).transform, false);
+                row.transform.parent.SetParent(members.transform, false);
+                var member = new GameObject("PlayerP" + i, typeof(RectTransform), typeof(Animator));
+                member.transform.SetParent(row.transform, false);
+                Filled(member.AddComponent<PlayerPCanvas>());
+                var status = Filled(member.AddComponent<MemberStatus>(), 1, 3);
+                status.mPlayerL.AddComponent<RectTransform>();
+                status.mPlayerD.AddComponent<RectTransform>();
+                return member;
+            }).ToArray();
+            Filled(Effect("BattleDamage/DamageNumContent").AddComponent<DamageNumContent>());
+            var blow = Filled(Effect("BattleDamage/AttackEffectContentCanvas").AddComponent<AttackEffectContentCanvas>());
+            blow.PlayerEffect.AddComponent<Animator>();
+            blow.EnemyEffect.AddComponent<Animator>();
+            var attacker = Filled(Effect("BattleMain/AttackerContentCanvas").AddComponent<AttackerContentCanvas>());
+            attacker.Player.AddComponent<Animator>();
+            attacker.Enemy.AddComponent<Animator>();
+            new GameObject("Finish", typeof(Animator)).transform.SetParent(Effect("BattleMain/FinishContentCanvas").transform, false);
+            Filled(Effect("BattleDamage/DamageScratchContentCanvas").AddComponent<DamageScratchContentCanvas>());
+            Filled(Effect("BattleDamage/BreakSwordContent").AddComponent<BreakSwordCanvas>());
+            var sword = Filled(Effect("BattleDamage/BreakSwordContent").AddComponent<TORVATRA.Game.Touken.Effect.BreakEffect.BreakSword>());
+            Scene.SetField(Filled(sword.Sword.AddComponent<TORVATRA.Game.Touken.Effect.BreakEffect.BreakEffectBehaviour>()), "CharacterMaterial", new Material());
+            var charm = Filled(Effect("BattleDamage/ResurrectionContentCanvas").AddComponent<ResurrectionContentCanvas>());
+            charm.AmuletSprite = charm.RotateAmuletSprite = new Sprite[2];
+        }
+
+        /// <summary>
+        /// The battle's turns played from its start canvas, as its animator states hand control back to BattleScript:
+        /// the start's last state, the members' entry into the melee, the melee's cut-in, then each effect's last state
+        /// (an attacker's cut-in, a wound, a break, a charm's save) until the finish's ends the battle. The effects
+        /// handed on after the melee's cut-in, in order: their names (Attacker, DamageScratch, Break, Resurrection,
+        /// Finish) and animators.
+        /// </summary>
+        static List<(string name, Animator animator)> PlayTurns(BattleScript battle)
+        {
+            new TORVATRA.Game.Touken.BattleStart.ToNextStateSmb().OnStateEnter(battle.BattleStartInstance.GetComponent<Animator>(), default, 0);
+            var member = battle.BattleMemberInstance.GetComponent<BattleMemberContentCanvas>().PlayerP[0];
+            new TORVATRA.Game.Touken.BattleMemberIn.ShirahasenMemberInSmb().OnStateEnter(member.GetComponent<Animator>(), default, 0);
+            var canvas = ((GameObject)Scene.Field(battle, "ScreenCanvas")).transform;
+            var states = new Dictionary<string, (StateMachineBehaviour state, System.Func<GameObject, Animator> animator)>
+            {
+                ["ShirahasenCanvas"] = (new TORVATRA.Game.Touken.Shirahasen.ToNextStateSmb(), e => e.GetComponent<Animator>()),
+                ["AttackerContentCanvas"] = (new TORVATRA.Game.Touken.AttackerCutIn.ToNextStateSmb(),
+                    e => e.GetComponent<AttackerContentCanvas>().Player.activeSelf ? e.GetComponent<AttackerContentCanvas>().Player.GetComponent<Animator>() : e.GetComponent<AttackerContentCanvas>().Enemy.GetComponent<Animator>()),
+                ["DamageScratchContentCanvas"] = (new TORVATRA.Game.Touken.DamageScratch.ToNextStateSmb(), e => e.GetComponent<Animator>()),
+                ["BreakSwordContent"] = (new TORVATRA.Game.Touken.DamageBreak_Anim.ToNextStateSmb(), e => e.GetComponent<Animator>()),
+                ["ResurrectionContentCanvas"] = (new TORVATRA.Game.Touken.Resurrection.ToNextStateSmb(), e => e.GetComponent<Animator>()),
+                ["FinishContentCanvas"] = (new TORVATRA.Game.Touken.Finish.ToNextStateSmb(), e => e.transform.Find("Finish").GetComponent<Animator>()),
+            };
+            var handed = new List<GameObject>();
+            var played = new List<(string name, Animator animator)>();
+            while (battle.BattleResult == null)
+            {
+                GameObject effect = canvas.Cast<Transform>().Select(t => t.gameObject)
+                    .Last(e => e != null && states.ContainsKey(e.name.Replace("(Clone)", "")) && !handed.Contains(e));
+                var (state, animator) = states[effect.name.Replace("(Clone)", "")];
+                handed.Add(effect);
+                played.Add((effect.name.Replace("ContentCanvas(Clone)", "").Replace("SwordContent(Clone)", ""), animator(effect)));
+                state.OnStateEnter(animator(effect), default, 0);
+                if (battle.BattleResult == null) PlayerLoop.RunFrames(30); // the effect's own second: the members' delayed updates run
+            }
+            return played.Skip(1).ToList(); // after the melee's cut-in
         }
 
         static void Forward(QuestMapScript map)

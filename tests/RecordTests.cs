@@ -13,24 +13,10 @@ namespace Tests
         {
             BootRegistered();
             ScreenAssets.LoadMasterData();
-            ScreenAssets.PrepareHeader();
             Player.secretary = 3; // the first sword, as the home screen leaves it
-            var records = Scene.Add<ConfRecordManager>(c => c.RecordData = ScriptableObject.CreateInstance<RecordData>());
-            var message = Scene.Add<RecordMessage>(m =>
-            {
-                Scene.Fill(m);
-                m.edit_button = new GameObject("EditButton").AddComponent<RecordButton>();
-            });
-            var header = Scene.Add<HeaderContentsManager>(h => Scene.Fill(h));
-            var record = Scene.Add<RecordManager>(r =>
-            {
-                Scene.Fill(r);
-                r.Header = header;
-                r.record_message = message;
-                r.expGage = Scene.Add<ExpGauge>(g => Scene.Fill(g));
-                r.editButton.AddComponent<RecordButton>();
-            });
-            Assert.True(Scene.RunUntil(() => record.BGM != null));
+            var record = Open();
+            var records = ConfRecordManager.Instance;
+            var message = record.record_message;
             Assert.Equal("メッセージ欄", message.placeholser.text);
 
             message.text.text = "Kept comment";
@@ -47,6 +33,32 @@ namespace Tests
             Assert.Equal("Kept comment", records.RecordData.Record.introduction_id);
             Assert.Equal("Kept comment", message.placeholser.text);
             Assert.Equal("World 1", record.world_text.text);
+        }
+
+        /// <summary>
+        /// The record screen as its scene holds it (the header, the comment's field and edit button, the exp gauge), its
+        /// own load of the profile run to its end.
+        /// </summary>
+        internal static RecordManager Open()
+        {
+            ScreenAssets.PrepareHeader();
+            Scene.Add<ConfRecordManager>(c => c.RecordData = ScriptableObject.CreateInstance<RecordData>());
+            var message = Scene.Add<RecordMessage>(m =>
+            {
+                Scene.Fill(m);
+                m.edit_button = new GameObject("EditButton").AddComponent<RecordButton>();
+            });
+            var header = Scene.Add<HeaderContentsManager>(h => Scene.Fill(h));
+            var record = Scene.Add<RecordManager>(r =>
+            {
+                Scene.Fill(r);
+                r.Header = header;
+                r.record_message = message;
+                r.expGage = Scene.Add<ExpGauge>(g => Scene.Fill(g));
+                r.editButton.AddComponent<RecordButton>();
+            });
+            Assert.True(Scene.RunUntil(() => record.BGM != null));
+            return record;
         }
     }
 }

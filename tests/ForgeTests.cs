@@ -28,6 +28,17 @@ namespace Tests
                 Player.UpdateItemNum(Call("/shop/buy", new Dictionary<string, string> { ["shop_id"] = shopId.ToString() }), "item");
         }
 
+        /// <summary>Sword 3 sent on training as the leave screen sends it, the time given past since: its serial id.</summary>
+        protected string SendOnTraining(TimeSpan since)
+        {
+            BootWithMasterData();
+            string serial = ForgeSword(51);
+            Buy(14, 15, 16); // the three training items
+            Call("/home/leave", new Dictionary<string, string> { ["serial_id"] = serial, ["is_leave"] = "1" });
+            Change(p => p.Training[int.Parse(serial)] = (DateTime.Now + TimeSpan.FromDays(4) - since).ToString("yyyy-MM-dd HH:mm:ss"));
+            return serial;
+        }
+
         /// <summary>A registered player's boot, then the master tables as the Notice scene loads them from the server's bundle.</summary>
         protected void BootWithMasterData()
         {

@@ -105,17 +105,6 @@ namespace Tests
             return home;
         }
 
-        /// <summary>Sword 3 sent on training as the leave screen sends it, the time given past since: its serial id.</summary>
-        string SendOnTraining(TimeSpan since)
-        {
-            BootWithMasterData();
-            string serial = ForgeSword(51);
-            Buy(14, 15, 16); // the three training items
-            Call("/home/leave", new Dictionary<string, string> { ["serial_id"] = serial, ["is_leave"] = "1" });
-            Change(p => p.Training[int.Parse(serial)] = (DateTime.Now + TimeSpan.FromDays(4) - since).ToString("yyyy-MM-dd HH:mm:ss"));
-            return serial;
-        }
-
         /// <summary>The evolution state the boot takes from /login/start (BootManager), taken anew.</summary>
         static ConfUltimateEvolutionManager Evolution()
         {

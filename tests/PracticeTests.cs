@@ -15,7 +15,7 @@ namespace Tests
 {
     public class PracticeTests : ServerTest
     {
-        const string SwordBattle = "Touken/Prefabs/Characters/Swords/000007/Common/Battle.prefab";
+        const string SwordArt = "Touken/Prefabs/Characters/Swords/000007/Common/";
 
         static FormationStatus Status(string name)
         {
@@ -38,7 +38,7 @@ namespace Tests
             ScreenAssets.PrepareSwordSprites();
             Scene.Add<TutorialManager>(m => m.isManualInitialize = true);
             ScreenAssets.PrepareSwordIcons();
-            ((GameObject)ScreenAssets.Load(false, SwordBattle).Values.Single()).AddComponent<Image>();
+            foreach (GameObject art in ScreenAssets.Load(false, SwordArt + "Battle.prefab", SwordArt + "Injury.prefab").Values) art.AddComponent<Image>();
             ScreenAssets.PrepareHeader();
         }
 
@@ -69,6 +69,7 @@ namespace Tests
                 var opponent = Status("Opponent" + n).gameObject;
                 var script = opponent.AddComponent<PracticeOppSelectScript>();
                 Scene.Fill(script).PracticeScriptObj = practice;
+                script.mResult = Enumerable.Range(1, 6).Select(rank => new GameObject("Result" + rank)).ToArray(); // a mark for each rank
                 script.EnemySlideObj = opponent.AddComponent<RectTransform>();
                 return opponent;
             }).ToArray();
@@ -163,6 +164,39 @@ namespace Tests
             LitJson.JsonData sword = Call("/party/list", null)["sword"][serial];
             Assert.Equal(hp, sword["hp"].ToString());
             Assert.Equal(slot["get_exp"].ToString(), sword["exp"].ToString());
+        }
+
+        /// <summary>
+        /// The player, alone in its world, sets its profile comment (RecordMessage's request) and fights its own party:
+        /// the practice screen shown again marks each place of that opponent with the practice's rank (2, a win with
+        /// harm taken), offers no pick of it, and shows its comment.
+        /// </summary>
+        [Fact]
+        public void AnOpponentFoughtShowsItsRankAndCommentAndIsNotPickedAgain()
+        {
+            OpenPractice();
+            Call("/user/edit", new Dictionary<string, string> { ["introduction_id"] = "Come and spar" });
+            select.mSelectOpp[0].GetComponent<FormationStatus>().mSelectBtn.isOn = true;
+            select.ApplyBtn();
+            Assert.True(Scene.RunUntil(() => data.Offer != null));
+            Scout();
+            var battle = select.mBattleBefore.mBattleScript.GetComponent<BattleScript>();
+            var animator = select.mBattleBefore.mPreBattle.GetComponent<Animator>();
+            animator.SetInteger("FormationId", 1);
+            new TORVATRA.Game.Touken.PreBattle.FinishPreBattleSmb().OnStateEnter(animator, default, 0);
+            Assert.True(Scene.RunUntil(() => battle.debugBattleJsonLog != string.Empty));
+
+            select.gameObject.SetActive(false); // the screen shown again after the battle, its list loaded anew
+            select.gameObject.SetActive(true);
+            Assert.True(Scene.RunUntil(() => data.Practice.summary["1"].rank != "0"));
+            Assert.True(Scene.RunUntil(() => select.mSelectOpp[0].GetComponent<PracticeOppSelectScript>().mResult[1].activeSelf));
+
+            foreach (var place in select.mSelectOpp)
+            {
+                Assert.Equal(new[] { false, true, false, false, false, false }, place.GetComponent<PracticeOppSelectScript>().mResult.Select(r => r.activeSelf));
+                Assert.False(place.GetComponent<FormationStatus>().mSelectBtn.gameObject.activeSelf);
+                Assert.Equal("Come and spar", place.GetComponent<FormationStatus>().mSwordTypeNameText.text);
+            }
         }
 
         [Fact]

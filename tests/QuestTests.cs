@@ -242,7 +242,7 @@ namespace Tests
         }
 
         /// <summary>The quest screen opened anew, through its own load of /sally.</summary>
-        QuestTopScriptManager LoadQuestTop()
+        internal static QuestTopScriptManager LoadQuestTop()
         {
             if (SwordIconDownloadManager.Instance == null) Scene.Add<SwordIconDownloadManager>(); // the scene's
             var quest = QuestTop(ConfSallyManager.Instance.SallyData);
@@ -263,7 +263,7 @@ namespace Tests
         /// The sortie from the quest screen opened: party 1 on the field chosen (a tap on a normal field clears
         /// the event's ids that the screen's load selected), through the screen's own request.
         /// </summary>
-        SallyData Sortie(QuestTopScriptManager quest, int fieldId, string sceneReached)
+        internal static SallyData Sortie(QuestTopScriptManager quest, int fieldId, string sceneReached)
         {
             Scene.SetField(quest, "SelectEventId", 0);
             Scene.SetField(quest, "SelectEventAreaId", 0);
@@ -317,7 +317,7 @@ namespace Tests
         /// The map screen, its own start (which loads the characters' art) left out: what that start
         /// leaves for ForwardAPI (the characters' images and sprites) is set in its place.
         /// </summary>
-        static QuestMapScript OpenMap()
+        internal static QuestMapScript OpenMap()
         {
             return Scene.Add<QuestMapScript>(m =>
             {
@@ -380,7 +380,7 @@ namespace Tests
         }
 
         /// <summary>The battle on the map's square, as the map scene holds it: its pre-battle screen, animator and canvas.</summary>
-        static BattleScript Battle(QuestMapScript map)
+        internal static BattleScript Battle(QuestMapScript map)
         {
             var preBattle = Scene.Add<TORVATRA.Game.Touken.PreBattle.PreBattle>(p =>
             {
@@ -402,7 +402,7 @@ namespace Tests
         /// The swords' battle art and the battle's start canvas as the bundles hold them once loaded, given the
         /// components InitBattle reads from them (the stand-in's prefabs are blank).
         /// </summary>
-        static void PrepareBattleArt(params int[] swordIds)
+        internal static void PrepareBattleArt(params int[] swordIds)
         {
             const string start = "Touken/Prefabs/Effects/Battle/BattleStart/BattleStartCanvas.prefab";
             var art = swordIds.SelectMany(id => new[] { "Battle", "Injury" }.Select(a => $"Touken/Prefabs/Characters/Swords/{id:D6}/Common/{a}.prefab")).ToArray();
@@ -418,9 +418,33 @@ namespace Tests
             startCanvas.EnemyFormationBg = new GameObject("EnemyFormationBg", typeof(Image));
             startCanvas.PlayerFormationBg.transform.SetParent(canvas.transform, false);
             startCanvas.EnemyFormationBg.transform.SetParent(canvas.transform, false);
+            startCanvas.SelectFormationText = new GameObject("SelectFormationText", typeof(Image));
+            startCanvas.SelectFormationText.transform.SetParent(canvas.transform, false);
         }
 
-        static void Forward(QuestMapScript map)
+        /// <summary>
+        /// The members' canvas (BattleMemberContentCanvas.prefab) as the bundle holds it once loaded: twelve member
+        /// cards (six a side), each with its animator and its three equipment gauges and soldier counts.
+        /// </summary>
+        internal static void PrepareBattleMembers()
+        {
+            var canvas = (GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Effects/Battle/BattleStart/BattleMemberContentCanvas.prefab").Values.Single();
+            canvas.AddComponent<RectTransform>();
+            canvas.AddComponent<BattleScriptAttacher>();
+            canvas.AddComponent<BattleMemberContentCanvas>().PlayerP = Enumerable.Range(1, 12).Select(i =>
+            {
+                var member = new GameObject("Member" + i, typeof(Animator));
+                member.transform.SetParent(canvas.transform, false);
+                var status = member.AddComponent<MemberStatus>();
+                (status.mTousouHp, status.mTousouMaxHp) = (new int[3], new int[3]);
+                status.mTousouHpNum = Enumerable.Range(1, 3).Select(n => Scene.Text("Soldier" + n)).ToArray();
+                status.mTousouHpMeter = Enumerable.Range(1, 3).Select(n => new GameObject("Gauge" + n, typeof(RectTransform), typeof(Image)).GetComponent<RectTransform>()).ToArray();
+                foreach (var part in status.mTousouHpNum.Select(t => t.transform).Concat(status.mTousouHpMeter)) part.SetParent(member.transform, false);
+                return member;
+            }).ToArray();
+        }
+
+        internal static void Forward(QuestMapScript map)
         {
             int square = map.NowSquareId;
             map.GetComponent<Animator>().ResetTrigger("TapToNext");

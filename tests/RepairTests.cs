@@ -74,7 +74,7 @@ namespace Tests
             manager.HelpBtn.AddComponent<Toggle>();
             manager.HelpOffBtn.AddComponent<Toggle>();
             manager.HpMeter.AddComponent<Image>();
-            foreach (var text in new[] { manager.HpNum, manager.NameText, manager.LvContensNum }) text.AddComponent<Text>();
+            foreach (var text in new[] { manager.HpNum, manager.NameText, manager.LvContensNum }) text.AddComponent<Text>().font = new Font(); // the scene's fonts
             new GameObject("ThumContentPos").AddComponent<Animator>().transform.SetParent(manager.playerContentsOn.transform);
             var thumb = Scene.Fill(manager.ThumContents.AddComponent<FormationStatus>());
             thumb.mFatigue.AddComponent<Image>();
@@ -144,6 +144,51 @@ namespace Tests
             Assert.Equal(RepairManager.swordData[serial].hp_max, repair["sword"][serial]["hp"].ToString());
             Assert.Empty(repair["repair"].Keys);
             Assert.Equal("2", Call("/user/param")["item"]["8"]["num"].ToString());
+        }
+
+        /// <summary>
+        /// Once a repair from the repair screen has passed the repair tutorial's first step (its /tutorial/repair sets
+        /// tutorial bit 8), the secretary, wearing a piece of equipment made and set by their calls, goes on a sortie:
+        /// the battle's start (ToNextStateSmb) builds the members (BattleMemberInStart), the secretary's card showing
+        /// its equipment's soldiers.
+        /// </summary>
+        [Fact]
+        public void AQuestBattleAfterTheRepairTutorialShowsTheSoldiersOfTheEquipmentWorn()
+        {
+            StartRepair(OpenOnAWoundedSword(), 1);
+            Assert.True(Scene.RunUntil(() => manager.repairData.slots[0] != null));
+            Assert.NotEqual(0, Player.tutorial & (int)TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_REPAIR_START);
+            var made = Call("/produce/start", new Dictionary<string, string>
+            {
+                ["charcoal"] = "50", ["steel"] = "50", ["coolant"] = "50", ["file"] = "50", ["consumable_id"] = "",
+            });
+            Call("/equip/setequip", new Dictionary<string, string>
+            {
+                ["slot_no"] = "1", ["sword_serial_id"] = Player.secretary_serial_id.ToString(), ["serial_id"] = made["serial_id"].ToString(),
+            });
+            Scene.Add<ConfSallyManager>(s => s.SallyData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Quest.SallyData>());
+            QuestTests.Sortie(QuestTests.LoadQuestTop(), 1, "QuestMap");
+            QuestTests.PrepareBattleArt(3, 20001);
+            QuestTests.PrepareBattleMembers();
+            var map = QuestTests.OpenMap();
+            QuestTests.Forward(map);
+            QuestTests.Forward(map);
+            var battle = QuestTests.Battle(map);
+            battle.mSwordInfo = ConfSwordSpriteManager.Instance.swordInfoSprite;
+            battle.StartCoroutine(battle.InitBattle(1));
+            Assert.True(Scene.RunUntil(() => battle.GetComponent<Animator>().GetBool("BattleStartFlg")));
+
+            ScriptableObject.CreateInstance<TORVATRA.Game.Touken.BattleStart.ToNextStateSmb>().OnStateEnter(battle.BattleStartInstance.GetComponent<Animator>(), default, 0);
+
+            var members = battle.BattleMemberInstance.GetComponent<BattleMemberContentCanvas>().PlayerP;
+            var leader = members[0].GetComponent<TORVATRA.Game.Touken.Battle.MemberStatus>();
+            string soldiers = TORVATRA.Game.Touken.Master.EquipMasterTable.getData(int.Parse(made["equip_id"].ToString())).Soldier.ToString();
+            Assert.Equal(Player.secretary_serial_id, leader.serialID);
+            Assert.Equal(soldiers, leader.mTousouHpNum[0].text);
+            Assert.Equal(1f, leader.mTousouHpMeter[0].GetComponent<Image>().fillAmount);
+            Assert.Equal(string.Empty, leader.mTousouHpNum[1].text); // an empty slot
+            Assert.True(members[6].activeSelf); // the enemy's card
+            Assert.True(battle.GetComponent<Animator>().GetBool("BattleMemberInStartFlg"));
         }
 
         [Fact]

@@ -218,6 +218,23 @@ namespace GameServer
         }
 
         /// <summary>
+        /// A member's equipment slots 1 to 3 as SwordInfoSprite.SetBattleSwordInfo reads them: equip_idN (0 for an
+        /// empty slot), its soldiers at the battle's start (init_soldierN, the piece's) and their maximum
+        /// (max_soldierN, equip_master's Soldier). The enemies wear none (practice copies carry no equipment).
+        /// </summary>
+        static Dictionary<string, object> Equipment(Call call, Sword sword, Dictionary<string, object> member)
+        {
+            for (int n = 1; n <= 3; n++)
+            {
+                Equip worn = sword.EquipSerialIds[n - 1] is int serial ? call.Player.Equips.GetValueOrDefault(serial) : null;
+                member["equip_id" + n] = worn?.EquipId ?? 0;
+                member["init_soldier" + n] = worn?.Soldier ?? 0;
+                member["max_soldier" + n] = worn == null ? 0 : EquipSoldier(call, worn.EquipId);
+            }
+            return member;
+        }
+
+        /// <summary>
         /// The battle record BattleScript.InitBattle decrypts, in the order ReadBattle needs ("result"
         /// before "finish"): the sides with each member's hp before (and at the end of the ranged
         /// phase, which this battle does not have), level and exp after (ResultPartyStatus.SetSwordExp)
@@ -230,13 +247,13 @@ namespace GameServer
             Dictionary<string, object> Side(List<Sword> side, int formation) => new Dictionary<string, object>
             {
                 ["formation_id"] = formation,
-                ["party"] = side.Select((s, i) => (s, i)).ToDictionary(x => (x.i + 1).ToString(), x => (object)new Dictionary<string, object>
+                ["party"] = side.Select((s, i) => (s, i)).ToDictionary(x => (x.i + 1).ToString(), x => (object)Equipment(call, x.s, new Dictionary<string, object>
                 {
                     ["serial_id"] = x.s.SerialId, ["sword_id"] = x.s.SwordId, ["symbol"] = x.s.Symbol, ["rarity"] = x.s.Rarity,
                     ["level"] = x.s.Level, ["exp"] = x.s.Exp, ["type"] = int.Parse(call.Master.SwordRow(x.s.SwordId)[6]),
                     ["horse_id"] = x.s.HorseSerialId is int horse && p.Equips.ContainsKey(horse) ? p.Equips[horse].EquipId : 0,
                     ["hp"] = battle.HpBefore[x.s], ["turn_end_hp"] = battle.HpBefore[x.s], ["hp_max"] = x.s.HpMax, ["deadly_flg"] = false,
-                }),
+                })),
             };
             var record = new Dictionary<string, object> { ["tutorial"] = p.Tutorial };
             if (secretary != null)

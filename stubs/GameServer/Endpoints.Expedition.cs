@@ -37,7 +37,8 @@ namespace GameServer
 
         /// <summary>
         /// What ExpenditionManager reads: party and sword (PartyHelper, PartySwordManager), summary keyed
-        /// by party number with field_id and party_no, conquest.field_id (the field reached).
+        /// by party number with field_id and party_no, conquest.field_id (the field reached), repair (the
+        /// swords under repair keyed by slot, as /repair sends them: PartyHelper.CheckPartyRepair).
         /// </summary>
         static Dictionary<string, object> ConquestJson(Player p)
         {
@@ -48,6 +49,7 @@ namespace GameServer
                 ["summary"] = p.ConquestFields.ToDictionary(c => c.Key.ToString(),
                     c => (object)new Dictionary<string, object> { ["party_no"] = c.Key.ToString(), ["field_id"] = c.Value.ToString() }),
                 ["conquest"] = new Dictionary<string, object> { ["field_id"] = p.ConquestFieldId.ToString() },
+                ["repair"] = RepairsJson(p),
             };
         }
 
@@ -82,7 +84,9 @@ namespace GameServer
         /// (/conquest/skyrocket, at once for one pigeon): POST party_no. The party comes back; the
         /// player gets the field's Exp_user and conquest_reward_master rows (item_type 1 consumable,
         /// 4 koban, 5 resource 1-5), each sword of the party Exp_touken. The reply adds item, resource
-        /// and currency to /conquest's shape.
+        /// and currency to /conquest's shape, and the party back under party.slot as well
+        /// (PartySwordManager.setExpeditionScroll reads party.slot.N.level): its own object, which
+        /// ConfPartyDataManager.SetInfo reads like every party entry, with its slots keyed "1" to "6" (serial_id, level).
         /// </summary>
         object ConquestComplete(Call call, bool pigeon)
         {
@@ -103,6 +107,13 @@ namespace GameServer
             Return(p, party);
 
             var reply = ConquestJson(p);
+            var back = party.ToJson();
+            for (int n = 1; n <= Party.Slots; n++)
+                back[n.ToString()] = new Dictionary<string, object>
+                {
+                    ["serial_id"] = party.SlotSerialIds[n - 1]?.ToString(), ["level"] = party.SlotSerialIds[n - 1] is int serial ? p.SwordOf(serial).Level.ToString() : null,
+                };
+            ((Dictionary<string, object>)reply["party"])["slot"] = back;
             reply["item"] = p.ItemsJson();
             reply["resource"] = p.ResourceJson();
             reply["currency"] = p.CurrencyJson();

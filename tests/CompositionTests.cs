@@ -67,7 +67,9 @@ namespace Tests
         public void AMaterialSwordIsGoneAndTheBaseSwordsValuesRaised()
         {
             BootWithMasterData();
-            string baseSword = ForgeSword(51), material = ForgeSword(52);
+            string baseSword = ForgeSword(51);
+            Call("/mission/reward", new Dictionary<string, string> { ["mission_id"] = "1" }); // its request bills, for a second forge
+            string material = ForgeSword(52);
             var script = Open();
             var before = script.CompositionData.Composition.sword[baseSword];
             Assert.Equal("3", before.sword_id);

@@ -72,7 +72,7 @@ namespace Tests
             present.OnGetPresent(firstSlot);
             Assert.True(Scene.RunUntil(() => present.presentGetActionContent.activeSelf));
 
-            Assert.Equal(3, Player.getItemNum(8));
+            Assert.Equal(5, Player.getItemNum(8)); // a new player's two and the present's three
             Assert.Equal("Help Token  ×3", present.getPresentTextContent.transform.GetChild(0).GetComponent<Text>().text);
             Assert.False(present.presentOverPopContent.activeSelf);
 

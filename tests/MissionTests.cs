@@ -82,7 +82,7 @@ namespace Tests
 
             missions.clearButton(Slot("1"));
             Assert.True(Scene.RunUntil(() => Player.charcoal == 1010));
-            Assert.Equal(10, Player.bill);
+            Assert.Equal(11, Player.bill); // a new player's one and the reward's ten
             Assert.True(missions.missionRewardPanelManager.gameObject.activeSelf);
 
             // The other screen, opened before the claim, still offers it: the server refuses.

@@ -129,7 +129,7 @@ namespace Tests
         public void AHelpTokenReceivedAsAPresentMendsTheSwordAtOnce()
         {
             string serial = OpenOnAWoundedSword();
-            ReceivePresent(8); // the welcome present of three help tokens
+            ReceivePresent(8); // the welcome present of three help tokens, to a new player's two
             select.gameObject.SetActive(true); // the list, the sword picked
             Scene.SetField(select, "mSwordSerialId", serial);
             select.clickHelpBillBtn();
@@ -138,12 +138,12 @@ namespace Tests
             StartRepair(serial, 1);
             Assert.True(Scene.RunUntil(() => manager.repairData.slots[0] != null));
 
-            Assert.Equal(2, Player.item[8]);
+            Assert.Equal(4, Player.item[8]);
             Assert.Equal("0", RepairManager.swordData[serial].status);
             var repair = ListOf("/repair");
             Assert.Equal(RepairManager.swordData[serial].hp_max, repair["sword"][serial]["hp"].ToString());
             Assert.Empty(repair["repair"].Keys);
-            Assert.Equal("2", Call("/user/param")["item"]["8"]["num"].ToString());
+            Assert.Equal("4", Call("/user/param")["item"]["8"]["num"].ToString());
         }
 
         [Fact]

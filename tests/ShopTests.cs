@@ -21,8 +21,8 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => Player.freePoint != 150));
             Assert.Equal(50, Player.freePoint);
             Assert.Equal(0, Player.point);
-            // The help token pack: its row's five tokens.
-            Assert.Equal(5, Player.item[8]);
+            // The help token pack: its row's five tokens, on a new player's two.
+            Assert.Equal(7, Player.item[8]);
             Assert.Contains("POST /shop/buy 200", Requests);
         }
 

@@ -75,7 +75,8 @@ namespace GameServer
         /// <summary>
         /// ForgeMaterial.ForgeStart: slot_no, charcoal, steel, coolant, file (50 to 999 each),
         /// consumable_id (a forge item, or empty), use_assist ("1": done at once with a help item).
-        /// The materials are taken and a player sword of sword_master is chosen (ForgeChoice); read: now and
+        /// The materials and a request bill (CreateSwordScript.CreateStartCheck counts one down; none left is
+        /// refused) are taken and a player sword of sword_master is chosen (ForgeChoice); read: now and
         /// finished_at (without the assist), resource, tutorial, and sword_id and serial_id (with it).
         /// </summary>
         object ForgeStart(Call call, uint tutorialBit)
@@ -88,10 +89,11 @@ namespace GameServer
             int? bill = string.IsNullOrEmpty(consumable) ? null : int.TryParse(consumable, out int id) ? id : throw new Refused(Status.Param);
             if (slot < 1 || slot > p.ForgeSlot || p.Forges.ContainsKey(slot)) throw new Refused(Status.Param);
             if (used.Any(n => n < MaterialMin || n > MaterialMax)) throw new Refused(Status.Param);
-            if (p.Charcoal < used[0] || p.Steel < used[1] || p.Coolant < used[2] || p.File < used[3]) throw new Refused(Status.Param);
+            if (p.Charcoal < used[0] || p.Steel < used[1] || p.Coolant < used[2] || p.File < used[3] || p.Bill < 1) throw new Refused(Status.Param);
             if (assist && (p.Items.GetValueOrDefault(HelpItem) < 1 || p.Swords.Count >= p.MaxSword)) throw new Refused(Status.Param);
             if (bill is int item) p.UseItem(item);
 
+            p.Bill--;
             p.Charcoal -= used[0];
             p.Steel -= used[1];
             p.Coolant -= used[2];
@@ -122,9 +124,9 @@ namespace GameServer
 
         /// <summary>
         /// ForgeStatus.Complete and HelpBillUse: slot_no. /forge/complete takes a finished slot,
-        /// /forge/fast any slot for a help item, /tutorial/forgefinish (both of them before the
-        /// tutorial's end) any slot for nothing, as a new player holds no help item. The sword is the
-        /// player's; read: sword_id, serial_id, now, tutorial.
+        /// /forge/fast and /tutorial/forgefinish (both of them before the tutorial's end, where the slot
+        /// shows no complete button) any slot for a help item, which HelpBillUse counts down. The sword
+        /// is the player's; read: sword_id, serial_id, now, tutorial.
         /// </summary>
         object ForgeFinish(Call call, bool? fast, uint tutorialBit)
         {
@@ -132,7 +134,7 @@ namespace GameServer
             int slot = call.Int("slot_no");
             if (!p.Forges.TryGetValue(slot, out ForgeJob job) || p.Swords.Count >= p.MaxSword) throw new Refused(Status.Param);
             if (fast == false && DateTime.Parse(job.FinishedAt) > call.Now) throw new Refused(Status.Param);
-            if (fast == true) p.UseItem(HelpItem);
+            if (fast != false) p.UseItem(HelpItem);
 
             p.Forges.Remove(slot);
             p.Tutorial |= (int)tutorialBit;

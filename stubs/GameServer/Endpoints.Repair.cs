@@ -109,8 +109,8 @@ namespace GameServer
 
         /// <summary>
         /// RepairSlotManager.CompleteRepair: slot_no. /repair/complete takes a slot whose time is up;
-        /// /repair/fast any busy slot for a help item, /tutorial/repairfinish (the only way before the
-        /// tutorial's end) for nothing, as a new player holds no help item. The sword's hp is restored.
+        /// /repair/fast and /tutorial/repairfinish (the only way before the tutorial's end) any busy slot
+        /// for a help item, which RepairSlotManager counts down on both. The sword's hp is restored.
         /// Read: status, tutorial.
         /// </summary>
         object RepairFinish(Call call, bool? fast, uint tutorialBit)
@@ -119,7 +119,7 @@ namespace GameServer
             int slot = call.Int("slot_no");
             if (!p.Repairs.TryGetValue(slot, out RepairJob job)) throw new Refused(Status.Param);
             if (fast == false && DateTime.Parse(job.FinishedAt) > call.Now) throw new Refused(Status.Param);
-            if (fast == true) p.UseItem(HelpItem);
+            if (fast != false) p.UseItem(HelpItem);
 
             p.Repairs.Remove(slot);
             p.Tutorial |= (int)tutorialBit;

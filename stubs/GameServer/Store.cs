@@ -146,7 +146,10 @@ namespace GameServer
                     UserId = userId, WorldId = worldId, Name = null, Level = 1, Exp = 0, Tutorial = 0,
                     MaxSword = 50, MaxEquip = 100, MaxParty = 1, ForgeSlot = 2, RepairSlot = 2,
                     Money = 300, Point = 0, PointFree = 150,
-                    Bill = 0, Charcoal = 1000, Steel = 1000, Coolant = 1000, File = 1000,
+                    // What the tutorial spends: a request bill for the forge's start, a help token for each
+                    // help step (the repair's and the forge's).
+                    Bill = 1, Items = new Dictionary<int, int> { [8] = 2 },
+                    Charcoal = 1000, Steel = 1000, Coolant = 1000, File = 1000,
                     CreatedAt = Json.Time(now), OpenEpisodeId = 1, OpenFieldId = 1,
                     Furniture = new List<int> { 1 }, FurnitureSet = 1, ConquestFieldId = 1,
                     Parties = Enumerable.Range(1, PartyCount).Select(n => new Party

@@ -103,14 +103,12 @@ namespace Tests
     public class ForgeTests : SwordScreenTest
     {
         /// <summary>
-        /// A player just registered, the forge tutorial ahead, opens the forge as its scene holds it: its own load (its
-        /// assets with the tutorial's guide, /forge, the swords' icons, the slots and the lists) runs to its fade-in,
-        /// which places the guide.
+        /// The forge as its scene holds it, opened: its own load (its assets with the tutorial's guide while that is
+        /// ahead, /forge, the swords' icons, the slots and the lists) run to its fade-in. Each slot is shown, its picker
+        /// (CreateSowrdObj) the screen's materials page, its buttons toggles.
         /// </summary>
-        [Fact]
-        public void TheForgesLoadInTheForgeTutorialPlacesItsGuide()
+        ForgeStatus OpenForge()
         {
-            BootWithFirstSword();
             ScreenAssets.PrepareHeader();
             ScreenAssets.PrepareSwordIcons();
             var circle = (GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Effects/Forge/TouchAndFlickCircleL.prefab").Values.Single();
@@ -119,17 +117,67 @@ namespace Tests
             var go = Scene.Hidden("Forge");
             Filled(go.AddComponent<HeaderContentsManager>());
             var status = go.AddComponent<ForgeStatus>();
-            status.mForge = Filled(new GameObject("CreateSword").AddComponent<CreateSwordScript>(), 2, 4);
-            status.mForge.BillNum = Enumerable.Range(4, 4).Select(id => Scene.Text("Bill" + id)).ToArray();
+            var forge = status.mForge = new GameObject("CreateSword").AddComponent<CreateSwordScript>();
+            (forge.BillObj, forge.BillNum, forge.BillUseBtnOnObj, forge.BillUseBtnOffObj) = (null, null, null, null); // the four bills' parts, filled
+            Filled(forge, 2, 4);
+            forge.NotCreatePopObj.SetActive(false);
+            (forge.mForgeStat, forge.header) = (status, go);
+            foreach (var slot in forge.SelectSitScript)
+            {
+                (slot.CreateSowrdScript, slot.CreateSowrdObj, slot.CreateSowrdTopObj) = (forge, forge.CreateSowrdContentObj, forge.CreateSowrdTopContentObj);
+                slot.CompleteBtn.AddComponent<Toggle>();
+                slot.HelpAnimObj.SetActive(false); // shown while a help token is used
+                slot.gameObject.SetActive(true);
+            }
             status.mForgeData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.API.ForgeData>();
+            status.mForgeStartBtn = new GameObject("ForgeStart", typeof(Button));
             status.tutorial = Screens.TutorialCheck(go, "TUTORIAL_EQUIP_FORGE");
-            Filled(go.AddComponent<ForgeMaterial>(), 1);
+            var material = forge.mForgeMat = Filled(go.AddComponent<ForgeMaterial>(), 1, 4);
+            material.mMaterialMax = ForgeMaterial.MATERIAL_NUM_MAX_; // the dials' limit
+            // Each material's three digits' up and down buttons, each with its look and its greyed look.
+            (material.mMaterialUpBtn, material.mMaterialDownBtn) = (new GameObject[12], new GameObject[12]);
+            foreach (var buttons in new[] { material.mMaterialUpBtn, material.mMaterialDownBtn })
+                for (int i = 0; i < buttons.Length; i++)
+                {
+                    buttons[i] = new GameObject("Digit" + i, typeof(Button));
+                    new GameObject("Look").transform.SetParent(buttons[i].transform);
+                    new GameObject("Greyed").transform.SetParent(buttons[i].transform);
+                }
             go.AddComponent<ForgeMaterialFlick>();
             Filled(go.AddComponent<ForgeDismantle>(), 1).mForgeData = status.mForgeData; // the scene's one ForgeData
             DismantleList(go);
             go.SetActive(true);
+            Assert.True(Scene.RunUntil(() => status.tutorial.isTutorial)); // the fade-in places the tutorial's guide
+            return status;
+        }
 
-            Assert.True(Scene.RunUntil(() => status.tutorial.isTutorial));
+        /// <summary>A slot's button: its picker opens (CreateSowrdObjCheck) with the dials at 50 (ForgeStatus.SelectBtn).</summary>
+        static void PickSlot(ForgeStatus status, int slot)
+        {
+            var picked = status.mForge.SelectSitScript[slot];
+            picked.CreateSowrdObjOpenBtn.isOn = true;
+            picked.CreateSowrdObjCheck();
+            status.SelectBtn();
+        }
+
+        /// <summary>The start button (CreateSwordScript.CreateStartCheck), then the state its CreateStartFlg leads to, which closes the picker.</summary>
+        void StartForge(CreateSwordScript forge, string request)
+        {
+            forge.CreateStartCheck();
+            forge.CreateAniamtor.Play("CreateStart");
+            Assert.True(Scene.RunUntil(() => Requests.Contains("POST " + request + " 200") && !forge.CreateStartLockLayerObj.activeSelf));
+        }
+
+        /// <summary>
+        /// A player just registered, the forge tutorial ahead, opens the forge: its own load runs to its fade-in, which
+        /// places the guide.
+        /// </summary>
+        [Fact]
+        public void TheForgesLoadInTheForgeTutorialPlacesItsGuide()
+        {
+            BootWithFirstSword();
+            var status = OpenForge();
+
             Assert.Equal("TutorialNaviForgeNewCanvas(Clone)", status.tutorial.instance.name);
             Assert.Equal(1, status.mForge.CharaNum);
             Assert.Empty(ForgeDismantle.mSwordIdList); // the first sword, in party 1, is not offered to dismantle
@@ -137,48 +185,91 @@ namespace Tests
             Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
 
+        /// <summary>
+        /// A player just registered forges in the forge tutorial through the screen's buttons: the start check takes its
+        /// request bill, the slot's help step (HelpAnimStartCheck) a help token, on both sides, and the new sword's
+        /// reveal plays to its end with no scene Error.
+        /// </summary>
+        [Fact]
+        public void TheForgeTutorialTakesABillAndAHelpTokenAndRevealsTheNewSword()
+        {
+            BootWithFirstSword();
+            var adv = Screens.Adv();
+            var status = OpenForge();
+            var forge = status.mForge;
+            var slot = forge.SelectSitScript[0];
+
+            PickSlot(status, 0);
+            StartForge(forge, "/tutorial/forge");
+            Assert.Equal(0, Player.bill);
+            Assert.Equal("0", ListOf("/forge")["resource"]["bill"].ToString());
+
+            // The slot's help button, then its popup's yes; the help animation plays.
+            slot.HelpBtn.isOn = true;
+            status.HelpBillBtn();
+            slot.HelpAnimStartCheck();
+            slot.HelpAnimator.Play("HelpAnim");
+            Assert.Equal("Line 13 of Twelve", Screens.PlayReveal(adv)); // sword 12's forge line (voice_master category 13)
+            Assert.True(Scene.RunUntil(() => !forge.CreateStartLockLayerObj.activeSelf));
+
+            Assert.Contains("POST /tutorial/forgefinish 200", Requests);
+            Assert.Equal(1, Player.item[8]);
+            Assert.Equal("1", Call("/user/param")["item"]["8"]["num"].ToString());
+            Assert.Equal(2, status.mForgeData.Forge.sword.Count);
+            Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+
+        /// <summary>
+        /// With the new player's request bill spent on a forge, the start check of another slot opens the not-enough
+        /// popup and sends nothing.
+        /// </summary>
+        [Fact]
+        public void WithNoBillLeftTheStartCheckOpensThePopupAndSendsNothing()
+        {
+            BootWithFirstSword();
+            var status = OpenForge();
+            PickSlot(status, 0);
+            StartForge(status.mForge, "/tutorial/forge");
+            int requests = Requests.Count;
+
+            PickSlot(status, 1);
+            status.mForge.CreateStartCheck();
+            PlayerLoop.RunFrames(10);
+
+            Assert.True(status.mForge.NotCreatePopObj.activeSelf);
+            Assert.Equal(requests, Requests.Count);
+        }
+
+        /// <summary>
+        /// The dials set, a forge started through the start check takes its materials and counts down; once its time is
+        /// up its slot's complete toggle collects it (ForgeStatus.Complete) into a new sword, whose reveal plays.
+        /// </summary>
         [Fact]
         public void AForgeTakesItsMaterialsAndCompletesIntoANewSword()
         {
-            BootWithMasterData();
-            var go = Scene.Hidden("Forge");
-            var status = go.AddComponent<ForgeStatus>();
-            var forge = Scene.Fill(new GameObject("CreateSword").AddComponent<CreateSwordScript>());
-            forge.CreateSowrdContentObj.SetActive(false);
-            forge.SelectSitScript = new[] { Scene.Fill(new GameObject("Slot1").AddComponent<CreateSelectSitScript>()) };
-            forge.SelectSitScript[0].CreateSowrdScript = forge;
-            forge.CharaMaxNum = Player.max_sword;
-            status.mForge = forge;
-            status.mConfPlayer = Player;
-            status.mForgeData = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.API.ForgeData>();
-            // The screen's list as ForgeStatus.SetData reads it from /forge (its load needs the art bundles).
-            status.mForgeData.Forge = JsonMapper.ToObject<TORVATRA.Game.Touken.API.Forge>(ListOf("/forge").ToJson());
-            var material = go.AddComponent<ForgeMaterial>();
-            SwordList(go);
-            go.SetActive(true);
-            ForgeStatus.mRNo = ForgeStatus.UPDATE_RNO_STAY_; // the screen's own load (SetData) is not run: the slots are driven directly
-            material.mConfPlayer = Player;
-            material.mMaterialNum = new[] { 300, 50, 120, 50 }; // as the dials leave them
-            ForgeMaterial.mUseSelectPict = "";
-            ForgeMaterial.mUseHelp = ForgeMaterial.USE_HELP_OFF_;
-            ForgeStatus.mSelectId = 0;
+            BootWithFirstSword();
+            var adv = Screens.Adv();
+            var status = OpenForge();
+            var forge = status.mForge;
+            PickSlot(status, 0);
+            status.GetComponent<ForgeMaterial>().mMaterialNum = new[] { 300, 50, 120, 50 }; // as the dials leave them
 
-            material.ForgeStartBtn();
-            Assert.True(Scene.RunUntil(() => Requests.Contains("POST /tutorial/forge 200") && !forge.CreateStartLockLayerObj.activeSelf));
+            StartForge(forge, "/tutorial/forge");
 
             Assert.Equal(new[] { 700, 950, 880, 950 }, new[] { Player.charcoal, Player.steel, Player.coolant, Player.file });
             Assert.True(forge.SelectSitScript[0].CreateAnimObj.activeSelf); // the slot counts down
-            Assert.Empty(status.mForgeData.Forge.sword);
+            Assert.Single(status.mForgeData.Forge.sword); // the first sword
 
             Change(p => p.Forges[1].FinishedAt = DateTime.Now.AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"));
-            forge.SelectSitScript[0].CompleteBtn.AddComponent<Toggle>().isOn = true;
+            forge.SelectSitScript[0].CompleteBtn.GetComponent<Toggle>().isOn = true;
             status.CompleteBtn();
-            Assert.True(Scene.RunUntil(() => status.mForgeData.Forge.sword.Count == 1));
+            Assert.Equal("Line 13 of Seven", Screens.PlayReveal(adv));
 
-            var sword = status.mForgeData.Forge.sword.Values.Single();
+            Assert.Equal(2, status.mForgeData.Forge.sword.Count);
+            var sword = status.mForgeData.Forge.sword.Values.Single(s => s.sword_id != "3");
             Assert.Contains(sword.serial_id, ForgeDismantle.mSwordIdList);
             Assert.Equal("1", sword.level);
-            Assert.Equal(1, forge.CharaNum);
+            Assert.Equal(2, forge.CharaNum);
             Assert.Contains("POST /tutorial/forgefinish 200", Requests);
         }
 

@@ -66,6 +66,10 @@ namespace Tests
             Assert.Equal(serial, start["leave"][0].ToString()); // away, not due (the debug boot's list)
         }
 
+        /// <summary>
+        /// A sword whose training is due is brought back by the home's return check (HomePartyStatus.SendBackRequest) in
+        /// its trained form: the training's end animation, then the trained sword's reveal play to their end.
+        /// </summary>
         [Fact]
         public void ADueTrainingIsBroughtBackByTheHomeInItsTrainedForm()
         {
@@ -73,9 +77,18 @@ namespace Tests
             var evolution = Evolution();
             Assert.True(evolution.isReturn());
             Assert.Equal("1003", Call("/login/start", new Dictionary<string, string>())["back"][0]["after_id"].ToString()); // the debug boot's list
+            var adv = Screens.Adv();
+            // The training's end animation as its bundle holds it once loaded: a UI part, with the Animator the home waits on.
+            var end = (GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Effects/ClassMaster/ClassMasterFinishAnimation.prefab").Values.Single();
+            end.AddComponent<RectTransform>();
+            end.AddComponent<Animator>();
+            var home = Home();
 
-            Home().StartUpdateWithoutNewsCheck();
+            home.StartUpdateWithoutNewsCheck();
             Assert.True(Scene.RunUntil(() => !evolution.isBack())); // taken off once the reply is in
+            Assert.Equal("Line 24 of Three Trained", Screens.PlayReveal(adv)); // the trained form's line (voice_master category 24)
+            Assert.True(Scene.RunUntil(() => !home.ScrollPos.activeSelf)); // the animation's place hidden again
+            Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
             Assert.Contains("POST /home/back 200", Requests);
             var composition = ListOf("/composition");
             Assert.Equal("1003", composition["sword"][serial]["sword_id"].ToString());

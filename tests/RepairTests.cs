@@ -125,6 +125,24 @@ namespace Tests
             Assert.Equal(hpMax.ToString(), ListOf("/repair")["sword"][serial]["hp"].ToString());
         }
 
+        /// <summary>
+        /// In the repair tutorial a repair under way is finished by the slot's help step (CompleteRepair with a help
+        /// token, /tutorial/repairfinish): one of the new player's help tokens is taken on both sides.
+        /// </summary>
+        [Fact]
+        public void TheRepairTutorialsHelpStepTakesAHelpToken()
+        {
+            string serial = OpenOnAWoundedSword();
+            StartRepair(serial, 1);
+            Assert.True(Scene.RunUntil(() => manager.repairData.slots[0] != null));
+
+            slots[0].StartCoroutine(slots[0].CompleteRepair(true));
+            Assert.True(Scene.RunUntil(() => Requests.Contains("POST /tutorial/repairfinish 200") && manager.repairData.slots[0] == null));
+
+            Assert.Equal(1, Player.item[8]);
+            Assert.Equal("1", Call("/user/param")["item"]["8"]["num"].ToString());
+        }
+
         [Fact]
         public void AHelpTokenReceivedAsAPresentMendsTheSwordAtOnce()
         {

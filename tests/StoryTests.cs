@@ -1,29 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using TORVATRA.Game.Touken.ADV;
 using TORVATRA.Game.Touken.Common;
-using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
     public class StoryTests : ServerTest
     {
-        const string AdvPrefab = "Touken/Prefabs/ADV/Adv.prefab";
-
-        /// <summary>
-        /// The AdvManager with its ADV prefab: the manager takes the prefab from the bundle, which the
-        /// stand-in holds blank, so the prefab is loaded once as the manager loads it and given the
-        /// AdvEffect and AdvMessage that the manager finds on it.
-        /// </summary>
-        static AdvManager Manager()
-        {
-            var prefab = (GameObject)ScreenAssets.Load(false, AdvPrefab)[AdvPrefab];
-            prefab.AddComponent<AdvEffect>().advMessage = prefab.AddComponent<AdvMessage>();
-            return Scene.Add<AdvManager>();
-        }
-
         static string Hash(string key)
         {
             return GameDataManager.calcMd5(key + "SALT_PLACEHOLDER");
@@ -33,7 +16,7 @@ namespace Tests
         public void ASceneScriptIsLoadedUnderTheNameAdvManagerComputes()
         {
             BootRegistered();
-            var manager = Manager();
+            var manager = Screens.Adv();
 
             manager.StartCoroutine(manager.AdvSceneStart(1));
 
@@ -53,7 +36,7 @@ namespace Tests
         public void AKeyWithNoScriptGets404AndTheSceneEndsWithNoLines()
         {
             BootRegistered();
-            var manager = Manager();
+            var manager = Screens.Adv();
             bool ended = false;
 
             manager.StartCoroutine(Scene.Then(manager.AdvSceneStart(2), () => ended = true));
@@ -68,10 +51,7 @@ namespace Tests
         public void AStrongEnemysSceneLoadsItsEffectThenRequestsItsLine()
         {
             BootRegistered();
-            var manager = Manager();
-            var message = ((GameObject)ScreenAssets.Load(false, AdvPrefab)[AdvPrefab]).GetComponent<AdvMessage>();
-            message.SkipBtn = Scene.Make<Button>("Skip");
-            message.NextBtnObj = Scene.Make<Button>("Next");
+            var manager = Screens.Adv();
 
             manager.StartCoroutine(manager.AdvPowerfulStart(1, 1));
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using TORVATRA.Game.Touken.ADV;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Expedition;
@@ -259,6 +260,51 @@ namespace Tests
             contents.Sword.AddComponent<Voice>();
             go.SetActive(true);
             return status;
+        }
+
+        /// <summary>
+        /// The resident AdvManager (its Awake keeps it across scenes) and the prefabs its plays take, as their bundles
+        /// hold them once loaded: the ADV prefab with its AdvEffect (the reveal's place, fade, and skip button hidden
+        /// until the reveal shows it) and its message window's AdvMessage with its parts; the reveal effects of a new
+        /// and of a trained sword, each with its parameters (AdvSwordParam, AdvClassMasterParam) on its own Animator;
+        /// the Image of each player sword's art and of the trained sword's shadow.
+        /// </summary>
+        public static AdvManager Adv()
+        {
+            const string adv = "Touken/Prefabs/ADV/Adv.prefab", swords = "Touken/Prefabs/Characters/Swords/";
+            var prefab = (GameObject)ScreenAssets.Load(false, adv)[adv];
+            var effect = prefab.AddComponent<AdvEffect>();
+            (effect.SkipBt, effect.effectPos, effect.FadeObj) = (Scene.Hidden("SkipBt"), new GameObject("EffectPos"), Scene.Make<Image>("Fade"));
+            var message = PlayerLoop.CreatePrefab("Message").AddComponent<AdvMessage>();
+            message.transform.SetParent(prefab.transform, false);
+            effect.advMessage = Scene.Fill(message);
+            foreach (var (name, type) in new[] { ("GetSowrd", typeof(AdvSwordParam)), ("GetSowrdClassMaster", typeof(AdvClassMasterParam)) })
+            {
+                var reveal = (GameObject)ScreenAssets.Load(false, "Touken/Prefabs/ADV/AdvEffects/" + name + ".prefab").Values.Single();
+                var parameters = reveal.AddComponent(type);
+                type.GetField("ThisAnim").SetValue(parameters, reveal.AddComponent<Animator>());
+                Scene.Fill(parameters);
+            }
+            var art = new[] { 3, 7, 12, 1003 }.Select(id => swords + id.ToString("d6") + "/Common/Normal.prefab").Append(swords + "001003/Common/NormalShadow.prefab");
+            foreach (GameObject picture in ScreenAssets.Load(false, art.ToArray()).Values)
+                picture.AddComponent<Image>();
+            return Scene.Add<AdvManager>();
+        }
+
+        /// <summary>
+        /// The sword's reveal that AdvManager.AdvGetSwordStart has begun, played to its end as a person sees it: the
+        /// effect's animation (its GetSowrdStartFlg set) reaches its event MessageStart, the line is written, and the
+        /// skip button that then shows is tapped (AdvEffect.ScenarioEnd); the reveal's objects are gone. The line written.
+        /// </summary>
+        public static string PlayReveal(AdvManager adv)
+        {
+            Xunit.Assert.True(Scene.RunUntil(() => adv.advEffect && adv.advEffect.effect && adv.advEffect.effect.GetComponent<Animator>() is Animator a && a.GetBool("GetSowrdStartFlg")));
+            adv.advEffect.effect.SendMessage("MessageStart");
+            string line = adv.advMessage.VoicetoTextList[1].Values.Single();
+            Xunit.Assert.True(Scene.RunUntil(() => adv.advEffect.SkipBt.activeSelf && adv.advMessage.TextFild.text == line));
+            adv.advEffect.ScenarioEnd();
+            Xunit.Assert.True(Scene.RunUntil(() => !adv.advEffect));
+            return line;
         }
 
         /// <summary>The debug panel, its loading-voice toggle on: after its shortcuts the game goes back through Notice.</summary>

@@ -125,11 +125,29 @@ namespace Tests
             Assert.Equal(hpMax.ToString(), ListOf("/repair")["sword"][serial]["hp"].ToString());
         }
 
+        /// <summary>
+        /// In the repair tutorial a repair under way is finished by the slot's help step (CompleteRepair with a help
+        /// token, /tutorial/repairfinish): one of the new player's help tokens is taken on both sides.
+        /// </summary>
+        [Fact]
+        public void TheRepairTutorialsHelpStepTakesAHelpToken()
+        {
+            string serial = OpenOnAWoundedSword();
+            StartRepair(serial, 1);
+            Assert.True(Scene.RunUntil(() => manager.repairData.slots[0] != null));
+
+            slots[0].StartCoroutine(slots[0].CompleteRepair(true));
+            Assert.True(Scene.RunUntil(() => Requests.Contains("POST /tutorial/repairfinish 200") && manager.repairData.slots[0] == null));
+
+            Assert.Equal(1, Player.item[8]);
+            Assert.Equal("1", Call("/user/param")["item"]["8"]["num"].ToString());
+        }
+
         [Fact]
         public void AHelpTokenReceivedAsAPresentMendsTheSwordAtOnce()
         {
             string serial = OpenOnAWoundedSword();
-            ReceivePresent(8); // the welcome present of three help tokens
+            ReceivePresent(8); // the welcome present of three help tokens, to a new player's two
             select.gameObject.SetActive(true); // the list, the sword picked
             Scene.SetField(select, "mSwordSerialId", serial);
             select.clickHelpBillBtn();
@@ -138,12 +156,12 @@ namespace Tests
             StartRepair(serial, 1);
             Assert.True(Scene.RunUntil(() => manager.repairData.slots[0] != null));
 
-            Assert.Equal(2, Player.item[8]);
+            Assert.Equal(4, Player.item[8]);
             Assert.Equal("0", RepairManager.swordData[serial].status);
             var repair = ListOf("/repair");
             Assert.Equal(RepairManager.swordData[serial].hp_max, repair["sword"][serial]["hp"].ToString());
             Assert.Empty(repair["repair"].Keys);
-            Assert.Equal("2", Call("/user/param")["item"]["8"]["num"].ToString());
+            Assert.Equal("4", Call("/user/param")["item"]["8"]["num"].ToString());
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using TORVATRA.Game.Touken.ADV;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Conf;
 using TORVATRA.Game.Touken.Expedition;
@@ -234,29 +235,43 @@ namespace Tests
         }
 
         /// <summary>
-        /// The story manager (AdvManager) and its ADV prefab as the bundle holds it once loaded (the stand-in's is
-        /// blank): the AdvEffect and AdvMessage the manager finds on it, with the places, texts and buttons a scene
-        /// plays on; and the talk art of sword 3, which the scenes place, with its Image.
+        /// The resident AdvManager (its Awake keeps it across scenes) and the prefabs its plays take, as their bundles
+        /// hold them once loaded: the ADV prefab with its AdvEffect (the places a scene's characters and cut-in take, the
+        /// reveal's place, fade, and skip button hidden until the reveal shows it) and its message window's AdvMessage
+        /// with its parts (the next arrow hidden until a line is written); the reveal effects of a new and of a trained
+        /// sword, each with its parameters (AdvSwordParam, AdvClassMasterParam) on its own Animator; the Image of each
+        /// player sword's art (where the home has not given it one) and of the trained sword's shadow.
         /// </summary>
-        public static TORVATRA.Game.Touken.ADV.AdvManager Adv()
+        public static AdvManager Adv()
         {
-            const string prefab = "Touken/Prefabs/ADV/Adv.prefab", art = "Touken/Prefabs/Characters/Swords/000003/Common/Normal.prefab";
-            var assets = ScreenAssets.Load(false, prefab, art);
-            var adv = (GameObject)assets[prefab];
-            var effect = adv.AddComponent<TORVATRA.Game.Touken.ADV.AdvEffect>();
-            effect.advMessage = Scene.Fill(adv.AddComponent<TORVATRA.Game.Touken.ADV.AdvMessage>());
-            effect.advMessage.NextArrowObj.SetActive(false); // shown once a line is
+            const string adv = "Touken/Prefabs/ADV/Adv.prefab", swords = "Touken/Prefabs/Characters/Swords/";
+            var prefab = (GameObject)ScreenAssets.Load(false, adv)[adv];
+            var effect = prefab.AddComponent<AdvEffect>();
+            (effect.SkipBt, effect.effectPos, effect.FadeObj) = (Scene.Hidden("SkipBt"), new GameObject("EffectPos"), Scene.Make<Image>("Fade"));
+            var message = PlayerLoop.CreatePrefab("Message").AddComponent<AdvMessage>();
+            message.transform.SetParent(prefab.transform, false);
+            effect.advMessage = Scene.Fill(message);
+            message.NextArrowObj.SetActive(false);
             Scene.Fill(effect);
             foreach (string place in new[] { "LeftPos", "RightPos", "CenterPos", "CutInPos" })
                 ((GameObject)Scene.Field(effect, place)).AddComponent<RectTransform>();
-            if (!((GameObject)assets[art]).GetComponent<Image>()) ((GameObject)assets[art]).AddComponent<Image>(); // the home's secretary too
-            return Scene.Add<TORVATRA.Game.Touken.ADV.AdvManager>();
+            foreach (var (name, type) in new[] { ("GetSowrd", typeof(AdvSwordParam)), ("GetSowrdClassMaster", typeof(AdvClassMasterParam)) })
+            {
+                var reveal = (GameObject)ScreenAssets.Load(false, "Touken/Prefabs/ADV/AdvEffects/" + name + ".prefab").Values.Single();
+                var parameters = reveal.AddComponent(type);
+                type.GetField("ThisAnim").SetValue(parameters, reveal.AddComponent<Animator>());
+                Scene.Fill(parameters);
+            }
+            var art = new[] { 3, 7, 12, 1003, 2007 }.Select(id => swords + id.ToString("d6") + "/Common/Normal.prefab").Append(swords + "001003/Common/NormalShadow.prefab");
+            foreach (GameObject picture in ScreenAssets.Load(false, art.ToArray()).Values)
+                if (!picture.GetComponent<Image>()) picture.AddComponent<Image>();
+            return Scene.Add<AdvManager>();
         }
 
         /// <summary>Runs frames, tapping each line on as a player does once it is shown, until the condition holds.</summary>
         public static bool PlayStory(Func<bool> done)
         {
-            var manager = TORVATRA.Game.Touken.ADV.AdvManager.Instance;
+            var manager = AdvManager.Instance;
             return Scene.RunUntil(() =>
             {
                 if ((object)manager.advMessage != null && manager.advMessage && manager.advMessage.NextArrowObj.activeSelf) manager.advMessage.Next();
@@ -323,6 +338,22 @@ namespace Tests
             guide.navi = new GameObject("Navi");
             guide.navi.transform.SetParent(guide.transform, false);
             guide.navi.AddComponent<FoxNavi>().TutorialNaviAnim = guide.navi.AddComponent<Animator>();
+        }
+
+        /// <summary>
+        /// The sword's reveal that AdvManager.AdvGetSwordStart has begun, played to its end as a person sees it: the
+        /// effect's animation (its GetSowrdStartFlg set) reaches its event MessageStart, the line is written, and the
+        /// skip button that then shows is tapped (AdvEffect.ScenarioEnd); the reveal's objects are gone. The line written.
+        /// </summary>
+        public static string PlayReveal(AdvManager adv)
+        {
+            Xunit.Assert.True(Scene.RunUntil(() => adv.advEffect && adv.advEffect.effect && adv.advEffect.effect.GetComponent<Animator>() is Animator a && a.GetBool("GetSowrdStartFlg")));
+            adv.advEffect.effect.SendMessage("MessageStart");
+            string line = adv.advMessage.VoicetoTextList[1].Values.Single();
+            Xunit.Assert.True(Scene.RunUntil(() => adv.advEffect.SkipBt.activeSelf && adv.advMessage.TextFild.text == line));
+            adv.advEffect.ScenarioEnd();
+            Xunit.Assert.True(Scene.RunUntil(() => !adv.advEffect));
+            return line;
         }
 
         /// <summary>The debug panel, its loading-voice toggle on: after its shortcuts the game goes back through Notice.</summary>

@@ -10,6 +10,7 @@ using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Home;
 using TORVATRA.Game.Touken.Quest;
 using TORVATRA.Game.Touken.QuestMap;
+using TORVATRA.Game.Touken.QuestResultStateAnimator;
 using TORVATRA.Game.Touken.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
@@ -251,20 +252,26 @@ namespace Tests
 
         /// <summary>
         /// A win on field 1-2's drop square (sortie_drop) gives its sword: the result screen reads the drop with that
-        /// sword id, the player's first of it, and the server holds the sword.
+        /// sword id, the player's first of it, and its NewSwordADV state plays the new sword's reveal (its first-get
+        /// line) to its end; the server holds the sword.
         /// </summary>
         [Fact]
-        public void AWinOnADropSquareGivesItsSword()
+        public void AWinOnADropSquareGivesItsSwordAndPlaysItsReveal()
         {
             Fight(SortieTo(1, OpenQuestTop(12)), 2);
+            MendWithAHelpToken(Player.secretary_serial_id); // else badly hurt by the drop's win: the result's event branch
 
             string record = Fight(SortieTo(2), 2);
 
-            JsonData result = JsonMapper.ToObject(record)["result"];
             var resultScreen = ResultScreen(record);
-            Assert.True(resultScreen.GetComponent<Animator>().GetBool("ResultDropSword"));
-            Assert.Equal(3, resultScreen.GetComponent<Animator>().GetInteger("NomalDropSwordId"));
-            Assert.True((bool)result["is_first_get_sword"]);
+            Animator animator = resultScreen.GetComponent<Animator>();
+            Assert.True(animator.GetBool("ResultDropSword"));
+            Assert.Equal(3, animator.GetInteger("NomalDropSwordId"));
+            Assert.True((bool)JsonMapper.ToObject(record)["result"]["is_first_get_sword"]);
+            var adv = Screens.Adv();
+            new NewSwordADVSmb().OnStateEnter(animator, default, 0);
+            Assert.Equal("Line 904 of Three", Screens.PlayReveal(adv)); // sword 3's first-get line (voice_master 904)
+            Assert.True(Scene.RunUntil(() => animator.GetBool("ADVEnd")));
             Assert.Contains(SavedPlayer().GetProperty("Swords").EnumerateObject(), s => s.Value.GetProperty("SwordId").GetInt32() == 3);
         }
 
@@ -298,7 +305,9 @@ namespace Tests
 
         /// <summary>
         /// A battle that leaves sword 7 one level below its rank-up level (sword_rankup) leaves it as it is; the next,
-        /// which takes it to that level, lists it in the result's evolution, and the sword is then its rank-up form.
+        /// which takes it to that level, lists it in the result's evolution, the result screen's RankUpADVStart state
+        /// plays its rank-up reveal (the form's line) to its end, and the sword is then its rank-up form, on the server
+        /// and in the party the screen reloads (SetRankUpInfo).
         /// </summary>
         [Fact]
         public void ABattleTakingASwordToItsRankUpLevelRanksItUp()
@@ -309,11 +318,17 @@ namespace Tests
             Assert.Equal(7, SavedPlayer().GetProperty("Swords").GetProperty(serial).GetProperty("SwordId").GetInt32());
             MendWithAHelpToken(Player.secretary_serial_id); // half hurt by the first win
 
-            string record = Fight(SortieTo(1), 2);
+            string record = Fight(SortieTo(2), 2); // the sortie goes on past this square
 
             JsonData evolution = JsonMapper.ToObject(record)["result"]["player"]["evolution"];
             Assert.Equal(new[] { 7, 2007 }, new[] { (int)evolution[0]["sword_id"], (int)evolution[0]["after_id"] });
-            Assert.Equal(new Dictionary<int, int> { [7] = 2007 }, ResultScreen(record).rankUpSwordList.Single());
+            var resultScreen = ResultScreen(record);
+            Assert.Equal(new Dictionary<int, int> { [7] = 2007 }, resultScreen.rankUpSwordList.Single());
+            var adv = Screens.Adv();
+            new RankUpADVStartSmb().OnStateEnter(resultScreen.GetComponent<Animator>(), default, 0);
+            Assert.Equal("Line 23 of Seven Ranked", Screens.PlayReveal(adv)); // the form's rank-up line (voice_master 23)
+            Assert.True(Scene.RunUntil(() => Player.secretary == 2007));
+            Assert.Equal("2007", Player.MemberInfo[serial]["sword_id"].ToString());
             Assert.Equal(2007, SavedPlayer().GetProperty("Swords").GetProperty(serial).GetProperty("SwordId").GetInt32());
         }
 
@@ -778,6 +793,7 @@ namespace Tests
             {
                 r.enabled = false;
                 r.gameObject.AddComponent<Animator>();
+                (r.MVPMark, r.rankUpMask) = (new GameObject("MVPMark"), new GameObject("RankUpMask")); // placed by the screen's load
                 r.questResult = r.gameObject.AddComponent<TORVATRA.Game.Touken.QuestResult.QuestResult>();
                 r.playerData = Player;
                 r.battleJsonString = record;

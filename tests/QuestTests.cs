@@ -261,10 +261,9 @@ namespace Tests
             Assert.Equal("検非違使", fox.InText.GetComponent<TypeScript>().KeyWord); // the lines of status 1, the first field met
         }
 
-        /// <summary>The sword mended at once with the welcome help token, as the repair screen sends it in its tutorial.</summary>
+        /// <summary>The sword mended at once with a help token of the new player's, as the repair screen sends it in its tutorial.</summary>
         static void MendWithAHelpToken(int serial)
         {
-            ReceivePresent(8);
             Call("/tutorial/repair", new Dictionary<string, string> { ["serial_id"] = serial.ToString(), ["slot_no"] = "1", ["use_assist"] = "1" });
         }
 

@@ -46,8 +46,9 @@ namespace GameServer
             {
                 // NoticeManager.SesstionDataLoad loads the bundle "masterdata"; every
                 // *MasterTable.Load reads "Touken/Data/Master/Bin/<table>.bytes" from it
-                // (MasterTableBase.LoadFromAssetPath).
-                ("masterdata" + BundleExtension, csv.Where(t => t.Key != Endpoints.NewsTable).ToDictionary(
+                // (MasterTableBase.LoadFromAssetPath). The stand-in's own tables (news, powerful_field, ...), which
+                // no client table reads, are not named *_master and stay out of it.
+                ("masterdata" + BundleExtension, csv.Where(t => t.Key.EndsWith("_master")).ToDictionary(
                     t => "Touken/Data/Master/Bin/" + t.Key + ".bytes",
                     t => Encrypt(Encoding.UTF8.GetBytes(t.Value)))),
             };

@@ -137,11 +137,7 @@ namespace Tests
         [Fact]
         public void TheBattleOnTheSquareIsDecryptedAndItsResultKept()
         {
-            StartSortie();
-            QuestMapScript map = OpenMap();
-            Forward(map);
-            Forward(map);
-            BattleScript battle = Battle(map);
+            BattleScript battle = BattleOnLastSquare(out QuestMapScript map);
 
             battle.StartCoroutine(battle.InitBattle(1));
 
@@ -177,6 +173,77 @@ namespace Tests
             resultScreen.ReadBattle();
             Assert.True(resultScreen.GetComponent<Animator>().GetBool("IsFinish"));
             Assert.False(resultScreen.GetComponent<Animator>().GetBool("ResultDropSword"));
+        }
+
+        /// <summary>
+        /// A won battle on field 1-1's last square, whose item the battle drops: the map's reward check (RewardCheckSmb, as
+        /// its state calls it) loads the item icons, the result's panel and its clear text, and shows the panel.
+        /// </summary>
+        [Fact]
+        public void AfterAWonBattleOnAnItemSquareTheRewardCheckLoadsTheResultsClearArt()
+        {
+            BattleScript battle = BattleOnLastSquare(out QuestMapScript map);
+            battle.StartCoroutine(battle.InitBattle(1));
+            var state = map.GetComponent<Animator>();
+            Assert.True(Scene.RunUntil(() => state.GetBool("Reward")));
+            // The map's item icons and panel, as its scene holds them; the result's panel as its bundle holds it once loaded.
+            map.gameObject.AddComponent<CommonItemManager>().itemSprites = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.CommonItemSprite>();
+            ScreenAssets.PrepareCommonItems();
+            map.Panel = new GameObject("Panel", typeof(RectTransform));
+            const string panel = "Touken/Prefabs/Effects/Battle/AfterBattle/SystemAddResultAnimationContent.prefab";
+            var prefab = (GameObject)ScreenAssets.Load(false, panel)[panel];
+            prefab.AddComponent<RectTransform>();
+            var content = prefab.AddComponent<KyotoFinalResult>();
+            content.TextObject = Scene.Make<Image>("Text");
+            content.OverTextObject = Scene.Make<Image>("OverText");
+
+            state.AddStateBehaviour("RewardCheck", ScriptableObject.CreateInstance<RewardCheckSmb>());
+            state.Play("RewardCheck");
+
+            Assert.True(Scene.RunUntil(() => map.Panel.transform.childCount == 1));
+            var result = map.Panel.GetComponentInChildren<KyotoFinalResult>();
+            Assert.True(result.gameObject.activeSelf);
+            Assert.Equal("Battle_Clear", result.TextObject.sprite.texture.name);
+            Assert.Equal("Battle_Clear_Over", result.OverTextObject.sprite.texture.name);
+            Assert.Same(map.gameObject, result.QuestMapObj);
+            Assert.DoesNotContain("Error", LoadedScenes.LoadedScenes);
+        }
+
+        /// <summary>
+        /// On square 1 of field 1-1, an item square, the map's item popup (GetItemPopupSmb, as its state calls it) loads its
+        /// bundle "getitempopup" and opens the popup on the map's panel with its stamp (the square holds nothing: no icon).
+        /// </summary>
+        [Fact]
+        public void TheMapsItemPopupLoadsItsBundleAndOpensOnTheMapsPanel()
+        {
+            StartSortie();
+            QuestMapScript map = OpenMap();
+            Forward(map);
+            // The item icons on the resident ConfManager and the map's panel, as the scenes hold them; the popup as its bundle
+            // holds it once loaded, its stamp hidden.
+            ConfManager.Instance.gameObject.AddComponent<CommonItemManager>().itemSprites = ScriptableObject.CreateInstance<TORVATRA.Game.Touken.Conf.CommonItemSprite>();
+            ScreenAssets.PrepareCommonItems();
+            var mapPanel = new GameObject("Panel", typeof(RectTransform));
+            mapPanel.transform.SetParent(new GameObject("CameraSpaceCanvas").transform, false);
+            mapPanel.transform.parent.SetParent(map.transform, false);
+            const string window = "Touken/Prefabs/Common/GetItemPopupWindow.prefab";
+            var prefab = (GameObject)ScreenAssets.Load(true, "getitempopup")[window];
+            prefab.AddComponent<RectTransform>();
+            var popup = prefab.AddComponent<GetItemPopup>();
+            popup.clearStamp = Scene.Hidden("ClearStamp");
+            popup.clearStamp.AddComponent<Animator>();
+            Scene.Fill(popup);
+
+            var state = map.GetComponent<Animator>();
+            state.AddStateBehaviour("GetItemPopup", ScriptableObject.CreateInstance<GetItemPopupSmb>());
+            state.Play("GetItemPopup");
+
+            Assert.True(Scene.RunUntil(() => popup.clearStamp.activeSelf));
+            GameObject shown = mapPanel.transform.GetChild(0).gameObject;
+            Assert.Equal("GetItemPopupWindow(Clone)", shown.name);
+            Assert.True(shown.activeSelf);
+            Assert.Same(state, shown.GetComponent<GetItemPopup>().ParentAnimator);
+            Assert.DoesNotContain("Error", LoadedScenes.LoadedScenes);
         }
 
         [Fact]
@@ -377,6 +444,16 @@ namespace Tests
             path.pathName = "1";
             path.path.Add(point.GetComponent<RectTransform>());
             roadMap.AddComponent<TweenPathManager>();
+        }
+
+        /// <summary>The first sortie's map moved on to square 2 of field 1-1, its last, and the battle there, not started yet.</summary>
+        BattleScript BattleOnLastSquare(out QuestMapScript map)
+        {
+            StartSortie();
+            map = OpenMap();
+            Forward(map);
+            Forward(map);
+            return Battle(map);
         }
 
         /// <summary>The battle on the map's square, as the map scene holds it: its pre-battle screen, animator and canvas.</summary>

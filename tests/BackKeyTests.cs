@@ -39,5 +39,31 @@ namespace Tests
             Assert.True(Application.quitRequested);
             Assert.False(dialog.gameObject.activeSelf);
         }
+
+        /// <summary>
+        /// The back key on the scene Notice where no quit dialog is placed: the resident SceneManager loads the dialog from its
+        /// bundle "gamequitdialog" and shows it on its camera canvas.
+        /// </summary>
+        [Fact]
+        public void BackKeyWithNoQuitDialogPlacedLoadsItFromItsBundle()
+        {
+            BootRegistered();
+            var sceneManager = SingletonMonoBehaviour<SceneManager>.Instance;
+            // The resident SceneManager with no dialog placed (the start's is taken away) and the camera canvas it goes on.
+            Object.DestroyImmediate(sceneManager.BackKeyControl.GameQuitDialogObj);
+            var canvas = new GameObject("CameraSpaceCanvas");
+            canvas.transform.SetParent(sceneManager.transform, false);
+            sceneManager.FadeIn();
+            Assert.True(PlayerLoop.RunUntil(() => sceneManager.IsFadeEnd, 100));
+
+            Input.PressKey(KeyCode.Escape);
+
+            Assert.True(Scene.RunUntil(() => sceneManager.BackKeyControl.GameQuitDialogObj != null));
+            GameObject dialog = sceneManager.BackKeyControl.GameQuitDialogObj;
+            Assert.Equal("GameQuitPopupDialog(Clone)", dialog.name);
+            Assert.True(dialog.activeSelf);
+            Assert.Same(canvas.transform, dialog.transform.parent);
+            Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
     }
 }

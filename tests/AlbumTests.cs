@@ -1,13 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 using TORVATRA.Game.Touken.Album;
+using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Formation;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>The album's anniversary voices (AlbumManager), against the server stand-in.</summary>
+    /// <summary>The album (AlbumManager) against the server stand-in: its own load, a sword's detail, the anniversary voices.</summary>
     public class AlbumTests : SwordScreenTest
     {
+        /// <summary>
+        /// The album through its own load (/album/list, its sounds, the scene tab's content, the swords' cards), a player
+        /// holding sword 3: its card tapped shows its album art (the first card image, the card, the bust-up, the crests),
+        /// then the detail's letter tab opens.
+        /// </summary>
+        [Fact]
+        public void TheAlbumsOwnLoadShowsATappedSwordsArtAndItsLetterTab()
+        {
+            BootWithFirstSword();
+            // Sword 3's card and album card as their bundles hold them once loaded: the sprites the album reads, the layout.
+            const string card = "Touken/Prefabs/Characters/Cards/000003.prefab", normal = "Touken/Prefabs/Characters/Swords/000003/Album/02_Normal.prefab";
+            const string bustUp = "Touken/Prefabs/Album/AlbumBustUp.prefab";
+            var art = ScreenAssets.Load(false, card, normal, bustUp);
+            ((GameObject)art[card]).AddComponent<FormationAssetSword>();
+            ((GameObject)art[normal]).AddComponent<RectTransform>();
+            ((GameObject)art[bustUp]).AddComponent<Image>().gameObject.AddComponent<RectTransform>();
+
+            // The album's object as its scene holds it: the sword list's three pages (Node 1 to 3) and the card slot
+            // each page is filled with, the detail's card with its parts, its three card places and its scroll.
+            var screen = Scene.Hidden("Album");
+            var album = screen.AddComponent<AlbumManager>();
+            var list = screen.AddComponent<AlbumScrollList>();
+            screen.AddComponent<Animator>();
+            list.mScrollObject = Pages(node => { });
+            album.NodeList = list.mScrollObject.NodeList;
+            for (int n = 0; n < 3; n++) album.NodeList[n].name = "Node " + (n + 1);
+            album.Node1 = album.NodeList[0];
+            list.mListParent = album.NodeList.ToArray();
+            album.CollectionContent = PlayerLoop.CreatePrefab("CollectionContent", typeof(RectTransform));
+            Filled(album.CollectionContent.AddComponent<AlbumStatus>()).OpenButton.AddComponent<CardScript>();
+            album.CardPrefab = new GameObject("Card", typeof(RectTransform));
+            GameObject Part(GameObject parent, string name)
+            {
+                var part = new GameObject(name, typeof(Image));
+                part.transform.SetParent(parent.transform, false);
+                return part;
+            }
+            GameObject cardBg = Part(Part(album.CardPrefab, "Card"), "CardBg"), chara = Part(cardBg, "Chara");
+            Part(Part(cardBg, "CardFlame"), "TypeText");
+            foreach (string name in new[] { "Name", "kirakira", "UltimateSymbol" }) Part(chara, name);
+            album.CardPos = Enumerable.Range(0, 3).Select(n => new GameObject("CardPos" + n)).ToList();
+            album.CardPos.ForEach(pos => new GameObject("Place").transform.SetParent(pos.transform, false));
+            album.CustomScrollContent = new GameObject("CustomScroll", typeof(RectTransform));
+            var cards = album.CustomScrollContent.AddComponent<AlbumCustomScroll>();
+            cards.enabled = false;
+            cards.NodeList = new List<GameObject>();
+            cards.BottomContent = new GameObject("Pager");
+            Filled(album);
+            Filled(list);
+
+            screen.SetActive(true);
+            Assert.True(Scene.RunUntil(() => album.letterOpen != null));
+            Assert.Equal("AlbumContent", album.AlbumPrefab.name);
+            Assert.Equal("1/4", album.MaxAndOwnNum.text);
+
+            AlbumStatus first = list.GetSwordObj(0);
+            first.OpenSwordDetail();
+
+            Assert.True(Scene.RunUntil(() => album.CloseDetailDestroyList.Count == 3));
+            Assert.True(album.DetailPanel.activeSelf && !album.MainBoard.activeSelf);
+            Assert.Equal("AlbumBustUp(Clone)", album.CardPos[0].transform.GetChild(0).GetChild(0).name);
+            Assert.Equal("Card(Clone)", album.CardPos[1].transform.GetChild(0).GetChild(0).name);
+            Assert.Equal("02_Normal(Clone)", album.CardPos[2].transform.GetChild(0).GetChild(0).name);
+            Assert.Equal("000003_Normal_BustUp", album.CardPos[0].transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite.texture.name);
+            Assert.Equal("crest_l_000003", album.LargeCrest.sprite.texture.name);
+            Assert.Equal("crest_s_000003", album.SmallCrest.sprite.texture.name);
+            Assert.Equal("voice_27", album.IntroduceVoice.name);
+
+            album.ButtonLeter();
+            Assert.True(album.letterList.gameObject.activeSelf);
+            Assert.True(album.btnLetterOrange.activeSelf);
+            Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+
         [Fact]
         public void AnAnniversaryVoiceIsOpenedWithAVoiceOpenerAndStaysOpen()
         {

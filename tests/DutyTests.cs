@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using TORVATRA.Game.Touken.ADV;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Duty;
 using TORVATRA.Game.Touken.Formation;
@@ -12,14 +14,22 @@ namespace Tests
 {
     public class DutyTests : SwordTest
     {
+        /// <summary>
+        /// A pair (the first sword and a forged one) starts a duty on the duty screen, whose scene (AdvManager.AdvDutyStart)
+        /// plays to its end, each sword's duty line in turn, then goes home; once the debug panel's shortcut has finished the
+        /// duty, the home completes it and plays the duty's end scene to its end.
+        /// </summary>
         [Fact]
         public void PairStartsADutyWhichTheHomeCompletesOnceTheShortcutFinishedIt()
         {
             BootRegistered();
+            ScreenAssets.LoadMasterData();
             int first = GiveFirstSword(3);
             int second = int.Parse(ForgeSword());
 
-            // The duty screen's start: the horse pair works for half an hour.
+            // The duty screen's start: the horse pair works for half an hour, and the pair talks (the scene's type 1, the
+            // swords' work art and their duty lines 34), each line tapped on as it shows.
+            AdvManager scene = DutyScene(3, 12);
             var rota = DutyScreen();
             int[] slots = { first, second, 0, 0, 0, 0 };
             slots.CopyTo(DutyRota.mSlotSwordId, 0);
@@ -27,6 +37,8 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => Player.duty_end_time != string.Empty));
             var now = SingletonMonoBehaviour<ApptimeManager>.Instance.now;
             Assert.InRange((DateTime.Parse(Player.duty_end_time) - now).TotalMinutes, 29.9, 30);
+            Assert.True(PlayTo(scene, () => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Contains("Home")));
+            Assert.Equal("Line 34 of Twelve", scene.advMessage.TextFild.text);
 
             // The debug panel's duty shortcut finishes it; the game started again reads the end from /login/start.
             Screens.DebugPanel().DebugChenge(false, true);
@@ -36,7 +48,8 @@ namespace Tests
             Boot();
             Assert.True(DateTime.Parse(Player.duty_end_time) <= SingletonMonoBehaviour<ApptimeManager>.Instance.now);
 
-            // The home completes it: the end animations it loads are UI prefabs (a RectTransform, an Animator, the panel).
+            // The home (its sword sprites) completes it: the end animations it loads are UI prefabs (a RectTransform, an
+            // Animator, the panel); then the pair's end scene plays (their duty lines 37), left on screen for the home's panel.
             var effects = ScreenAssets.Load(false,
                 AssetPathUtil.GetPrefabPath("Effects/Duty/DutyFinishAnimation"), AssetPathUtil.GetPrefabPath("Effects/Duty/DutyFinishPanelAnimation"));
             foreach (GameObject prefab in effects.Values)
@@ -45,9 +58,46 @@ namespace Tests
                 prefab.AddComponent<Animator>();
                 prefab.AddComponent<DutyStatusUpPanelManager>().mStatus = new GameObject[0];
             }
+            ScreenAssets.PrepareSwordSprites();
+            scene = DutyScene(3, 12);
             Screens.HomeScreen().StartUpdateWithoutNewsCheck();
             Assert.True(Scene.RunUntil(() => Player.duty_end_time == string.Empty));
             Assert.Contains("POST /duty/complete 200", Requests);
+            Assert.True(PlayTo(scene, () => scene.advEffect != null && !scene.advEffect.DutyMaterialFlag));
+            Assert.Equal("Line 37 of Twelve", scene.advMessage.TextFild.text);
+            Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+
+        /// <summary>
+        /// The duty's scene as AdvManager plays it: the resident AdvManager (one made where the boot left none), its ADV prefab
+        /// as the bundle holds it once loaded, given what the play reads (the fade, the places of the swords, the panel's and
+        /// the background's places, the message window's texts and next arrow), the duty's panel with its CanvasGroup and the
+        /// swords' work art with its Image.
+        /// </summary>
+        static AdvManager DutyScene(params int[] swordIds)
+        {
+            const string adv = "Touken/Prefabs/ADV/Adv.prefab", panel = "Touken/Prefabs/ADV/AdvEffects/DutyTypePanel.prefab";
+            string[] art = swordIds.Select(id => $"Touken/Prefabs/Characters/Swords/{id:D6}/Common/Work.prefab").ToArray();
+            var assets = ScreenAssets.Load(false, art.Append(adv).Append(panel).ToArray());
+            foreach (string path in art) ((GameObject)assets[path]).AddComponent<Image>();
+            ((GameObject)assets[panel]).AddComponent<CanvasGroup>();
+            var effect = ((GameObject)assets[adv]).AddComponent<AdvEffect>();
+            foreach (string place in new[] { "LeftPos", "RightPos", "CenterPos" })
+                Scene.SetField(effect, place, new GameObject(place, typeof(RectTransform)));
+            effect.advMessage = Scene.Fill(effect.gameObject.AddComponent<AdvMessage>());
+            Scene.Fill(effect);
+            if (AdvManager.Instance == null) Scene.Add<AdvManager>();
+            return AdvManager.Instance;
+        }
+
+        /// <summary>Runs the scene's play, its next arrow tapped whenever a line shows, until the condition holds.</summary>
+        static bool PlayTo(AdvManager scene, Func<bool> condition)
+        {
+            return Scene.RunUntil(() =>
+            {
+                if (scene.advMessage != null && scene.advMessage.NextArrowObj.activeSelf) scene.advMessage.Next();
+                return condition();
+            });
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    public class HomeTests : ServerTest
+    public class HomeTests : SwordTest
     {
         /// <summary>
         /// A player just registered through the Register screen (a first sword that is not sword 3), the battle tutorial
@@ -25,26 +25,8 @@ namespace Tests
             ScreenAssets.PrepareHeader();
             GiveFirstSword(7);
             Player.charcoal = Player.steel = Player.coolant = Player.file = 0;
-            // The secretary's art and the tutorial's canvas as their bundles hold them once loaded, with the Image the
-            // home sets and the canvas's guide (Home_1 with its fox) that Initialize shows (the stand-in's are blank).
-            const string secretary = "Touken/Prefabs/Characters/Swords/000007/Common/Normal.prefab";
-            const string canvas = "Touken/Effects/Tutorial/TutorialPrefabs/TutorialNaviHome_1_NewCanvas.prefab";
-            var assets = ScreenAssets.Load(false, secretary, canvas);
-            ((GameObject)assets[secretary]).AddComponent<Image>();
-            var guide = ((GameObject)assets[canvas]).AddComponent<Home_1>();
-            guide.navi = new GameObject("Navi");
-            guide.navi.transform.SetParent(guide.transform, false);
-            guide.navi.AddComponent<FoxNavi>().TutorialNaviAnim = guide.navi.AddComponent<Animator>();
 
-            var status = Screens.HomeScreen();
-            var home = status.GetComponent<HomeContentsManager>();
-            home.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
-            Scene.Add<NewsManager>();
-            home.presentNotificationNumber = Ui("Number", new GameObject("Badge"), typeof(Text));
-            Scene.Fill(home);
-            Scene.Fill(home.HeaderContentsManager);
-            home.enabled = true;
-            Assert.True(Scene.RunUntil(() => status.mRNo == 1));
+            HomeContentsManager home = OpenHome(7);
 
             Assert.Contains("POST /home 200", Requests);
             Assert.Equal(new[] { 1000, 1000, 1000, 1000 }, new[] { Player.charcoal, Player.steel, Player.coolant, Player.file });
@@ -53,7 +35,44 @@ namespace Tests
             GameObject placed = home.GetComponent<HomeTutorial>().mInstanceTutorial;
             Assert.Same(home.GetComponent<HomeTutorial>().mTutorialPos.transform, placed.transform.parent);
             Assert.True(placed.GetComponent<Home_1>().navi.GetComponent<FoxNavi>().TutorialNaviAnim.gameObject.activeSelf);
-            Assert.False(status.enabled);
+            Assert.False(home.GetComponent<HomePartyStatus>().enabled);
+            Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+
+        /// <summary>
+        /// The stand-in's account created a year and a day ago (its created_at, which /login/start hands the client): the
+        /// home's own load takes the anniversary calendar too and shows it, with the day the account was created.
+        /// </summary>
+        [Fact]
+        public void TheHomeOfAnAccountCreatedAYearAgoShowsTheAnniversaryCalendar()
+        {
+            BootRegistered();
+            GiveFirstSword(7);
+            DateTime created = DateTime.Now.AddYears(-1).AddDays(-1);
+            Change(p => p.CreatedAt = created.ToString("yyyy-MM-dd HH:mm:ss"));
+            PlayerLoop.Reset();
+            Boot();
+            ScreenAssets.LoadMasterData();
+            ScreenAssets.PrepareHeader();
+            // The calendar as its bundle holds it once loaded: its headers, bodies, days and effects, the created day's text.
+            const string path = "Touken/Prefabs/Home/AnniversaryCalendar.prefab";
+            var prefab = (GameObject)ScreenAssets.Load(false, path)[path];
+            prefab.AddComponent<Animator>();
+            var calendar = prefab.AddComponent<AnniversaryCalender>();
+            GameObject[] Parts(int count) => Enumerable.Range(0, count).Select(n => Scene.Hidden("Part" + n)).ToArray();
+            calendar.calendarHeader = Parts(3);
+            calendar.calendarBody = Parts(3);
+            calendar.daysObj = Parts(10);
+            calendar.effectObj = Parts(2);
+            calendar.InaugurationDayText = Scene.Text("InaugurationDay").gameObject;
+
+            HomeContentsManager home = OpenHome(7);
+
+            Assert.Equal("AnniversaryCalendar(Clone)", home.anniversaryCalendarPos.transform.GetChild(0).name);
+            Assert.True(home.anniversaryCalendarPos.transform.GetChild(0).gameObject.activeSelf);
+            Assert.True(calendar.calendarHeader[2].activeSelf && calendar.calendarBody[2].activeSelf);
+            Assert.Contains(created.Year + "年\n" + created.Month.ToString("d2") + "月" + created.Day.ToString("d2") + "日",
+                calendar.InaugurationDayText.GetComponent<Text>().text);
             Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
 
@@ -84,6 +103,34 @@ namespace Tests
             Assert.False(firstSlot.transform.parent.GetChild(2).gameObject.activeSelf);
             present.OnChangeToPresentHistory();
             Assert.Equal("Help Token  ×3", firstSlot.transform.GetChild(0).GetChild(2).GetComponent<Text>().text);
+        }
+
+        /// <summary>
+        /// The home as its scene holds it, its own load run to its Initialize: the secretary's art and the battle tutorial's
+        /// canvas as their bundles hold them once loaded, with the Image the home sets and the canvas's guide (Home_1 with
+        /// its fox) that Initialize shows (the stand-in's are blank).
+        /// </summary>
+        static HomeContentsManager OpenHome(int secretary)
+        {
+            string sword = $"Touken/Prefabs/Characters/Swords/{secretary:D6}/Common/Normal.prefab";
+            const string canvas = "Touken/Effects/Tutorial/TutorialPrefabs/TutorialNaviHome_1_NewCanvas.prefab";
+            var assets = ScreenAssets.Load(false, sword, canvas);
+            ((GameObject)assets[sword]).AddComponent<Image>();
+            var guide = ((GameObject)assets[canvas]).AddComponent<Home_1>();
+            guide.navi = new GameObject("Navi");
+            guide.navi.transform.SetParent(guide.transform, false);
+            guide.navi.AddComponent<FoxNavi>().TutorialNaviAnim = guide.navi.AddComponent<Animator>();
+
+            var status = Screens.HomeScreen();
+            var home = status.GetComponent<HomeContentsManager>();
+            home.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
+            Scene.Add<NewsManager>();
+            home.presentNotificationNumber = Ui("Number", new GameObject("Badge"), typeof(Text));
+            Scene.Fill(home);
+            Scene.Fill(home.HeaderContentsManager);
+            home.enabled = true;
+            Assert.True(Scene.RunUntil(() => status.mRNo == 1));
+            return home;
         }
 
         /// <summary>The home under the present box: its camera, present badge and header.</summary>

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    public class HomeTests : ServerTest
+    public class HomeTests : SwordTest
     {
         /// <summary>
         /// A player just registered through the Register screen (a first sword that is not sword 3), the battle tutorial
@@ -38,7 +38,43 @@ namespace Tests
             GameObject placed = home.GetComponent<HomeTutorial>().mInstanceTutorial;
             Assert.Same(home.GetComponent<HomeTutorial>().mTutorialPos.transform, placed.transform.parent);
             Assert.True(placed.GetComponent<Home_1>().navi.GetComponent<FoxNavi>().TutorialNaviAnim.gameObject.activeSelf);
-            Assert.False(status.enabled);
+            Assert.False(home.GetComponent<HomePartyStatus>().enabled);
+            Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+
+        /// <summary>
+        /// A player past the tutorial whose account the stand-in created a year and a day ago (its created_at, which
+        /// /login/start hands the client): the home's own load takes the anniversary calendar too and shows it, with the
+        /// day the account was created.
+        /// </summary>
+        [Fact]
+        public void TheHomeOfAnAccountCreatedAYearAgoShowsTheAnniversaryCalendar()
+        {
+            PastTheTutorial();
+            DateTime created = DateTime.Now.AddYears(-1).AddDays(-1);
+            Change(p => p.CreatedAt = created.ToString("yyyy-MM-dd HH:mm:ss"));
+            PlayerLoop.Reset();
+            Boot();
+            // The calendar as its bundle holds it once loaded: its headers, bodies, days and effects, the created day's text.
+            const string path = "Touken/Prefabs/Home/AnniversaryCalendar.prefab";
+            var prefab = (GameObject)ScreenAssets.Load(false, path)[path];
+            prefab.AddComponent<Animator>();
+            var calendar = prefab.AddComponent<AnniversaryCalender>();
+            GameObject[] Parts(int count) => Enumerable.Range(0, count).Select(n => Scene.Hidden("Part" + n)).ToArray();
+            calendar.calendarHeader = Parts(3);
+            calendar.calendarBody = Parts(3);
+            calendar.daysObj = Parts(10);
+            calendar.effectObj = Parts(2);
+            calendar.InaugurationDayText = Scene.Text("InaugurationDay").gameObject;
+
+            HomeContentsManager home = HomeWithNews();
+            Assert.True(Scene.RunUntil(() => home.GetComponent<HomePartyStatus>().mRNo == 1));
+
+            Assert.Equal("AnniversaryCalendar(Clone)", home.anniversaryCalendarPos.transform.GetChild(0).name);
+            Assert.True(home.anniversaryCalendarPos.transform.GetChild(0).gameObject.activeSelf);
+            Assert.True(calendar.calendarHeader[2].activeSelf && calendar.calendarBody[2].activeSelf);
+            Assert.Contains(created.Year + "年\n" + created.Month.ToString("d2") + "月" + created.Day.ToString("d2") + "日",
+                calendar.InaugurationDayText.GetComponent<Text>().text);
             Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using TORVATRA.Game.Touken.Common;
 using Xunit;

@@ -234,6 +234,34 @@ namespace Tests
             return check;
         }
 
+        /// <summary>The shop list of /shop/list with one currency pack, as the shop screen hands it to BillingProductsSet.</summary>
+        public const string ShopJson =
+            "{\"status\":0,\"shop\":{\"20001\":{\"store_product_id\":\"vc120\",\"name\":\"120\",\"description\":\"pack\",\"price\":\"120\"}}}";
+
+        /// <summary>The home's party status with what its return check finds (ShortCut, Animator, header, home contents).</summary>
+        public static HomePartyStatus HomeScreen()
+        {
+            if (SingletonMonoBehaviour<ConfConquestManager>.Instance == null)
+                Scene.Add<ConfConquestManager>(c => c.FinishData = ScriptableObject.CreateInstance<ConquestFinishedData>());
+            var go = Scene.Hidden("Home");
+            var status = go.AddComponent<HomePartyStatus>();
+            status.partyText = new[] { Scene.Text(), Scene.Text(), Scene.Text(), Scene.Text() };
+            status.mDutySkip = new GameObject("Skip", typeof(RawImage), typeof(Toggle));
+            status.ScrollPos = new GameObject("ScrollPos", typeof(RectTransform), typeof(Toggle));
+            status.mDutyParameterPos = new GameObject("DutyParameterPos", typeof(RectTransform));
+            go.AddComponent<ShortCut>().enabled = false;
+            go.AddComponent<Animator>().SetBool("Default", true);
+            var header = go.AddComponent<HeaderContentsManager>();
+            header.globalMenu = Scene.Hidden("GlobalMenu").AddComponent<GlobalMenuContentScript>();
+            var contents = go.AddComponent<HomeContentsManager>();
+            contents.enabled = false;
+            contents.HeaderContentsManager = header;
+            contents.Sword = Scene.Hidden("Secretary");
+            contents.Sword.AddComponent<Voice>();
+            go.SetActive(true);
+            return status;
+        }
+
         /// <summary>
         /// The resident AdvManager (its Awake keeps it across scenes) and the prefabs its plays take, as their bundles
         /// hold them once loaded: the ADV prefab with its AdvEffect (the places a scene's characters and cut-in take, the
@@ -268,6 +296,22 @@ namespace Tests
             return Scene.Add<AdvManager>();
         }
 
+        /// <summary>
+        /// The sword's reveal that AdvManager.AdvGetSwordStart has begun, played to its end as a person sees it: the
+        /// effect's animation (its GetSowrdStartFlg set) reaches its event MessageStart, the line is written, and the
+        /// skip button that then shows is tapped (AdvEffect.ScenarioEnd); the reveal's objects are gone. The line written.
+        /// </summary>
+        public static string PlayReveal(AdvManager adv)
+        {
+            Xunit.Assert.True(Scene.RunUntil(() => adv.advEffect && adv.advEffect.effect && adv.advEffect.effect.GetComponent<Animator>() is Animator a && a.GetBool("GetSowrdStartFlg")));
+            adv.advEffect.effect.SendMessage("MessageStart");
+            string line = adv.advMessage.VoicetoTextList[1].Values.Single();
+            Xunit.Assert.True(Scene.RunUntil(() => adv.advEffect.SkipBt.activeSelf && adv.advMessage.TextFild.text == line));
+            adv.advEffect.ScenarioEnd();
+            Xunit.Assert.True(Scene.RunUntil(() => !adv.advEffect));
+            return line;
+        }
+
         /// <summary>Runs frames, tapping each line on as a player does once it is shown, until the condition holds.</summary>
         public static bool PlayStory(Func<bool> done)
         {
@@ -277,34 +321,6 @@ namespace Tests
                 if ((object)manager.advMessage != null && manager.advMessage && manager.advMessage.NextArrowObj.activeSelf) manager.advMessage.Next();
                 return done();
             });
-        }
-
-        /// <summary>The shop list of /shop/list with one currency pack, as the shop screen hands it to BillingProductsSet.</summary>
-        public const string ShopJson =
-            "{\"status\":0,\"shop\":{\"20001\":{\"store_product_id\":\"vc120\",\"name\":\"120\",\"description\":\"pack\",\"price\":\"120\"}}}";
-
-        /// <summary>The home's party status with what its return check finds (ShortCut, Animator, header, home contents).</summary>
-        public static HomePartyStatus HomeScreen()
-        {
-            if (SingletonMonoBehaviour<ConfConquestManager>.Instance == null)
-                Scene.Add<ConfConquestManager>(c => c.FinishData = ScriptableObject.CreateInstance<ConquestFinishedData>());
-            var go = Scene.Hidden("Home");
-            var status = go.AddComponent<HomePartyStatus>();
-            status.partyText = new[] { Scene.Text(), Scene.Text(), Scene.Text(), Scene.Text() };
-            status.mDutySkip = new GameObject("Skip", typeof(RawImage), typeof(Toggle));
-            status.ScrollPos = new GameObject("ScrollPos", typeof(RectTransform), typeof(Toggle));
-            status.mDutyParameterPos = new GameObject("DutyParameterPos", typeof(RectTransform));
-            go.AddComponent<ShortCut>().enabled = false;
-            go.AddComponent<Animator>().SetBool("Default", true);
-            var header = go.AddComponent<HeaderContentsManager>();
-            header.globalMenu = Scene.Hidden("GlobalMenu").AddComponent<GlobalMenuContentScript>();
-            var contents = go.AddComponent<HomeContentsManager>();
-            contents.enabled = false;
-            contents.HeaderContentsManager = header;
-            contents.Sword = Scene.Hidden("Secretary");
-            contents.Sword.AddComponent<Voice>();
-            go.SetActive(true);
-            return status;
         }
 
         /// <summary>
@@ -338,22 +354,6 @@ namespace Tests
             guide.navi = new GameObject("Navi");
             guide.navi.transform.SetParent(guide.transform, false);
             guide.navi.AddComponent<FoxNavi>().TutorialNaviAnim = guide.navi.AddComponent<Animator>();
-        }
-
-        /// <summary>
-        /// The sword's reveal that AdvManager.AdvGetSwordStart has begun, played to its end as a person sees it: the
-        /// effect's animation (its GetSowrdStartFlg set) reaches its event MessageStart, the line is written, and the
-        /// skip button that then shows is tapped (AdvEffect.ScenarioEnd); the reveal's objects are gone. The line written.
-        /// </summary>
-        public static string PlayReveal(AdvManager adv)
-        {
-            Xunit.Assert.True(Scene.RunUntil(() => adv.advEffect && adv.advEffect.effect && adv.advEffect.effect.GetComponent<Animator>() is Animator a && a.GetBool("GetSowrdStartFlg")));
-            adv.advEffect.effect.SendMessage("MessageStart");
-            string line = adv.advMessage.VoicetoTextList[1].Values.Single();
-            Xunit.Assert.True(Scene.RunUntil(() => adv.advEffect.SkipBt.activeSelf && adv.advMessage.TextFild.text == line));
-            adv.advEffect.ScenarioEnd();
-            Xunit.Assert.True(Scene.RunUntil(() => !adv.advEffect));
-            return line;
         }
 
         /// <summary>The debug panel, its loading-voice toggle on: after its shortcuts the game goes back through Notice.</summary>

@@ -68,7 +68,7 @@ namespace Tests
             screen.SetActive(true);
             Assert.True(Scene.RunUntil(() => album.letterOpen != null));
             Assert.Equal("AlbumContent", album.AlbumPrefab.name);
-            Assert.Equal("1/4", album.MaxAndOwnNum.text);
+            Assert.Equal("1/5", album.MaxAndOwnNum.text); // sword 3 of the five player swords of sword_master
 
             AlbumStatus first = list.GetSwordObj(0);
             first.OpenSwordDetail();

@@ -24,15 +24,9 @@ namespace Tests
             ScreenAssets.LoadMasterData();
             GiveFirstSword(7);
             Player.charcoal = Player.steel = Player.coolant = Player.file = 0;
-            // The tutorial's canvas as its bundle holds it once loaded, with the guide (Home_1 with its fox) that Initialize
-            // shows (the stand-in's is blank).
-            const string canvas = "Touken/Effects/Tutorial/TutorialPrefabs/TutorialNaviHome_1_NewCanvas.prefab";
-            var guide = ((GameObject)ScreenAssets.Load(false, canvas)[canvas]).AddComponent<Home_1>();
-            guide.navi = new GameObject("Navi");
-            guide.navi.transform.SetParent(guide.transform, false);
-            guide.navi.AddComponent<FoxNavi>().TutorialNaviAnim = guide.navi.AddComponent<Animator>();
+            Screens.PrepareHomeGuide();
 
-            var home = Home(7);
+            var home = Screens.Home(7);
             var status = home.GetComponent<HomePartyStatus>();
             home.enabled = true;
             Assert.True(Scene.RunUntil(() => status.mRNo == 1));
@@ -97,7 +91,7 @@ namespace Tests
             ScreenAssets.LoadMasterData();
             GiveFirstSword(7);
             FinishTutorialSteps(StepsBeforeSummary);
-            Home(7).enabled = true;
+            Screens.Home(7).enabled = true;
             Assert.True(Scene.RunUntil(() => LoadedScenes.Contains("TutorialSummary")));
             Assert.DoesNotContain("Error", LoadedScenes);
 
@@ -194,7 +188,7 @@ namespace Tests
             banner.EventWindow = Ui("Window", banner.gameObject, typeof(Image)).GetComponent<Image>();
             banner.RadioboxToggle = Ui("Radiobox", banner.gameObject, typeof(Toggle)).GetComponent<Toggle>();
             banner.ErrorSprite = new Sprite();
-            var home = Home(7);
+            var home = Screens.Home(7);
             home.enabled = true;
             return home;
         }
@@ -203,25 +197,6 @@ namespace Tests
         static EventParam[] Banners()
         {
             return NewsManager.Instance.GetComponentsInChildren<EventParam>().Reverse().ToArray();
-        }
-
-        /// <summary>
-        /// The home as its scene holds it (party status, tutorial, news manager with its mask, present badge, header), its
-        /// load not started; the secretary's art and the header's prefabs as their bundles hold them once loaded.
-        /// </summary>
-        static HomeContentsManager Home(int secretary)
-        {
-            ScreenAssets.PrepareHeader();
-            string art = "Touken/Prefabs/Characters/Swords/" + secretary.ToString("d6") + "/Common/Normal.prefab";
-            ((GameObject)ScreenAssets.Load(false, art)[art]).AddComponent<Image>();
-            var home = Screens.HomeScreen().GetComponent<HomeContentsManager>();
-            home.gameObject.AddComponent<HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
-            Scene.Add<NewsManager>(n => n.Mask = Scene.Make<Image>("Mask"));
-            home.presentNotificationNumber = Ui("Number", new GameObject("Badge"), typeof(Text));
-            home.presentNotificationNumber.GetComponent<Text>().font = new Font();
-            Scene.Fill(home);
-            Scene.Fill(home.HeaderContentsManager);
-            return home;
         }
 
         /// <summary>A typewriter of the summary's text on an inactive object, as the scene holds it.</summary>

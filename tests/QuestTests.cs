@@ -3,11 +3,14 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using LitJson;
+using TORVATRA.Game.Touken.ADV;
 using TORVATRA.Game.Touken.Battle;
 using TORVATRA.Game.Touken.Battle.Conf;
 using TORVATRA.Game.Touken.Common;
+using TORVATRA.Game.Touken.Home;
 using TORVATRA.Game.Touken.Quest;
 using TORVATRA.Game.Touken.QuestMap;
+using TORVATRA.Game.Touken.QuestResultStateAnimator;
 using TORVATRA.Game.Touken.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
@@ -112,6 +115,53 @@ namespace Tests
             Assert.DoesNotContain("Error", LoadedScenes.LoadedScenes);
         }
 
+        /// <summary>
+        /// A player's first sortie to a field plays the field's scene (sortie_scene) through the map's own PlayScenes, as
+        /// its PlayScene state starts it, to its end; the player's second sortie there has none.
+        /// </summary>
+        [Fact]
+        public void AFieldsFirstSortiePlaysItsSceneThroughTheMapAndTheSecondDoesNot()
+        {
+            StartSortie();
+            Screens.Adv();
+            QuestMapScript map = OpenMap();
+
+            new PlaySceneSmb().OnStateEnter(map.GetComponent<Animator>(), default, 0);
+
+            Assert.True(Screens.PlayStory(() => map.GetComponent<Animator>().GetBool("FinishScenePlay")));
+            Assert.Contains("GET /d/" + GameDataManager.calcMd5("swr_talk_000004SALT_PLACEHOLDER") + ".json 200", Requests);
+            Assert.Equal("The road starts here. Stay close.", AdvManager.Instance.advMessage.TextFild.text);
+            LoadedScenes.LoadedScenes.Clear();
+            Assert.Empty(Sortie(LoadQuestTop(), 1, "QuestMap").sally.scene);
+        }
+
+        /// <summary>
+        /// The move onto a field's story square (sortie_scene) plays its scene through the map's own CheckPlayScene, as
+        /// its PlayingScene state starts it on the move's trigger, to its end; the next sortie's move there has none.
+        /// </summary>
+        [Fact]
+        public void AMoveOntoAStorySquarePlaysItsSceneOnce()
+        {
+            StartSortie();
+            Screens.Adv();
+            QuestMapScript map = OpenMap();
+            Forward(map);
+            Forward(map);
+            Assert.True(map.GetComponent<Animator>().GetBool("StartScenePlay"));
+
+            new PlayingSceneSmb().OnStateEnter(map.GetComponent<Animator>(), default, 0);
+
+            Assert.True(Screens.PlayStory(() => map.GetComponent<Animator>().GetBool("EndScenePlay")));
+            Assert.Contains("GET /d/" + GameDataManager.calcMd5("swr_talk_000005SALT_PLACEHOLDER") + ".json 200", Requests);
+            Assert.Equal("The ford is shallow. Cross now.", AdvManager.Instance.advMessage.TextFild.text);
+            LoadedScenes.LoadedScenes.Clear();
+            Sortie(LoadQuestTop(), 1, "QuestMap");
+            map = OpenMap();
+            Forward(map);
+            Forward(map);
+            Assert.Empty(map.APIValue.QuestMap.scene);
+        }
+
         [Fact]
         public void ASortieToAFieldNotYetOpenIsRefused()
         {
@@ -163,15 +213,7 @@ namespace Tests
             Assert.Equal(2, player.GetProperty("OpenFieldId").GetInt32());
 
             // The result screen, handed the record as EndBattle hands it, reads the sortie's end and no sword dropped.
-            var resultScreen = Scene.Add<TORVATRA.Game.Touken.QuestResult.QuestResultScriptManager>(r =>
-            {
-                r.enabled = false;
-                r.gameObject.AddComponent<Animator>();
-                r.questResult = r.gameObject.AddComponent<TORVATRA.Game.Touken.QuestResult.QuestResult>();
-                r.playerData = Player;
-                r.battleJsonString = battle.BattleConf.battleJsonString;
-            });
-            resultScreen.ReadBattle();
+            var resultScreen = ResultScreen(battle.BattleConf.battleJsonString);
             Assert.True(resultScreen.GetComponent<Animator>().GetBool("IsFinish"));
             Assert.False(resultScreen.GetComponent<Animator>().GetBool("ResultDropSword"));
         }
@@ -256,7 +298,6 @@ namespace Tests
             {
                 if (sortie == 2)
                 {
-                    Player.MemberInfo.Clear(); // as the first battle's result screen leaves it
                     LoadedScenes.LoadedScenes.Clear();
                     Sortie(LoadQuestTop(), 1, "QuestMap");
                 }
@@ -274,6 +315,107 @@ namespace Tests
                 Assert.Equal(slot["hp"].ToString(), Player.MemberInfo[Player.secretary_serial_id.ToString()]["hp"].ToString());
                 Assert.Equal(new[] { "QuestMap" }, LoadedScenes.LoadedScenes);
             }
+        }
+
+        /// <summary>
+        /// A win on field 1-2's drop square (sortie_drop) gives its sword: the result screen reads the drop with that
+        /// sword id, the player's first of it, and its NewSwordADV state plays the new sword's reveal (its first-get
+        /// line) to its end; the server holds the sword.
+        /// </summary>
+        [Fact]
+        public void AWinOnADropSquareGivesItsSwordAndPlaysItsReveal()
+        {
+            Fight(SortieTo(1, OpenQuestTop(12)), 2);
+            MendWithAHelpToken(Player.secretary_serial_id); // else badly hurt by the drop's win: the result's event branch
+
+            string record = Fight(SortieTo(2), 2);
+
+            var resultScreen = ResultScreen(record);
+            Animator animator = resultScreen.GetComponent<Animator>();
+            Assert.True(animator.GetBool("ResultDropSword"));
+            Assert.Equal(3, animator.GetInteger("NomalDropSwordId"));
+            Assert.True((bool)JsonMapper.ToObject(record)["result"]["is_first_get_sword"]);
+            var adv = Screens.Adv();
+            new NewSwordADVSmb().OnStateEnter(animator, default, 0);
+            Assert.Equal("Line 904 of Three", Screens.PlayReveal(adv)); // sword 3's first-get line (voice_master 904)
+            Assert.True(Scene.RunUntil(() => animator.GetBool("ADVEnd")));
+            Assert.Contains(SavedPlayer().GetProperty("Swords").EnumerateObject(), s => s.Value.GetProperty("SwordId").GetInt32() == 3);
+        }
+
+        /// <summary>The same drop won a second time gives the sword again, no longer the player's first of it.</summary>
+        [Fact]
+        public void TheSameDropASecondTimeIsNotTheFirst()
+        {
+            Fight(SortieTo(1, OpenQuestTop(12)), 2);
+            Fight(SortieTo(2), 2);
+            MendWithAHelpToken(Player.secretary_serial_id); // hurt by the two wins
+
+            JsonData result = JsonMapper.ToObject(Fight(SortieTo(2), 2))["result"];
+
+            Assert.Equal(3, (int)result["get_sword_id"]);
+            Assert.False((bool)result["is_first_get_sword"]);
+        }
+
+        /// <summary>With as many swords as its limit (max_sword), the player gets no sword from a drop square.</summary>
+        [Fact]
+        public void WithTheSwordLimitReachedADropGivesNoSword()
+        {
+            Fight(SortieTo(1, OpenQuestTop(12)), 2);
+            Change(p => p.MaxSword = p.Swords.Count);
+
+            string record = Fight(SortieTo(2), 2);
+
+            Assert.Equal(0, (int)JsonMapper.ToObject(record)["result"]["get_sword_id"]);
+            Assert.False(ResultScreen(record).GetComponent<Animator>().GetBool("ResultDropSword"));
+            Assert.Single(SavedPlayer().GetProperty("Swords").EnumerateObject());
+        }
+
+        /// <summary>
+        /// A battle that leaves sword 7 one level below its rank-up level (sword_rankup) leaves it as it is; the next,
+        /// which takes it to that level, lists it in the result's evolution, the result screen's RankUpADVStart state
+        /// plays its rank-up reveal (the form's line) to its end, and the sword is then its rank-up form, on the server
+        /// and in the party the screen reloads (SetRankUpInfo).
+        /// </summary>
+        [Fact]
+        public void ABattleTakingASwordToItsRankUpLevelRanksItUp()
+        {
+            JsonData first = JsonMapper.ToObject(Fight(SortieTo(1, OpenQuestTop(7)), 2))["result"];
+            string serial = Player.secretary_serial_id.ToString();
+            Assert.Equal(0, first["player"]["evolution"].Count);
+            Assert.Equal(7, SavedPlayer().GetProperty("Swords").GetProperty(serial).GetProperty("SwordId").GetInt32());
+            MendWithAHelpToken(Player.secretary_serial_id); // half hurt by the first win
+
+            string record = Fight(SortieTo(2), 2); // the sortie goes on past this square
+
+            JsonData evolution = JsonMapper.ToObject(record)["result"]["player"]["evolution"];
+            Assert.Equal(new[] { 7, 2007 }, new[] { (int)evolution[0]["sword_id"], (int)evolution[0]["after_id"] });
+            var resultScreen = ResultScreen(record);
+            Assert.Equal(new Dictionary<int, int> { [7] = 2007 }, resultScreen.rankUpSwordList.Single());
+            var adv = Screens.Adv();
+            new RankUpADVStartSmb().OnStateEnter(resultScreen.GetComponent<Animator>(), default, 0);
+            Assert.Equal("Line 23 of Seven Ranked", Screens.PlayReveal(adv)); // the form's rank-up line (voice_master 23)
+            Assert.True(Scene.RunUntil(() => Player.secretary == 2007));
+            Assert.Equal("2007", Player.MemberInfo[serial]["sword_id"].ToString());
+            Assert.Equal(2007, SavedPlayer().GetProperty("Swords").GetProperty(serial).GetProperty("SwordId").GetInt32());
+        }
+
+        /// <summary>
+        /// The first defeat of a field's boss (its last square; sortie_scene) gives its scene in the battle's record, which
+        /// the client queues for the home; the next home's own load plays it to its end.
+        /// </summary>
+        [Fact]
+        public void ABossFirstDefeatQueuesItsSceneWhichTheNextHomePlays()
+        {
+            Fight(SortieTo(1, OpenQuestTop()), 2);
+
+            Assert.Equal(new List<int> { 6 }, ConfManager.Instance.HomePlaySceneIDs);
+            Screens.PrepareHomeGuide();
+            var home = Screens.Home(FirstSwordId);
+            Screens.Adv();
+            home.enabled = true;
+            Assert.True(Screens.PlayStory(() => !ConfManager.Instance.isHomePlayScene() && home.GetComponent<ShortCut>().CanOpen));
+            Assert.Contains("GET /d/" + GameDataManager.calcMd5("swr_talk_000006SALT_PLACEHOLDER") + ".json 200", Requests);
+            Assert.Equal("The field is ours. Back home.", AdvManager.Instance.advMessage.TextFild.text);
         }
 
         /// <summary>
@@ -304,7 +446,6 @@ namespace Tests
                 Assert.True(Scene.RunUntil(() => battle.GetComponent<Animator>().GetBool("BattleStartFlg")));
                 Assert.InRange((int)JsonMapper.ToObject(battle.BattleConf.battleJsonString)["result"]["rank"], 1, 2); // won
                 Assert.Equal(win == 2, battle.kebiishiAdvanceNotice != null);
-                Player.MemberInfo.Clear(); // as the result screen leaves it
                 LoadedScenes.LoadedScenes.Clear();
                 quest = LoadQuestTop();
                 TapEra(quest, 1);
@@ -518,6 +659,7 @@ namespace Tests
             Scene.SetField(quest, "SelectEventId", 0);
             Scene.SetField(quest, "SelectEventAreaId", 0);
             Scene.SetField(quest, "SelectedAreaId", fieldId);
+            Player.MemberInfo.Clear(); // as Quest, which the tap starts, clears it before SendQuestInfo
             quest.StartCoroutine(quest.SendQuestInfo());
             Assert.True(Scene.RunUntil(() => LoadedScenes.LoadedScenes.Contains(sceneReached)));
             return quest.SallyData;
@@ -700,6 +842,40 @@ namespace Tests
             startCanvas.EnemyFormationBg.transform.SetParent(canvas.transform, false);
             startCanvas.SelectFormationText = new GameObject("SelectFormationText", typeof(Image));
             startCanvas.SelectFormationText.transform.SetParent(canvas.transform, false);
+        }
+
+        /// <summary>A sortie to the field from the quest screen given or opened anew: its map, opened.</summary>
+        QuestMapScript SortieTo(int fieldId, QuestTopScriptManager quest = null)
+        {
+            LoadedScenes.LoadedScenes.Clear();
+            Sortie(quest ?? LoadQuestTop(), fieldId, "QuestMap");
+            return OpenMap();
+        }
+
+        /// <summary>The moves on the map up to the square (from the one it stands on), then the battle there: its record.</summary>
+        static string Fight(QuestMapScript map, int square)
+        {
+            while (map.NowSquareId < square) Forward(map);
+            BattleScript battle = Battle(map);
+            battle.StartCoroutine(battle.InitBattle(1));
+            Assert.True(Scene.RunUntil(() => battle.debugBattleJsonLog != string.Empty));
+            return battle.BattleConf.battleJsonString;
+        }
+
+        /// <summary>The result screen handed the battle's record as EndBattle hands it, which it has read.</summary>
+        static TORVATRA.Game.Touken.QuestResult.QuestResultScriptManager ResultScreen(string record)
+        {
+            var resultScreen = Scene.Add<TORVATRA.Game.Touken.QuestResult.QuestResultScriptManager>(r =>
+            {
+                r.enabled = false;
+                r.gameObject.AddComponent<Animator>();
+                (r.MVPMark, r.rankUpMask) = (new GameObject("MVPMark"), new GameObject("RankUpMask")); // placed by the screen's load
+                r.questResult = r.gameObject.AddComponent<TORVATRA.Game.Touken.QuestResult.QuestResult>();
+                r.playerData = Player;
+                r.battleJsonString = record;
+            });
+            resultScreen.ReadBattle();
+            return resultScreen;
         }
 
         /// <summary>

@@ -197,7 +197,7 @@ namespace Tests
         public static void PrepareSwordIcons()
         {
             Scene.Add<SwordIconDownloadManager>();
-            foreach (GameObject icon in Load(false, new[] { 3, 7, 12, 1003 }.Select(id => "Touken/Prefabs/Characters/Icons/" + id.ToString("d6") + ".prefab").ToArray()).Values)
+            foreach (GameObject icon in Load(false, new[] { 3, 7, 12, 1003, 2007 }.Select(id => "Touken/Prefabs/Characters/Icons/" + id.ToString("d6") + ".prefab").ToArray()).Values)
                 icon.AddComponent<SwordInfoAssetBundle>();
         }
 
@@ -264,10 +264,11 @@ namespace Tests
 
         /// <summary>
         /// The resident AdvManager (its Awake keeps it across scenes) and the prefabs its plays take, as their bundles
-        /// hold them once loaded: the ADV prefab with its AdvEffect (the reveal's place, fade, and skip button hidden
-        /// until the reveal shows it) and its message window's AdvMessage with its parts; the reveal effects of a new
-        /// and of a trained sword, each with its parameters (AdvSwordParam, AdvClassMasterParam) on its own Animator;
-        /// the Image of each player sword's art and of the trained sword's shadow.
+        /// hold them once loaded: the ADV prefab with its AdvEffect (the places a scene's characters and cut-in take, the
+        /// reveal's place, fade, and skip button hidden until the reveal shows it) and its message window's AdvMessage
+        /// with its parts (the next arrow hidden until a line is written); the reveal effects of a new and of a trained
+        /// sword, each with its parameters (AdvSwordParam, AdvClassMasterParam) on its own Animator; the Image of each
+        /// player sword's art (where the home has not given it one) and of the trained sword's shadow.
         /// </summary>
         public static AdvManager Adv()
         {
@@ -278,6 +279,10 @@ namespace Tests
             var message = PlayerLoop.CreatePrefab("Message").AddComponent<AdvMessage>();
             message.transform.SetParent(prefab.transform, false);
             effect.advMessage = Scene.Fill(message);
+            message.NextArrowObj.SetActive(false);
+            Scene.Fill(effect);
+            foreach (string place in new[] { "LeftPos", "RightPos", "CenterPos", "CutInPos" })
+                ((GameObject)Scene.Field(effect, place)).AddComponent<RectTransform>();
             foreach (var (name, type) in new[] { ("GetSowrd", typeof(AdvSwordParam)), ("GetSowrdClassMaster", typeof(AdvClassMasterParam)) })
             {
                 var reveal = (GameObject)ScreenAssets.Load(false, "Touken/Prefabs/ADV/AdvEffects/" + name + ".prefab").Values.Single();
@@ -285,9 +290,9 @@ namespace Tests
                 type.GetField("ThisAnim").SetValue(parameters, reveal.AddComponent<Animator>());
                 Scene.Fill(parameters);
             }
-            var art = new[] { 3, 7, 12, 1003 }.Select(id => swords + id.ToString("d6") + "/Common/Normal.prefab").Append(swords + "001003/Common/NormalShadow.prefab");
+            var art = new[] { 3, 7, 12, 1003, 2007 }.Select(id => swords + id.ToString("d6") + "/Common/Normal.prefab").Append(swords + "001003/Common/NormalShadow.prefab");
             foreach (GameObject picture in ScreenAssets.Load(false, art.ToArray()).Values)
-                picture.AddComponent<Image>();
+                if (!picture.GetComponent<Image>()) picture.AddComponent<Image>();
             return Scene.Add<AdvManager>();
         }
 
@@ -305,6 +310,50 @@ namespace Tests
             adv.advEffect.ScenarioEnd();
             Xunit.Assert.True(Scene.RunUntil(() => !adv.advEffect));
             return line;
+        }
+
+        /// <summary>Runs frames, tapping each line on as a player does once it is shown, until the condition holds.</summary>
+        public static bool PlayStory(Func<bool> done)
+        {
+            var manager = AdvManager.Instance;
+            return Scene.RunUntil(() =>
+            {
+                if ((object)manager.advMessage != null && manager.advMessage && manager.advMessage.NextArrowObj.activeSelf) manager.advMessage.Next();
+                return done();
+            });
+        }
+
+        /// <summary>
+        /// The home as its scene holds it (party status, tutorial, news manager with its mask, present badge, header), its
+        /// load not started; the secretary's art and the header's prefabs as their bundles hold them once loaded.
+        /// </summary>
+        public static HomeContentsManager Home(int secretary)
+        {
+            ScreenAssets.PrepareHeader();
+            string art = "Touken/Prefabs/Characters/Swords/" + secretary.ToString("d6") + "/Common/Normal.prefab";
+            ((GameObject)ScreenAssets.Load(false, art)[art]).AddComponent<Image>();
+            var home = HomeScreen().GetComponent<HomeContentsManager>();
+            home.gameObject.AddComponent<TORVATRA.Game.Touken.Tutorial.HomeTutorial>().mTutorialPos = new GameObject("TutorialPos");
+            Scene.Add<NewsManager>(n => n.Mask = Scene.Make<Image>("Mask"));
+            home.presentNotificationNumber = new GameObject("Number", typeof(RectTransform), typeof(Text));
+            home.presentNotificationNumber.transform.SetParent(new GameObject("Badge").transform, false);
+            home.presentNotificationNumber.GetComponent<Text>().font = new Font();
+            Scene.Fill(home);
+            Scene.Fill(home.HeaderContentsManager);
+            return home;
+        }
+
+        /// <summary>
+        /// The home's battle tutorial canvas as its bundle holds it once loaded, with the guide (Home_1 with its fox) that
+        /// the home's Initialize shows while that tutorial is ahead (the stand-in's is blank).
+        /// </summary>
+        public static void PrepareHomeGuide()
+        {
+            const string canvas = "Touken/Effects/Tutorial/TutorialPrefabs/TutorialNaviHome_1_NewCanvas.prefab";
+            var guide = ((GameObject)ScreenAssets.Load(false, canvas)[canvas]).AddComponent<Home_1>();
+            guide.navi = new GameObject("Navi");
+            guide.navi.transform.SetParent(guide.transform, false);
+            guide.navi.AddComponent<FoxNavi>().TutorialNaviAnim = guide.navi.AddComponent<Animator>();
         }
 
         /// <summary>The debug panel, its loading-voice toggle on: after its shortcuts the game goes back through Notice.</summary>

@@ -37,7 +37,7 @@ namespace Tests
             Assert.True(Scene.RunUntil(() => Player.duty_end_time != string.Empty));
             var now = SingletonMonoBehaviour<ApptimeManager>.Instance.now;
             Assert.InRange((DateTime.Parse(Player.duty_end_time) - now).TotalMinutes, 29.9, 30);
-            Assert.True(PlayTo(scene, () => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Contains("Home")));
+            Assert.True(Screens.PlayStory(() => UnityEngine.SceneManagement.SceneManager.LoadedScenes.Contains("Home")));
             Assert.Equal("Line 34 of Twelve", scene.advMessage.TextFild.text);
 
             // The debug panel's duty shortcut finishes it; the game started again reads the end from /login/start.
@@ -63,41 +63,23 @@ namespace Tests
             Screens.HomeScreen().StartUpdateWithoutNewsCheck();
             Assert.True(Scene.RunUntil(() => Player.duty_end_time == string.Empty));
             Assert.Contains("POST /duty/complete 200", Requests);
-            Assert.True(PlayTo(scene, () => scene.advEffect != null && !scene.advEffect.DutyMaterialFlag));
+            Assert.True(Screens.PlayStory(() => scene.advEffect != null && !scene.advEffect.DutyMaterialFlag));
             Assert.Equal("Line 37 of Twelve", scene.advMessage.TextFild.text);
             Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
 
         /// <summary>
-        /// The duty's scene as AdvManager plays it: the resident AdvManager (one made where the boot left none), its ADV prefab
-        /// as the bundle holds it once loaded, given what the play reads (the fade, the places of the swords, the panel's and
-        /// the background's places, the message window's texts and next arrow), the duty's panel with its CanvasGroup and the
-        /// swords' work art with its Image.
+        /// The duty's scene as AdvManager plays it: the resident AdvManager with its ADV prefab (Screens.Adv), the duty's
+        /// panel with its CanvasGroup and the swords' work art with its Image, as their bundles hold them once loaded.
         /// </summary>
         static AdvManager DutyScene(params int[] swordIds)
         {
-            const string adv = "Touken/Prefabs/ADV/Adv.prefab", panel = "Touken/Prefabs/ADV/AdvEffects/DutyTypePanel.prefab";
+            const string panel = "Touken/Prefabs/ADV/AdvEffects/DutyTypePanel.prefab";
             string[] art = swordIds.Select(id => $"Touken/Prefabs/Characters/Swords/{id:D6}/Common/Work.prefab").ToArray();
-            var assets = ScreenAssets.Load(false, art.Append(adv).Append(panel).ToArray());
+            var assets = ScreenAssets.Load(false, art.Append(panel).ToArray());
             foreach (string path in art) ((GameObject)assets[path]).AddComponent<Image>();
             ((GameObject)assets[panel]).AddComponent<CanvasGroup>();
-            var effect = ((GameObject)assets[adv]).AddComponent<AdvEffect>();
-            foreach (string place in new[] { "LeftPos", "RightPos", "CenterPos" })
-                Scene.SetField(effect, place, new GameObject(place, typeof(RectTransform)));
-            effect.advMessage = Scene.Fill(effect.gameObject.AddComponent<AdvMessage>());
-            Scene.Fill(effect);
-            if (AdvManager.Instance == null) Scene.Add<AdvManager>();
-            return AdvManager.Instance;
-        }
-
-        /// <summary>Runs the scene's play, its next arrow tapped whenever a line shows, until the condition holds.</summary>
-        static bool PlayTo(AdvManager scene, Func<bool> condition)
-        {
-            return Scene.RunUntil(() =>
-            {
-                if (scene.advMessage != null && scene.advMessage.NextArrowObj.activeSelf) scene.advMessage.Next();
-                return condition();
-            });
+            return Screens.Adv();
         }
 
         /// <summary>

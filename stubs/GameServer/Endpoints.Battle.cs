@@ -46,27 +46,28 @@ namespace GameServer
             var swords = PartySwords(p, sortie.PartyNo);
             if (swords.Count == 0) throw new Refused(Status.DataInvalid);
             var battle = new Battle(swords, sortie.Enemies, charms: true);
+            bool last = square == squares[squares.Count - 1], bossBeaten = battle.Won && last;
             p.Battle++;
             if (battle.Won) p.BattleWin++;
             var reward = new List<object>();
             if (battle.Won) reward.AddRange(GiveSquareItem(call, square));
             var drop = battle.Won ? DropSword(call, sortie) : default;
-            string[] scene = battle.Won && square == squares[squares.Count - 1] ? StoryScene(call, sortie, BossScene) : new string[0];
+            string[] scene = bossBeaten ? StoryScene(call, sortie, BossScene) : new string[0];
             var result = Result(call, battle, p.PartyOf(sortie.PartyNo).PartyName, reward);
             result["get_sword_id"] = drop.SwordId;
             result["is_first_get_sword"] = drop.First;
             sortie.Enemies = new List<Sword>();
-            bool finished = square == squares[squares.Count - 1] || battle.Players.All(s => s.Hp == 0);
-            var opened = finished ? EndSortie(call, battle.Won && square == squares[squares.Count - 1]) : null;
+            bool finished = last || battle.Players.All(s => s.Hp == 0);
+            var opened = finished ? EndSortie(call, bossBeaten) : null;
             p.Tutorial |= tutorialBit;
             string field = sortie.EpisodeId + "-" + sortie.FieldId;
             bool wasPowerful = PowerfulRow(call, sortie.EpisodeId, sortie.FieldId) != null;
-            if (battle.Won && square == squares[squares.Count - 1] && !sortie.IsEvent) p.BossWins[field] = p.BossWins.GetValueOrDefault(field) + 1;
+            if (bossBeaten && !sortie.IsEvent) p.BossWins[field] = p.BossWins.GetValueOrDefault(field) + 1;
             bool madePowerful = !wasPowerful && PowerfulRow(call, sortie.EpisodeId, sortie.FieldId) != null;
             var finish = new
             {
                 is_finish = finished, episode_id = opened?.EpisodeId ?? 0, field_id = opened?.FieldId ?? 0, is_powerful = madePowerful,
-                is_event_finish = finished && sortie.IsEvent && p.ClearedEventFields.Contains(sortie.EpisodeId + "-" + sortie.FieldId),
+                is_event_finish = finished && sortie.IsEvent && p.ClearedEventFields.Contains(field),
             };
             return BattleRecord(call, battle, formationId, sortie.EnemyFormationId, result, finish, FoxInfo(call, sortie), scene);
         }
@@ -277,8 +278,7 @@ namespace GameServer
         static (int SwordId, bool First) DropSword(Call call, Sortie sortie)
         {
             Player p = call.Player;
-            string[] row = call.Master.Rows("sortie_drop").FirstOrDefault(r => !sortie.IsEvent && int.Parse(r[0]) == sortie.EpisodeId
-                && int.Parse(r[1]) == sortie.FieldId && int.Parse(r[2]) == sortie.SquareId);
+            string[] row = FieldRows(call, "sortie_drop", sortie).FirstOrDefault(r => int.Parse(r[2]) == sortie.SquareId);
             if (row == null || p.Swords.Count >= p.MaxSword) return (0, false);
             int swordId = int.Parse(row[3]);
             bool first = !p.CollectedSwords(call.Master).Contains(swordId);

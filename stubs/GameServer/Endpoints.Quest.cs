@@ -178,8 +178,7 @@ namespace GameServer
         static string[] StoryScene(Call call, Sortie sortie, int column)
         {
             Player p = call.Player;
-            string[] row = call.Master.Rows("sortie_scene").FirstOrDefault(r => !sortie.IsEvent
-                && int.Parse(r[0]) == sortie.EpisodeId && int.Parse(r[1]) == sortie.FieldId);
+            string[] row = FieldRows(call, "sortie_scene", sortie).FirstOrDefault();
             int scene = row == null || (column == SquareScene && int.Parse(row[StorySquare]) != sortie.SquareId) ? 0 : int.Parse(row[column]);
             if (scene == 0 || p.AlbumScenes.Contains(scene)) return new string[0];
             p.AlbumScenes.Add(scene);
@@ -235,6 +234,16 @@ namespace GameServer
             sortie.EnemyFormationId = int.Parse(formations[sortie.SquareId % formations.Count][0]);
         }
 
+        /// <summary>
+        /// The rows of one of the stand-in's own tables (sortie_scene, sortie_drop, field_info: Episode_id and Field_id
+        /// first) for the sortie's field; none for an event's, which they do not name.
+        /// </summary>
+        static IEnumerable<string[]> FieldRows(Call call, string table, Sortie sortie)
+        {
+            return sortie.IsEvent ? Enumerable.Empty<string[]>()
+                : call.Master.Rows(table).Where(r => int.Parse(r[0]) == sortie.EpisodeId && int.Parse(r[1]) == sortie.FieldId);
+        }
+
         /// <summary>The powerful_field row of a normal field whose boss the player has beaten its Boss_wins times, or null.</summary>
         static string[] PowerfulRow(Call call, int episodeId, int fieldId)
         {
@@ -248,8 +257,8 @@ namespace GameServer
         /// </summary>
         static object[] FoxInfo(Call call, Sortie sortie)
         {
-            string[] files = call.Master.Rows("field_info").Where(r => !sortie.IsEvent && int.Parse(r[0]) == sortie.EpisodeId
-                && int.Parse(r[1]) == sortie.FieldId && int.Parse(r[2]) == sortie.LayerNum && int.Parse(r[3]) == sortie.SquareId).Select(r => r[4]).ToArray();
+            string[] files = FieldRows(call, "field_info", sortie).Where(r => int.Parse(r[2]) == sortie.LayerNum && int.Parse(r[3]) == sortie.SquareId)
+                .Select(r => r[4]).ToArray();
             return files.Length == 0 ? new object[0] : new object[] { new { file_name = files, type = "1" } };
         }
 

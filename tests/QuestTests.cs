@@ -940,7 +940,6 @@ namespace Tests
         {
             Object.DestroyImmediate(last.PreBattle.ScriptObj);
             Object.DestroyImmediate(last.gameObject);
-            Player.MemberInfo.Clear(); // as the result screen leaves it
             LoadedScenes.LoadedScenes.Clear();
             Sortie(LoadQuestTop(), 1, "QuestMap");
         }

@@ -24,16 +24,64 @@ namespace Tests
         public void TheAlbumsOwnLoadShowsATappedSwordsArtAndItsLetterTab()
         {
             BootWithFirstSword();
-            // Sword 3's card and album card as their bundles hold them once loaded: the sprites the album reads, the layout.
-            const string card = "Touken/Prefabs/Characters/Cards/000003.prefab", normal = "Touken/Prefabs/Characters/Swords/000003/Album/02_Normal.prefab";
-            const string bustUp = "Touken/Prefabs/Album/AlbumBustUp.prefab";
-            var art = ScreenAssets.Load(false, card, normal, bustUp);
-            ((GameObject)art[card]).AddComponent<FormationAssetSword>();
-            ((GameObject)art[normal]).AddComponent<RectTransform>();
-            ((GameObject)art[bustUp]).AddComponent<Image>().gameObject.AddComponent<RectTransform>();
+            var (album, list) = OwnAlbum(3);
+            Assert.Equal("AlbumContent", album.AlbumPrefab.name);
+            Assert.Equal("1/5", album.MaxAndOwnNum.text); // sword 3 of the five player swords of sword_master
 
-            // The album's object as its scene holds it: the sword list's three pages (Node 1 to 3) and the card slot
-            // each page is filled with, the detail's card with its parts, its three card places and its scroll.
+            OpenDetail(album, list.GetSwordObj(0));
+
+            Assert.True(album.DetailPanel.activeSelf && !album.MainBoard.activeSelf);
+            Assert.Equal("AlbumBustUp(Clone)", album.CardPos[0].transform.GetChild(0).GetChild(0).name);
+            Assert.Equal("Card(Clone)", album.CardPos[1].transform.GetChild(0).GetChild(0).name);
+            Assert.Equal("02_Normal(Clone)", album.CardPos[2].transform.GetChild(0).GetChild(0).name);
+            Assert.Equal("000003_Normal_BustUp", album.CardPos[0].transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite.texture.name);
+            Assert.Equal("crest_l_000003", album.LargeCrest.sprite.texture.name);
+            Assert.Equal("crest_s_000003", album.SmallCrest.sprite.texture.name);
+            Assert.Equal("voice_27", album.IntroduceVoice.name);
+
+            album.ButtonLeter();
+            Assert.True(album.letterList.gameObject.activeSelf);
+            Assert.True(album.btnLetterOrange.activeSelf);
+            Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+
+        /// <summary>
+        /// A sword's detail closed through its close button's handler (CloseDetailPanel, which the back key also calls): its
+        /// copies are let go, the album's buttons unlocked; a second sword tapped then opens its own detail.
+        /// </summary>
+        [Fact]
+        public void ASwordsDetailClosesAndTheNextSwordTappedOpensItsOwn()
+        {
+            BootWithFirstSword();
+            ForgeSword(52); // sword 7
+            var (album, list) = OwnAlbum(3, 7);
+            OpenDetail(album, list.GetSwordObj(0));
+            var copies = album.CloseDetailDestroyList.ToList();
+
+            album.CloseDetailPanel();
+            PlayerLoop.RunFrames(1);
+
+            Assert.Empty(album.CloseDetailDestroyList);
+            Assert.All(copies, copy => Assert.True(copy == null));
+            Assert.True(album.MainBoard.activeSelf && !album.DetailPanel.activeSelf);
+            Assert.All(album.nodeContentList["Node 2"], slot => Assert.True(slot.SelectButton.interactable));
+
+            PrepareArt(7); // the close unloaded the detail's bundles
+            OpenDetail(album, list.GetSwordObj(1));
+            Assert.Equal("crest_l_000007", album.LargeCrest.sprite.texture.name);
+            Assert.Equal("7番", album.IDHeader.text);
+            Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+
+        /// <summary>
+        /// The album's object as its scene holds it, its own load run to its end, with the art of the swords given as
+        /// their bundles hold it once loaded: the album and its sword list.
+        /// </summary>
+        (AlbumManager, AlbumScrollList) OwnAlbum(params int[] swords)
+        {
+            PrepareArt(swords);
+            // The sword list's three pages (Node 1 to 3) and the card slot each page is filled with, the detail's card
+            // with its parts, its three card places and its scroll.
             var screen = Scene.Hidden("Album");
             var album = screen.AddComponent<AlbumManager>();
             var list = screen.AddComponent<AlbumScrollList>();
@@ -67,26 +115,33 @@ namespace Tests
 
             screen.SetActive(true);
             Assert.True(Scene.RunUntil(() => album.letterOpen != null));
-            Assert.Equal("AlbumContent", album.AlbumPrefab.name);
-            Assert.Equal("1/5", album.MaxAndOwnNum.text); // sword 3 of the five player swords of sword_master
+            return (album, list);
+        }
 
-            AlbumStatus first = list.GetSwordObj(0);
-            first.OpenSwordDetail();
+        /// <summary>
+        /// The bust-up's canvas, and each sword's card and album card, as their bundles hold them once loaded (again, where a
+        /// detail's close unloaded them): the sprites the album reads, the layout.
+        /// </summary>
+        static void PrepareArt(params int[] swords)
+        {
+            const string bustUp = "Touken/Prefabs/Album/AlbumBustUp.prefab";
+            var canvas = (GameObject)ScreenAssets.Load(false, bustUp)[bustUp];
+            if (!canvas.GetComponent<Image>()) canvas.AddComponent<Image>().gameObject.AddComponent<RectTransform>();
+            foreach (int sword in swords)
+            {
+                string card = "Touken/Prefabs/Characters/Cards/" + sword.ToString("d6") + ".prefab";
+                string normal = "Touken/Prefabs/Characters/Swords/" + sword.ToString("d6") + "/Album/02_Normal.prefab";
+                var art = ScreenAssets.Load(false, card, normal);
+                if (!((GameObject)art[card]).GetComponent<FormationAssetSword>()) ((GameObject)art[card]).AddComponent<FormationAssetSword>();
+                ((GameObject)art[normal]).AddComponent<RectTransform>();
+            }
+        }
 
+        /// <summary>A sword's card tapped (AlbumStatus.OpenSwordDetail), run until its detail holds its three cards.</summary>
+        static void OpenDetail(AlbumManager album, AlbumStatus card)
+        {
+            card.OpenSwordDetail();
             Assert.True(Scene.RunUntil(() => album.CloseDetailDestroyList.Count == 3));
-            Assert.True(album.DetailPanel.activeSelf && !album.MainBoard.activeSelf);
-            Assert.Equal("AlbumBustUp(Clone)", album.CardPos[0].transform.GetChild(0).GetChild(0).name);
-            Assert.Equal("Card(Clone)", album.CardPos[1].transform.GetChild(0).GetChild(0).name);
-            Assert.Equal("02_Normal(Clone)", album.CardPos[2].transform.GetChild(0).GetChild(0).name);
-            Assert.Equal("000003_Normal_BustUp", album.CardPos[0].transform.GetChild(0).GetChild(0).GetComponent<Image>().sprite.texture.name);
-            Assert.Equal("crest_l_000003", album.LargeCrest.sprite.texture.name);
-            Assert.Equal("crest_s_000003", album.SmallCrest.sprite.texture.name);
-            Assert.Equal("voice_27", album.IntroduceVoice.name);
-
-            album.ButtonLeter();
-            Assert.True(album.letterList.gameObject.activeSelf);
-            Assert.True(album.btnLetterOrange.activeSelf);
-            Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
 
         [Fact]

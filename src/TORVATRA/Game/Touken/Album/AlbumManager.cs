@@ -600,11 +600,9 @@ namespace TORVATRA.Game.Touken.Album
                 Destroy(delDestroyObj);
             }
 
-            int listCount = 0;
-            foreach (GameObject delListObj in CloseDetailDestroyList)
+            for (int listCount = 0; listCount < CloseDetailDestroyList.Count; listCount++)
             {
                 CloseDetailDestroyList[listCount] = null;
-                listCount++;
             }
             CloseDetailDestroyList.Clear();
             NowOpenAlbumStatus.GetComponent<AlbumStatus>().ClearReference();

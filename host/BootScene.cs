@@ -58,7 +58,7 @@ namespace Host
             Root("ConfPartyDataManager", managers).AddComponent<ConfPartyDataManager>();
             var sound = Root("SoundManager", managers).AddComponent<SoundManager>();
             Apply(sound, settings.GetProperty("SoundManager"));
-            sound.audioObj = PlayerLoop.CreatePrefab("Audio", typeof(AudioSource));
+            sound.audioObj = PlayerLoop.CreatePrefab("Audio"); // SetSound adds the copy its one AudioSource, which PlayOneShot plays
 
             var sceneObject = Root("SceneManager", managers);
             var sceneManager = sceneObject.AddComponent<SceneManager>();

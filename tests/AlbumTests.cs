@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using LitJson;
+using TORVATRA.Game.Touken.ADV;
 using TORVATRA.Game.Touken.Album;
 using TORVATRA.Game.Touken.Common;
 using TORVATRA.Game.Touken.Formation;
@@ -71,6 +72,77 @@ namespace Tests
             Assert.Equal("crest_l_000007", album.LargeCrest.sprite.texture.name);
             Assert.Equal("7番", album.IDHeader.text);
             Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+
+        /// <summary>
+        /// A player whose first sortie played its scene (4): the album through its own load, its scene tab, that scene's
+        /// button tapped replays the scene to its end with its background and music; then the mask is off and the album's
+        /// music plays again.
+        /// </summary>
+        [Fact]
+        public void ASeenScenesButtonReplaysItWithItsBackgroundAndMusic()
+        {
+            BootWithFirstSword();
+            // The first sortie to field 1-1 through the client's own call, as the quest screen sends it: scene 4 seen.
+            Call("/sally/sally", new Dictionary<string, string> { ["episode_id"] = "1", ["field_id"] = "1", ["party_no"] = "1" });
+            PrepareSceneTab();
+            Screens.Adv();
+            var (album, _) = OwnAlbum(3);
+            album.SceneCollectionOpen();
+            Button scene4 = ((AlbumParam)Scene.Field(album, "Album")).ScrollContentBt()["4"];
+            Assert.True(Scene.RunUntil(() => scene4.interactable));
+
+            scene4.onClick.Invoke();
+
+            var heard = new HashSet<string>();
+            bool background = false;
+            Assert.True(Screens.PlayStory(() =>
+            {
+                heard.Add(PlayingBgm());
+                background |= AdvManager.Instance.advEffect && AdvManager.Instance.advEffect.AdvAnchrdBgPos.transform.childCount > 0;
+                return !album.SceneMaskPanel.activeSelf;
+            }));
+            Assert.Contains("GET /d/" + GameDataManager.calcMd5("swr_talk_000004SALT_PLACEHOLDER") + ".json 200", Requests);
+            Assert.Equal("The road starts here. Stay close.", AdvManager.Instance.advMessage.TextFild.text);
+            Assert.True(background);
+            Assert.Contains("swr_bgm_001", heard);
+            Assert.Equal("swr_bgm_002", PlayingBgm());
+            Assert.False(AdvManager.Instance.advEffect);
+        }
+
+        /// <summary>The clip of the BGM that the SoundManager plays: its name, or null where none plays.</summary>
+        static string PlayingBgm()
+        {
+            var bgm = Scene.Field(SoundManager.Instance, "BGMObj") as GameObject;
+            return bgm ? bgm.GetComponent<AudioSource>().clip.name : null;
+        }
+
+        /// <summary>
+        /// The scene tab's content (AlbumContent) as its bundle holds it once loaded: its count text, and its scroll of one
+        /// page of six scene buttons (locked until their panels load) with its page numbers.
+        /// </summary>
+        static void PrepareSceneTab()
+        {
+            const string path = "Touken/Prefabs/Album/AlbumContent.prefab";
+            var content = (GameObject)ScreenAssets.Load(false, path)[path];
+            var param = Filled(content.AddComponent<AlbumParam>(), 1);
+            var view = new GameObject("View", typeof(RectTransform));
+            view.transform.SetParent(content.transform, false);
+            param.customScroll = new GameObject("Scroll", typeof(RectTransform)).AddComponent<CustomScroll>();
+            param.customScroll.transform.SetParent(view.transform, false);
+            var page = new GameObject("Page", typeof(RectTransform));
+            page.transform.SetParent(param.customScroll.transform, false);
+            for (int i = 0; i < 6; i++)
+            {
+                var button = new GameObject("Scene" + i, typeof(Image)).AddComponent<Button>();
+                button.image = button.GetComponent<Image>();
+                button.interactable = false;
+                button.transform.SetParent(page.transform, false);
+            }
+            param.customScroll.NomberSpace = new GameObject("Numbers", typeof(RectTransform), typeof(GridLayoutGroup));
+            param.customScroll.NomberSpace.transform.SetParent(new GameObject("Pager", typeof(RectTransform)).transform, false);
+            param.customScroll.NomberPrefab = PlayerLoop.CreatePrefab("Number", typeof(Button));
+            Filled(param.customScroll.NomberPrefab.AddComponent<PagerParam>(), 1);
         }
 
         /// <summary>

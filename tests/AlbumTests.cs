@@ -126,18 +126,14 @@ namespace Tests
             const string path = "Touken/Prefabs/Album/AlbumContent.prefab";
             var content = (GameObject)ScreenAssets.Load(false, path)[path];
             var param = Filled(content.AddComponent<AlbumParam>(), 1);
-            var view = new GameObject("View", typeof(RectTransform));
-            view.transform.SetParent(content.transform, false);
-            param.customScroll = new GameObject("Scroll", typeof(RectTransform)).AddComponent<CustomScroll>();
-            param.customScroll.transform.SetParent(view.transform, false);
-            var page = new GameObject("Page", typeof(RectTransform));
-            page.transform.SetParent(param.customScroll.transform, false);
+            param.customScroll = Scene.Scroll("Scroll", 1);
+            param.customScroll.transform.parent.SetParent(content.transform, false);
             for (int i = 0; i < 6; i++)
             {
                 var button = new GameObject("Scene" + i, typeof(Image)).AddComponent<Button>();
                 button.image = button.GetComponent<Image>();
                 button.interactable = false;
-                button.transform.SetParent(page.transform, false);
+                button.transform.SetParent(param.customScroll.transform.GetChild(0), false);
             }
             param.customScroll.NomberSpace = new GameObject("Numbers", typeof(RectTransform), typeof(GridLayoutGroup));
             param.customScroll.NomberSpace.transform.SetParent(new GameObject("Pager", typeof(RectTransform)).transform, false);

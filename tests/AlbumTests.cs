@@ -48,13 +48,17 @@ namespace Tests
 
         /// <summary>
         /// A sword's detail closed through its close button's handler (CloseDetailPanel, which the back key also calls): its
-        /// copies are let go, the album's buttons unlocked; a second sword tapped then opens its own detail.
+        /// copies are let go, the album's buttons unlocked; the scene tab then opens with its seen scene lit (the close
+        /// unloads the detail's bundles, not the album's own), and back on the sword tab a second sword tapped opens its
+        /// own detail.
         /// </summary>
         [Fact]
-        public void ASwordsDetailClosesAndTheNextSwordTappedOpensItsOwn()
+        public void ASwordsDetailClosesThenTheSceneTabAndTheNextSwordOpen()
         {
             BootWithFirstSword();
             ForgeSword(52); // sword 7
+            Call("/sally/sally", new Dictionary<string, string> { ["episode_id"] = "1", ["field_id"] = "1", ["party_no"] = "1" }); // scene 4 seen
+            PrepareSceneTab();
             var (album, list) = OwnAlbum(3, 7);
             OpenDetail(album, list.GetSwordObj(0));
             var copies = album.CloseDetailDestroyList.ToList();
@@ -67,6 +71,10 @@ namespace Tests
             Assert.True(album.MainBoard.activeSelf && !album.DetailPanel.activeSelf);
             Assert.All(album.nodeContentList["Node 2"], slot => Assert.True(slot.SelectButton.interactable));
 
+            album.SceneCollectionOpen();
+            Button scene4 = ((AlbumParam)Scene.Field(album, "Album")).ScrollContentBt()["4"];
+            Assert.True(Scene.RunUntil(() => scene4.interactable));
+            album.SwordCollectionOpen();
             PrepareArt(7); // the close unloaded the detail's bundles
             OpenDetail(album, list.GetSwordObj(1));
             Assert.Equal("crest_l_000007", album.LargeCrest.sprite.texture.name);

@@ -71,9 +71,7 @@ namespace Tests
             Assert.True(album.MainBoard.activeSelf && !album.DetailPanel.activeSelf);
             Assert.All(album.nodeContentList["Node 2"], slot => Assert.True(slot.SelectButton.interactable));
 
-            album.SceneCollectionOpen();
-            Button scene4 = ((AlbumParam)Scene.Field(album, "Album")).ScrollContentBt()["4"];
-            Assert.True(Scene.RunUntil(() => scene4.interactable));
+            LitSceneButton(album, 4);
             album.SwordCollectionOpen();
             PrepareArt(7); // the close unloaded the detail's bundles
             OpenDetail(album, list.GetSwordObj(1));
@@ -96,9 +94,7 @@ namespace Tests
             PrepareSceneTab();
             Screens.Adv();
             var (album, _) = OwnAlbum(3);
-            album.SceneCollectionOpen();
-            Button scene4 = ((AlbumParam)Scene.Field(album, "Album")).ScrollContentBt()["4"];
-            Assert.True(Scene.RunUntil(() => scene4.interactable));
+            Button scene4 = LitSceneButton(album, 4);
 
             scene4.onClick.Invoke();
 
@@ -116,6 +112,15 @@ namespace Tests
             Assert.Contains("swr_bgm_001", heard);
             Assert.Equal("swr_bgm_002", PlayingBgm());
             Assert.False(AdvManager.Instance.advEffect);
+        }
+
+        /// <summary>The scene tab opened (SceneCollectionOpen), run until the seen scene's button lights: that button.</summary>
+        static Button LitSceneButton(AlbumManager album, int scene)
+        {
+            album.SceneCollectionOpen();
+            Button button = ((AlbumParam)Scene.Field(album, "Album")).ScrollContentBt()[scene.ToString()];
+            Assert.True(Scene.RunUntil(() => button.interactable));
+            return button;
         }
 
         /// <summary>The clip of the BGM that the SoundManager plays: its name, or null where none plays.</summary>

@@ -48,8 +48,22 @@ namespace Tests
             Boot();
             Assert.True(DateTime.Parse(Player.duty_end_time) <= SingletonMonoBehaviour<ApptimeManager>.Instance.now);
 
-            // The home (its sword sprites) completes it: the end animations it loads are UI prefabs (a RectTransform, an
-            // Animator, the panel); then the pair's end scene plays (their duty lines 37), left on screen for the home's panel.
+            // The home completes it; then the pair's end scene plays (their duty lines 37), left on screen for the home's panel.
+            scene = HomeDutyEnd(3, 12);
+            Screens.HomeScreen().StartUpdateWithoutNewsCheck();
+            Assert.True(Scene.RunUntil(() => Player.duty_end_time == string.Empty));
+            Assert.Contains("POST /duty/complete 200", Requests);
+            Assert.True(Screens.PlayStory(() => scene.advEffect != null && !scene.advEffect.DutyMaterialFlag));
+            Assert.Equal("Line 37 of Twelve", scene.advMessage.TextFild.text);
+            Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+
+        /// <summary>
+        /// What the home's end of a duty takes, as their bundles hold them once loaded: the sword sprites, the end animations
+        /// (UI prefabs: a RectTransform, an Animator, the panel) and the pair's scene (DutyScene).
+        /// </summary>
+        internal static AdvManager HomeDutyEnd(params int[] swordIds)
+        {
             var effects = ScreenAssets.Load(false,
                 AssetPathUtil.GetPrefabPath("Effects/Duty/DutyFinishAnimation"), AssetPathUtil.GetPrefabPath("Effects/Duty/DutyFinishPanelAnimation"));
             foreach (GameObject prefab in effects.Values)
@@ -59,13 +73,7 @@ namespace Tests
                 prefab.AddComponent<DutyStatusUpPanelManager>().mStatus = new GameObject[0];
             }
             ScreenAssets.PrepareSwordSprites();
-            scene = DutyScene(3, 12);
-            Screens.HomeScreen().StartUpdateWithoutNewsCheck();
-            Assert.True(Scene.RunUntil(() => Player.duty_end_time == string.Empty));
-            Assert.Contains("POST /duty/complete 200", Requests);
-            Assert.True(Screens.PlayStory(() => scene.advEffect != null && !scene.advEffect.DutyMaterialFlag));
-            Assert.Equal("Line 37 of Twelve", scene.advMessage.TextFild.text);
-            Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+            return DutyScene(swordIds);
         }
 
         /// <summary>

@@ -78,10 +78,7 @@ namespace Tests
             Assert.True(evolution.isReturn());
             Assert.Equal("1003", Call("/login/start", new Dictionary<string, string>())["back"][0]["after_id"].ToString()); // the debug boot's list
             var adv = Screens.Adv();
-            // The training's end animation as its bundle holds it once loaded: a UI part, with the Animator the home waits on.
-            var end = (GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Effects/ClassMaster/ClassMasterFinishAnimation.prefab").Values.Single();
-            end.AddComponent<RectTransform>();
-            end.AddComponent<Animator>();
+            TrainingEnd();
             var home = Home();
 
             home.StartUpdateWithoutNewsCheck();
@@ -94,6 +91,44 @@ namespace Tests
             Assert.Equal("1003", composition["sword"][serial]["sword_id"].ToString());
             Assert.Equal("0", composition["sword"][serial]["status"].ToString());
             Assert.Equal(0, Call("/login/start", new Dictionary<string, string>())["back"].Count);
+        }
+
+        /// <summary>
+        /// A home whose checks find a duty ended and a training due plays both in one entry: the duty's end scene, which the
+        /// home leaves with the ADV bundle loaded (AdvDutyStart's flag false) until its panel is tapped, then the trained
+        /// sword's reveal, a second copy of that same ADV prefab, with its own name and line.
+        /// </summary>
+        [Fact]
+        public void TheHomePlaysADutysEndThenATrainedSwordsReturnEachWithItsOwnLines()
+        {
+            SendOnTraining(TimeSpan.FromDays(4.1)); // sword 3
+            int first = GiveFirstSword(7);
+            Call("/mission/reward", new Dictionary<string, string> { ["mission_id"] = "1" }); // its request bills, for a second forge
+            string second = ForgeSword(); // sword 12
+            Call("/duty/start", new Dictionary<string, string> { ["horse_id"] = first + "," + second, ["field_id"] = "", ["bout_id"] = "" });
+            Change(p => p.Duty.FinishedAt = DateTime.Now.AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"));
+            PlayerLoop.Reset();
+            Boot(); // a new start: the duty's end and the training due from /login/start
+            var adv = DutyTests.HomeDutyEnd(7, 12);
+            TrainingEnd();
+            var home = Home();
+
+            home.StartUpdateWithoutNewsCheck();
+            Assert.True(Screens.PlayStory(() => adv.advEffect != null && !adv.advEffect.DutyMaterialFlag));
+            Assert.Equal("Line 37 of Twelve", adv.advMessage.TextFild.text);
+            Assert.True(Scene.RunUntil(() => home.mDutySkip.GetComponent<UnityEngine.UI.RawImage>().enabled)); // the home's panel shown
+            home.mDutySkip.GetComponent<UnityEngine.UI.Toggle>().isOn = true; // and tapped
+            Assert.Equal("Line 24 of Three Trained", Screens.PlayReveal(adv));
+            Assert.EndsWith("Three Trained", adv.advMessage.nameText.text);
+            Assert.DoesNotContain("Error", UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+        }
+
+        /// <summary>The training's end animation as its bundle holds it once loaded: a UI part, with the Animator the home waits on.</summary>
+        static void TrainingEnd()
+        {
+            var end = (GameObject)ScreenAssets.Load(false, "Touken/Prefabs/Effects/ClassMaster/ClassMasterFinishAnimation.prefab").Values.Single();
+            end.AddComponent<RectTransform>();
+            end.AddComponent<Animator>();
         }
 
         [Fact]

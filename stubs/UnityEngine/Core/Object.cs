@@ -122,11 +122,26 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.IsNotSerialized) continue;
-                    bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), true) || t.Assembly == typeof(Object).Assembly;
+                    bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && Serializes(f.FieldType) || t.Assembly == typeof(Object).Assembly;
                     if (!serialized) continue;
                     f.SetValue(target, Remap(f.GetValue(source), map));
                 }
             }
+        }
+
+        /// <summary>
+        /// Whether Unity's serializer keeps a field of this type, so that a copy takes the original's value: a primitive,
+        /// string or enum, an engine object or type, a [Serializable] class or struct that is not the framework's or a
+        /// delegate, or an array or List of one of these. A field of another type (a Dictionary, a HashSet, a delegate)
+        /// keeps in the copy what its initialiser made.
+        /// </summary>
+        static bool Serializes(Type type, bool item = false)
+        {
+            bool list = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+            if (type.IsArray || list)
+                return !item && (list || type.GetArrayRank() == 1) && Serializes(list ? type.GetGenericArguments()[0] : type.GetElementType(), true);
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type) || type.Assembly == typeof(Object).Assembly ||
+                   type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && !type.Assembly.GetName().Name.StartsWith("System");
         }
 
         static object Remap(object value, Dictionary<Object, Object> map)

@@ -196,37 +196,57 @@ namespace Tests
             Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
 
+        /// <summary>The slot's help button, then its popup's yes (HelpAnimStartCheck); the help animation plays, then the new sword's reveal: its line.</summary>
+        static string FinishWithAHelpToken(TORVATRA.Game.Touken.ADV.AdvManager adv, ForgeStatus status, int slot)
+        {
+            var picked = status.mForge.SelectSitScript[slot];
+            picked.HelpBtn.isOn = true;
+            status.HelpBillBtn();
+            picked.HelpAnimStartCheck();
+            picked.HelpAnimator.Play("HelpAnim");
+            return Screens.PlayReveal(adv);
+        }
+
         /// <summary>
-        /// A player just registered forges in the forge tutorial through the screen's buttons: the start check takes its
+        /// A player just registered forges in the forge tutorial through the screen's buttons: the start check takes a
         /// request bill, the slot's help step (HelpAnimStartCheck) a help token, on both sides, and the new sword's
-        /// reveal plays to its end with no scene Error.
+        /// reveal plays to its end with no scene Error. A second forge past the tutorial (/forge/start, /forge/fast), in
+        /// the same run, then reveals its own sword's name and line.
         /// </summary>
         [Fact]
-        public void TheForgeTutorialTakesABillAndAHelpTokenAndRevealsTheNewSword()
+        public void TheForgeTutorialTakesABillAndAHelpTokenAndRevealsTheNewSwordThenASecondForgeItsOwn()
         {
             BootWithFirstSword();
+            // Ten request bills more from the first mission's reward, the totals kept as its panel keeps them.
+            Player.UpdateResourceNum(Call("/mission/reward", new Dictionary<string, string> { ["mission_id"] = "1" }));
             var adv = Screens.Adv();
             var status = OpenForge();
             var forge = status.mForge;
-            var slot = forge.SelectSitScript[0];
 
             PickSlot(status, 0);
             StartForge(forge, "/tutorial/forge");
-            Assert.Equal(0, Player.bill);
-            Assert.Equal("0", ListOf("/forge")["resource"]["bill"].ToString());
+            Assert.Equal(10, Player.bill);
+            Assert.Equal("10", ListOf("/forge")["resource"]["bill"].ToString());
 
-            // The slot's help button, then its popup's yes; the help animation plays.
-            slot.HelpBtn.isOn = true;
-            status.HelpBillBtn();
-            slot.HelpAnimStartCheck();
-            slot.HelpAnimator.Play("HelpAnim");
-            Assert.Equal("Line 13 of Twelve", Screens.PlayReveal(adv)); // sword 12's forge line (voice_master category 13)
+            Assert.Equal("Line 13 of Twelve", FinishWithAHelpToken(adv, status, 0)); // sword 12's forge line (voice_master category 13)
+            Assert.EndsWith("　Blade Twelve", adv.advMessage.nameText.text); // after its type's name
             Assert.True(Scene.RunUntil(() => !forge.CreateStartLockLayerObj.activeSelf));
 
             Assert.Contains("POST /tutorial/forgefinish 200", Requests);
             Assert.Equal(1, Player.item[8]);
             Assert.Equal("1", Call("/user/param")["item"]["8"]["num"].ToString());
             Assert.Equal(2, status.mForgeData.Forge.sword.Count);
+
+            // Sword 7 (52 steel) from the other slot, finished with the last help token; the reveal unloaded the ADV
+            // bundles, which load anew.
+            Screens.Adv();
+            PickSlot(status, 1);
+            status.GetComponent<ForgeMaterial>().mMaterialNum = new[] { 50, 52, 50, 50 }; // as the dials leave them
+            StartForge(forge, "/forge/start");
+            Assert.Equal("Line 13 of Seven", FinishWithAHelpToken(adv, status, 1));
+            Assert.EndsWith("　Blade Seven", adv.advMessage.nameText.text);
+            Assert.Contains("POST /forge/fast 200", Requests);
+            Assert.Equal(3, status.mForgeData.Forge.sword.Count);
             Assert.Empty(UnityEngine.SceneManagement.SceneManager.LoadedScenes);
         }
 

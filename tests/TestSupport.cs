@@ -268,7 +268,8 @@ namespace Tests
         /// reveal's place, fade, and skip button hidden until the reveal shows it) and its message window's AdvMessage
         /// with its parts (the next arrow hidden until a line is written); the reveal effects of a new and of a trained
         /// sword, each with its parameters (AdvSwordParam, AdvClassMasterParam) on its own Animator; the Image of each
-        /// player sword's art (where the home has not given it one) and of the trained sword's shadow.
+        /// player sword's art (where the home has not given it one) and of the trained sword's shadow. Called again once a
+        /// play has unloaded those bundles, it prepares the prefabs loaded anew for the same manager.
         /// </summary>
         public static AdvManager Adv()
         {
@@ -293,7 +294,7 @@ namespace Tests
             var art = new[] { 3, 7, 12, 1003, 2007 }.Select(id => swords + id.ToString("d6") + "/Common/Normal.prefab").Append(swords + "001003/Common/NormalShadow.prefab");
             foreach (GameObject picture in ScreenAssets.Load(false, art.ToArray()).Values)
                 if (!picture.GetComponent<Image>()) picture.AddComponent<Image>();
-            return Scene.Add<AdvManager>();
+            return AdvManager.Instance ?? Scene.Add<AdvManager>();
         }
 
         /// <summary>

@@ -474,7 +474,7 @@ public class AdvDebuger : MonoBehaviour {
 		// argument, and conId may be raised by one before the second run.
 		yield return StartCoroutine(SingletonMonoBehaviour<AdvManager>.Instance.AdvDutyStart(dType,conId,talk,furnitureId,true));
 
-        if (ConversationId.text != String.Empty || ConversationId.text != null)
+        if (ConversationId.text != String.Empty && ConversationId.text != null)
 		{
 			conId++;
 		}
@@ -566,9 +566,9 @@ public class AdvDebuger : MonoBehaviour {
 		SingletonMonoBehaviour<AdvManager>.Instance.DebugFlag = true;
 		SingletonMonoBehaviour<SceneManager>.Instance.Mask.SetActive(true);
 		int MaxSceneId = SceneMasterTable.getMaxSceneId().Scene_id;
-		// Plays scene indices 0 to MaxSceneId - 1 one after another, each waiting for the one
+		// Plays scene IDs 1 to MaxSceneId one after another, each waiting for the one
 		// before it.
-		for (int i = 0; i < MaxSceneId; i++)
+		for (int i = 1; i <= MaxSceneId; i++)
 		{
 			yield return StartCoroutine(SingletonMonoBehaviour<AdvManager>.Instance.AdvSceneStart(i, true, true));
 		}

@@ -74,6 +74,8 @@ public class CreateSelectSitScript : MonoBehaviour
 	/// </summary>
 	private bool forgeTutorialEndFlg = true;
 
+	private bool helpAnimCompleteFlg;
+
 	private void Start()
 	{
 	}
@@ -94,6 +96,7 @@ public class CreateSelectSitScript : MonoBehaviour
 		{
 			return;
 		}
+		this.helpAnimCompleteFlg = false;
 		this.HelpAnimObj.SetActive(true);
 		base.StartCoroutine(this.CreateSowrdScript.mForgeStat.HelpBillUse());
 	}
@@ -145,10 +148,11 @@ public class CreateSelectSitScript : MonoBehaviour
 			AnimatorStateInfo currentAnimatorStateInfo = this.HelpAnimator.GetCurrentAnimatorStateInfo(0);
 			if (currentAnimatorStateInfo.nameHash == this.StateName)
 			{
-				// Past the halfway mark the slot switches to finished; this branch runs every
-				// frame until 1.0, so the voice call repeats each of those frames.
-				if (currentAnimatorStateInfo.normalizedTime > 0.5f)
+				// Past the halfway mark the slot switches to finished; this branch runs once per
+				// play of the animation.
+				if (currentAnimatorStateInfo.normalizedTime > 0.5f && !this.helpAnimCompleteFlg)
 				{
+					this.helpAnimCompleteFlg = true;
 					this.StayCreateAnimObj.SetActive(true);
 					this.CreatedTextObj.SetActive(true);
 					this.CreateAnimObj.SetActive(false);

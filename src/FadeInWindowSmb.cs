@@ -20,6 +20,7 @@ public class FadeInWindowSmb : StateMachineBehaviour {
 		// This shows the system window and hides the speech and name windows, the opposite of
 		// FadeInSerifWindowSmb.
 		Param = new LeaveSwordParameter(animator);
+		elapsedTime = 0.0f;
 		//システムウィンドウを表示
 		animator.gameObject.GetComponent<LeaveSwordContentsManager> ().SystemWindow.SetActive (true);
 		//セリフウィンドウと名前ウィンドウを非表示
@@ -31,7 +32,7 @@ public class FadeInWindowSmb : StateMachineBehaviour {
 
 	// Update is called once per frame
 	override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
-		// elapsedTime is not reset on entry here, unlike in FadeOutWindowSmb.
+		// elapsedTime is reset on entry here, as in FadeOutWindowSmb.
 		elapsedTime += Time.deltaTime;
 
 		//演出開始スピードの微調整

@@ -12,8 +12,7 @@ public class LetterViewFadeOutSmb : StateMachineBehaviour
     LetterViewParameter Param;
 
     /// <summary>
-    /// These fields are public and never reset, so a second entry on the same instance skips both
-    /// the wait and the fade.
+    /// These fields are public and are reset each time the state is entered.
     /// </summary>
     public float _waitTime = 0.0f;
     public bool _fadeOut = false;
@@ -23,12 +22,14 @@ public class LetterViewFadeOutSmb : StateMachineBehaviour
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         Param = new LetterViewParameter(animator);
+        _waitTime = 0.0f;
+        _fadeOut = false;
 
     }
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         _waitTime += Time.deltaTime;
-        // The _fadeOut guard makes the destroy and the fade happen only once per instance.
+        // The _fadeOut guard makes the destroy and the fade happen only once per state entry.
         if (!_fadeOut && _waitTime > 3.0f)
         {
             _fadeOut = true;

@@ -80,6 +80,7 @@ public class ListScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     private Vector2 Dic;
     public float pos;
     public bool IsDragable;
+    private string TweenUpdateFunctionName;
     void Awake()
     {
         ThisRect = gameObject.GetComponent<RectTransform>();
@@ -136,12 +137,12 @@ public class ListScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             Buffer = NodeWidth * SwipeBuffer;
             // The content is offset by AnchorNode nodes, so with AnchorNode 1 the second node is
             // shown and there is one node on each side to scroll into.
-            ThisRect.anchoredPosition = new Vector2(-(NodeWidth * AnchorNode), 0);
+            ThisRect.anchoredPosition = new Vector2(-((NodeWidth + HorizontalGroup.spacing) * AnchorNode), 0);
         }
         else if (VerticalGroup != null)
         {
             Buffer = NodeHeight * SwipeBuffer;
-            ThisRect.anchoredPosition = new Vector2(0, -(NodeHeight * AnchorNode));
+            ThisRect.anchoredPosition = new Vector2(0, -((NodeHeight + VerticalGroup.spacing) * AnchorNode));
         }
         // FastPos is the resting position; complete() snaps back to it after every move.
         FastPos = ThisRect.anchoredPosition;
@@ -186,6 +187,7 @@ public class ListScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             NodePos = NodeList[0].GetComponent<RectTransform>().anchoredPosition;
             StartSwipePos = GetWorldSpaceToNodeSpace();//ワールド座標からローカル（スワイプするだけなら必要ない）
             TouchStartFlag = true;
+            touchTime = Time.time;
             NowNodeObjPos = this.ThisRect.anchoredPosition;
          }
     }
@@ -235,7 +237,7 @@ public class ListScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
         float echo = Time.time - touchTime;
 
-        if (FlickNextFlag || FlickPrevFlag )//フリックだとフラグをたてておく
+        if ((FlickNextFlag || FlickPrevFlag) && echo <= validityFlickTime)//フリックだとフラグをたてておく
         {
             FlickFlag = true;
         }
@@ -328,6 +330,10 @@ public class ListScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         else if (direction.x < 0 && (direction.y <= 0.9f) && (direction.y >= -0.9f))
         {
             SwipePos = -Vector3.Distance(StartSwipePos, movePos);
+        }
+        else if (VerticalGroup != null)
+        {
+            SwipePos = direction.y > 0 ? Vector3.Distance(StartSwipePos, movePos) : -Vector3.Distance(StartSwipePos, movePos);
         }
         string Direction = string.Empty;
 
@@ -668,6 +674,7 @@ public class ListScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         MoveFlag = true;
         NexttoPrevBtLock();
         pos = NowPos;
+        TweenUpdateFunctionName = UpdateFunctionName;
         Tween2.ValueTo(this, NextPos, NowPos, TweenTime);
     }
     void HorizontalScrollMoveStart(float value)
@@ -680,7 +687,7 @@ public class ListScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     /// </summary>
     void OnDisable()
     {//移動中にTweenが止まった場合の位置の修正（Tweenの移動処理の途中で止まることが起きたので念のため）
-        ThisRect.anchoredPosition = new Vector2(NowNodeObjPos.x, 0);
+        ThisRect.anchoredPosition = new Vector2(NowNodeObjPos.x, NowNodeObjPos.y);
     }
     void VerticalScrollMoveStart(float value)
     {
@@ -794,6 +801,7 @@ public class ListScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         float _TweenTime;
         float _Time;
 		ListScroll _Target;
+        string _UpdateFunctionName;
 
         bool _IsComplete;
 
@@ -809,6 +817,7 @@ public class ListScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         void _Init(ListScroll target, float from, float to, float tweenTime)
         {
             this._Target = target;
+            _UpdateFunctionName = target.TweenUpdateFunctionName;
             _FromPos = from;
             // _ToPos holds the distance, not the end point. For example, from -620 to -1240 stores
             // -620, and at t = 0.5 the value is -930.
@@ -833,9 +842,16 @@ public class ListScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             {
                 t = 1.0f;
             }
-            // The value is always written through HorizontalScrollMoveStart, whatever function
-            // name was passed to Tween.
-            _Target.HorizontalScrollMoveStart(this._FromPos + this._ToPos * Equations.linear(t));
+            // The value is written through the update function whose name was passed to Tween.
+            float value = this._FromPos + this._ToPos * Equations.linear(t);
+            if (_UpdateFunctionName == "VerticalScrollMoveStart")
+            {
+                _Target.VerticalScrollMoveStart(value);
+            }
+            else
+            {
+                _Target.HorizontalScrollMoveStart(value);
+            }
 
             if (t >= 1.0f)
             {

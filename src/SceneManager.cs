@@ -192,7 +192,7 @@ public class SceneManager : SingletonMonoBehaviour<SceneManager>
         continue;
       // The font is detached and every Text object is destroyed before UnloadUnusedAssets, so that
       // those fonts can be released.
-      text.font.hideFlags = HideFlags.DontSave;
+      text.font.hideFlags = HideFlags.DontSave & ~HideFlags.DontUnloadUnusedAsset;
       text.font = null;
       if ((currentUIViewName == "Notice") || (currentUIViewName == "Loading")) {
         yield return null;

@@ -85,6 +85,8 @@ namespace TORVATRA.Game.Touken.ADV
         private float BgFadeTime = 1f;
 
         private bool TweenFlag; //トゥイーン用フラグ
+        private int tweenSerial; // 各トゥイーンの識別番号
+        private HashSet<int> runningTweens = new HashSet<int>(); // 完了待ちのトゥイーン
 
         public Image FadeObj;
         private Color CutInObjAlpha;
@@ -535,21 +537,23 @@ namespace TORVATRA.Game.Touken.ADV
         /// <param name="UpdateFunctionName">変更後処理用ディレクト</param>
         IEnumerator Tween(float NextPos, float NowPos, float TweenTime, string UpdateFunctionName)
         {
+            int id = ++tweenSerial;
+            runningTweens.Add(id);
             TweenFlag = true;
-            // Every tween shares the one TweenFlag, and complete() clears it for whichever tween
-            // finishes first. When a move and a fade run together, the first to finish releases
-            // both waiting loops.
+            // Each tween waits on its own id, which TweenComplete removes when that tween
+            // finishes, so a move and a fade running together do not release each other.
             iTween.ValueTo(gameObject, iTween.Hash(
                 "from", NextPos,
                 "to", NowPos,
                 "time", TweenTime,
                 "onupdate", UpdateFunctionName,
-                "oncomplete", "complete",
+                "oncomplete", "TweenComplete",
+                "oncompleteparams", id,
                 "oncompletetarget", gameObject,
                 "easetype", iTween.EaseType.easeOutCubic));
-            // This loop only ends when some iTween oncomplete calls complete(). If the tween is
-            // destroyed first, the caller waits forever.
-            while (TweenFlag)
+            // This loop only ends when this tween's iTween oncomplete calls TweenComplete(). If
+            // the tween is destroyed first, the caller waits forever.
+            while (runningTweens.Contains(id))
             {
                 yield return null;
             }
@@ -565,28 +569,39 @@ namespace TORVATRA.Game.Touken.ADV
         {
             // The fade starts by reading the target's current alpha. A fade-in from 0.4 runs 0.4
             // to 1 over FadeTime, easing out cubically.
+            int id = ++tweenSerial;
+            runningTweens.Add(id);
             TweenFlag = true;
             iTween.ValueTo(gameObject, iTween.Hash(
                 "from", NextPos,
                 "to", NowPos,
                 "time", FadeTime,
                 "onupdate", UpdateFunctionName,
-                "oncomplete", "complete",
+                "oncomplete", "TweenComplete",
+                "oncompleteparams", id,
                 "oncompletetarget", gameObject,
                 "easetype", iTween.EaseType.easeOutCubic));
-            while (TweenFlag)
+            while (runningTweens.Contains(id))
             {
                 yield return null;
             }
         }
 
         /// <summary>
-        /// Invoked by name through iTween's "oncomplete" message, so this method's name must stay
-        /// "complete".
+        /// Called from TweenComplete when a tween finishes.
         /// </summary>
         private void complete()
         {
             TweenFlag = false;
+        }
+
+        /// <summary>
+        /// Invoked by name through iTween's "oncomplete" message with the tween's id.
+        /// </summary>
+        private void TweenComplete(int id)
+        {
+            runningTweens.Remove(id);
+            complete();
         }
 
         public IEnumerator FadeInStart()

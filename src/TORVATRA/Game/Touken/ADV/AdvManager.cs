@@ -1353,7 +1353,7 @@ return ;
             }
 
         // bgmFlag TrueならBGMを設定する。
-            if (bgmFlag)
+            if (bgmFlag && bgmPath != string.Empty)
             {
                 advEffect.Bgm = Assets[bgmPath] as AudioClip;
             }

@@ -304,8 +304,9 @@ namespace TORVATRA.Game.Touken.ADV
                     if (skipFlg)
                     {
                         // Skip fills in the whole line at once. The next pass sees the finished
-                        // text and shows the arrow, but Counter stops short of Intext.Length.
+                        // text and shows the arrow, and Counter is moved to Intext.Length.
                         TextFild.text = Intext;
+                        Counter = Intext.Length;
                         // SkipBtn も非表示にする
                         if (SkipBtnObj)
                             SkipBtnObj.SetActive(false);

@@ -34,10 +34,11 @@ namespace TORVATRA.Game.Touken.API
 			for (int i = 0; i < convDatas.GetLength(0); i++)
 			{
 				// Repeated until no match is left, because a single Replace can leave new matches
-				// behind.
+				// behind. The first entry runs once only, so that an empty value keeps its two quotes.
 				while (ReturnStr.Contains(convDatas[i, 0]))
 				{
 					ReturnStr = ReturnStr.Replace(convDatas[i, 0], convDatas[i, 1]);
+					if (i == 0) break;
 				}
 			}
 

@@ -118,20 +118,23 @@ namespace TORVATRA.Game.Touken.API
         /// <returns></returns>
         private string _TextCheck(string str)
         {
-            // StringUtil.Length may count differently from string.Length, and the truncation below
-            // uses its count as a char index.
+            // StringUtil.Length may count differently from string.Length, so the truncation below
+            // rechecks its count after each char it drops.
             str = StringUtil.StripUnkownChars(str);
             int length = StringUtil.Length(str);
             if(length == 0)
             {
                 return str;
             }
-            // Over the limit: Remove keeps the first 19 chars and drops length - 20 more, so with
-            // length 25 it drops 5 and 20 chars remain.
+            // Over the limit: trailing chars are dropped until the counted length is 20 or less,
+            // so the leading text is kept.
             if(length > 20)
             {
                 //20バイト入力制限 
-                str = str.Remove(19, length - 20);
+                while(StringUtil.Length(str) > 20)
+                {
+                    str = str.Remove(str.Length - 1);
+                }
             }
             return str;
         }

@@ -13,13 +13,13 @@ namespace TORVATRA.Game.Touken.AddResulteAnimationContent
         {
             Param = new AddResulteAnimationContentParameter(animator);
 
-            // Starting from 0, TapCount advances once per entry and drops back to 2 once it
-            // reaches the item count; with four items, entries give 1, 2, 3, then 2.
+            // Starting from 0, TapCount advances once per entry and stays at the item count
+            // once it reaches it; with four items, entries give 1, 2, 3, then 4.
             var tapCount = animator.GetInteger("TapCount");
             tapCount++;
             if (tapCount >= animator.gameObject.GetComponent<KyotoFinalResult>().QuestMapObj.GetComponent<QuestMapScript>().getItemId.Count)
             {
-                tapCount = 2;
+                tapCount = animator.gameObject.GetComponent<KyotoFinalResult>().QuestMapObj.GetComponent<QuestMapScript>().getItemId.Count;
             }
             animator.SetInteger("TapCount", tapCount);
             // The tap prompt is visible only while this state is active, because exit hides it

@@ -2116,11 +2116,12 @@ namespace TORVATRA.Game.Touken.Battle
 				string enemyPose = (!enemyMember.GetComponent<MemberStatus>().isInjury()) ? "Battle" : "Injury";
 				enemyPose = ((enemyMember.GetComponent<MemberStatus>().swordId >= 100000) ? "Battle" : enemyPose);
 				GameObject playerChara = charaAssets[AssetPathUtil.GetSwordPrefabPath(playerMember.GetComponent<MemberStatus>().swordId) + "Common/" + playerPose + ".prefab"] as GameObject;
-				GameObject enemyChara = charaAssets[AssetPathUtil.GetSwordPrefabPath(enemyMember.GetComponent<MemberStatus>().swordId) + "Common/" + enemyPose + ".prefab"] as GameObject;
+				int enemyPathId = (enemyMember.GetComponent<MemberStatus>().swordId >= 100000) ? SwordMasterTable.getData(enemyMember.GetComponent<MemberStatus>().swordId).Image_id : enemyMember.GetComponent<MemberStatus>().swordId;
+				GameObject enemyChara = charaAssets[AssetPathUtil.GetSwordPrefabPath(enemyPathId) + "Common/" + enemyPose + ".prefab"] as GameObject;
 				string playerIdStr = $"{playerMember.GetComponent<MemberStatus>().swordId:000000}";
 				string enemyIdStr = $"{enemyMember.GetComponent<MemberStatus>().swordId:000000}";
 				Sprite playerCutin = charaAssets[AssetPathUtil.GetSwordSpritePath(playerMember.GetComponent<MemberStatus>().swordId) + "Talk/" + playerIdStr + "_Cutin.png"] as Sprite;
-				Sprite enemyCutin = (enemyMember.GetComponent<MemberStatus>().swordId >= 100000) ? (charaAssets[AssetPathUtil.GetSwordPrefabPath(enemyMember.GetComponent<MemberStatus>().swordId) + "Common/Cutin.prefab"] as GameObject).GetComponent<Image>().sprite : (charaAssets[AssetPathUtil.GetSwordSpritePath(enemyMember.GetComponent<MemberStatus>().swordId) + "Talk/" + enemyIdStr + "_Cutin.png"] as Sprite);
+				Sprite enemyCutin = (enemyMember.GetComponent<MemberStatus>().swordId >= 100000) ? (charaAssets[AssetPathUtil.GetSwordPrefabPath(enemyPathId) + "Common/Cutin.prefab"] as GameObject).GetComponent<Image>().sprite : (charaAssets[AssetPathUtil.GetSwordSpritePath(enemyMember.GetComponent<MemberStatus>().swordId) + "Talk/" + enemyIdStr + "_Cutin.png"] as Sprite);
 				GameObject oneOnOne = InstantiatePrefabToCanvas(OneOnOnePrefab);
 				oneOnOne.GetComponent<BattleScriptAttacher>().ScriptObj = base.gameObject;
 				oneOnOne.GetComponent<OneOnOneContentCanvas>().OneOnOneVoiceObject.transform.parent.GetComponent<Animator>().enabled = true;

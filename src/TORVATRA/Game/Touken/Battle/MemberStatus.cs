@@ -169,7 +169,7 @@ namespace TORVATRA.Game.Touken.Battle
             // Counts the entries that dealt any damage; this chooses how many slashes to play.
             var slashEffectNum = 0;
             var isTousouDamaged = false;
-            for (var i = 0; i < json_damage.Count; i++)
+            for (var i = 0; json_damage != null && i < json_damage.Count; i++)
             {
                 var d = json_damage[i];
                 var isDamaged = false;

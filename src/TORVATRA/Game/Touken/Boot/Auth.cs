@@ -214,6 +214,11 @@ namespace TORVATRA.Game.Touken.Boot
 
 				yield return StartCoroutine(req.postRequestSimple(WorldServerUrl + "/login/sp/", param));
 				data = req.getReceiveJsonData();
+				if (data == null)
+				{
+					HasError = true;
+					yield break;
+				}
 
 			}
 

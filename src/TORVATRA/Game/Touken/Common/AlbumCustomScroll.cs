@@ -234,12 +234,12 @@ namespace TORVATRA.Game.Touken.Common
 				Buffer = NodeWidth * SwipeBuffer;
 
 				// 表示したいNodeの前のNodeを隠す
-				ThisRect.anchoredPosition = new Vector2(-(NodeWidth * NodeCount), 0);
+				ThisRect.anchoredPosition = new Vector2((ThisRect.pivot.x == 1 ? 1 : -1) * (NodeWidth + HorizontalGroup.spacing) * NodeCount, 0);
 			}
 			else if (VerticalGroup != null)
 			{
 				Buffer = NodeHeight * SwipeBuffer;
-				ThisRect.anchoredPosition = new Vector2(0, -(NodeHeight * NodeCount));
+				ThisRect.anchoredPosition = new Vector2(0, (ThisRect.pivot.y == 1 ? 1 : -1) * (NodeHeight + VerticalGroup.spacing) * NodeCount);
 			}
 
 			NodeList = new List<GameObject>();
@@ -297,6 +297,7 @@ namespace TORVATRA.Game.Touken.Common
 
 			// Only nodes that are active are appended, in sibling order. Looping rotates through
 			// this list, so inactive nodes are skipped in the loop.
+			DisabledList.Clear();
 			foreach (GameObject Node in NodeList)
 			{
 				if (Node.activeSelf)
@@ -429,6 +430,8 @@ namespace TORVATRA.Game.Touken.Common
 			EndSwipePos = GetWorldSpaceToNodeSpace();
 
 			TouchStartFlag = false;
+
+			SwipeMoveFlag = true;
 
 			if (FlickNextFlag == true || FlickPrevFlag == true)
 			{

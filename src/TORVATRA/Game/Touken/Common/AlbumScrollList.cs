@@ -442,8 +442,10 @@ public class AlbumScrollList : TORVATRAMonoBehaviour
 			// 0 and the right node's when it is past the last page.
 			if(no[i]<0 || no[i] > mScrollObject.NodeMaxCount)
 			{
+				if(i == NODE_LEFT_)
 				for(int j=0;j<mScrollObject.NodeList[0].transform.childCount;j++)
 					mScrollObject.NodeList[0].transform.GetChild(j).gameObject.SetActive((no[i] >= 0));
+				if(i == NODE_RIGHT_)
 				for(int j=0;j<mScrollObject.NodeList[2].transform.childCount;j++)
 					mScrollObject.NodeList[2].transform.GetChild(j).gameObject.SetActive((no[i] <= mScrollObject.NodeMaxCount));
 				continue;

@@ -111,6 +111,10 @@ namespace TORVATRA.Game.Touken.Common
 
     public IEnumerator Initialize(string AssetBundleURL,string asset_ver) {
       this.AssetVer = asset_ver;
+      if(this.sceneBundleNameList != null && this.soundBundleNameList != null)
+      {
+        AssetBundleManager.Instance.ClearAllAssetBundle();
+      }
       this.soundBundleList = new Dictionary<string, AssetBundle>();
       this.soundBundleNameList = new List<string>();
       this.sceneBundleList = new Dictionary<string, AssetBundle>();
@@ -120,8 +124,6 @@ namespace TORVATRA.Game.Touken.Common
       this.oldSoundList = new List<string>();
       this.newSceneList = new List<string>();
       this.oldSceneList = new List<string>();
-
-      AssetBundleManager.Instance.ClearAllAssetBundle();
 
       if (this.StreamingAssets)
       {
@@ -428,6 +430,10 @@ namespace TORVATRA.Game.Touken.Common
             System.GC.Collect();
           }
         }
+      }
+      while(schedule[0] < (4*(j-1)) + downloadCount)
+      {
+        yield return null;
       }
       bundleNames = bundleNames.Substring(1,bundleNames.Length-1);
       GameDataManager.Save("data", bundleNames, false);

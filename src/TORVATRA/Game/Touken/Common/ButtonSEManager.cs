@@ -70,8 +70,8 @@ namespace TORVATRA.Game.Touken.Common
         //決定
         public void DecisionPlaySound()
         {
-            // The SE setting is written as 1 before it is read, so volume is always 1 here.
-            PlayerPrefs.SetFloat("SE", 1);
+            // The SE setting defaults to 1 when no value has been saved yet.
+            if (!PlayerPrefs.HasKey("SE")) PlayerPrefs.SetFloat("SE", 1);
 
             volume = PlayerPrefs.GetFloat("SE");
 
@@ -81,7 +81,7 @@ namespace TORVATRA.Game.Touken.Common
         //キャンセル
         public void CancelPlaySound()
         {
-            PlayerPrefs.SetFloat("SE", 1);
+            if (!PlayerPrefs.HasKey("SE")) PlayerPrefs.SetFloat("SE", 1);
 
             volume = PlayerPrefs.GetFloat("SE");
 
@@ -91,7 +91,7 @@ namespace TORVATRA.Game.Touken.Common
         //選択(カーソルなどの移動及び、項目の選択)
         public void SelectionPlaySound()
         {
-            PlayerPrefs.SetFloat("SE", 1);
+            if (!PlayerPrefs.HasKey("SE")) PlayerPrefs.SetFloat("SE", 1);
 
             volume = PlayerPrefs.GetFloat("SE");
 
@@ -101,7 +101,7 @@ namespace TORVATRA.Game.Touken.Common
         //ページ送り
         public void PagerClickPlaySound()
         {
-            PlayerPrefs.SetFloat("SE", 1);
+            if (!PlayerPrefs.HasKey("SE")) PlayerPrefs.SetFloat("SE", 1);
 
             volume = PlayerPrefs.GetFloat("SE");
 

@@ -186,6 +186,10 @@ namespace TORVATRA.Game.Touken.Common
             closeButton.GetComponent<Toggle>().onValueChanged.AddListener(CloseMenu);
 
             HeaderParam = Header.GetComponent<HeaderScript>();
+            HeaderParam.JewelsBtn1.onClick.AddListener(OpenJewelPopUp);
+            HeaderParam.JewelsBtn2.onClick.AddListener(OpenJewelPopUp);
+            HeaderParam.GoJewelTabBtn.onClick.AddListener(GoJewelTab);
+            HeaderParam.CloseJewelPopUp.onClick.AddListener(CloseJewelPopUp);
             
             UpdateContents();
             

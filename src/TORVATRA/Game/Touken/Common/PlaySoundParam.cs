@@ -38,6 +38,7 @@ namespace TORVATRA.Game.Touken.Common
 			// Added on start and removed on end, so the list holds only playing entries.
 			OnePools.Add (this);
 			PlayFlag = true;
+			source.clip = clip;
 			source.Play();
 			while (source.isPlaying)
 				{

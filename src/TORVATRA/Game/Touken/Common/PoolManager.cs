@@ -130,9 +130,8 @@ namespace TORVATRA.Game.Touken.Common
             if (Assets.ContainsKey(path))
             {
                 result = Assets[path];
-                // Dictionary.Add throws if the pool already holds this path, so this branch must
-                // not run for a key that is already pooled.
-                SingletonMonoBehaviour<PoolManager>.Instance.Pool.Add(path, Assets[path]);
+                // An entry the pool already holds for this path is overwritten.
+                SingletonMonoBehaviour<PoolManager>.Instance.Pool[path] = Assets[path];
             }
             else if (SingletonMonoBehaviour<PoolManager>.Instance.Pool.ContainsKey(path))
             {

@@ -190,11 +190,12 @@ using System;
 				}
 
 				//Jsonの刀装情報に存在している装備を表示しないようにする
+				SelectedEquipIDs.Clear();
 
 				for (int i=0; i<sword_id_list.Count; i++)
 				{
 					// Serials equipped on any sword are collected here and later removed from the
-					// list. The list is never cleared, so repeated calls only add to it.
+					// list. The list is cleared first, so each call starts from the current swords.
 					if(null != mJsonSword[sword_id_list[i]]["equip_serial_id1"])
 					{
 						SelectedEquipIDs.Add(mJsonSword[sword_id_list[i]]["equip_serial_id1"].ToString());

@@ -208,13 +208,15 @@ namespace TORVATRA.Game.Touken.Common
             return;
         }
 
-        // Clips named in HeapSounds go through the preloaded pool instead of a new object; pool
-        // playback ignores SEMute.
+        // Clips named in HeapSounds go through the preloaded pool instead of a new object; a
+        // muted SE skips pool playback.
         for (int i = 0; i < HeapSounds.Count; i++) {
 
             if (HeapSounds[i] == clip.name) {
 
-                soundPool.play(HeapSounds[i], SEVolume, false);
+                if (!SEMute && !MuteAll) {
+                    soundPool.play(HeapSounds[i], SEVolume, false);
+                }
                 return;
             }
         }
@@ -347,14 +349,14 @@ namespace TORVATRA.Game.Touken.Common
     public void StopSound(string soundName = null)
     {
 
-	    // With a name, only the first match is stopped and the method returns; a null entry met
-	    // first ends the search without stopping anything.
+	    // With a name, only the first match is stopped and the method returns; null entries are
+	    // skipped, and an unmatched name stops nothing.
 	    if (soundName != null) {
 
 	        foreach (GameObject obj in SoundObj) {
 
 		        if (obj == null) {
-		            return;
+		            continue;
 		        }
 
 		        if (obj.name.Contains(soundName)) {
@@ -363,6 +365,7 @@ namespace TORVATRA.Game.Touken.Common
 		            return;
 		        }
 	        }
+	        return;
 	    }
 
 	    // Without a name, every tracked sound is stopped and the list emptied.
@@ -501,7 +504,8 @@ namespace TORVATRA.Game.Touken.Common
         }
 
 
-        // Destroyed entries stay in SoundObj, so the flag only turns false once the list is empty.
+        // Destroyed entries are removed from SoundObj, so the flag turns false once none remain.
+        SoundObj.RemoveAll(o => IsDestroiedObject(o));
         foreach (GameObject obj in SoundObj) {
 
             if (!IsDestroiedObject(obj))

@@ -357,7 +357,7 @@ namespace TORVATRA.Game.Touken.Common
 			}
 			else
 			{
-				this.mScrollObject.NodeCount = nodeCount;
+				this.mScrollObject.NodeCount = Math.Min(nodeCount, (this.mSwordIdList.Count - 1) / 6);
 			}
 			// Last page index: 13 swords gives (13-1)/6 = 2, that is pages 0 to 2. An empty list
 			// gives 0 too, because -1/6 truncates to 0.

@@ -249,23 +249,29 @@ namespace TORVATRA.Game.Touken.Common
 				}
 			}
 			yield return this._mono.StartCoroutine(this.postRequest(url, form));
-			// If this loads another scene it stops this coroutine, so sending is never reset to
-			// false.
-			this.getNextStatusScene();
-			if (this.getReceiveJsonData() != null)
+			try
 			{
-				if (this.getReceiveJsonData().Contains("t"))
+				// If this loads another scene it stops this coroutine; the finally block below
+				// still resets sending to false.
+				this.getNextStatusScene();
+				if (this.getReceiveJsonData() != null)
 				{
-					ToukenAppServerRequest._token = this.getReceiveJsonData()["t"].ToString();
-				}
-				if (this.getReceiveJsonData().Contains("now"))
-				{
-					// Keeps app time in step with server time on each response that includes
-					// "now".
-					SingletonMonoBehaviour<ApptimeManager>.Instance.now = DateTime.Parse(this.getReceiveJsonData()["now"].ToString());
+					if (this.getReceiveJsonData().Contains("t"))
+					{
+						ToukenAppServerRequest._token = this.getReceiveJsonData()["t"].ToString();
+					}
+					if (this.getReceiveJsonData().Contains("now"))
+					{
+						// Keeps app time in step with server time on each response that includes
+						// "now".
+						SingletonMonoBehaviour<ApptimeManager>.Instance.now = DateTime.Parse(this.getReceiveJsonData()["now"].ToString());
+					}
 				}
 			}
-			ToukenAppServerRequest.sending = false;
+			finally
+			{
+				ToukenAppServerRequest.sending = false;
+			}
 			yield break;
 		}
 

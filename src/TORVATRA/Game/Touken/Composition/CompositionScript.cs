@@ -1152,6 +1152,9 @@ namespace TORVATRA.Game.Touken.Composition
 		/// </summary>
 		public void LeaveConfrimOK()
 		{
+			var popupManager = this.popup.GetComponent<PopUpManager>();
+			popupManager.yesBtn.onClick.RemoveListener(this.LeaveConfrimOK);
+			popupManager.noBtn.onClick.RemoveListener(this.PopupNoBtnClickHandler);
 			PlaySE();
 			SceneManager.Instance.Mask.SetActive(false);
 			SceneManager.Instance.EnableUIView("LeaveSwordSelect", false);

@@ -908,7 +908,7 @@ namespace TORVATRA.Game.Touken.Conf
             {
                 if ( member.HeiBack[ i ] != null )
                 {
-                    member.mDamageState.sprite = member_copy.mDamageState.sprite;
+                    member.HeiBack[ i ].sprite = member_copy.HeiBack[ i ].sprite;
                 }
 
                 if ( member.HeiName[ i ] != null )
@@ -930,12 +930,12 @@ namespace TORVATRA.Game.Touken.Conf
             }
 
             // HPゲージ.
-            if ( member.mCharaFace != null )
+            if ( member.mHpGauge != null )
             {
                 member.mHpGauge.GetComponent<Image>().fillAmount = member_copy.mHpGauge.GetComponent<Image>().fillAmount;
             }
 
-            if ( member.mCharaFace != null )
+            if ( member.mExpGauge != null )
             {
                 member.mExpGauge.GetComponent<Image>().fillAmount = member_copy.mExpGauge.GetComponent<Image>().fillAmount;
             }

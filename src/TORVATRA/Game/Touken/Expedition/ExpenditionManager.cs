@@ -1266,12 +1266,16 @@ namespace TORVATRA.Game.Touken.Expedition
 				else if (FatigueValue <= 8)
 			{
 				// 8以下
+				IconBg.GetComponent<Image>().enabled = true;
+				Icon.GetComponent<Image>().enabled = true;
 				IconBg.GetComponent<Image>().sprite = swordInfo.swordInfoSprite.mFatigue[1];
 				Icon.GetComponent<Image>().sprite = swordInfo.swordInfoSprite.mFatigueIcon[1];
 			}
 				else if (FatigueValue <= 20)
 			{
 				// 20以下
+				IconBg.GetComponent<Image>().enabled = true;
+				Icon.GetComponent<Image>().enabled = true;
 				IconBg.GetComponent<Image>().sprite = swordInfo.swordInfoSprite.mFatigue[0];
 				Icon.GetComponent<Image>().sprite = swordInfo.swordInfoSprite.mFatigueIcon[0];
 			}

@@ -611,9 +611,9 @@ namespace TORVATRA.Game.Touken.Expedition
                         }
                     }
 
-                    // The destroyed text is keyed by slotNo, while the exp texts use the packed
-                    // position. With gaps, the two can land on different rows.
-                    GameObject swordDestroyedTxt = GetType().GetField("sword" + slotNo + "Destroyed").GetValue(this) as GameObject;
+                    ThumContent.SetActive(true);
+                    // The destroyed text uses the packed position, as the exp texts do.
+                    GameObject swordDestroyedTxt = GetType().GetField("sword" + partyMemberNo.ToString() + "Destroyed").GetValue(this) as GameObject;
                     if (swordDestroyedTxt != null)
                     {
                         if (!getSwordIdFromEnemyInfo && data["party"]["slot"][slotNo]["hp"].ToString() == "0")
@@ -799,6 +799,8 @@ namespace TORVATRA.Game.Touken.Expedition
                         }
                         else if (PartyHelper.getSwordInfoInt(party_no, partyMemberNo, "fatigue", data) <= 8)
                         {
+                            ThumContent.GetComponent<FormationStatus>().mFatigue.GetComponent<Image>().enabled = true;
+                            ThumContent.GetComponent<FormationStatus>().mFatigueIcon.GetComponent<Image>().enabled = true;
                             ThumContent.GetComponent<FormationStatus>().mFatigue.GetComponent<Image>().sprite =
                                 mSwordInfo.mFatigue[1];
                             ThumContent.GetComponent<FormationStatus>().mFatigueIcon.GetComponent<Image>().sprite =
@@ -807,6 +809,8 @@ namespace TORVATRA.Game.Touken.Expedition
                         }
                         else if (PartyHelper.getSwordInfoInt(party_no, partyMemberNo, "fatigue", data) <= 20)
                         {
+                            ThumContent.GetComponent<FormationStatus>().mFatigue.GetComponent<Image>().enabled = true;
+                            ThumContent.GetComponent<FormationStatus>().mFatigueIcon.GetComponent<Image>().enabled = true;
                             ThumContent.GetComponent<FormationStatus>().mFatigue.GetComponent<Image>().sprite =
                                 mSwordInfo.mFatigue[0];
                             ThumContent.GetComponent<FormationStatus>().mFatigueIcon.GetComponent<Image>().sprite =
@@ -891,8 +895,8 @@ namespace TORVATRA.Game.Touken.Expedition
         }
 
         /// <summary>
-        /// Injury grades 1 to 4 pick mDamage indexes 0 to 3. Grade 0 hides the status object, and
-        /// nothing here shows it again.
+        /// Injury grades 1 to 4 pick mDamage indexes 0 to 3 and show the status object. Grade 0
+        /// hides it.
         /// </summary>
         private void SetSwordStatusIcon(int PartyNo, int SwordNo, GameObject ThumContent, string CurrentDir,
             bool battle = false, int HP = 0, int HP_MAX = 0)
@@ -902,6 +906,7 @@ namespace TORVATRA.Game.Touken.Expedition
             iconFileName = GetSwordInjuryFromHP(HP, HP_MAX);
             if (iconFileName != -1)
             {
+                StatusIconObject.SetActive(true);
                 StatusIconObject.GetComponent<Image>().sprite = mSwordInfo.mDamage[iconFileName];
             }
             else

@@ -88,7 +88,7 @@ namespace TORVATRA.Game.Touken.Forge
 					float angle = Mathf.Atan2(position.y-mMoveCircle.transform.position.y, position.x-mMoveCircle.transform.position.x) * 180 / Mathf.PI + 180;
 					
 					int[] arry = {7, 6, 5, 4, 3, 2, 1, 0, 9, 8};
-					mSelectNum = arry[(int)angle / DEG_CIRCLE_ONE_];
+					mSelectNum = arry[((int)angle / DEG_CIRCLE_ONE_) % arry.Length];
 					
 					// 押せない数字
 					if(mSelectOff[mSelectNum].activeSelf)
@@ -136,7 +136,7 @@ namespace TORVATRA.Game.Touken.Forge
 			float angle = Mathf.Atan2(position.y-mMoveCircle.transform.position.y, position.x-mMoveCircle.transform.position.x) * 180 / Mathf.PI + 180;
 					
 			int[] arry = {7, 6, 5, 4, 3, 2, 1, 0, 9, 8};
-			mSelectNum = arry[(int)angle / DEG_CIRCLE_ONE_];
+			mSelectNum = arry[((int)angle / DEG_CIRCLE_ONE_) % arry.Length];
 
 			// 押せない数字
 			if(mSelectOff[mSelectNum].activeSelf)

@@ -68,6 +68,7 @@ namespace TORVATRA.Game.Touken.Formation
 		private int mSlotId;
 		private int mSelectId = 0;
 		private int mSelectPage = 0;
+		private int mSelectEquipNo = 0;
 		public GameObject[] mEnableSoldier;
 		public Text[] mEnableSoldierName;
 
@@ -302,6 +303,7 @@ namespace TORVATRA.Game.Touken.Formation
 					GetEquipObj(i).mSwordTypeBack.enabled = true;
 					GetEquipObj(i).mPartyStatus02.SetActive(true);
 					mSelectId = i;
+					mSelectEquipNo = i + mEquipScroll.NodeCount * EQUIP_SELECT_MAX_;
 
 					// The stat preview covers soldier and horse slots (0-3) only; an amulet has no
 					// stat preview.
@@ -445,9 +447,8 @@ namespace TORVATRA.Game.Touken.Formation
 			param.Add("slot_no", slot_id_tbl[mSlotId].ToString());
 			param.Add("sword_serial_id", mSwordSerialId);
 			// The list index is cell plus page times six, so cell 2 on page 1 sends list entry 8.
-			// This relies on NodeCount still being the page that was showing when the cell was
-			// picked.
-			param.Add("serial_id", mEquipSelectNo[mEquipType][(int)(mSelectId + mEquipScroll.NodeCount * EQUIP_SELECT_MAX_)].ToString());
+			// It is recorded when the cell is picked, using the page that was showing then.
+			param.Add("serial_id", mEquipSelectNo[mEquipType][mSelectEquipNo].ToString());
 
 			ToukenAppServerRequest req = new ToukenAppServerRequest(this);
 			
@@ -473,7 +474,7 @@ namespace TORVATRA.Game.Touken.Formation
 			// sword.
 			DeletSlotUseEquipList(FormationSword.mJsonSword[mSwordSerialId], mSlotId);
 
-			mUseEquip.Add(mEquipSelectNo[mEquipType][(int)(mSelectId + mEquipScroll.NodeCount * EQUIP_SELECT_MAX_)]);
+			mUseEquip.Add(mEquipSelectNo[mEquipType][mSelectEquipNo]);
 
 			FormationSword.mJsonSword[mSwordSerialId] = json_data["sword"];
 			GetComponent<SwordScrollList>().mJsonSword[mSwordSerialId] = json_data["sword"];
@@ -515,7 +516,7 @@ namespace TORVATRA.Game.Touken.Formation
 		{
 			Dictionary<string, string> param = new Dictionary<string, string>();
 			param.Add("sword_serial_id", mSwordSerialId);
-			param.Add("consumable_id", mEquipSelectNo[mEquipType][(int)(mSelectId + mEquipScroll.NodeCount * EQUIP_SELECT_MAX_)].ToString());
+			param.Add("consumable_id", mEquipSelectNo[mEquipType][mSelectEquipNo].ToString());
 			ToukenAppServerRequest req = new ToukenAppServerRequest(this);
 			yield return StartCoroutine(req.api("/equip/setitem", param, false));
 			JsonData json_data = req.getReceiveJsonData();

@@ -106,6 +106,10 @@ namespace TORVATRA.Game.Touken.Formation
 
 		private static List<string> mBundleList = new List<string>();
 
+		private bool mLoadPending = false;
+
+		private bool mOwnsBundle = false;
+
 		public static Dictionary<int, Object> mAssets = new Dictionary<int, Object>();
 
 		public Dictionary<string, Object> Pool => _Pool;
@@ -120,6 +124,20 @@ namespace TORVATRA.Game.Touken.Formation
 
 		private void UpdateStay()
 		{
+		}
+
+		private void OnDisable()
+		{
+			if (mOwnsBundle)
+			{
+				mBundleList.Clear();
+				mOwnsBundle = false;
+			}
+			if (mLoadPending)
+			{
+				mLoadPending = false;
+				mRNo = 1;
+			}
 		}
 
 		private void UpdateLoad()
@@ -139,6 +157,7 @@ namespace TORVATRA.Game.Touken.Formation
 			// Update.
 			if (mAssets.ContainsKey(sword_id) && mAssets[sword_id] != null)
 			{
+				mSwordId = sword_id;
 				GameObject swordObj = Object.Instantiate(mAssets[sword_id]) as GameObject;
 				mCharaFace.enabled = true;
 				mCharaFace.sprite = swordObj.GetComponent<SwordInfoAssetBundle>().mNormal;
@@ -175,7 +194,8 @@ namespace TORVATRA.Game.Touken.Formation
 		public IEnumerator SetSwordImageAssetBundle(int sword_id, bool dmg_flg = false, bool brk_flg = false, bool battle_flg = false)
 		{
 			// Only one bundle load runs at a time across all instances, because mBundleList is
-			// static and cleared at the end.
+			// static and cleared once the load returns.
+			mLoadPending = true;
 			while (mBundleList.Count > 0)
 			{
 				yield return null;
@@ -183,10 +203,18 @@ namespace TORVATRA.Game.Touken.Formation
 			// The id is padded to six digits, for example 42 becomes "000042.prefab".
 			string swordIconPath = "Touken/Prefabs/Characters/Icons/" + sword_id.ToString("d6") + ".prefab";
 			mBundleList.Add(swordIconPath);
+			mOwnsBundle = true;
 			Dictionary<string, Object> Assets = new Dictionary<string, Object>();
 			StartCoroutine(SceneManager.Instance.ProgressCheck(false));
 			yield return StartCoroutine(AssetBundleManager.Instance.LoadAssets(mBundleList, Assets));
+			mBundleList.Clear();
+			mOwnsBundle = false;
+			mLoadPending = false;
 			mAssets[sword_id] = Assets[swordIconPath];
+			if (sword_id != mSwordId)
+			{
+				yield break;
+			}
 			GameObject prefab = mAssets[sword_id] as GameObject;
 			mCharaFace.enabled = true;
 			mCharaFace.sprite = prefab.GetComponent<SwordInfoAssetBundle>().mNormal;
@@ -202,7 +230,6 @@ namespace TORVATRA.Game.Touken.Formation
 			{
 				mCharaFace.sprite = prefab.GetComponent<SwordInfoAssetBundle>().mBattle;
 			}
-			mBundleList.Clear();
 		}
 
 		/// <summary>

@@ -150,6 +150,8 @@ namespace TORVATRA.Game.Touken.Home
 			List<Dictionary<string, object>> sendPresentList = GetComponent<PresentScrollList>().GetPresentAll(); //送る内容
 			if (sendPresentList == null)
 			{
+				ActivateDontTouchLayer();
+				presentAllGetBtn.GetComponent<Button>().interactable = presentList.Count != 0;
 				return;
 			}
 

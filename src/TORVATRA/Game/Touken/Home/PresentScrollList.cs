@@ -377,8 +377,8 @@ namespace TORVATRA.Game.Touken.Home
 			// The label shows a 1-based number, so it is compared after subtracting 1.
 			if ((selectPage) == (int.Parse(pageNum.text) - 1)) return;
 
-			// This stores the 1-based number while NodeCount gets the 0-based one.
-			selectPage = int.Parse(pageNum.text);
+			// Both selectPage and NodeCount store the 0-based index.
+			selectPage = int.Parse(pageNum.text) - 1;
 			listScroll.NodeCount = int.Parse(pageNum.text) - 1;
 			listScroll.InitScroll();
 			SetDispPageNo(listScroll.NodeCount, listScroll.NodeMaxCount + 1, PAGE_NUM_CENTER, pageNoText, pageNoBG);

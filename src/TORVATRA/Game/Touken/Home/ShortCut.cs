@@ -91,18 +91,29 @@ namespace TORVATRA.Game.Touken.Home
 			DisposeAllEvents();
 		}
 
+		void OnDisable()
+		{
+			DisposeAllEvents();
+		}
+
 		void OnEnable()
 		{
 			CanOpen = true;
 
 			//おじいちゃんUIをキャンバスの子にして生成→消すときにも便利
-			navi = InstantiatePrefabToCanvas(NaviPrefab);
+			if (navi == null)
+			{
+				navi = InstantiatePrefabToCanvas(NaviPrefab);
+			}
 			navi.SetActive(false);
 			// The child kept active when the ring closes without choosing a screen.
 			navichild = navi.transform.FindChild("Don'tDisableContents").gameObject;
 			navi.SetActive(false);
 			//ショートカットUIをキャンバスの子にして生成→消すときにも便利
-			shortcutParent = InstantiatePrefabToCanvas(ShortcutPrefab);
+			if (shortcutParent == null)
+			{
+				shortcutParent = InstantiatePrefabToCanvas(ShortcutPrefab);
+			}
 			shortcutChild = shortcutParent.transform.FindChild("ShortcutCursor").gameObject;
 			shortcutChild.SetActive(false);
 
@@ -313,6 +324,7 @@ namespace TORVATRA.Game.Touken.Home
 			else
 			{
 				CanOpen = true;
+				CanClose = false;
 			}
 		}
 

@@ -134,7 +134,10 @@ namespace TORVATRA.Game.Touken.Home
             //canvascameraとは話しているキャンバスカメラのこと
 
             //とりあえず一本目の指の情報を取る
-            touch = Input.GetTouch(0);
+            if (Input.touchCount > 0)
+                touch = Input.GetTouch(0);
+            else
+                touch.position = Input.mousePosition;
 
             //タッチ座標をworldに変換
             Vector2 spacePosition = canvasCamera.WorldToViewportPoint(touch.position);

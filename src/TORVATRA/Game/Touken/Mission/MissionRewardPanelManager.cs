@@ -128,7 +128,7 @@ namespace TORVATRA.Game.Touken.Mission
         {
 			// With no party or horse reward the panel opens or closes once; otherwise closing
 			// swaps in the second panel and Update reopens it.
-			if ( !partyExtensionFlag && !horseGetFlag )
+			if ( active || (!partyExtensionFlag && !horseGetFlag) )
             {
                 this.gameObject.SetActive(active);
                 if (active)
@@ -152,8 +152,7 @@ namespace TORVATRA.Game.Touken.Mission
             }
             else
             {
-                // This branch also runs when active is true, so both flags decide the path, not
-                // the argument.
+                // This branch runs only when closing while a party or horse reward is pending.
                 panel.SetActive(active);
                 clearStampAnimator.SetBool("GetActionFlg", false);
                 clearStamp.SetActive(false);

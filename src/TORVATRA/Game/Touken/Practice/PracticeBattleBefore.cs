@@ -219,6 +219,7 @@ namespace TORVATRA.Game.Touken.Practice
 			}
 
 			//戻るトグル出現
+			mToggleReturn.enabled =true;
 			mToggleObj.SetActive(true);
 
 			// Stay keeps the toggle from being reactivated each frame.

@@ -224,6 +224,7 @@ namespace TORVATRA.Game.Touken.Practice  {
 				int party_ = int.Parse(mScrollParty.NodeList[i_].transform.tag);
 				bool party_member_zero_ = true; //部隊員0人判定
 				int error_check_ = 0; //エラー種格納
+				bool member_blocked_ = false; //出撃不可の隊員がいたか
 				for(int j_ = 0; j_ < mPartyObj.GetLength(1); ++j_) {
 					//中身がなくても追加されているので、serial_id==nullで判断
 					FormationStatus obj_ = mPartyObj[party_, j_];
@@ -275,10 +276,11 @@ namespace TORVATRA.Game.Touken.Practice  {
 						continue; //Select部隊以外ここまで。
 					}
 					// 最低1人は出撃出来るように
-					mBattleStartBtn.GetComponent<Toggle>().interactable = true;
+					mBattleStartBtn.GetComponent<Toggle>().interactable = !member_blocked_;
 					// Any member with status other than "0" disables start; the reset before it
 					// does not undo an earlier member's disable.
 					if(sword_data.status != (0).ToString()) {
+						member_blocked_ = true;
 						mBattleStartBtn.GetComponent<Toggle>().interactable = false;
 					}
 					if(sword_data.status == (1).ToString()) { //修復中

@@ -337,17 +337,17 @@ namespace TORVATRA.Game.Touken.Produce
 
             for (int i = 0; i < sword_id_list.Count; ++i)
             {
-                // Only the first filled of the three fitted slots is recorded per character, so a
-                // serial fitted in slot 2 or 3 behind a filled slot 1 still shows as selectable.
+                // Every filled slot of the three fitted slots is recorded per character, so a
+                // serial fitted in any slot is not shown as selectable.
                 if (mJsonSword[sword_id_list[i]]["equip_serial_id1"] != null)
                 {
                     SelectedEquipIDs.Add(mJsonSword[sword_id_list[i]]["equip_serial_id1"].ToString());
                 }
-                else if (mJsonSword[sword_id_list[i]]["equip_serial_id2"] != null)
+                if (mJsonSword[sword_id_list[i]]["equip_serial_id2"] != null)
                 {
                     SelectedEquipIDs.Add(mJsonSword[sword_id_list[i]]["equip_serial_id2"].ToString());
                 }
-                else if (mJsonSword[sword_id_list[i]]["equip_serial_id3"] != null)
+                if (mJsonSword[sword_id_list[i]]["equip_serial_id3"] != null)
                 {
                     SelectedEquipIDs.Add(mJsonSword[sword_id_list[i]]["equip_serial_id3"].ToString());
                 }

@@ -343,7 +343,6 @@ namespace TORVATRA.Game.Touken.Quest{
             foreach(GameObject EraTags in EraThumListObjs){
                 GameObject EraObj = EraTags.transform.FindChild("ChekBtn").gameObject;
                 Toggle toggle = EraObj.GetComponent<Toggle>();
-                toggle.isOn = false;
                 if(toggle.isOn){
                     int.TryParse(EraTags.name,out searchEraId);
                     SelectedEraId = searchEraId;

@@ -1044,7 +1044,7 @@ namespace TORVATRA.Game.Touken.QuestResult
 			CutInCharaContent.SetActive(false);
 			// When no rewards came back, two placeholder three-field entries are shown in their
 			// place. These have fewer fields than the four-field server entries.
-			if (eventRewards.Count == 0)
+			if (eventRewards == null || eventRewards.Count == 0)
 			{
 				ArrayList rewards = new ArrayList();
 				for (int i = 0; i < 2; i++)

@@ -279,6 +279,10 @@ namespace TORVATRA.Game.Touken.Repair
 									repairData.slots [slot_no - 1] = null;
 								}
 							}
+						} else {
+							for (int slot_no = 1; slot_no <= 4; ++slot_no) {
+								repairData.slots [slot_no - 1] = null;
+							}
 						}
 
                         // Left unchanged when the server omits campaign, so an earlier true value

@@ -144,7 +144,7 @@ namespace TORVATRA.Game.Touken.Tutorial
 			// Progress is sent as the stored value plus this scene's flag; with stored 3 and a
 			// flag of 4 the server receives 7. The value the server returns replaces the stored
 			// one.
-			int tutorialNum = Convert.ToInt32(tutorialScene[sceneName]);
+			int tutorialNum = Convert.ToInt32(tutorialScene[isTutorial3 ? sceneName3 : (isTutorial2 ? sceneName2 : sceneName)]);
 			tutorialNum += conf.tutorial;
 
 			param.Add("tutorial", tutorialNum.ToString());

@@ -87,9 +87,8 @@ namespace TORVATRA.Game.Touken.Util
             }
             foreach (string vp in Regex.Split(s, "&"))
             {
-                // A value that itself contains '=' is split into more than two parts, so it is
-                // stored as an empty value.
-                string[] singlePair = Regex.Split(vp, "=");
+                // Only the first '=' separates key and value, so a value may itself contain '='.
+                string[] singlePair = vp.Split(new[] { '=' }, 2);
                 if (singlePair.Length == 2)
                 {
                     nvc.Add(singlePair[0], singlePair[1]);

@@ -365,9 +365,9 @@ namespace TORVATRA.Game.Touken.ViewHelper
                 playerTab.transform.FindChild("TextContent").gameObject.SetActive(true);
                 playerTab.transform.FindChild("OffBackground").gameObject.SetActive(false);
                 playerTab.transform.FindChild("OffTextContent").gameObject.SetActive(false);
-                // Despite the summary, a tab is switched off only when the party has no bad status
+                // A tab is switched off when the party has any bad status
                 // (REASON_NONE is 0).
-                if (getPartyBadStatus(int.Parse(vname), party_data) == 0)
+                if (getPartyBadStatus(int.Parse(vname), party_data) != PartyData.REASON_NONE)
                 {
                     callback(playerTab, false);
                     playerTab.transform.FindChild("Background").gameObject.SetActive(false);

@@ -181,7 +181,7 @@ namespace TORVATRA.Game.Touken.World
                 // Empty slots are shifted to the front of the first page. For example, 12 worlds
                 // give len = 3, so i = 0 and 1 take columns 3 and 4 of node 0, and the rest fill
                 // nodes 1 and 2.
-                var len = row - assetPathList.Count % row;
+                var len = (row - assetPathList.Count % row) % row;
                 var index = i + len;
 
                 //親子付け
@@ -327,13 +327,19 @@ namespace TORVATRA.Game.Touken.World
 
             //ループ抜けだし用のリトライカウント
             var retry = 0;
-            // There is no retry limit. The loop ends only when Entry sets isEntry.
+            // There is no retry limit. The loop ends when Entry sets isEntry or marks the world as full.
             while (true)
             {
                 //エントリ確認
                 yield return StartCoroutine(Entry(worldId));
 
                 if (isEntry)
+                {
+                    yield break;
+                }
+
+                if (LoginAPIData.data.world_list.ContainsKey(worldId)
+                    && isCapacityCrowd(LoginAPIData.data.world_list[worldId]))
                 {
                     yield break;
                 }

@@ -60,6 +60,7 @@ public class TypeScript : TORVATRA.Game.Touken.Common.TORVATRAMonoBehaviour
     public void GetIndexes()
     {
         int IndexCache = 0;
+        Indexes.Clear();
 
         if (string.IsNullOrEmpty(KeyWord)) { return; }
 

@@ -54,6 +54,11 @@ namespace TORVATRA.Game.Touken.Tutorial
 
 		private int nowNaviNo;
 
+		private Button createStartButton;
+		private Toggle confirmCreatedToggle;
+		private Toggle globalMenuActionToggle;
+		private UnityAction createStartAction;
+
 		void Start()
 		{
 			// Listeners are added each time Start runs, so this object is expected to start once
@@ -62,15 +67,19 @@ namespace TORVATRA.Game.Touken.Tutorial
 			GameObject confirmTgl = SingletonMonoBehaviour<TutorialManager>.Instance.GetComponent<ProduceTutorialManager>().confirmCreatedTgl;
 
 			// 作成開始ボタンと確認画面チェック用のトグルボタンにイベントリスナーを追加
-			createBtn.GetComponent<Button>().onClick.AddListener(() => OnCreateStartBtn(true));
-			confirmTgl.GetComponent<Toggle>().onValueChanged.AddListener(OnConfirmCreatedTgl);
+			createStartAction = () => OnCreateStartBtn(true);
+			createStartButton = createBtn.GetComponent<Button>();
+			createStartButton.onClick.AddListener(createStartAction);
+			confirmCreatedToggle = confirmTgl.GetComponent<Toggle>();
+			confirmCreatedToggle.onValueChanged.AddListener(OnConfirmCreatedTgl);
 
 			// ヘッダーのメニュートグルを取得
 			GameObject managerObject = SingletonMonoBehaviour<TutorialManager>.Instance.managerObject;
 			HeaderButton hb = managerObject.GetComponent<HeaderContentsManager>().headerButton;
 			globalMenuActionBtn = hb.GetComponent<HeaderButton>().ToggleButton;
 
-			globalMenuActionBtn.GetComponent<Toggle>().onValueChanged.AddListener(OnGlobalMenuActionBtn);
+			globalMenuActionToggle = globalMenuActionBtn.GetComponent<Toggle>();
+			globalMenuActionToggle.onValueChanged.AddListener(OnGlobalMenuActionBtn);
 
 			// The second guide is checked first because isTutorial is also true while it runs.
 			if (SingletonMonoBehaviour<TutorialManager> .Instance.isTutorial2)
@@ -161,6 +170,16 @@ namespace TORVATRA.Game.Touken.Tutorial
 			globalMenuFormationPos.SetActive(true);
 		}
 
+
+		void OnDestroy()
+		{
+			if (createStartButton != null)
+				createStartButton.onClick.RemoveListener(createStartAction);
+			if (confirmCreatedToggle != null)
+				confirmCreatedToggle.onValueChanged.RemoveListener(OnConfirmCreatedTgl);
+			if (globalMenuActionToggle != null)
+				globalMenuActionToggle.onValueChanged.RemoveListener(OnGlobalMenuActionBtn);
+		}
 
 		public void PushGlobalMenuButton()
 		{

@@ -519,9 +519,8 @@ namespace TORVATRA.Game.Touken.Formation
 			if (Assets.ContainsKey(path))
 			{
 				cached = Assets[path];
-				// Pool.Add throws on a duplicate key. This relies on BundleListAdd having left out
-				// paths that were already pooled.
-				this.Pool.Add(path, Assets[path]);
+				// An entry the pool already holds for this path is overwritten.
+				this.Pool[path] = Assets[path];
 			}
 			else if (this.Pool.ContainsKey(path))
 			{

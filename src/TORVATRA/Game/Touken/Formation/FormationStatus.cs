@@ -254,9 +254,8 @@ namespace TORVATRA.Game.Touken.Formation
 			if (Assets.ContainsKey(path))
 			{
 				result = Assets[path];
-				// Pool.Add throws if the path is already pooled, so a path found in Assets must
-				// not already be in Pool.
-				Pool.Add(path, Assets[path]);
+				// An entry the pool already holds for this path is overwritten.
+				Pool[path] = Assets[path];
 			}
 			else if (Pool.ContainsKey(path))
 			{

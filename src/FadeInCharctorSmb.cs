@@ -18,6 +18,7 @@ public class FadeInCharctorSmb : StateMachineBehaviour {
 	override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
 		// The portrait Image is fetched again on each entry.
 		Param = new LeaveSwordParameter(animator);
+		elapsedTime = 0.0f;
 		//キャラクタ立ち絵の取得
 		_charImg =animator.gameObject.GetComponent<LeaveSwordContentsManager>().LeaveSword.GetComponent<Image>();
 	}
@@ -25,8 +26,7 @@ public class FadeInCharctorSmb : StateMachineBehaviour {
 	// Update is called once per frame
 	override public void OnStateUpdate( Animator animator, AnimatorStateInfo stateInfo, int layerIndex ) {
 
-		// elapsedTime is never reset, so re-entering this state continues from the previous total
-		// instead of fading again.
+		// elapsedTime is reset on entry, so each pass through this state fades in again.
 		elapsedTime += Time.deltaTime;
 
 		//演出開始スピードの微調整

@@ -18,6 +18,7 @@ public class FadeInLeaveMenuSmb : StateMachineBehaviour {
 	public float fadeTime = 0.5f;
 	override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
 		Param = new LeaveSwordParameter(animator);
+		elapsedTime = 0.0f;
 		// The menu starts hidden and non-interactive, then is activated so it can fade in.
 		GameObject g = animator.gameObject.GetComponent<LeaveSwordContentsManager> ().LeaveSelectMenu;
 		//アルファ値の取得
@@ -26,7 +27,7 @@ public class FadeInLeaveMenuSmb : StateMachineBehaviour {
 		leaveSelectMenuCanvas.alpha = 0f;
 		leaveSelectMenuCanvas.interactable = false;
 		g.SetActive(true);
-		// setBtnFlg is reset on every entry, but elapsedTime is not.
+		// setBtnFlg is reset on every entry, as elapsedTime is above.
 		setBtnFlg = false;
 		//BackKeyイベントの解除
 		TORVATRA.Game.Touken.Common.SingletonMonoBehaviour<SceneManager>.Instance.BackKeyControl.ResetSetBackKeyCallBack();

@@ -18,6 +18,7 @@ public class FadeInSerifWindowSmb : StateMachineBehaviour {
 	override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
 		// This shows the name and speech windows and hides the system window before the fade.
 		Param = new LeaveSwordParameter(animator);
+		elapsedTime = 0.0f;
 		//システムウィンドウを非表示
 		animator.gameObject.GetComponent<LeaveSwordContentsManager> ().SystemWindow.SetActive (false);
 		//セリフウィンドウと名前ウィンドウを表示
@@ -29,7 +30,7 @@ public class FadeInSerifWindowSmb : StateMachineBehaviour {
 
 	// Update is called once per frame
 	override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
-		// elapsedTime is never reset, so a repeat entry goes straight to full alpha.
+		// elapsedTime is reset on entry, so each pass through this state fades in again.
 		elapsedTime += Time.deltaTime;
 
 		//演出開始スピードの微調整

@@ -195,6 +195,30 @@ namespace Tests
             sword.SwordChangeBtn();
         }
 
+        /// <summary>
+        /// Two cards whose swords' icons are not cached yet: the first card is turned off while its icon loads,
+        /// as a screen change leaves it. The second card's icon still loads, and the first card's loads once it
+        /// is shown again.
+        /// </summary>
+        [Fact]
+        public void ACardTurnedOffWhileItsIconLoadsHoldsUpNoOtherCard()
+        {
+            BootWithMasterData();
+            ScreenAssets.PrepareSwordIcons();
+            FormationStatus.mAssets.Remove(3);
+            FormationStatus.mAssets.Remove(7);
+            FormationStatus first = Status("First"), second = Status("Second");
+            first.InitSetSwordImage(3);
+            PlayerLoop.RunFrames(1);
+            Assert.False(first.mCharaFace.enabled);
+            first.gameObject.SetActive(false);
+
+            second.InitSetSwordImage(7);
+            Assert.True(Scene.RunUntil(() => second.mCharaFace.enabled));
+            first.gameObject.SetActive(true);
+            Assert.True(Scene.RunUntil(() => first.mCharaFace.enabled));
+        }
+
         [Fact]
         public void ASwordIsSetIntoAPartyAndPartyOnesLeaderIsNotRemoved()
         {

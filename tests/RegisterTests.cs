@@ -121,6 +121,46 @@ namespace Tests
                 TORVATRA.Game.Touken.Tutorial.Tutorial.TUTORIAL_FAVORITE_SWORD));
         }
 
+        /// <summary>
+        /// A world that fills between the list and the entry (another player took its last place): the entry's
+        /// refusal marks it full and the registration ends, with one request, where it was asked again without end.
+        /// </summary>
+        [Fact]
+        public void AWorldThatFillsBeforeTheEntryEndsTheRegistration()
+        {
+            Boot();
+            var entry = new WWWForm();
+            (string spId, string passwd) = (GameDataManager.Load<string>("sp_id"), GameDataManager.Load<string>("passwd"));
+            entry.AddField("world_id", "1");
+            entry.AddField("sp_id", spId);
+            entry.AddField("passwd", passwd);
+            var other = new WWW(Server.BaseUrl + "/login/spworld", entry);
+            Assert.True(Scene.RunUntil(() => other.isDone));
+            GameDataManager.Delete("sp_id");
+            GameDataManager.Delete("passwd");
+            PlayerLoop.Reset();
+            var world = WorldScene(Boot());
+            PrepareWorlds();
+            Scene.RunCoroutine(world, world.Load());
+            world.Run();
+            Requests.Clear();
+            LoadedScenes.LoadedScenes.Clear();
+
+            int capacity = GameServer.Store.Worlds[0].Capacity;
+            GameServer.Store.Worlds[0].Capacity = 1;
+            try
+            {
+                Scene.RunCoroutine(world, world.Register("1"));
+            }
+            finally
+            {
+                GameServer.Store.Worlds[0].Capacity = capacity;
+            }
+            Assert.Equal(new[] { "POST /login/spworld 200" }, Requests);
+            Assert.Equal(100, world.LoginAPIData.data.world_list["1"].value);
+            Assert.Empty(LoadedScenes.LoadedScenes);
+        }
+
         [Fact]
         public void AnEmptyNameOpensTheRefusalPopupWithoutARequest()
         {

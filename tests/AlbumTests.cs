@@ -28,6 +28,8 @@ namespace Tests
             var (album, list) = OwnAlbum(3);
             Assert.Equal("AlbumContent", album.AlbumPrefab.name);
             Assert.Equal("1/5", album.MaxAndOwnNum.text); // sword 3 of the five player swords of sword_master
+            // One page of swords: the pages on either side of it, before the first and past the last, show no cards.
+            Assert.All(new[] { 0, 2 }, n => Assert.All(album.NodeList[n].transform.Cast<Transform>(), c => Assert.False(c.gameObject.activeSelf)));
 
             OpenDetail(album, list.GetSwordObj(0));
 

@@ -354,7 +354,7 @@ namespace TORVATRA.Game.Touken.Expedition
 
 			ConquestFieldMaster data = ConquestFieldMasterTable.getData(SelectedEraId, ((SelectedEraId - 1) * 4) + selectedId);
 			// 分を時間に変換して、00:00:00の形式に
-			eo.WorkTime.GetComponent<Text>().text = ((int)(data.Necessary_time / 60)).ToString("d2") + ":" + ((int)(data.Necessary_time % 60)).ToString("d2") + ":00";
+			eo.WorkTime.GetComponent<Text>().text = (data.Necessary_time / 60).ToString("d2") + ":" + (data.Necessary_time % 60).ToString("d2") + ":00";
 			
 			eo.GetCaption(SelectedEraId, SelectedAreaId);
 
@@ -792,7 +792,7 @@ namespace TORVATRA.Game.Touken.Expedition
 				
 				Int32.TryParse(eo.areaList[i].name.Substring(eo.areaList[i].name.Length - 1, 1), out areaId);
 				
-				int SelectedId = (int)(((SelectedEraId - 1) * 4) + areaId);
+				int SelectedId = ((SelectedEraId - 1) * 4) + areaId;
 				int AreaFieldId = ((EraId - 1) * 4) + areaId;
 				
 				ConquestFieldMaster masterData = ConquestFieldMasterTable.getData(SelectedEraId, SelectedId);

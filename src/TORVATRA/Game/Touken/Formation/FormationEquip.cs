@@ -694,7 +694,7 @@ namespace TORVATRA.Game.Touken.Formation
 					}
 					// Each scroll node's tag holds the index of its row in mEquipObj.
 					int list_no = int.Parse(mEquipScroll.NodeList[no0].transform.tag);
-					int equip_id_index = (int)(no_tbl[no0] * EQUIP_SELECT_MAX_);
+					int equip_id_index = no_tbl[no0] * EQUIP_SELECT_MAX_;
 					for (int i = 0; i < EQUIP_SELECT_MAX_; i++)
 					{
 						mEquipObj[list_no, i].gameObject.SetActive(false);
@@ -731,20 +731,20 @@ namespace TORVATRA.Game.Touken.Formation
 			// Soldier entries hold serial ids into the owned-equipment JSON.
 			// mEquipSoldierPossessionNum is parallel to the soldier list and gives how many of
 			// that type and rarity band are owned.
-			int equip_id = int.Parse(mJsonEquip[0][mEquipSelectNo[mEquipType][(int)(mSelectId + index * EQUIP_SELECT_MAX_)].ToString()]["equip_id"].ToString());
+			int equip_id = int.Parse(mJsonEquip[0][mEquipSelectNo[mEquipType][mSelectId + index * EQUIP_SELECT_MAX_].ToString()]["equip_id"].ToString());
 			int rank_no = EquipMasterTable.getData(equip_id).Rarity - 1;
 			int soldier_no = EquipMasterTable.getData(equip_id).Type - 1;
 			mEquipObj[list_no, mSelectId].mCharaFace.sprite = mEquipIcon[soldier_no];
 			// Rarity 1-2 uses background 0, 3-4 uses 1, 5-6 uses 2, matching the rank grouping in
 			// SetEquipNoList.
-			mEquipObj[list_no, mSelectId].mCharaBack.sprite = mEquipBack[(int)(rank_no / 2)];
-			mEquipObj[list_no, mSelectId].mCharaName.text = EquipMasterTable.getData(equip_id).Name + "×" + mEquipSoldierPossessionNum[(int)(mSelectId + index * EQUIP_SELECT_MAX_)];
+			mEquipObj[list_no, mSelectId].mCharaBack.sprite = mEquipBack[rank_no / 2];
+			mEquipObj[list_no, mSelectId].mCharaName.text = EquipMasterTable.getData(equip_id).Name + "×" + mEquipSoldierPossessionNum[mSelectId + index * EQUIP_SELECT_MAX_];
 			SetEquipStatus(mEquipObj[list_no, mSelectId].gameObject, equip_id);
 		}
 
 		private void SetIconHorse(int list_no, int index)
 		{
-			int equip_id = int.Parse(mJsonEquip[0][mEquipSelectNo[mEquipType][(int)(mSelectId + index * EQUIP_SELECT_MAX_)].ToString()]["equip_id"].ToString());
+			int equip_id = int.Parse(mJsonEquip[0][mEquipSelectNo[mEquipType][mSelectId + index * EQUIP_SELECT_MAX_].ToString()]["equip_id"].ToString());
 			mEquipObj[list_no, mSelectId].mCharaFace.sprite = mHorseIcon.sprite;
 			mEquipObj[list_no, mSelectId].mCharaBack.sprite = mHorseBack.sprite;
 			mEquipObj[list_no, mSelectId].mCharaName.text = EquipMasterTable.getData(equip_id).Name;
@@ -755,7 +755,7 @@ namespace TORVATRA.Game.Touken.Formation
 		{
 			// Item entries are consumable ids, not serial ids, and the count shown comes from the
 			// player's item table.
-			int equip_id = mEquipSelectNo[mEquipType][(int)(mSelectId + index * EQUIP_SELECT_MAX_)];
+			int equip_id = mEquipSelectNo[mEquipType][mSelectId + index * EQUIP_SELECT_MAX_];
 			mEquipObj[list_no, mSelectId].mCharaFace.sprite = mItemIcon.sprite;
 			mEquipObj[list_no, mSelectId].mCharaBack.sprite = mItemBack.sprite;
 			mEquipObj[list_no, mSelectId].mCharaName.text
@@ -838,7 +838,7 @@ namespace TORVATRA.Game.Touken.Formation
 						{
 							// Groups by allowed soldier type and rarity band: (rarity - 1) / 2
 							// gives 1-2 as band 0, 3-4 as band 1 and 5-6 as band 2.
-							soldiers_no[j, (int)((rank_no - 1) / 2)].Add(int.Parse(mJsonEquip[0][i]["serial_id"].ToString()));
+							soldiers_no[j, (rank_no - 1) / 2].Add(int.Parse(mJsonEquip[0][i]["serial_id"].ToString()));
 							break;
 						}
 					}
@@ -1031,7 +1031,7 @@ namespace TORVATRA.Game.Touken.Formation
 					int rank_no = EquipMasterTable.getData(equip_id).Rarity - 1;
 					int soldier_no = EquipMasterTable.getData(equip_id).Type - 1;
 
-					GetStatus(mEquipChara).HeiBack[i].sprite = mEquipBack[(int)(rank_no / 2)];
+					GetStatus(mEquipChara).HeiBack[i].sprite = mEquipBack[rank_no / 2];
 					// HeiBack 0-2 are rarity backgrounds and 3-5 are soldier type icons for the
 					// three slots. SelectEquip also uses HeiBack, indexed by stat.
 					GetStatus(mEquipChara).HeiBack[i + 3].sprite = mEquipIcon[soldier_no];

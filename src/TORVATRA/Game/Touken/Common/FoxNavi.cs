@@ -100,8 +100,6 @@ namespace TORVATRA.Game.Touken.Common
             SoundManager.Instance.PlaySE(SE);
         }
 
-        #region 修正依頼166対応
-
         /// <summary>
         /// Same as NextCheck except it never starts EndAction, so with FadeOutFlag set CleanUp is
         /// not called from here.
@@ -146,8 +144,6 @@ namespace TORVATRA.Game.Touken.Common
             }
             SoundManager.Instance.PlaySE(SE);
         }
-
-        #endregion
 
         public void EndCoroutineCheck()
         {

@@ -109,7 +109,7 @@ namespace TORVATRA.Game.Touken.Common
 		/// Indexed by node then slot: three nodes of six FormationStatus each, filled from
 		/// mListParent children in InitData.
 		/// </summary>
-		private FormationStatus[,] mSwordListObj = new FormationStatus[3, 6];
+		private FormationStatus[,] mSwordListObj = new FormationStatus[3, PAGE_MEMBER_MAX_];
 
 		public Text[] mPageNo;
 
@@ -351,17 +351,17 @@ namespace TORVATRA.Game.Touken.Common
 			this.mSortType = this.mSortTypeProv;
 			this.mEquipType = this.mEquipTypeProv;
 			this.SetDispIdList();
-			if (this.mSwordIdList.Count <= 6)
+			if (this.mSwordIdList.Count <= PAGE_MEMBER_MAX_)
 			{
 				this.mScrollObject.NodeCount = 0;
 			}
 			else
 			{
-				this.mScrollObject.NodeCount = Math.Min(nodeCount, (this.mSwordIdList.Count - 1) / 6);
+				this.mScrollObject.NodeCount = Math.Min(nodeCount, (this.mSwordIdList.Count - 1) / PAGE_MEMBER_MAX_);
 			}
 			// Last page index: 13 swords gives (13-1)/6 = 2, that is pages 0 to 2. An empty list
 			// gives 0 too, because -1/6 truncates to 0.
-			this.mScrollObject.NodeMaxCount = (this.mSwordIdList.Count - 1) / 6;
+			this.mScrollObject.NodeMaxCount = (this.mSwordIdList.Count - 1) / PAGE_MEMBER_MAX_;
 			this.mSelectPage = this.mScrollObject.NodeCount;
 			SwordScrollList.SetDispPageNo(this.mScrollObject.NodeCount, this.mScrollObject.NodeMaxCount + 1, 3, this.mPageNo, this.mPageNoBack, this.mSwordInfo);
 			this.SetPageSwordInfo();
@@ -371,11 +371,11 @@ namespace TORVATRA.Game.Touken.Common
 		{
 			// Slot number plus page offset; returns an empty string for slots past the end of the
 			// list on the last page.
-			if (select_sword_no + this.mScrollObject.NodeCount * 6 >= this.mSwordIdList.Count)
+			if (select_sword_no + this.mScrollObject.NodeCount * PAGE_MEMBER_MAX_ >= this.mSwordIdList.Count)
 			{
 				return string.Empty;
 			}
-			return this.mSwordIdList[select_sword_no + this.mScrollObject.NodeCount * 6];
+			return this.mSwordIdList[select_sword_no + this.mScrollObject.NodeCount * PAGE_MEMBER_MAX_];
 		}
 
 		public int GetPageNo()
@@ -424,7 +424,7 @@ namespace TORVATRA.Game.Touken.Common
 			}
 			// Every refilter goes back to the first page.
 			this.mScrollObject.NodeCount = 0;
-			this.mScrollObject.NodeMaxCount = (this.mSwordIdList.Count - 1) / 6;
+			this.mScrollObject.NodeMaxCount = (this.mSwordIdList.Count - 1) / PAGE_MEMBER_MAX_;
 			this.mSelectPage = this.mScrollObject.NodeCount;
 			SwordScrollList.SetDispPageNo(this.mScrollObject.NodeCount, this.mScrollObject.NodeMaxCount + 1, 3, this.mPageNo, this.mPageNoBack, this.mSwordInfo);
 		}
@@ -521,7 +521,7 @@ namespace TORVATRA.Game.Touken.Common
 			}
 			for (int i = 0; i <= 2; i++)
 			{
-				for (int j = 0; j < 6; j++)
+				for (int j = 0; j < PAGE_MEMBER_MAX_; j++)
 				{
 					this.mSwordListObj[i, j].mPartyStatus01.SetActive(this.mStatusId == 0);
 					this.mSwordListObj[i, j].mPartyStatus02.SetActive(this.mStatusId == 1);
@@ -572,13 +572,13 @@ namespace TORVATRA.Game.Touken.Common
 					// The node's tag holds its row in mSwordListObj, because the scroll reorders
 					// NodeList while the nodes rotate.
 					int num = int.Parse(this.mScrollObject.NodeList[i].transform.tag);
-					for (int j = 0; j < 6; j++)
+					for (int j = 0; j < PAGE_MEMBER_MAX_; j++)
 					{
 						GameObject gameObject = this.mSwordListObj[num, j].gameObject;
 						// -1 means the sword is in no party. Party numbers 1 to 4 and slots 1 to 6
 						// must all exist in mJsonParty, or the lookup throws.
 						int status = -1;
-						if (j + array[i] * 6 >= this.mSwordIdList.Count)
+						if (j + array[i] * PAGE_MEMBER_MAX_ >= this.mSwordIdList.Count)
 						{
 							for (int k = 0; k < gameObject.transform.childCount; k++)
 							{
@@ -593,7 +593,7 @@ namespace TORVATRA.Game.Touken.Common
 								{
 									if (this.mJsonParty[l.ToString()]["slot"][m.ToString()]["serial_id"] != null)
 									{
-										if (this.mSwordIdList[j + array[i] * 6] == this.mJsonParty[l.ToString()]["slot"][m.ToString()]["serial_id"].ToString())
+										if (this.mSwordIdList[j + array[i] * PAGE_MEMBER_MAX_] == this.mJsonParty[l.ToString()]["slot"][m.ToString()]["serial_id"].ToString())
 										{
 											// There is no break, so if a sword appears in more
 											// than one party, the last match wins.
@@ -608,15 +608,15 @@ namespace TORVATRA.Game.Touken.Common
 							}
 							if (this.mJsonEquip.ContainsKey("equip"))
 							{
-								this.mSwordInfo.SetSwordInfo(gameObject, status, this.mJsonSword[this.mSwordIdList[j + array[i] * 6]], this.mJsonEquip["equip"], true);
+								this.mSwordInfo.SetSwordInfo(gameObject, status, this.mJsonSword[this.mSwordIdList[j + array[i] * PAGE_MEMBER_MAX_]], this.mJsonEquip["equip"], true);
 							}
 							else
 							{
-								this.mSwordInfo.SetSwordInfo(gameObject, status, this.mJsonSword[this.mSwordIdList[j + array[i] * 6]], null, true);
+								this.mSwordInfo.SetSwordInfo(gameObject, status, this.mJsonSword[this.mSwordIdList[j + array[i] * PAGE_MEMBER_MAX_]], null, true);
 							}
 							if (this.mSetSwordInfo != null)
 							{
-								this.mSetSwordInfo(gameObject, this.mJsonSword[this.mSwordIdList[j + array[i] * 6]]);
+								this.mSetSwordInfo(gameObject, this.mJsonSword[this.mSwordIdList[j + array[i] * PAGE_MEMBER_MAX_]]);
 							}
 						}
 					}

@@ -84,7 +84,6 @@ namespace TORVATRA.Game.Touken.ADV
         public float CutInTime = 1f;       // CutInの移動時間
         private float BgFadeTime = 1f;
 
-        private bool TweenFlag; //トゥイーン用フラグ
         private int tweenSerial; // 各トゥイーンの識別番号
         private HashSet<int> runningTweens = new HashSet<int>(); // 完了待ちのトゥイーン
 
@@ -539,19 +538,18 @@ namespace TORVATRA.Game.Touken.ADV
         {
             int id = ++tweenSerial;
             runningTweens.Add(id);
-            TweenFlag = true;
-            // Each tween waits on its own id, which TweenComplete removes when that tween
+            // Each tween waits on its own id, which complete removes when that tween
             // finishes, so a move and a fade running together do not release each other.
             iTween.ValueTo(gameObject, iTween.Hash(
                 "from", NextPos,
                 "to", NowPos,
                 "time", TweenTime,
                 "onupdate", UpdateFunctionName,
-                "oncomplete", "TweenComplete",
+                "oncomplete", "complete",
                 "oncompleteparams", id,
                 "oncompletetarget", gameObject,
                 "easetype", iTween.EaseType.easeOutCubic));
-            // This loop only ends when this tween's iTween oncomplete calls TweenComplete(). If
+            // This loop only ends when this tween's iTween oncomplete calls complete(). If
             // the tween is destroyed first, the caller waits forever.
             while (runningTweens.Contains(id))
             {
@@ -571,13 +569,12 @@ namespace TORVATRA.Game.Touken.ADV
             // to 1 over FadeTime, easing out cubically.
             int id = ++tweenSerial;
             runningTweens.Add(id);
-            TweenFlag = true;
             iTween.ValueTo(gameObject, iTween.Hash(
                 "from", NextPos,
                 "to", NowPos,
                 "time", FadeTime,
                 "onupdate", UpdateFunctionName,
-                "oncomplete", "TweenComplete",
+                "oncomplete", "complete",
                 "oncompleteparams", id,
                 "oncompletetarget", gameObject,
                 "easetype", iTween.EaseType.easeOutCubic));
@@ -588,20 +585,12 @@ namespace TORVATRA.Game.Touken.ADV
         }
 
         /// <summary>
-        /// Called from TweenComplete when a tween finishes.
+        /// Invoked by name through iTween's "oncomplete" message with the tween's id, so this
+        /// method's name must stay "complete".
         /// </summary>
-        private void complete()
-        {
-            TweenFlag = false;
-        }
-
-        /// <summary>
-        /// Invoked by name through iTween's "oncomplete" message with the tween's id.
-        /// </summary>
-        private void TweenComplete(int id)
+        private void complete(int id)
         {
             runningTweens.Remove(id);
-            complete();
         }
 
         public IEnumerator FadeInStart()

@@ -80,7 +80,6 @@ public class ListScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     private Vector2 Dic;
     public float pos;
     public bool IsDragable;
-    private string TweenUpdateFunctionName;
     void Awake()
     {
         ThisRect = gameObject.GetComponent<RectTransform>();
@@ -674,8 +673,7 @@ public class ListScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         MoveFlag = true;
         NexttoPrevBtLock();
         pos = NowPos;
-        TweenUpdateFunctionName = UpdateFunctionName;
-        Tween2.ValueTo(this, NextPos, NowPos, TweenTime);
+        Tween2.ValueTo(this, NextPos, NowPos, TweenTime, UpdateFunctionName);
     }
     void HorizontalScrollMoveStart(float value)
     {
@@ -808,16 +806,16 @@ public class ListScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 		/// <summary>
 		/// Each call adds a new component that removes itself when finished.
 		/// </summary>
-		public static void ValueTo( ListScroll target, float from, float to, float tweenTime )
+		public static void ValueTo( ListScroll target, float from, float to, float tweenTime, string updateFunctionName )
 		{
 			var tween2 = target.gameObject.AddComponent< Tween2 >();
-            tween2._Init(target, from, to, tweenTime);
+            tween2._Init(target, from, to, tweenTime, updateFunctionName);
 		}
 
-        void _Init(ListScroll target, float from, float to, float tweenTime)
+        void _Init(ListScroll target, float from, float to, float tweenTime, string updateFunctionName)
         {
             this._Target = target;
-            _UpdateFunctionName = target.TweenUpdateFunctionName;
+            _UpdateFunctionName = updateFunctionName;
             _FromPos = from;
             // _ToPos holds the distance, not the end point. For example, from -620 to -1240 stores
             // -620, and at t = 0.5 the value is -930.

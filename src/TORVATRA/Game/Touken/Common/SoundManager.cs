@@ -506,17 +506,7 @@ namespace TORVATRA.Game.Touken.Common
 
         // Destroyed entries are removed from SoundObj, so the flag turns false once none remain.
         SoundObj.RemoveAll(o => IsDestroiedObject(o));
-        foreach (GameObject obj in SoundObj) {
-
-            if (!IsDestroiedObject(obj))
-            {
-                isPlayingSounds = true;
-            }
-        }
-
-        if (SoundObj.Count == 0) {
-            isPlayingSounds = false;
-        }
+        isPlayingSounds = SoundObj.Count != 0;
     }
 
     /***文字列boolean判定***/

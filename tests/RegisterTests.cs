@@ -129,13 +129,7 @@ namespace Tests
         public void AWorldThatFillsBeforeTheEntryEndsTheRegistration()
         {
             Boot();
-            var entry = new WWWForm();
-            (string spId, string passwd) = (GameDataManager.Load<string>("sp_id"), GameDataManager.Load<string>("passwd"));
-            entry.AddField("world_id", "1");
-            entry.AddField("sp_id", spId);
-            entry.AddField("passwd", passwd);
-            var other = new WWW(Server.BaseUrl + "/login/spworld", entry);
-            Assert.True(Scene.RunUntil(() => other.isDone));
+            EnterWorldOne();
             GameDataManager.Delete("sp_id");
             GameDataManager.Delete("passwd");
             PlayerLoop.Reset();

@@ -56,17 +56,23 @@ namespace Tests
         protected BootScene BootRegistered()
         {
             Boot();
+            EnterWorldOne();
+            UnityEngine.PlayerLoop.Reset();
+            var scene = Boot();
+            Assert.Equal(new[] { "Notice" }, UnityEngine.SceneManagement.SceneManager.LoadedScenes);
+            UnityEngine.SceneManagement.SceneManager.LoadedScenes.Clear();
+            return scene;
+        }
+
+        /// <summary>The saved account's entry into world 1, as the World scene makes it.</summary>
+        protected void EnterWorldOne()
+        {
             var entry = new UnityEngine.WWWForm();
             entry.AddField("world_id", "1");
             entry.AddField("sp_id", GameDataManager.Load<string>("sp_id"));
             entry.AddField("passwd", GameDataManager.Load<string>("passwd"));
             var register = new UnityEngine.WWW(Server.BaseUrl + "/login/spworld", entry);
             Assert.True(Scene.RunUntil(() => register.isDone));
-            UnityEngine.PlayerLoop.Reset();
-            var scene = Boot();
-            Assert.Equal(new[] { "Notice" }, UnityEngine.SceneManagement.SceneManager.LoadedScenes);
-            UnityEngine.SceneManagement.SceneManager.LoadedScenes.Clear();
-            return scene;
         }
 
         /// <summary>A plain behaviour that runs the test's own calls, as a screen runs its requests.</summary>

@@ -504,16 +504,25 @@ namespace Tests
 
         /// <summary>
         /// The first battle's turns played as the battle's animator states call BattleScript, to the result: the
-        /// enemy's blow leaves the first sword half hurt, and its wound's cut-in plays between the blows.
+        /// enemy's blow leaves the first sword half hurt, and its wound's cut-in plays between the blows, with no
+        /// exception on the way; the same with member cards that have no soldier counts.
         /// </summary>
-        [Fact]
-        public void TheFirstBattlesTurnsPlayTheSwordsWoundToTheResult()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TheFirstBattlesTurnsPlayTheSwordsWoundToTheResult(bool soldierCounts)
         {
             StartSortie();
-            PrepareTurnArt();
+            PrepareTurnArt(soldierCounts);
             BattleScript battle = BattleOnSquare();
+            var errors = new System.IO.StringWriter();
+            System.IO.TextWriter stderr = System.Console.Error;
+            System.Console.SetError(errors); // where the engine stand-in reports an exception its loop caught
 
-            var played = PlayTurns(battle);
+            List<(string name, Animator animator)> played;
+            try { played = PlayTurns(battle); } finally { System.Console.SetError(stderr); }
+
+            Assert.DoesNotContain("exception:", errors.ToString());
 
             // The sword strikes, the enemy's blow (30 to 13 hp: half hurt) and its wound's cut-in, the last blow, the finish.
             Assert.Equal(new[] { "Attacker", "Attacker", "DamageScratch", "Attacker", "Finish" }, played.Select(e => e.name));
@@ -949,10 +958,10 @@ namespace Tests
         /// (the stand-in's prefabs are blank): the sword sprites and icons, the swords' battle art (PrepareBattleArt), the
         /// next field's icons (which the battle that opens it shows), and the effects, each with the attacher through
         /// which its last state hands back to BattleScript: the members' canvas with its twelve places three levels
-        /// down, the blows' and cut-ins' places, voices and animators, the damage numbers, the break's sword and the
-        /// charm's two sprites.
+        /// down (their soldier counts left out where soldierCounts is false), the blows' and cut-ins' places, voices
+        /// and animators, the damage numbers, the break's sword and the charm's two sprites.
         /// </summary>
-        static void PrepareTurnArt()
+        static void PrepareTurnArt(bool soldierCounts = true)
         {
             ScreenAssets.PrepareSwordSprites();
             ScreenAssets.PrepareSwordIcons();
@@ -988,6 +997,7 @@ namespace Tests
                 member.transform.SetParent(row.transform, false);
                 Filled(member.AddComponent<PlayerPCanvas>());
                 var status = Filled(member.AddComponent<MemberStatus>(), 1, 3);
+                if (!soldierCounts) status.mTousouHpNum = null;
                 status.mPlayerL.AddComponent<RectTransform>();
                 status.mPlayerD.AddComponent<RectTransform>();
                 return member;

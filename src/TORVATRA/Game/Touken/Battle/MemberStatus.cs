@@ -196,7 +196,7 @@ namespace TORVATRA.Game.Touken.Battle
 
                 for (var j = 0; j < 3; j++)
                 {
-                    if (status.mTousouHpNum[j].text != string.Empty 
+                    if (status.mTousouHpNum == null || status.mTousouHpNum[j].text != string.Empty 
                         || status.mTousouHpNum[j].text != "0")
                     {
                         var tousou = int.Parse(d["soldier" + (1 + j)].ToString());

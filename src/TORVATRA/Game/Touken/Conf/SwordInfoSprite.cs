@@ -1293,9 +1293,11 @@ namespace TORVATRA.Game.Touken.Conf
                     }
 
                     // Keeps an empty label empty, so slots that never had equipment do not show
-                    // "0". mTousouHpNum must not be null here, because this line does not check
-                    // for it.
-                    battleStatus.mTousouHpNum[ j ].text = battleStatus.mTousouHpNum[ j ].text == string.Empty ? string.Empty : "0";
+                    // "0".
+                    if ( battleStatus.mTousouHpNum != null )
+                    {
+                        battleStatus.mTousouHpNum[ j ].text = battleStatus.mTousouHpNum[ j ].text == string.Empty ? string.Empty : "0";
+                    }
                 }
             }
         }

@@ -4,6 +4,10 @@ using UnityEngine;
 
 namespace TORVATRA.Game.Touken.AttackEffect
 {
+    /// <summary>
+    /// State hook for the small sword effect; on entry it only binds a fresh AttackEffectParameter
+    /// to the entering animator.
+    /// </summary>
     public class SmallSwordEffectSmb : TORVATRAStateMachineBehaviour
     {
         private AnimatorParameter.AttackEffectParameter Param;
